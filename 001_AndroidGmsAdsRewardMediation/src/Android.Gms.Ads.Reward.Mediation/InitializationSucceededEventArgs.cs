@@ -1,0 +1,17 @@
+namespace Android.Gms.Ads.Reward.Mediation
+{
+	public class InitializationSucceededEventArgs : global::System.EventArgs
+	{
+		private IMediationRewardedVideoAdAdapter p0;
+		
+		public InitializationSucceededEventArgs (IMediationRewardedVideoAdAdapter p0)
+		{
+			this.p0 = p0;
+		}
+		
+		public IMediationRewardedVideoAdAdapter P0
+		{
+			get { return p0; }
+		}
+	}
+}

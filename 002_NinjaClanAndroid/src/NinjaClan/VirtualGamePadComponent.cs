@@ -1,0 +1,409 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Util;
+using Cocos2D;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace SyteVik
+{
+    public class GestureData
+    {
+        public int Id;
+        public Vector2 StartPosition = Vector2.Zero;
+        public Vector2 EndPosition = Vector2.Zero;
+        public bool DidEnd = false;
+        public float Speed = 0;
+    }
+
+    public class VirtualGamePadComponent : DrawableGameComponent
+    {
+		private List<Buttons> PReversePressedButtons = new();
+		private List<CCPoint> PTouchPoints = new();
+
+		List<TouchLocation> MyCurrentTouchList = new List<TouchLocation>();
+
+        List<GestureData> MyGestureList = new List<GestureData>();
+        List<int> MyNewTouchIds = new List<int>();
+        int MyLeftStickTouchId = -1;
+        int MyRightStickTouchId = -1;
+		const float ItemGap = 16;
+		GamePadState MyLastGamePadState;
+        bool MyLeftStickDownFlag = false;
+        Vector2 MyLastLeftStickCenter = Vector2.Zero;
+        Vector2 MyFirstLeftStickCenter = Vector2.Zero;
+        float MyCornerButtonRadius = 0;
+        float TouchDivider = 2;
+		Viewport MyViewPort;
+		Rectangle MyScreenRectangle = Rectangle.Empty;
+		Microsoft.Xna.Framework.Color MyDrawColor = new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.White, 32);
+		CCActionManager MyActionManager = new();
+		List<CCSprite> MyActionSprites = new();
+		VirtualGamePadTutorialTypes MyTutorialType = VirtualGamePadTutorialTypes.WalkScreenLeft;
+		Rectangle MySpecialAttackButtonRectangle = Rectangle.Empty;
+		Rectangle MyJumpButtonRectangle = Rectangle.Empty;
+		Rectangle MyPauseButtonRectangle = Rectangle.Empty;
+		Dictionary<Buttons, CCSpriteFrame> MyDefaultButtonFrames = new();
+		Dictionary<Buttons, CCSpriteFrame> MyPressedButtonFrames = new();
+		Dictionary<Buttons, Rectangle> MyButtonRectangles = new();
+		Dictionary<Buttons, ButtonState> MyLastButtonStates = new();
+		Dictionary<Buttons, ButtonState> MyButtonStates = new();
+		Dictionary<Buttons, Vector2> MyButtonPressedPositions = new();
+		Buttons MyCurrentEditButton = Buttons.Start;
+		TouchLocation MyEditTouchLocation = new TouchLocation(-1, TouchLocationState.Invalid, Vector2.Zero);
+		Vector2 MyEditTouchButtonDifference = Vector2.Zero;
+		string MyCustomizationData = string.Empty;
+
+		public VirtualGamePadComponent(Game game) : base(game)
+		{
+			GamePadEnabled = false;
+			GamePadVisible = true;
+			OppositeDirection = false;
+			GamePadSingleButton = Buttons.X;
+			DrawScale = General.ScreenScale;
+			IsTutorialAnimationRunning = false;
+			ActionItemsVisible = true;
+			TraditionalGamePad = true;
+			TraditionalDrawScale = General.ScreenScale;
+			GamePadScale = 6;
+			FixedStick = false;
+			EditMode = false;
+			TraditionalGamePadBasicLayout = true;
+			MyScreenRectangle = Rectangle.Empty;
+
+			DisplayMetrics displayMetrics = new DisplayMetrics();
+			SlashYourWay.MainActivity.Instance.WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
+			float yInches = displayMetrics.HeightPixels / displayMetrics.Ydpi;
+			float xInches = displayMetrics.WidthPixels / displayMetrics.Xdpi;
+			var diagonalInches = Math.Sqrt((xInches * xInches) + (yInches * yInches));
+			if (diagonalInches >= 6.5)
+			{
+				TouchDivider = 4;
+			}
+
+		}
+
+		public List<Buttons> ReversePressedButtons
+		{
+			get
+			{
+				return PReversePressedButtons;
+			}
+		}
+
+		public bool GamePadEnabled
+		{
+			get
+			{
+				return PGamePadEnabled;
+			}
+			set
+			{
+				PGamePadEnabled = value;
+				if (PGamePadEnabled)
+				{
+					ClearTouches();
+				}
+			}
+		}
+		bool PGamePadEnabled;
+
+		public bool GamePadVisible { get; set; }
+
+		public float DrawScale { get; set; }
+
+		public float TraditionalDrawScale { get; set; }
+
+		public bool OppositeDirection { get; set; }
+
+		public Buttons GamePadSingleButton { get; set; }
+
+		public bool UpdateBaseAcceleration { get; set; }
+
+		public bool IsTutorialAnimationRunning { get; set; }
+
+		public bool ActionItemsVisible { get; set; }
+
+		public bool TraditionalGamePad { get; set; }
+
+		public bool TraditionalGamePadBasicLayout { get; set; }
+
+		public int GamePadScale { get; set; }
+
+		public bool FixedStick { get; set; }
+
+		public bool EditMode { get; set; }
+
+		public List<CCPoint> TouchPoints
+		{
+			get
+			{
+				return PTouchPoints;
+			}
+		}
+
+		public override void Draw(GameTime gameTime)
+		{
+			base.Draw(gameTime);
+			if (MyActionSprites.Count > 0)
+			{
+				Viewport previousViewport = CCDrawManager.GraphicsDevice.Viewport;
+				CCDrawManager.GraphicsDevice.Viewport = MyViewPort;
+				CCDrawManager.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null, null, null);
+				foreach (CCSprite sprite in MyActionSprites)
+				{
+					int width = (int)(sprite.DisplayFrame.OriginalSizeInPixels.Width * sprite.Scale * DrawScale);
+					int height = (int)(sprite.DisplayFrame.OriginalSizeInPixels.Height * sprite.Scale * DrawScale);
+					CCDrawManager.spriteBatch.Draw(sprite.Texture.XNATexture, new Rectangle((int)sprite.PositionX - (int)(width * sprite.AnchorPoint.X), (int)sprite.PositionY - (int)(height * sprite.AnchorPoint.Y), width, height),
+						CCRectToRectangle(sprite.DisplayFrame.RectInPixels), Microsoft.Xna.Framework.Color.White * (sprite.Opacity / 255f), sprite.Rotation, new Vector2(sprite.AnchorPoint.X, sprite.AnchorPoint.Y), sprite.FlipX ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0);
+				}
+				CCDrawManager.spriteBatch.End();
+				CCDrawManager.GraphicsDevice.Viewport = previousViewport;
+			}
+		}
+
+		public override void Update(GameTime gameTime)
+		{
+			base.Update(gameTime);
+			MyActionManager.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+			UpdateSwipeGestures(gameTime);
+			PTouchPoints.Clear();
+			for (int i = 0; i < MyGestureList.Count; i++)
+			{
+				GestureData gestureData = MyGestureList[i];
+				if (gestureData.DidEnd)
+				{
+					PTouchPoints.Add(new CCPoint(gestureData.EndPosition));
+					MyGestureList.RemoveAt(i);
+					i--;
+				}
+			}
+		}
+
+		void UpdateSwipeGestures(GameTime time)
+		{
+			MyCurrentTouchList = TouchPanel.GetState().ToList();
+			MyNewTouchIds.Clear();
+			foreach (GestureData gestureData in MyGestureList)
+			{
+				bool flag = false;
+				foreach (TouchLocation touchLocation in MyCurrentTouchList)
+				{
+					TouchLocation modifiedTouch = GetModifiedTouch(touchLocation);
+					if (modifiedTouch.Id == gestureData.Id)
+					{
+						gestureData.Speed = (modifiedTouch.Position - gestureData.EndPosition).Length() / time.ElapsedGameTime.Milliseconds;
+						gestureData.EndPosition = new Vector2(modifiedTouch.Position.X, modifiedTouch.Position.Y);
+						flag = true;
+						break;
+					}
+				}
+				gestureData.DidEnd = !flag;
+			}
+			foreach (TouchLocation touchLocation in MyCurrentTouchList)
+			{
+				TouchLocation modifiedTouch = GetModifiedTouch(touchLocation);
+				bool flag = false;
+				foreach (GestureData existingGesture in MyGestureList)
+				{
+					if (existingGesture.Id == modifiedTouch.Id)
+					{
+						flag = true;
+						break;
+					}
+				}
+				if (!flag)
+				{
+					GestureData gestureData2 = new GestureData();
+					gestureData2.Id = modifiedTouch.Id;
+					gestureData2.StartPosition = new Vector2(modifiedTouch.Position.X, modifiedTouch.Position.Y);
+					gestureData2.EndPosition = gestureData2.StartPosition;
+					MyGestureList.Add(gestureData2);
+					MyNewTouchIds.Add(modifiedTouch.Id);
+				}
+			}
+			if (IsTutorialAnimationRunning)
+			{
+				switch (MyTutorialType)
+				{
+					case VirtualGamePadTutorialTypes.WalkScreenLeft:
+					case VirtualGamePadTutorialTypes.WalkScreenRight:
+					case VirtualGamePadTutorialTypes.AttackToEnemy:
+						for (int i = 0; i < MyGestureList.Count; i++)
+						{
+							if (MyGestureList[i].DidEnd)
+							{
+								StopActiveTutorialAnimation();
+								if (MyTutorialType != VirtualGamePadTutorialTypes.WalkScreenLeft)
+								{
+									break;
+								}
+								ShowTutorialAnimation(VirtualGamePadTutorialTypes.WalkScreenRight, 0.75f);
+								return;
+							}
+						}
+						break;
+					default:
+						return;
+				}
+			}
+		}
+
+		public void ShowTutorialAnimation(VirtualGamePadTutorialTypes tutorialType, float initialDelay = 0)
+		{
+			DisplayMetrics displayMetrics = new DisplayMetrics();
+			SlashYourWay.MainActivity.Instance.WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
+			MyViewPort = new Viewport(new Rectangle(0, 0, displayMetrics.WidthPixels, displayMetrics.HeightPixels));
+			MyTutorialType = tutorialType;
+			CCSprite tapThumbSprite = new CCSprite(CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("Thumb_Default.png"));
+			tapThumbSprite.Opacity = 0;
+			CCFadeTo ccFadeTo = new CCFadeTo(1f, 255);
+			switch (tutorialType)
+			{
+				case VirtualGamePadTutorialTypes.WalkScreenLeft:
+					tapThumbSprite.FlipX = true;
+					tapThumbSprite.AnchorPoint = new CCPoint(1, 0);
+					tapThumbSprite.Position = new CCPoint(MyViewPort.Bounds.Left + (MyViewPort.Width / 4),
+						MyViewPort.Bounds.Top + (MyViewPort.Bounds.Height / 2) + (MyViewPort.Bounds.Height / 3));
+					break;
+				case VirtualGamePadTutorialTypes.WalkScreenRight:
+					tapThumbSprite.FlipX = false;
+					tapThumbSprite.AnchorPoint = new CCPoint(0, 0);
+					tapThumbSprite.Position = new CCPoint(MyViewPort.Bounds.Right - (MyViewPort.Width / 4),
+						MyViewPort.Bounds.Top + ((MyViewPort.Bounds.Height * 3) / 4) + (MyViewPort.Bounds.Height / 3));
+					break;
+				case VirtualGamePadTutorialTypes.AttackToEnemy:
+				{
+					CNEnemySpriteBase lastSpawnedEnemy = null;
+					foreach (AIBase member in AI.Members)
+					{
+						if (member is EnemyAIBase && member.Members.Count > 0)
+						{
+							lastSpawnedEnemy = (CNEnemySpriteBase)member.Members[member.Members.Count - 1];
+							break;
+						}
+					}
+					var ourLevelRect = lastSpawnedEnemy.LevelLayer.GetVisibleScreenRect();
+					bool isLeftSide = lastSpawnedEnemy.RealPosition.X < ourLevelRect.MidX;
+
+					tapThumbSprite.FlipX = isLeftSide;
+					tapThumbSprite.AnchorPoint = new CCPoint(isLeftSide ? 1 : 0, 0);
+					tapThumbSprite.Position = new CCPoint((lastSpawnedEnemy.RealPosition.X - ourLevelRect.MinX) * (CCDirector.SharedDirector.WinSize.Width / General.GameAreaSize.Width),
+						(General.GameAreaSize.Height - ((lastSpawnedEnemy.RealPosition.Y + (lastSpawnedEnemy.BoundingBox.Size.Height / 2)) - ourLevelRect.MinY))
+							* (CCDirector.SharedDirector.WinSize.Height / General.GameAreaSize.Height) + MyViewPort.Bounds.Height / 3);
+					break;
+				}
+			}
+			CCDelayTime delay = new CCDelayTime(initialDelay);
+			CNEaseSineOut ccTapThumbAction = new CNEaseSineOut(new CCMoveBy(1f, new CCPoint(0, -MyViewPort.Bounds.Height / 3)));
+			CCCallFuncN ccTapThumbPressAction = new CCCallFuncN(TapThumbAction);
+			var ccActionDelay = new CCDelayTime(0.75f);
+			var ccActionFadeOut = new CCFadeTo(0.5f, 0);
+			var ccResetTapAction = new CCCallFuncN(ResetTapThumbAction);
+			var tapSequence = new CCSequence(
+				delay, new CCRepeatForever(
+					new CCSequence(
+						new CCSpawn(ccFadeTo, ccTapThumbAction), ccTapThumbPressAction, ccActionDelay, ccActionFadeOut, ccResetTapAction
+						)
+					)
+				);
+			MyActionManager.AddAction(tapSequence, tapThumbSprite, false);
+			MyActionSprites.Add(tapThumbSprite);
+			IsTutorialAnimationRunning = true;
+		}
+
+		public void StopActiveTutorialAnimation()
+		{
+			StopActiveTutorialAnimation(-1);
+		}
+
+		public void StopActiveTutorialAnimation(int animationId = -1)
+		{
+			int stopped = 0;
+			foreach (CCSprite sprite in MyActionSprites)
+			{
+				if (animationId == -1 || sprite.Tag == animationId)
+				{
+					CCFadeTo ccFadeOut = new CCFadeTo(0.5f, 0);
+					CCCallFuncN ccRemoveAction = new CCCallFuncN(RemoveSpriteAction);
+					MyActionManager.AddAction(new CCSequence(ccFadeOut, ccRemoveAction), sprite, false);
+					sprite.Tag = -99;
+					stopped++;
+				}
+				else if (sprite.Tag == -99)
+				{
+					stopped++;
+				}
+			}
+			IsTutorialAnimationRunning = !(stopped == MyActionSprites.Count);
+		}
+
+		private void RemoveSpriteAction(CCNode item)
+		{
+			MyActionManager.RemoveAllActionsFromTarget(item);
+			MyActionSprites.Remove((CCSprite)item);
+			item.Cleanup();
+			return;
+		}
+
+		void TapThumbAction(CCNode item)
+		{
+			CCSprite thumbSprite = (CCSprite)item;
+			thumbSprite.DisplayFrame = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("Thumb_Pressed.png");
+			CCSprite tapThumbPressSprite = new CCSprite(CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("ThumbPress_0.png"));
+			tapThumbPressSprite.AnchorPoint = new CCPoint(0.5f, 0.5f);
+			tapThumbPressSprite.Position = item.Position + new CCPoint(ItemGap * DrawScale * (thumbSprite.FlipX ? -1 : 1), ItemGap * DrawScale);
+			MyActionSprites.Insert(0, tapThumbPressSprite);
+			CCAnimate ccAnimate = General.CreateAnimation("ThumbPress", 0.1f, 0, 4);
+			var ccRemoveAction = new CCCallFuncN(RemoveSpriteAction);
+			MyActionManager.AddAction(new CCSequence(ccAnimate, ccRemoveAction), tapThumbPressSprite, false);
+			return;
+		}
+
+		void ResetTapThumbAction(CCNode item)
+		{
+			item.PositionY += MyViewPort.Bounds.Height / 3;
+			((CCSprite)item).DisplayFrame = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("Thumb_Default.png");
+			return;
+		}
+
+		public void ClearTouches()
+		{
+			MyCurrentTouchList.Clear();
+			MyGestureList.Clear();
+		}
+
+		TouchLocation GetModifiedTouch(TouchLocation touch)
+		{
+			return touch;
+		}
+
+		public void InitTraditionalItems(bool scaleChanged = false)
+		{
+
+		}
+
+		public GamePadState GetGamePadState()
+		{
+			return default(GamePadState);
+		}
+
+		public string GetCustomizationData()
+		{
+			return string.Empty;
+		}
+
+		public void SetCustomizationData(string data)
+		{
+
+		}
+
+		private Rectangle CCRectToRectangle(CCRect rectangle)
+		{
+			return new Rectangle((int)rectangle.Origin.X, (int)rectangle.Origin.Y, (int)rectangle.Size.Width, (int)rectangle.Size.Height);
+		}
+	}
+}
