@@ -216,7 +216,7 @@ namespace SyteVik
 			CCPoint moveDiff = new CCPoint(moveX, moveY);
 			if (!omitBorders)
 			{
-				CollisionResult borderResult = LevelLayer.CheckBorderCollision(RealPosition, moveDiff, checkJump: false);
+				CollisionResult borderResult = LevelLayer.CheckBorderCollision(RealPosition, moveDiff, jumping: false);
 				if (borderResult.WillCollide)
 				{
 					RealPosition += borderResult.MinimumTranslationVector;
@@ -289,7 +289,7 @@ namespace SyteVik
 			return EnemyActions.Hit;
 		}
 
-		public virtual void AnimatePlayerHit(CNItemSpriteBase player, int energy, bool shouldFall, bool canBlock = true, bool shouldFlyOff = false, float flyOffRatio = 0f)
+		public virtual void AnimatePlayerHit(CNItemSpriteBase player, int energy, bool shouldFall = false, bool canBlock = true, bool shouldFlyOff = false, float flyOffRatio = 0f)
 		{
 			if (player is CNPlayerSprite && Settings.IsAIDecider())
 			{
@@ -331,10 +331,10 @@ namespace SyteVik
 					CCDelayTime delayDuration = new CCDelayTime(0.25f);
 					CCCallFunc animationCallback = new CCCallFunc(AnimateHitEnded);
 					CNPlaySound playFallSound = new CNPlaySound("BodyFall", Settings.PlaySound, -1.0f);
-					CCFiniteTimeAction animation = GetActionListFromDirection(Direction, true)[ItemAnimations.Fall];
+					CCFiniteTimeAction animation = (CCFiniteTimeAction)GetActionListFromDirection(Direction, true)[ItemAnimations.Fall];
 					if (shouldFlyOff)
 					{
-						CCFiniteTimeAction hitAnimation = GetActionListFromDirection(Direction, true)[ItemAnimations.Hit];
+						CCFiniteTimeAction hitAnimation = (CCFiniteTimeAction)GetActionListFromDirection(Direction, true)[ItemAnimations.Hit];
 						CCDelayTime fallDelayDuration = new CCDelayTime(flyOffRatio * hitAnimation.Duration);
 						RunAction(new CCSequence(hitAnimation, fallDelayDuration, playFallSound, animation, delayDuration, animationCallback));
 						if (flyOffRatio > 0)
@@ -363,7 +363,7 @@ namespace SyteVik
 				{
 					CCDelayTime delayDuration = new CCDelayTime(0.25f);
 					CCCallFunc animationCallback = new CCCallFunc(AnimateHitEnded);
-					CCFiniteTimeAction animation = GetActionListFromDirection(Direction, true)[ItemAnimations.Hit];
+					CCFiniteTimeAction animation = (CCFiniteTimeAction)GetActionListFromDirection(Direction, true)[ItemAnimations.Hit];
 					RunAction(new CCSequence(animation, delayDuration, animationCallback));
 					CurrentAction = EnemyActions.Hit;
 					if (shouldFlyOff)
@@ -656,7 +656,7 @@ namespace SyteVik
 							CCPoint moveDistance = CCPoint.Zero;
 							CCPoint throwDirection = playerSprite.RealPosition - RealPosition;
 							moveDistance += throwDirection / throwDirection.Length * time * General.SizeConstant / 2;
-							CollisionResult borderResult = LevelLayer.CheckBorderCollision(playerSprite.RealPosition, moveDistance, checkJump: false);
+							CollisionResult borderResult = LevelLayer.CheckBorderCollision(playerSprite.RealPosition, moveDistance, jumping: false);
 							if (borderResult.WillCollide)
 							{
 								playerSprite.UpdatePosition(borderResult.MinimumTranslationVector);
@@ -847,7 +847,7 @@ namespace SyteVik
 				return false;
 			}
 
-            if (General.GameType == GameType.DojoFight || General.GameType == GameType.LevelEndBossFight)
+            if (General.GameType == GameType.DojoFight || General.GameType == GameType.DojoFight)
 			{
 				// In fight mode incoming attack commands need to be processed before local execution.
 				if (eventData.No == (byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedPlayer ||
@@ -1191,7 +1191,7 @@ namespace SyteVik
 					processNextCommand = new CCCallFunc(ProcessCommands);
 				}
 			}
-			CCFiniteTimeAction animation = GetActionListFromDirection(Direction)[ItemAnimations.Stand];
+			CCFiniteTimeAction animation = (CCFiniteTimeAction)GetActionListFromDirection(Direction)[ItemAnimations.Stand];
 			CCSequence standUpSequence = new CCSequence(animation, processNextCommand);
 			RunAction(standUpSequence);
 			standUpSequence.Step(0);
@@ -1568,6 +1568,40 @@ namespace SyteVik
 			PNextTargetPaths.Clear();
 
 			base.Cleanup();
+		}
+
+		public new static class MultiPlayerDataCode
+		{
+			public const byte Attack = CNMultiPlayerData.AttackMove;
+			public const byte AttackCauseFall = CNMultiPlayerData.HitFallDown;
+			public const byte AttackEnergy = CNMultiPlayerData.Energy;
+			public const byte AttackMove = CNMultiPlayerData.AttackMovesItem;
+			public const byte AttackedEnemyId = CNMultiPlayerData.HitEnemyId;
+			public const byte AttackedPlayerNo = CNMultiPlayerData.HitPlayer;
+			public const byte BlockItem = CNMultiPlayerData.BlockMove;
+			public const byte CreationType = CNMultiPlayerData.ItemActionType;
+			public const byte DirectionChanged = CNMultiPlayerData.DirectionMove;
+			public const byte Fall = CNMultiPlayerData.ItemDeath;
+			public const byte Idle = CNMultiPlayerData.IdleMove;
+			public const byte ItemAttackedEnemy = CNMultiPlayerData.EnemyHitMove;
+			public const byte ItemAttackedPlayer = CNMultiPlayerData.HitPlayer;
+			public const byte ItemHeight = 181;
+			public const byte ItemId = CNMultiPlayerData.ItemId;
+			public const byte MessageNo = CNMultiPlayerData.MessageNo;
+			public const byte MultiPlayerCode = CNMultiPlayerData.ItemAction;
+			public const byte PlayerAction = CNMultiPlayerData.PlayerAction;
+			public const byte PlayerItemThrownHit = CNMultiPlayerData.ThrownItemHitMove;
+			public const byte PosX = CNMultiPlayerData.PositionX;
+			public const byte PosY = CNMultiPlayerData.PositionY;
+			public const byte ShouldBlock = CNMultiPlayerData.BlockState;
+			public const byte TargetPlayerAngle = CNMultiPlayerData.TargetAngle;
+			public const byte TargetPlayerNo = CNMultiPlayerData.TargetPlayer;
+			public const byte TargetPlayerPosX = CNMultiPlayerData.TargetX;
+			public const byte TargetPlayerPosY = CNMultiPlayerData.TargetY;
+			public const byte TargetPlayerRing = CNMultiPlayerData.TargetRingNo;
+			public const byte ThrownItemId = CNMultiPlayerData.ThrownItemId;
+			public const byte Walk = CNMultiPlayerData.WalkMove;
+			public const byte WalkDestination = CNMultiPlayerData.WalkDestination;
 		}
 	}
 }

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using Cocos2D;
 using CocosDenshion;
-using Color = Microsoft.Xna.Framework.Graphics.Color;
+using Color = Microsoft.Xna.Framework.Color;
 using Vector2 = Microsoft.Xna.Framework.Vector2;
 using Rectangle = Microsoft.Xna.Framework.Rectangle;
 
@@ -476,7 +475,7 @@ namespace SyteVik
             MyMPData.Clear();
         }
 
-        void HitLevelItemToPlayer(CNPlayerSprite player, CCPoint position, int energy, bool shouldFall)
+        void HitLevelItemToPlayer(CNPlayerSprite player, CCPoint position, int energy, bool shouldFall = true)
         {
             PlayerActions hitResult = player.CheckEnemyHit();
             if (hitResult == PlayerActions.Hit)
@@ -506,7 +505,7 @@ namespace SyteVik
             }
         }
 
-        void HitLevelItemToEnemy(CNEnemySpriteBase enemy, CCPoint position, int energy, bool shouldFall, float flyOffRatio = 0.0f)
+        void HitLevelItemToEnemy(CNEnemySpriteBase enemy, CCPoint position, int energy, bool shouldFall = true, float flyOffRatio = 0.0f)
         {
             CCPoint anOffset = position - enemy.RealPosition;
             enemy.Direction = enemy.GetDirectionFromRatio(anOffset.X, anOffset.Y, false);
@@ -567,7 +566,7 @@ namespace SyteVik
             {
                 Settings.HighScores[General.GameType] = highScore;
                 Settings.SaveSettings();
-                if (General.GameType == GameTypes.Main)
+                if (General.GameType == GameType.Main)
                 {
                     CNOnlineManager.SetLeaderboardScore(General.OnlineItemIds[OnlineItems.MainLeaderBoard], highScore);
                 }

@@ -2,19 +2,14 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Text;
-using Android.OS;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
-using Android.Content;
-using AndroidX.Core.Graphics;
-using Java.IO;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using GooglePlay.Services.Helpers;
 using SlashYourWay;
 using Xamarin.Essentials;
-using Android.Widget;
 
 namespace SyteVik
 {

@@ -50,7 +50,7 @@ namespace SyteVik
             }
           }
         }
-        else if (General.GameType == GameType.Fight)
+        else if (General.GameType == GameType.DojoFight)
         {
           if (eventData.Data.ContainsKey((byte)ByteKeys.Action))
           {
@@ -172,7 +172,7 @@ namespace SyteVik
                 CCSimpleAudioEngine.SharedEngine.StopEffect(MyChargeAttackLoopSoundId);
                 MyChargeAttackLoopSoundId = -1;
               }
-              if (General.GameType == GameType.Fight)
+              if (General.GameType == GameType.DojoFight)
               {
                 NextAttack = (int)eventData.Data[(byte)ByteKeys.NextAttack];
                 if (NextAttack > 1)

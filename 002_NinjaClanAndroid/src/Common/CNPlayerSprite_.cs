@@ -445,7 +445,7 @@ namespace SyteVik
       CCAnimate endAction = CreateAnimation(PlayerTypePrefix + "_LightsOut", 0.075f, 6, 12);
       CCHide hideAction = new CCHide();
       CCDelayTime delayAction = new CCDelayTime(0.25f);
-      CCMoveBy moveAction = new CNMoveBy(0, new CCPoint(0, -6), LevelLayer, true);
+      CNMoveBy moveAction = new CNMoveBy(0, new CCPoint(0, -6), LevelLayer, true);
       CCShow showAction = new CCShow();
       CCAnimate edgeclimbAction = CreateAnimation(PlayerTypePrefix + "_EdgeClimb", 0.15f, 0, 3);
 
@@ -469,7 +469,7 @@ namespace SyteVik
       CCSpeed walk = (CCSpeed) GetActionListFromDirection(Direction, true)[ItemAnimations.Walk];
       walk.Speed = 0.5f;
       
-      CCMoveBy walkAction = new CNMoveBy(moveAmount.Length / MoveSpeed / walk.Speed, moveAmount, LevelLayer, true);
+      CNMoveBy walkAction = new CNMoveBy(moveAmount.Length / MoveSpeed / walk.Speed, moveAmount, LevelLayer, true);
       CNPause pause = new CNPause();
       CCCallFuncND hitItem = new CCCallFuncND(ActionEnded, ItemAnimations.Hit);
 

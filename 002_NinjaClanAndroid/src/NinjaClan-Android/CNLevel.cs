@@ -7,10 +7,7 @@ using CocosDenshion;
 
 using Microsoft.Xna.Framework.Graphics;
 
-using Java.Lang;
 
-using Xamarin.Facebook;
-using Xamarin.Facebook.Login;
 
 using SyteVik.PathFinding;
 
@@ -27,7 +24,7 @@ namespace SyteVik
 
             foreach (CNPlayerSprite c in AI.Players)
             {
-                if (c.PlayerManager == Managers.Player)
+                if (c.PlayerManager == PlayerManagers.Player)
                 {
                     if ((c.PlayerIndex == General.KeyboardPlayerIndex))
                     {

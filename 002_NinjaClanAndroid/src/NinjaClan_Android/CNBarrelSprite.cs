@@ -361,8 +361,8 @@ namespace SyteVik
                     bool intersects = false;
                     switch (General.GameType)
                     {
-                        case GameType.DeathRun:
-                        case GameType.Survival:
+                        case GameType.BridgeRunner:
+                        case GameType.RockAvoid:
                             if (player.BoundingBox.IntersectsRect(this.BoundingBox))
                             {
                                 intersects = true;

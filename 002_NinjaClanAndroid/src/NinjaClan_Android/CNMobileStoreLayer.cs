@@ -304,7 +304,7 @@ namespace SyteVik
                                         MyMinusButtons.Add(tempMinusButton);
                                         var tempProgressSprite = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("Mobile_Store_AttributeSection_GreyedOut.png");
                                         var tempProgressX = tempMinusButton.ContentSize.Width - General.MobileButtonSpace / 2;
-                                        CNLabelBMFont tempLabel = new CNLabelBMFont(tempDoc.ReaderNode.GetAttribute("Name").Value, "KeysFont.fnt");
+                                        CCLabelBMFont tempLabel = new CCLabelBMFont(tempDoc.ReaderNode.GetAttribute("Name").Value, "KeysFont.fnt");
                                         tempLabel.IsAntialiased = false;
                                         tempLabel.Scale = 0.5f;
                                         tempLabel.AnchorPoint = new CCPoint(0, 0);

@@ -683,9 +683,9 @@ namespace SyteVik
 				{
 					CCSimpleAudioEngine.SharedEngine.StopEffect(spikeState.SoundId);
 				}
-				CCDelayTime delayAction = new CCDelayTime((float)random.NextDouble());
+				CCDelayTime endDelayAction = new CCDelayTime((float)random.NextDouble());
 				CCCallFunc callAction = new CCCallFunc(EndSpikeAnimation);
-				RunAction(new CCSequence(delayAction, callAction));
+				RunAction(new CCSequence(endDelayAction, callAction));
 				return;
 			}
 

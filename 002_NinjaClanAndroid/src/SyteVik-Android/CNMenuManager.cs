@@ -6,8 +6,6 @@ using CocosDenshion;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace SyteVik
 {

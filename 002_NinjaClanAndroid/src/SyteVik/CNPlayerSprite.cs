@@ -128,7 +128,7 @@ namespace SyteVik
             }
             set
             {
-                if (General.GameType != GameTypes.None && value < 0)
+                if (General.GameType != GameType.None && value < 0)
                 {
                     if (MyLifeCount > 0)
                     {
@@ -152,7 +152,7 @@ namespace SyteVik
                     base.Energy = value;
                 }
 
-                if (General.GameType != GameTypes.None)
+                if (General.GameType != GameType.None)
                 {
                     UpdateEnergyBar();
                 }

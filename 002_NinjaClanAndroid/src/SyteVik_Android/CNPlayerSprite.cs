@@ -3,10 +3,6 @@ using System;
 using System.Globalization;
 using System.Xml.Linq;
 
-using Microsoft.AppCenter.Analytics;
-using Xamarin.Essentials;
-using Android.Content;
-using Android.App;
 
 namespace SyteVik
 {
@@ -390,7 +386,7 @@ namespace SyteVik
 
         private void UpdateChargeAttackMeter()
         {
-            if (General.GameType != GameTypes.Mission)
+            if (General.GameType != GameType.Main)
                 return;
 
             if (MyChargeAttackCountDown < 1)
@@ -461,7 +457,7 @@ namespace SyteVik
                 UpdateScoreLabel();
             }
 
-            if (General.GameType == GameTypes.Mission)
+            if (General.GameType == GameType.Main)
             {
                 StopAllActions();
                 RunAction(GetActionListFromDirection(Direction)[ItemAnimations.Collect]);

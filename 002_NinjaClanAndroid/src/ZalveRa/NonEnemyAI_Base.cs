@@ -42,7 +42,7 @@ namespace SyteVik
                 {
                     GameType gameType = General.GameType;
 
-                    if (gameType == GameType.Story || gameType == GameType.DojoFight)
+                    if (gameType == GameType.Main || gameType == GameType.DojoFight)
                     {
                         PlayerAIData data = MyPlayerDatas[member.PlayerIndex];
 
@@ -120,7 +120,7 @@ namespace SyteVik
                                         leftstick.IsDown = false;
                                         leftstick.Magnitude = 0.0f;
 
-                                        if (General.GameType == GameType.Story && MyRandom.Next(100) > 98)
+                                        if (General.GameType == GameType.Main && MyRandom.Next(100) > 98)
                                             rightstick.Direction = direction;
                                         else
                                             leftstick.Direction = direction;
@@ -228,7 +228,7 @@ namespace SyteVik
                                             leftstick.IsDown = false;
                                             leftstick.Magnitude = 0.0f;
 
-                                            if (General.GameType == GameType.Story && MyRandom.Next(100) > 98)
+                                            if (General.GameType == GameType.Main && MyRandom.Next(100) > 98)
                                                 rightstick.Direction = direction;
                                             else
                                                 leftstick.Direction = direction;
@@ -254,7 +254,7 @@ namespace SyteVik
                                             if (validX && validY)
                                                 member.RealPosition = target;
 
-                                            if (General.GameType != GameType.Story || MyRandom.Next(100) <= 98)
+                                            if (General.GameType != GameType.Main || MyRandom.Next(100) <= 98)
                                                 continue;
 
                                             member.ProcessGamePadButtonUpdate(
@@ -532,7 +532,7 @@ namespace SyteVik
             {
                 foreach (CNRatSprite member in Members)
                 {
-                    if (member.CurrentAnimation == NonEnemyAnimations.Idle)
+                    if (member.CurrentAnimation == ItemAnimations.Idle)
                     {
                         member.ProceedWithAnimation();
                     }

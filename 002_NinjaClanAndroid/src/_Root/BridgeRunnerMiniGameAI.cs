@@ -1002,7 +1002,7 @@ namespace SyteVik
         {
             foreach (CNPlayerSprite p in AI.Players)
             {
-                if ((p.PlayerManager == PlayerManager.Player) && (p.Opacity == 255))
+                if ((p.PlayerManager == PlayerManagers.Player) && (p.Opacity == 255))
                 {
                     foreach (CNSprite s in MyPlayerObstacles[p])
                     {
@@ -1046,7 +1046,7 @@ namespace SyteVik
             CCCallFuncN stopSlip = new CCCallFuncN(SetPlayerStateToWalk);
             player.RunAction(new CCSequence(delay, stopSlip));
 
-            if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManager.Player))
+            if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManagers.Player))
             {
                 MyMultiplayerData.Add((byte)33, player.MultiPlayerNo);
                 MyMultiplayerData.Add((byte)154, duration);
@@ -1067,7 +1067,7 @@ namespace SyteVik
             player.Energy = ((energyReduce > player.Energy) && (player.GetPlayerLifeCount() == 0)) ? 0 : player.Energy - energyReduce;
             player.AnimateAttackHitUI();
 
-            if ((player.PlayerManager == PlayerManager.Player) && (Settings.VibrateGamePad))
+            if ((player.PlayerManager == PlayerManagers.Player) && (Settings.VibrateGamePad))
             {
                 player.VibrateGamePad(0.5f, 0.5f, 0.25f);
             }
@@ -1109,7 +1109,7 @@ namespace SyteVik
                 CCSimpleAudioEngine.SharedEngine.PlayEffect("PunchHit2");
             }
 
-            if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManager.Player))
+            if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManagers.Player))
             {
                 MyMultiplayerData.Add((byte)33, player.MultiPlayerNo);
                 MyMultiplayerData.Add((byte)37, position.X);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Cocos2D;
 using SyteVik;
-using ExitGames.Client.Photon;
 using CocosDenshion;
 
 namespace SyteVik

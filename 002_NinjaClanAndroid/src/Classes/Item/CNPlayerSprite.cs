@@ -1,6 +1,5 @@
 using Cocos2D;
 using CocosDenshion;
-using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework.Input;
 using System;
 using System.Linq;
@@ -398,7 +397,7 @@ namespace SyteVik
 						CCRect aCliffJumpMaxRect = LevelLayer.GetVisibleScreenRect();
 						
 						// Only allow movement after everyone is ready
-						if (aCliffJumpAI.State >= CliffJumpMiniGameAI.CliffJumpMiniGameState.AllCountDownEnded && CanContinueCliffJump())
+						if (aCliffJumpAI.State >= CliffJumpMiniGameState.Playing && CanContinueCliffJump())
 						{
 							if (!Settings.IsLocalPlay() && MyLastMultiplayerWalkRatio.X != MoveRatio.X && PlayerManager == PlayerManagers.Local)
 							{

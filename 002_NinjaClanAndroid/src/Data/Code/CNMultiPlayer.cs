@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Photon.Realtime;
-using ClanM;
 
 namespace SyteVik
 {
@@ -139,7 +138,7 @@ namespace SyteVik
 
       Hashtable expectedRoomProperties = new Hashtable();
       expectedRoomProperties.Add("GT", (int)General.GameType);
-      if (General.GameType == GameType.Campaign)
+      if (General.GameType == GameType.Main)
       {
         expectedRoomProperties.Add("CT", (int)Settings.CampaignType);
         expectedRoomProperties.Add("LN", Settings.LastLevelNo);
@@ -168,7 +167,7 @@ namespace SyteVik
 
       Hashtable customRoomProperties = new Hashtable();
       customRoomProperties.Add("GT", (int)General.GameType);
-      if (General.GameType == GameType.Campaign)
+      if (General.GameType == GameType.Main)
       {
         customRoomProperties.Add("CT", (int)Settings.CampaignType);
         customRoomProperties.Add("LN", Settings.LastLevelNo);
@@ -176,7 +175,7 @@ namespace SyteVik
       }
       options.CustomRoomProperties = customRoomProperties;
 
-      if (General.GameType == GameType.Campaign)
+      if (General.GameType == GameType.Main)
         options.CustomRoomPropertiesForLobby = new string[] { "GT", "CT", "LN", "SN" };
       else
         options.CustomRoomPropertiesForLobby = new string[] { "GT" };
@@ -193,7 +192,7 @@ namespace SyteVik
 
     #region - Data Functions -
 
-    public static void SendData(bool reliable, Hashtable data, byte eventCode, bool sendAll)
+    public static void SendData(bool reliable, Hashtable data, byte eventCode, bool sendAll = false)
     {
       RaiseEventOptions options = new RaiseEventOptions();
       options.Receivers = sendAll ? ReceiverGroup.All : ReceiverGroup.Others;
@@ -253,5 +252,37 @@ namespace SyteVik
     }
 
     #endregion
+
+    public const byte CurrentScore = CNMultiPlayerData.CurrentScore;
+    public const byte Data1 = CNMultiPlayerData.TargetPlayer;
+    public const byte Data2 = CNMultiPlayerData.ItemNo;
+    public const byte Data7 = CNMultiPlayerData.CliffJumpItem;
+    public const byte DataAction = CNMultiPlayerData.MiniGameActionType;
+    public const byte Energy = CNMultiPlayerData.Energy;
+    public const byte ExtraEnemy = CNMultiPlayerData.ExtraEnemy;
+    public const byte ItemEventKey = CNMultiPlayerData.ItemActionType;
+    public const byte ItemEventMove = CNMultiPlayerData.ItemAction;
+    public const byte ItemIdCounter = CNMultiPlayerData.ItemId;
+    public const byte LevelEvent = CNMultiPlayerData.LevelAction;
+    public const byte LifeCount = CNMultiPlayerData.CurrentLife;
+    public const byte MeaninglessData = CNMultiPlayerData.Dummy;
+    public const byte MiniGameEventRandomKey = CNMultiPlayerData.MiniGameAction;
+    public const byte PlayerBurstsList = CNMultiPlayerData.PlayerBurstScrollPoints;
+    public const byte ReadyForLevelData = CNMultiPlayerData.InGameReadySignal;
+    public const byte ScrollPointCompleted = CNMultiPlayerData.ScrollPositionInPoint;
+    public const byte ScrollPointEventCompleted = CNMultiPlayerData.ProcessScrollPosition;
+    public const byte ScrollPointEventCreateItem = CNMultiPlayerData.CreateCollectible;
+    public const byte ScrollPointIndex = CNMultiPlayerData.ItemNo;
+    public const byte ScrollPointItemDirection = CNMultiPlayerData.ItemId;
+    public const byte ScrollPointItemIdCounter = CNMultiPlayerData.ItemId;
+    public const byte ScrollPointItemType = CNMultiPlayerData.CollectibleValue;
+    public const byte ScrollPointLockedPosition = CNMultiPlayerData.ShowSmoke;
+    public const byte ScrollPointMagicToolWaitTime = CNMultiPlayerData.Duration;
+    public const byte ScrollPointScrollPositionX = CNMultiPlayerData.PositionX;
+    public const byte ScrollPointScrollPositionY = CNMultiPlayerData.PositionY;
+    public const byte ScrollPointWaitTime = CNMultiPlayerData.Delay;
+    public const byte SpecialAttackLevel = 180;
+    public const byte StartPlayingData = CNMultiPlayerData.InGameStartSignal;
+    public const byte ThrowItemCount = CNMultiPlayerData.ThrowItemCount;
   }
 }

@@ -86,12 +86,12 @@ namespace SyteVik
                     {
                         if (item.TargetPlayer != null)
                         {
-                            this.AI.PlayerAIStates[item.TargetPlayer].CurrentEnemyCount--;
+                            AI.PlayerAIStates[item.TargetPlayer].CurrentEnemyCount--;
                         }
 
                         if (Settings.IsAIDecider())
                         {
-                            this.AI.CheckPlayerEnemies();
+                            AI.CheckPlayerEnemies();
                         }
 
                         this.Members.Remove(item);
@@ -163,7 +163,7 @@ namespace SyteVik
                         {
                             if (Settings.IsAIDecider())
                             {
-                                this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
+                                AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
                             }
 
                             if (enemy.CurrentAction == EnemyActions.Walk)
@@ -176,15 +176,15 @@ namespace SyteVik
 
                         if (newPosition != enemy.TargetLastPosition)
                         {
-                            var path = this.AI.PathFinding.calculatePath(enemy.RealPosition, newPosition, this.MyLevelLayer.GetVisibleScreenRect());
+                            var path = AI.PathFinding.calculatePath(enemy.RealPosition, newPosition, this.MyLevelLayer.GetVisibleScreenRect());
 
-                            enemy.TargetPosition = path.Count > 1 ? this.AI.PathFinding.walkgraph.nodes[path[1]].pos : newPosition;
+                            enemy.TargetPosition = path.Count > 1 ? AI.PathFinding.walkgraph.nodes[path[1]].pos : newPosition;
                             enemy.TargetLastPosition = newPosition;
                             enemy.NextTargetPaths.Clear();
 
                             for (var i = 2; i < path.Count - 1; i++)
                             {
-                                enemy.NextTargetPaths.Add(this.AI.PathFinding.walkgraph.nodes[path[i]].pos);
+                                enemy.NextTargetPaths.Add(AI.PathFinding.walkgraph.nodes[path[i]].pos);
                             }
                         }
 
@@ -210,7 +210,7 @@ namespace SyteVik
 
                         enemy.CalculateCurrentAngle();
 
-                        if (General.GameType == GameType.Normal)
+                        if (General.GameType == GameType.Main)
                         {
                             if (enemy.CurrentAction == EnemyActions.Walk && (enemy.CurrentAngle > enemy.TargetAngle + MyRotationAngleMargin || enemy.CurrentAngle < enemy.TargetAngle - MyRotationAngleMargin))
                             {
@@ -239,7 +239,7 @@ namespace SyteVik
 
                                 if (enemy.NextTargetPaths.Count == 0 && Settings.IsAIDecider() && enemy.TargetRingNo == 1 && playerDistance <= distanceToTarget * 2.5f && random.Next(100) > 95f + 2f * Settings.DifficultyRatio)
                                 {
-                                    this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
+                                    AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
                                 }
 
                                 break;
@@ -250,7 +250,7 @@ namespace SyteVik
 
                             if (random.Next(100) > 60f + Settings.DifficultyRatio * 15f)
                             {
-                                this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
+                                AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
                                 break;
                             }
                             else if (enemy.CurrentAction != EnemyActions.Idle)
@@ -280,11 +280,11 @@ namespace SyteVik
 
                         if (Settings.IsAIDecider() && enemy.NextActionCounter == 0 && enemy.TargetRingNo == 1 && playerDistance <= distanceToTarget * 2.5f && random.Next(100) > 40f + 20f * Settings.DifficultyRatio)
                         {
-                            this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
+                            AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
                         }
                         else if (Settings.IsAIDecider() && random.Next(100) > 95)
                         {
-                            this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
+                            AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
 
                             if (playerDistance > distanceToTarget && enemy.WalkDestination == WalkDestinations.Away)
                             {
@@ -319,7 +319,7 @@ namespace SyteVik
 
                     if (Settings.IsAIDecider())
                     {
-                        this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCurrentlyAttack.Add(enemy);
+                        AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCurrentlyAttack.Add(enemy);
                     }
 
                     break;
@@ -327,7 +327,7 @@ namespace SyteVik
 
             if (enemy.CurrentAction != EnemyActions.Death)
             {
-                this.AI.PlayerAIStates[enemy.TargetPlayer].EnemyTargetRings[enemy.TargetRingNo].Add(enemy);
+                AI.PlayerAIStates[enemy.TargetPlayer].EnemyTargetRings[enemy.TargetRingNo].Add(enemy);
             }
         }
 
@@ -457,9 +457,9 @@ namespace SyteVik
                     var minDistance = float.MaxValue;
                     var findPos = CCPoint.Zero;
 
-                    for (var i = 0; i < this.AI.PathFinding.mainwalkgraph.nodes.Count; i++)
+                    for (var i = 0; i < AI.PathFinding.mainwalkgraph.nodes.Count; i++)
                     {
-                        var node = this.AI.PathFinding.mainwalkgraph.nodes[i];
+                        var node = AI.PathFinding.mainwalkgraph.nodes[i];
 
                         if (screenRect.ContainsPoint(node.pos))
                         {
@@ -508,24 +508,24 @@ namespace SyteVik
 
         public void SetEnemyTarget(CNEnemySpriteBase enemy, CCFastRandom random)
         {
-            if (this.AI.Players.Count == 0)
+            if (AI.Players.Count == 0)
             {
                 return;
             }
-            else if (this.AI.Players.Count <= 1)
+            else if (AI.Players.Count <= 1)
             {
-                this.AddTargetToEnemy(enemy, this.AI.Players[0], random);
+                this.AddTargetToEnemy(enemy, AI.Players[0], random);
 
                 return;
             }
 
-            var enemyPerPlayer = (int)Math.Ceiling((double)this.AI.GetEnemyCount(false) / (double)this.AI.Players.Count);
+            var enemyPerPlayer = (int)Math.Ceiling((double)AI.GetEnemyCount(false) / (double)AI.Players.Count);
             var players = new List<CNPlayerSprite>();
             var distances = new List<float>();
 
-            for (var i = 0; i < this.AI.Players.Count; i++)
+            for (var i = 0; i < AI.Players.Count; i++)
             {
-                var player = this.AI.Players[i];
+                var player = AI.Players[i];
 
                 if (player.CurrentPlayerAction != PlayerActions.Death)
                 {
@@ -561,12 +561,12 @@ namespace SyteVik
 
                 if (player.CurrentPlayerAction != PlayerActions.Death)
                 {
-                    if (this.AI.PlayerAIStates[player].CurrentEnemyCount < enemyPerPlayer)
+                    if (AI.PlayerAIStates[player].CurrentEnemyCount < enemyPerPlayer)
                     {
                         this.AddTargetToEnemy(enemy, player, random);
                         return;
                     }
-                    else if ((leastEnemyPlayer == null) || (this.AI.PlayerAIStates[player].CurrentEnemyCount < this.AI.PlayerAIStates[leastEnemyPlayer].CurrentEnemyCount))
+                    else if ((leastEnemyPlayer == null) || (AI.PlayerAIStates[player].CurrentEnemyCount < AI.PlayerAIStates[leastEnemyPlayer].CurrentEnemyCount))
                     {
                         leastEnemyPlayer = player;
                     }
@@ -590,7 +590,7 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay())
             {
-                this.AI.SendWalkMoveDataToEnemy(enemy);
+                AI.SendWalkMoveDataToEnemy(enemy);
             }
         }
     }

@@ -49,7 +49,7 @@ namespace SyteVik
                             var isThereOpponent = false;
                             var opponentPosition = CCPoint.Zero;
 
-                            foreach (var player in this.AI.Players)
+                            foreach (var player in AI.Players)
                             {
                                 if ((player.CurrentPlayerAction == PlayerActions.Attack || player.CurrentPlayerAction == PlayerActions.JumpAttack) && CCPoint.Distance(player.RealPosition, enemy.RealPosition) < enemy.ContentSize.Height && enemy.CheckOpponentInFacingDirection(enemy.RealPosition, player.RealPosition))
                                 {

@@ -30,7 +30,7 @@ namespace SyteVik
                         {
                             var isThereOpponent = false;
 
-                            foreach (var player in this.AI.Players)
+                            foreach (var player in AI.Players)
                             {
                                 if ((player.CurrentPlayerAction == PlayerActions.Attack || player.CurrentPlayerAction == PlayerActions.JumpAttack) && CCPoint.Distance(player.RealPosition, enemy.RealPosition) < enemy.ContentSize.Height && enemy.CheckOpponentInFacingDirection(enemy.RealPosition, player.RealPosition))
                                 {
@@ -57,7 +57,7 @@ namespace SyteVik
 
                             if (evilMaster.EnemyWaveCounter <= 0f)
                             {
-                                if ((this.AI.GetEnemyCount(true) <= (1 + this.AI.Players.Count + (Settings.ExtraEnemy ? 1 : 0))) || (random.Next(100) > (85f + Settings.DifficultyRatio * 5)))
+                                if ((AI.GetEnemyCount(true) <= (1 + AI.Players.Count + (Settings.ExtraEnemy ? 1 : 0))) || (random.Next(100) > (85f + Settings.DifficultyRatio * 5)))
                                 {
                                     evilMaster.PrepareEnemyWave();
                                 }
@@ -98,15 +98,15 @@ namespace SyteVik
 
                         if (newPosition != enemy.TargetLastPosition)
                         {
-                            var path = this.AI.PathFinding.calculatePath(enemy.RealPosition, newPosition, this.MyLevelLayer.GetVisibleScreenRect());
+                            var path = AI.PathFinding.calculatePath(enemy.RealPosition, newPosition, this.MyLevelLayer.GetVisibleScreenRect());
 
-                            enemy.TargetPosition = path.Count > 1 ? this.AI.PathFinding.walkgraph.nodes[path[1]].pos : newPosition;
+                            enemy.TargetPosition = path.Count > 1 ? AI.PathFinding.walkgraph.nodes[path[1]].pos : newPosition;
                             enemy.TargetLastPosition = newPosition;
                             enemy.NextTargetPaths.Clear();
 
                             for (var i = 2; i < path.Count - 1; i++)
                             {
-                                enemy.NextTargetPaths.Add(this.AI.PathFinding.walkgraph.nodes[path[i]].pos);
+                                enemy.NextTargetPaths.Add(AI.PathFinding.walkgraph.nodes[path[i]].pos);
                             }
                         }
 
@@ -158,7 +158,7 @@ namespace SyteVik
                             if (enemy.NextTargetPaths.Count == 0 && Settings.IsAIDecider() && enemy.TargetRingNo == 1 && random.Next(100) > 95f + 2f * Settings.DifficultyRatio)
                             {
                                 evilMaster.AttackItem();
-                                this.AI.PlayerAIStates[evilMaster.TargetPlayer].EnemiesCurrentlyAttack.Add(evilMaster);
+                                AI.PlayerAIStates[evilMaster.TargetPlayer].EnemiesCurrentlyAttack.Add(evilMaster);
                             }
                         }
                         else
@@ -182,11 +182,11 @@ namespace SyteVik
 
                             if (Settings.IsAIDecider() && enemy.NextActionCounter == 0 && enemy.TargetRingNo == 1 && random.Next(100) > 60f + 15f * Settings.DifficultyRatio)
                             {
-                                this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
+                                AI.PlayerAIStates[enemy.TargetPlayer].EnemiesCanAttack.Add(enemy);
                             }
                             else if (Settings.IsAIDecider() && random.Next(100) > 97)
                             {
-                                this.AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
+                                AI.PlayerAIStates[enemy.TargetPlayer].EnemiesToChangeTargetAngle.Add(enemy);
 
                                 if (playerDistance > distanceToTarget && enemy.WalkDestination == WalkDestinations.Away)
                                 {
@@ -219,7 +219,7 @@ namespace SyteVik
 
                 case EnemyActions.Attack:
                     enemy.UpdateAttackState(time);
-                    this.AI.PlayerAIStates[evilMaster.TargetPlayer].EnemiesCurrentlyAttack.Add(evilMaster);
+                    AI.PlayerAIStates[evilMaster.TargetPlayer].EnemiesCurrentlyAttack.Add(evilMaster);
 
                     break;
 
@@ -229,7 +229,7 @@ namespace SyteVik
                 case EnemyActions.Custom1:
                     if (Settings.IsAIDecider())
                     {
-                        var playerCount = this.AI.GetEnemyCount(false);
+                        var playerCount = AI.GetEnemyCount(false);
 
                         if (!this.MyLevelLayer.PauseScroll && this.MyLastEnemyCount > playerCount && playerCount == 1)
                         {

@@ -1,7 +1,6 @@
 using Cocos2D;
 using System.Linq;
 using SyteVik.PathFinding;
-using SyteVik.NetLib;
 
 namespace SyteVik
 {
@@ -94,7 +93,7 @@ namespace SyteVik
                         giantDragon.TargetAngle);
 
                     // Check if it goes outside border
-                    BorderCollisionDetail borderDetail =
+                    CollisionResult borderDetail =
                         MyLevelLayer.CheckBorderCollision (targetPos,
                         CCPoint.Zero, false, true);
 

@@ -2,7 +2,6 @@ using Cocos2D;
 using System;
 using System.Linq;
 using SyteVik.PathFinding;
-using SyteVik.NetLib;
 
 namespace SyteVik
 {
@@ -123,7 +122,7 @@ namespace SyteVik
                         enemy.TargetAngle);
 
                 // Check if it goes outside border
-                    BorderCollisionDetail borderDetail =
+                    CollisionResult borderDetail =
                         MyLevelLayer.CheckBorderCollision (targetPos,
                         CCPoint.Zero, false, true);
 

@@ -1,4 +1,3 @@
-using SyteVik.Levels;
 
 namespace SyteVik
 {

@@ -3,8 +3,6 @@ using Cocos2D;
 
 namespace SyteVik
 {
-    using Levels;
-    using SaveData;
 
     /// <summary>
     /// Class responsible of controlling midboss samurai AI

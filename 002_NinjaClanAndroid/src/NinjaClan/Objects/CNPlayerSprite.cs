@@ -8,7 +8,7 @@ namespace SyteVik
 {
     public partial class CNPlayerSprite : CNItemSpriteBase
     {
-        public void WalkPlayer(float moveX, float moveY, float moveSpeedRatio, bool omitBorders = false, bool reverse = false, bool discardDirection = false)
+        public void WalkPlayer(float moveX, float moveY, float moveSpeedRatio = 1, bool omitBorders = false, bool reverse = false, bool discardDirection = false)
         {
             if (!GetPlayerActionAvailability(PlayerActions.Walk))
             {
@@ -374,7 +374,7 @@ namespace SyteVik
                                     {
                                         if (MyJumpTimer != -1f)
                                         {
-                                            CNEnemySpriteBase mpitem = AI.GetMultiPlayerItem(MyAirAttackEnemyId);
+                                            CNEnemySpriteBase mpitem = AI.GetMultiPlayerItem(MyAirAttackEnemyId) as CNEnemySpriteBase;
                                             if (hitItems > 1 || mpitem == null || mpitem.Energy <= 0)
                                             {
                                                 PlayerAnimation = ItemAnimations.Attack1;

@@ -353,7 +353,7 @@ namespace SyteVik
 			}
 		}
 
-        public static void PausePlayers(bool pause, bool idle = false)
+        public static void PausePlayers(bool pause = true, bool idle = false)
         {
             foreach (var player in Players)
             {

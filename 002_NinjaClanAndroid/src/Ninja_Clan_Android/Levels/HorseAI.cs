@@ -2,7 +2,6 @@ using System.Linq;
 using Cocos2D;
 using SyteVik;
 using SyteVik.PathFinding;
-using SyteVik.Levels;
 
 namespace SyteVik
 {
@@ -57,7 +56,7 @@ namespace SyteVik
                         enemy.TargetAngle);
 
                     // Check if it goes outside border
-                    BorderCollisionDetail borderDetail =
+                    CollisionResult borderDetail =
                         MyLevelLayer.CheckBorderCollision (targetPos,
                         CCPoint.Zero, false,
                         enemy is CNLevelEndBossBase);

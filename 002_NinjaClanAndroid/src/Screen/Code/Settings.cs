@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Globalization;
-using ClanM;
 
 namespace SyteVik
 {
@@ -369,5 +368,10 @@ namespace SyteVik
     }
 
     #endregion
+
+    public const byte MultiPlayerCreatedCliffJumpItem = CNMultiPlayerData.CliffJumpItem;
+    public const byte MultiPlayerInteractCliffJumpItem = CNMultiPlayerData.CliffJumpItemInteraction;
+    public const byte MultiPlayerPlayerHitByCliffJumpFire = CNMultiPlayerData.CliffJumpPlayerHit;
+    public const byte MultiPlayerStopCliffJump = CNMultiPlayerData.CliffJumpPlayerFinished;
   }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using ClanM;
 
 namespace SyteVik
 {
@@ -46,7 +45,7 @@ namespace SyteVik
         else if (ci.Name.Contains("fr-")) Settings.Language = Languages.French;
         else if (ci.Name.Contains("it-")) Settings.Language = Languages.Italian;
         else if (ci.Name.Contains("es-")) Settings.Language = Languages.Spanish;
-        else if (ci.Name.Contains("pt-")) Settings.Language = Languages.Portugese;
+        else if (ci.Name.Contains("pt-")) Settings.Language = Languages.Portuguese;
         else if (ci.Name.Contains("tr-")) Settings.Language = Languages.Turkish;
         else if (ci.Name.Contains("ja-")) Settings.Language = Languages.Japanese;
         else if (ci.Name.Contains("zh-")) Settings.Language = Languages.Chinese;

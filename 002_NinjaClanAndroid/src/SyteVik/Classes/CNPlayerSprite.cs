@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CocosDenshion;
 using Cocos2D;
-using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
@@ -567,7 +566,7 @@ namespace SyteVik
 
             CheckAndRemoveRope();
 
-            if (Settings.GameMode >= GameModes.MultiPlayerLocal && General.GameType == GameType.Campaign)
+            if (Settings.GameMode >= GameModes.MultiPlayerLocal && General.GameType == GameType.Main)
             {
                 MultiPlayerEventDatas.Clear();
             }

@@ -30,7 +30,7 @@ namespace SyteVik
             AI.Members.Add(new TouchPlayerAI(AI.Players[0].LevelLayer));
 
             string levelXmlContent = string.Empty;
-            if (General.GameType == GameType.Campaign)
+            if (General.GameType == GameType.Main)
             {
                 levelXmlContent = General.ReadAllFileText(General.GetContentPath() + "Content/Levels/Level" + levelNo.ToString() + "-" + sectionNo.ToString() + ".xml");
                 levelXmlContent = General.XORDecrypt(levelXmlContent, General.SortString("Level" + levelNo.ToString() + sectionNo.ToString()));
@@ -81,7 +81,7 @@ namespace SyteVik
 
             while (xmlDocument.Read())
             {
-                if (Settings.GameMode >= GameMode.ClassicOnlineLan)
+                if (Settings.GameMode >= GameModes.OnlineCampaign)
                     CNMultiPlayer.UpdateOutgoingCommands();
 
                 switch (xmlDocument.ReaderState)
@@ -459,7 +459,7 @@ namespace SyteVik
             }
         }
 
-        public CollisionResult CheckBorderCollision(CCPoint position, CCPoint velocity, bool jumping = false, bool checkBossBorder = false)
+        public CollisionResult CheckBorderCollision(CCPoint position, CCPoint velocity = default(CCPoint), bool jumping = false, bool checkBossBorder = false)
         {
             CollisionResult result = new CollisionResult();
             result.WillCollide = false;

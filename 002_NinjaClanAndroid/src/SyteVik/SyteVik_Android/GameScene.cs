@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Media;
 using CocosDenshion;
 using Photon.Realtime;
 using ExitGames.Client.Photon;
-using Xamarin.Essentials;
 using Microsoft.AppCenter.Analytics;
 namespace SyteVik
 {

@@ -10,7 +10,7 @@ namespace SyteVik
 {
 	public partial class CNPlayerSprite: CNItemSpriteBase
 	{
-		public void AnimateEnemyHit(PlayerActions playerAction, ItemDirections enemyFacingDirection, int energy, bool shouldFall)
+		public void AnimateEnemyHit(PlayerActions playerAction, ItemDirections enemyFacingDirection, int energy, bool shouldFall = true)
 		{
 			StopAllActions();
 			
@@ -162,7 +162,7 @@ namespace SyteVik
 			}
 		}
 		
-		public void VibrateGamePad(float leftMotor, float rightMotor, float duration = .25f)
+		public void VibrateGamePad(float leftMotor = .5f, float rightMotor = .5f, float duration = .25f)
 		{
 			if(PlayerIndex >= General.KeyboardPlayerIndex)
 			{
@@ -357,7 +357,7 @@ namespace SyteVik
 				
 				CCCallFunc f = new CCCallFunc(EnemyHitAnimationEnded);
 				
-				RunAction(new CCSequence(new CCFiniteTimeAction[] { GetActionListFromDirection(Direction, true)[ItemAnimations.Fall], dt, b, f }));
+				RunAction(new CCSequence(new CCFiniteTimeAction[] { (CCFiniteTimeAction)GetActionListFromDirection(Direction, true)[ItemAnimations.Fall], dt, b, f }));
 				
 				CurrentPlayerAction = PlayerActions.Fall;
 				
@@ -370,7 +370,7 @@ namespace SyteVik
 				
 				if(!Settings.IsLocalPlay() && !remoteCall)
 				{
-					SendMultiPlayerData((char)ProtocolDefinitions.EnemyCallFunnction, true);
+					SendMultiPlayerData((byte)ProtocolDefinitions.EnemyCallFunnction, true);
 				}
 			}
 			else

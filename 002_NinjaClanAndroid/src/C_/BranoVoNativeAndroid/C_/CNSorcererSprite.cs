@@ -250,7 +250,7 @@ namespace SyteVik
                     }
 
                     // Check if item is in collision
-                    CNBorderCheckResult borderResult;
+                    CollisionResult borderResult;
                     if (!remove)
                     {
                         borderResult = LevelLayer.CheckBorderCollision(throwingItem.Position - throwingItem.AnchorDiff, CCPoint.Zero, false, false);
@@ -396,7 +396,7 @@ namespace SyteVik
             if (state == MultiPlayerProcessState.NotProcessed)
             {
                 state = MultiPlayerProcessState.Processed;
-                RoomEventTransmissionType eventType = (RoomEventTransmissionType)(byte)eventData.Data[(byte)RoomEventDataParameterTypes.EventType];
+                byte eventType = (byte)eventData.Data[(byte)RoomEventDataParameterTypes.EventType];
                 switch (eventType)
                 {
                     case RoomEventTransmissionType.SorcererTransport:

@@ -45,7 +45,7 @@ namespace SyteVik
                                         if (IsDangerClose)
                                             break;
                                     }
-                                    if (IsDangerClose && enemy.CurrentAction != EnemyActions.Block && (random.Next(100) > 40 + ((((CNLevelMidBossBase)enemy).BossState == MidBossTypes.EntranceAnimation) ? 10 : 0) + Settings.DifficultyRatio * 20) ||
+                                    if (IsDangerClose && enemy.CurrentAction != EnemyActions.Block && (random.Next(100) > 40 + ((((CNLevelMidBossBase)enemy).BossState == MidBossState.EntranceAnimation) ? 10 : 0) + Settings.DifficultyRatio * 20) ||
                                         (!IsDangerClose && enemy.CurrentAction == EnemyActions.Block))
                                     {
                                         enemy.BlockItem(IsDangerClose);

@@ -18,7 +18,7 @@ namespace SyteVik
                 case EnemyActions.Block:
                     {
                         base.UpdateEnemy(enemy, time, random);
-                        if (Settings.IsAIDecider() && General.GameType == GameTypes.Clan)
+                        if (Settings.IsAIDecider() && General.GameType == GameType.Main)
                         {
                             switch (enemy.CurrentAction)
                             {

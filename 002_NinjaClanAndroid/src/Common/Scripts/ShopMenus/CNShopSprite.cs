@@ -163,7 +163,7 @@ namespace SyteVik
                 return;
             }
 
-            for (int i = 0; i < AI.Players.Length; i++)
+            for (int i = 0; i < AI.Players.Count; i++)
             {
                 CNPlayerSprite player = AI.Players[i];
 

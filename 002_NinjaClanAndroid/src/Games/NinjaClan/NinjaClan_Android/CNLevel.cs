@@ -1,8 +1,6 @@
 using Cocos2D;
 using CocosDenshion;
-using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework;
-using Plugin.InAppBilling;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -302,7 +300,7 @@ namespace SyteVik
 			CNEnemySpriteBase lRock = (CNEnemySpriteBase)node;
 			foreach (CNPlayerSprite lPlayer in AI.Players)
 			{
-				if (lPlayer.PlayerManager == PlayerManager.Player && !lPlayer.Paused && lPlayer.CurrentPlayerAction != PlayerActions.Fall && lPlayer.CurrentPlayerAction != PlayerActions.Death)
+				if (lPlayer.PlayerManager == PlayerManagers.Player && !lPlayer.Paused && lPlayer.CurrentPlayerAction != PlayerActions.Fall && lPlayer.CurrentPlayerAction != PlayerActions.Death)
 				{
 					if (lRock.BoundingBox.IntersectsRect(lPlayer.BoundingBox) && lRock.CheckShapeCollision(lRock.Position, lPlayer.Position, lRock.Collision, lPlayer.Collision, lRock.FlipX, lPlayer.FlipX, CNShapeCache.SharedShapeCache.ShapeFromKey("FallingRock_Attack"), lPlayer.GetBodyPolygons()))
 					{

@@ -112,7 +112,7 @@ namespace SyteVik
             Parent.AddChild(throwItem, General.ZOrderStart - (int)throwItem.PositionY - 1);
 
             // move arrow
-            CCMoveBy arrowAction = new CNMoveBy(MyShootingDuration, shootDirection * (MyShootingRange + ((float)MyShootingRangeRandom.NextDouble() * (MyShootingRange / 10f))), LevelLayer);
+            CNMoveBy arrowAction = new CNMoveBy(MyShootingDuration, shootDirection * (MyShootingRange + ((float)MyShootingRangeRandom.NextDouble() * (MyShootingRange / 10f))), LevelLayer);
             CCCallFuncN arrowAction2 = new CCCallFuncN(ChangeArrowHurtState);
             CCSequence arrowActionSeq = new CCSequence(arrowAction, arrowAction2);
             throwItem.RunAction(arrowActionSeq);

@@ -1,6 +1,5 @@
 using CocosDenshion;
 using Cocos2D;
-using MireVel;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Cocos2D;
 using CocosDenshion;
 using Microsoft.Xna.Framework;
-using Android.Media;
-using Android.Content;
 
 namespace SyteVik
 {

@@ -103,7 +103,7 @@ namespace SyteVik
             return new CCAnimate(animation);
         }
 
-        protected CCAnimate CreateAnimation(string prefix, float delayPerUnit, int startIndex, int endIndex)
+        protected CCAnimate CreateAnimation(string prefix, float delayPerUnit, int startIndex = 0, int endIndex = 0)
         {
             var animation = new CCAnimation();
             animation.RestoreOriginalFrame = false;
@@ -248,7 +248,7 @@ namespace SyteVik
             return direction;
         }
 
-        public Dictionary<ItemAnimations, CCAction> GetActionListFromDirection(ItemDirections direction, bool changeFlipState)
+        public Dictionary<ItemAnimations, CCAction> GetActionListFromDirection(ItemDirections direction, bool changeFlipState = true)
         {
             Dictionary<ItemAnimations, CCAction> list = null;
             switch (direction)
@@ -430,7 +430,7 @@ namespace SyteVik
             return false;
         }
 
-        public void UpdateDust(float moveSpeed)
+        public void UpdateDust(float moveSpeed = 1)
         {
             if (moveSpeed > 0.9f &&
                 (Position - MyLastDustPosition).Length > General.SizeConstant / 2 &&
@@ -677,6 +677,13 @@ namespace SyteVik
                 eventData.Dispose();
             PMultiPlayerEventDatas.Clear();
             base.Cleanup();
+        }
+
+        public static class MultiPlayerDataCode
+        {
+            public const byte Direction = CNMultiPlayerData.Direction;
+            public const byte PosX = CNMultiPlayerData.PositionX;
+            public const byte PosY = CNMultiPlayerData.PositionY;
         }
     }
 }

@@ -1,14 +1,10 @@
 using Cocos2D;
 using CocosDenshion;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
-using Plugin.CurrentActivity;
 using ExitGames.Client.Photon;
 
 using System;
 using System.Collections.Generic;
 
-using Xamarin.Essentials;
 
 namespace SyteVik
 {

@@ -1,12 +1,7 @@
 using Cocos2D;
 using CocosDenshion;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
-using Plugin.CurrentActivity;
-using ExitGames.Client.Photon;
 
 
-using Xamarin.Essentials;
 
 namespace SyteVik
 {

@@ -1,7 +1,5 @@
 using CocosDenshion;
 using Cocos2D;
-using CocosContentReader;
-using CocosContentTypes;
 
 namespace SyteVik
 {

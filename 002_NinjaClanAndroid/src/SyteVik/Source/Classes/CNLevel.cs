@@ -4,7 +4,6 @@ using Cocos2D;
 using System.Runtime.Serialization.Json;
 using System.Linq;
 
-using ExitGames.Client.Photon;
 
 namespace SyteVik
 {
@@ -508,7 +507,7 @@ namespace SyteVik
 						}
 						else
 						{
-							if (General.GameType == GameTypes.Free)
+							if (General.GameType == GameType.Main)
 								UpdateGoMarker(time, previousPoint);
 						}
 					}
@@ -531,7 +530,7 @@ namespace SyteVik
 				}
 				else
 				{
-					if(General.GameType == GameTypes.Free)
+					if(General.GameType == GameType.Main)
 						UpdateGoMarker(time, previousPoint);
 				}
 			}

@@ -165,7 +165,7 @@ namespace SyteVik
                     {
                         if (Settings.IsAIDecider())
                         {
-                            foreach (CNPlayerSprite player2 in base.AI.Players)
+                            foreach (CNPlayerSprite player2 in AI.Players)
                             {
                                 if (((((player2.CurrentPlayerAction != PlayerActions.Death) && (player2.CurrentPlayerAction != PlayerActions.Hit)) && (player2.CurrentPlayerAction != PlayerActions.Fall)) && base.CheckShapeCollision(item.Position, player2.Position, item.Collision, player2.Collision, item.FlipX, player2.FlipX, CNShapeCache.SharedShapeCache.ShapeFromKey(item.ShapeName), player2.GetBodyPolygons())))
                                 {

@@ -97,7 +97,7 @@ namespace SyteVik
                         cnec.SetDirection(ItemDirections.Down);
                         cnec.RealPosition = this.Position + new CCPoint(0, 4);
                         this.LevelLayer.PlayAreaLayer.AddChild(cnec, General.ZOrderStart - (int)cnec.PositionY);
-                        this.AI.AddItemToAI(cnec, this.LevelLayer);
+                        AI.AddItemToAI(cnec, this.LevelLayer);
                         cnec.Commands.Add(new CNCommand("Action", "Delay," + this.MyDelayCounter.ToString(CultureInfo.InvariantCulture)));
                         cnec.Commands.Add(new CNCommand("Action", "EdgeClimb"));
                         cnec.ProcessCommands();

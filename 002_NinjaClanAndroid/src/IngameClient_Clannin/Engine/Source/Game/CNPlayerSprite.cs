@@ -5,86 +5,11 @@ using Microsoft.Xna.Framework.Graphics;
 using Cocos2D;
 using Microsoft.Xna.Framework.Input;
 using ExitGames.Client.Photon;
-using ExitGames.Client.Photon.LoadBalancing;
 
 namespace SyteVik
 {
-    public class CNPlayerSprite : CNItemSpriteBase
+    public partial class CNPlayerSprite : CNItemSpriteBase
     {
-        public PlayerActions CurrentPlayerAction { get; set; }
-
-        public CCPoint MoveRatio { get; set; }
-
-        public CCPoint LastMoveRatio { get; set; }
-
-        public static float MoveSpeed;
-
-        protected int MySpecialAttackLevel;
-
-        public PlayerTypes Player { get; set; }
-
-        public PlayerManagers PlayerManager { get; set; }
-
-        protected CNShopSprite MyShop;
-
-        private Boolean MyShopActive;
-
-        private CCSprite MyShopBackgroundSprite;
-
-        private CCSprite MyShopBackExitButton;
-
-        private CCLabelBMFont MyShopPowerCountLabel;
-
-        private CCLabelBMFont MyShopBackExitButtonLabel;
-
-        private ShopMenu MyShopCurrentMenu;
-
-        private CCSprite MyShopSelectionFrameSprite;
-
-        private CCSprite MyShopSelectionArrowSprite;
-
-        private CNMobileStoreLayer MyMobileShop;
-
-        public float MySkillScore;
-
-        public int MySkillPurchaseCount;
-
-        protected Hashtable MyMPData;
-
-        private int MyShopSelectionIndex;
-
-        private  string MyShopColor;
-
-        private CCColor3B MyBeforeShopTint;
-
-        private int MyLifeCount;
-
-        public override CCPoint RealPosition { get; set; }
-
-        public override CCPoint Position { get; set; }
-
-        public override bool Visible { get; set; }
-
-        public CCRect UIBoundingBox
-        {
-            get
-            {
-                switch (Player)
-                {
-                    case PlayerTypes.Ninja:
-                        return General.ColorPlayerButtonRect;
-                    case PlayerTypes.Reina:
-                        return General.ColorSecondPlayerButtonRect;
-                    case PlayerTypes.Daiki:
-                        return General.ColorThirdPlayerButtonRect;
-                    case PlayerTypes.Tarou:
-                        return General.ColorFourthPlayerButtonRect;
-                    default:
-                        return new CCRect();
-                }
-            }
-        }
-
         private void InitShopUI()
         {
             switch (Player)
@@ -262,7 +187,7 @@ namespace SyteVik
                                 aMenuStack[aMenuStack.Count - 1].Layer.AddChild(aProgressItem.MenuItem);
                                 var aProgressBackgroundSprite = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("shop_bar_gray.png");
                                 var aProgressXPosition = (MyShopBackgroundSprite.ContentSize.Width - 10f * aProgressBackgroundSprite.Rect.Size.Width) / 2f - MyShopBackgroundSprite.ContentSize.Width / 2f;
-                                var aLetterLabel = new CNLabelBMFont(Translation.Sentences[(SentenceDefinitions)Enum.Parse(typeof(SentenceDefinitions), aReader.ReaderNode.GetAttribute("Name").Value)], (Settings.Language > Languages.SpanishLatinAmerica) ? "InGameNameFont" + Translation.FileExtension : "KeysFont.fnt");
+                                var aLetterLabel = new CCLabelBMFont(Translation.Sentences[(SentenceDefinitions)Enum.Parse(typeof(SentenceDefinitions), aReader.ReaderNode.GetAttribute("Name").Value)], (Settings.Language > Languages.SpanishLatinAmerica) ? "InGameNameFont" + Translation.FileExtension : "KeysFont.fnt");
                                 aLetterLabel.IsAntialiased = false;
                                 aLetterLabel.Scale = 0.5f;
                                 aLetterLabel.AnchorPoint = new CCPoint(0f, 0f);

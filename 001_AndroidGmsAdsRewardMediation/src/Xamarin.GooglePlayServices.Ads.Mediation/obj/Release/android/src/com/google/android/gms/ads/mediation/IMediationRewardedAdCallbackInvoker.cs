@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using Android.Runtime;
+using Java.Interop;
 
 namespace Android.Gms.Ads.Mediation
 {

@@ -1,0 +1,11 @@
+using System;
+using Android.Runtime;
+using Java.Interop;
+
+namespace Android.Gms.Ads {
+
+	// Metadata.xml XPath interface reference: path="/api/package[@name='com.google.android.gms.ads']/interface[@name='MuteThisAdListener']"
+	[Register ("com/google/android/gms/ads/MuteThisAdListener", "", "Android.Gms.Ads.IMuteThisAdListenerInvoker")]
+	public partial interface IMuteThisAdListener : IJavaObject, IJavaPeerable {
+	}
+}

@@ -1,0 +1,5 @@
+namespace Android.Gms.Ads {
+
+	public partial class PaidEventEventArgs : global::System.EventArgs {
+	}
+}

@@ -1,0 +1,8 @@
+namespace SyteVik
+{
+    public enum GalleyMasterPatrolDirections
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public static class MiniGames
+    {
+        public const byte Completed = CNMultiPlayerData.MiniGameCompleted;
+        public const byte WallCrush = CNMultiPlayerData.WallCrushMiniGameCrushAction;
+        public const byte WallCrushHit = CNMultiPlayerData.WallCrushMiniGameHitMove;
+    }
+}

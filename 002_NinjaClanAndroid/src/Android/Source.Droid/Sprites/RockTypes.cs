@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum RockTypes
+    {
+        Ground,
+        Cave,
+        Regular = Ground
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+  public enum ChargeMeterState
+  {
+    None,
+    Raise,
+    Still,
+    Fall,
+    Rise = Raise
+  }
+}

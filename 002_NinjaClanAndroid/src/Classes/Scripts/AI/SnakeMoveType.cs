@@ -1,0 +1,13 @@
+namespace SyteVik
+{
+    public enum SnakeMoveType
+    {
+        BurrowOut,
+        Crawl,
+        BurrowIn,
+        UnderGround,
+        PrepareSpikeAttack,
+        RunningSpikeAttack,
+        PostSpikeAttack
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum WalkDestinations
+    {
+        None,
+        Direct,
+        Close,
+        Away,
+        Rotate
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum Difficulties
+    {
+        Easy,
+        Normal,
+        Hard
+    }
+}

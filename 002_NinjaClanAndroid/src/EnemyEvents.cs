@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class EnemyEvents
+    {
+        public const byte EnemyFreeze = CNMultiPlayerData.EnemyHitMove;
+    }
+}

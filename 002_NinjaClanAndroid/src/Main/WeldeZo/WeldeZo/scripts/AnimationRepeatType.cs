@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum AnimationRepeatType
+    {
+        None,
+        Continuous,
+        FixedDelay,
+        RandomDelay
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+	public enum ScrollPointAdjustmentDirection
+	{
+		None,
+		Up,
+		Down,
+		Left,
+		Right
+	}
+}

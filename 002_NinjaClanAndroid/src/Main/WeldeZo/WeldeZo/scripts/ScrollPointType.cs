@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+	public enum ScrollPointType
+	{
+		Basic,
+		Scroll,
+		MiniGame
+	}
+}

@@ -1,0 +1,30 @@
+using Cocos2D;
+using Microsoft.Xna.Framework;
+using SyteVik;
+
+namespace SlashYourWay
+{
+	public class AppDelegate : CCApplication
+	{
+		public AppDelegate(Game game, GraphicsDeviceManager graphics) : base(game, graphics)
+		{
+			CCDrawManager.InitializeDisplay(game, graphics, DisplayOrientation.LandscapeLeft | DisplayOrientation.LandscapeRight);
+		}
+
+		public override bool ApplicationDidFinishLaunching()
+		{
+			CCSize winSize = CCDirector.SharedDirector.WinSize;
+			General.ScreenScale = winSize.Height / 360f;
+			General.ScreenSize = new CCSize(winSize.Width / General.ScreenScale, winSize.Height / General.ScreenScale);
+			General.VirtualGamePad = new VirtualGamePadComponent(Game);
+			Game.Components.Add(General.VirtualGamePad);
+
+			Settings.LoadSettings();
+			IAPManager.Instance.Init();
+			IAPManager.Instance.RestorePurchases(false);
+
+			CCDirector.SharedDirector.RunWithScene(new SplashScene());
+			return true;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum AirLayerStates
+    {
+        None,
+        Cloud,
+        Rain,
+        Fog,
+        Normal = None
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum ScrollPointState
+    {
+        Scrolling,
+        InPoint,
+        Paused,
+        StartedForAI
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum NewsDownloadState
+    {
+        None,
+        Downloaded,
+        DownloadError
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum AttackType
+    {
+        Light,
+        Heavy,
+        PUNCH = Light,
+        KICK = Heavy
+    }
+}

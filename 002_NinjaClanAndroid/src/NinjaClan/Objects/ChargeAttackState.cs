@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum ChargeAttackState
+    {
+        None,
+        Charging,
+        Active,
+        Cancel
+    }
+}

@@ -1,0 +1,12 @@
+namespace SyteVik
+{
+	public enum VirtualGamePadTutorialTypes
+	{
+		LeftThumbMove,
+		LeftThumbTap2,
+		RightThumbTap,
+		WalkScreenLeft,
+		WalkScreenRight,
+		AttackToEnemy
+	}
+}

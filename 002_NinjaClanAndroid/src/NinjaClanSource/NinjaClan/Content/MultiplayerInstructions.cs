@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class MultiplayerInstructions
+    {
+        public const byte EnemyRemoteAction = CNMultiPlayerData.IdleMove;
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum BarrelTypes
+    {
+        Normal,
+        Interior,
+        Regular = Normal
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum BirdType
+    {
+        Crow,
+        Seagull,
+        Pigeon
+    }
+}

@@ -1,0 +1,12 @@
+namespace SyteVik
+{
+    public enum CollectibleTypes
+    {
+        None,
+        Score,
+        Magic,
+        Energy,
+        Life,
+        Weapon
+    }
+}

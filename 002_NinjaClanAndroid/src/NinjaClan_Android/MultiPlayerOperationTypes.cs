@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class MultiPlayerOperationTypes
+    {
+        public const byte ItemEventMessage = CNMultiPlayerData.ItemAction;
+    }
+}

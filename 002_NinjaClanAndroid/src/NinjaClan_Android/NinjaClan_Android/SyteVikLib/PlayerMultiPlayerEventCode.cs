@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class PlayerMultiPlayerEventCode
+    {
+        public const byte Item = CNMultiPlayerData.ItemAction;
+    }
+}

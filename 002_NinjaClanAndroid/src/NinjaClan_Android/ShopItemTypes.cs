@@ -1,0 +1,12 @@
+namespace SyteVik
+{
+    public enum ShopItemTypes
+    {
+        ThrowItem,
+        MagicItem,
+        LifeItem,
+        ProgressItem,
+        BigMenu,
+        Exit
+    }
+}

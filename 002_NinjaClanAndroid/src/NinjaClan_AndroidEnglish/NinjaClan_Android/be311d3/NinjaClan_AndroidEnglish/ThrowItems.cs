@@ -1,0 +1,8 @@
+namespace SyteVik
+{
+	public enum ThrowItems
+	{
+		Shuriken,
+		Knife
+	}
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum CliffJumpState
+    {
+        None,
+        Jump,
+        JumpFall,
+        FreeFall
+    }
+}

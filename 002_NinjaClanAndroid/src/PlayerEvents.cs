@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class PlayerEvents
+    {
+        public const byte PlayerAttackEnemy = CNMultiPlayerData.HitPlayer;
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class RespondGameEvents
+    {
+        public const byte OtherGameEvents = CNMultiPlayerData.LevelAction;
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+	public enum RewardedAdLocations
+	{
+		Shop,
+		ResultsScreen,
+		GameOverScreen,
+		GameOver = GameOverScreen
+	}
+}

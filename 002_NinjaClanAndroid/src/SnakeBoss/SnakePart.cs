@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+	public enum SnakePart
+	{
+		Head,
+		Main,
+		Medium,
+		Small,
+		Tail
+	}
+}

@@ -1,0 +1,30 @@
+namespace SyteVik
+{
+    public enum OnlineItems
+    {
+        MainLeaderBoard,
+        CampaignCompleted,
+        MiniGameUnlocked1,
+        MiniGameUnlocked2,
+        MiniGameUnlocked3,
+        MiniGameUnlocked4,
+        MiniGameUnlocked5,
+        MiniGameUnlocked6,
+        MiniGameUnlocked7,
+        MiniLeaderBoard1,
+        MiniLeaderBoard2,
+        MiniLeaderBoard3,
+        MiniLeaderBoard4,
+        MiniLeaderBoard5,
+        MiniLeaderBoard6,
+        MiniLeaderBoard7,
+        LevelCompleted0,
+        LevelCompleted1,
+        LevelCompleted2,
+        LevelCompleted3,
+        LevelCompleted4,
+        LevelCompleted5,
+        LevelCompleted6,
+        LevelCompleted7
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public static class PhotonEventCodes
+    {
+        public const byte MultiPlayerMessage = CNMultiPlayerData.MiniGameAction;
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum MenuInputTypes
+    {
+        Keyboard,
+        GamePad,
+        VirtualGamePad
+    }
+}

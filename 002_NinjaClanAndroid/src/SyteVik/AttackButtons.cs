@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+    public enum AttackButtons
+    {
+        ButtonA = 1
+    }
+}

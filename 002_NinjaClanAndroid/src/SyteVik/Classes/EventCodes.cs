@@ -1,0 +1,8 @@
+namespace SyteVik
+{
+    public static class EventCodes
+    {
+        public const byte UpdatePlayerAttacks = CNMultiPlayerData.HitMove;
+        public const byte UpdateThrownItem = CNMultiPlayerData.ThrownItemHitMove;
+    }
+}

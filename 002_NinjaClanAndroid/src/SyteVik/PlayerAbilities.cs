@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum PlayerAbilities
+    {
+        Strength,
+        Speed,
+        Charge,
+        Endurance,
+        Special
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+	public static class CNMultiPlayerOpCodes
+	{
+		public const byte ScrollPoint = CNMultiPlayerData.ProcessScrollPosition;
+	}
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum CurrentXmlItem
+    {
+        None,
+        Layer,
+        Sprite,
+        Animation,
+        ScrollPoint
+    }
+}

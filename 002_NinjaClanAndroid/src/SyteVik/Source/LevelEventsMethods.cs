@@ -1,0 +1,13 @@
+namespace SyteVik
+{
+    public enum LevelEventsMethods
+    {
+        EntryCompleted,
+        BeforeScrollPoint,
+        LevelCompleted,
+        DemoCompleted,
+        MiniGameStarted,
+        MiniGameCompleted,
+        GameOverShown
+    }
+}

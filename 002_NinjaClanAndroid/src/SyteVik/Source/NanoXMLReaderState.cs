@@ -1,0 +1,8 @@
+namespace SyteVik
+{
+    public enum NanoXMLReaderState
+    {
+        Element,
+        EndElement
+    }
+}

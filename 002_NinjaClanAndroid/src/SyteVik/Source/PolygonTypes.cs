@@ -1,0 +1,12 @@
+namespace SyteVik
+{
+    public enum PolygonTypes
+    {
+        Border,
+        Platform,
+        JumpOver,
+        EndBossBorder,
+        Enemy,
+        Custom1
+    }
+}

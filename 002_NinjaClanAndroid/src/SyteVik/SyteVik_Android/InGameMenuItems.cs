@@ -1,0 +1,12 @@
+namespace SyteVik
+{
+	public enum InGameMenuItems
+	{
+		PauseMenu,
+		ExitGameMenu,
+		GameOverMenu,
+		ControllerDisconnectMenu,
+		NetworkDisconnectMenu,
+		PlayerDisconnectMenu
+	}
+}

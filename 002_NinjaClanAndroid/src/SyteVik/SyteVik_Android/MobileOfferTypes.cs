@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+	public enum MobileOfferTypes
+	{
+		PowerGem,
+		SpecialAttack,
+		ThrowItem,
+		ExtraLife
+	}
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum PortraitAnimations
+    {
+        Default,
+        Blink,
+        Attack,
+        Hit
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum EnemyNinjaWalkStates
+    {
+        Surface,
+        Burrow,
+        Underground,
+        Emerge,
+        Ground = Surface
+    }
+}

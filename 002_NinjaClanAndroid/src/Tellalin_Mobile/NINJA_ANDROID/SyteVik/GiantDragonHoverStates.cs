@@ -1,0 +1,11 @@
+namespace SyteVik
+{
+    public enum GiantDragonHoverStates
+    {
+        None,
+        Ground,
+        Raising,
+        Hover,
+        Landing
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+    public enum MidBossState
+    {
+        InGame,
+        EntranceAnimation,
+        Boss
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+    public enum MultiPlayerProcessState
+    {
+        NotProcessed,
+        Processed,
+        Discarded,
+        BlocksMultiplayerExecution
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyteVik
+{
+	public enum UserSignInState
+	{
+		SignedOut,
+		SigningIn,
+		SignedIn
+	}
+}

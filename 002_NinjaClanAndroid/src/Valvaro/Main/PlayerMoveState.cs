@@ -1,0 +1,10 @@
+namespace SyteVik
+{
+	public enum PlayerMoveState
+	{
+		Walk,
+		BeginRun,
+		Running,
+		StopRun
+	}
+}

@@ -1,0 +1,7 @@
+namespace SyteVik
+{
+	public static class ProtocolDefinitions
+	{
+		public const byte EnemyCallFunnction = CNMultiPlayerData.ItemDeath;
+	}
+}

@@ -1,0 +1,8 @@
+namespace SyteVik
+{
+	public enum AnimalType
+	{
+		Deer,
+		Rabbit
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Android host: does what Android does for the game and no more. It creates the
+// activity, runs its lifecycle (create, resume), lets the activity's game run until its window
+// closes, then pauses the activity.
+using Microsoft.Xna.Framework;
+using SlashYourWay;
+
+namespace AndroidHost
+{
+	public static class Program
+	{
+		public static void Main()
+		{
+			MainActivity activity = new MainActivity();
+			activity.PerformCreate(null);
+			activity.PerformResume();
+			using (Game game = AndroidGameActivity.Game)
+			{
+				game.Run();
+			}
+			activity.PerformPause();
+		}
+	}
+}
