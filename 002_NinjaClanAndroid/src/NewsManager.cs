@@ -37,7 +37,7 @@ namespace SyteVik
         public static bool HasNewNews { get; set; }
         public static List<NewsItem> News { get; set; }
 
-        private static NewsDownloadState DownloadState = NewsDownloadState.None;
+        private static volatile NewsDownloadState DownloadState = NewsDownloadState.None;
 
         public static void LoadLocalData()
         {
@@ -176,9 +176,7 @@ namespace SyteVik
                                         else
                                         {
                                             Stream MySteamWriter = MyIsolatedStorageFile.OpenFile(MyElement.Attribute("File").Value, FileMode.Create);
-                                            byte[] b = new byte[e2.Result.Length];
-                                            e2.Result.Read(b, 0, (int)e2.Result.Length);
-                                            MySteamWriter.Write(b, 0, b.Length);
+                                            e2.Result.CopyTo(MySteamWriter);
                                             MySteamWriter.Flush();
                                             MySteamWriter.Close();
                                             MySteamWriter.Dispose();
@@ -227,9 +225,7 @@ namespace SyteVik
                                         else
                                         {
                                             Stream MySteamWriter = MyIsolatedStorageFile.OpenFile(MyElement.Attribute("NewsFile").Value, FileMode.Create);
-                                            byte[] b = new byte[e2.Result.Length];
-                                            e2.Result.Read(b, 0, (int)e2.Result.Length);
-                                            MySteamWriter.Write(b, 0, b.Length);
+                                            e2.Result.CopyTo(MySteamWriter);
                                             MySteamWriter.Flush();
                                             MySteamWriter.Close();
                                             MySteamWriter.Dispose();

@@ -1,3 +1,4 @@
+using System;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using SyteVik;
@@ -22,6 +23,14 @@ namespace SlashYourWay
 			Settings.LoadSettings();
 			IAPManager.Instance.Init();
 			IAPManager.Instance.RestorePurchases(false);
+
+			NewsManager.AppId = "NinjaClan";
+			NewsManager.AdDataURL = Environment.GetEnvironmentVariable("NINJACLAN_NEWS_URL");
+			NewsManager.LoadLocalData();
+			if (!string.IsNullOrEmpty(NewsManager.AdDataURL))
+			{
+				NewsManager.Start();
+			}
 
 			CCDirector.SharedDirector.RunWithScene(new SplashScene());
 			return true;

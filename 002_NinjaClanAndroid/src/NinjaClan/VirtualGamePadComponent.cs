@@ -148,6 +148,25 @@ namespace SyteVik
 		public override void Draw(GameTime gameTime)
 		{
 			base.Draw(gameTime);
+			if (TraditionalGamePad && GamePadVisible && ((GamePadEnabled && ActionItemsVisible) || EditMode) && !MyScreenRectangle.IsEmpty)
+			{
+				Viewport previousViewport = CCDrawManager.GraphicsDevice.Viewport;
+				CCDrawManager.GraphicsDevice.Viewport = MyViewPort;
+				CCDrawManager.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null, null, null);
+				foreach (KeyValuePair<Buttons, Rectangle> pair in MyButtonRectangles)
+				{
+					CCSpriteFrame frame = MyButtonStates[pair.Key] == ButtonState.Pressed ? MyPressedButtonFrames[pair.Key] : MyDefaultButtonFrames[pair.Key];
+					CCDrawManager.spriteBatch.Draw(frame.Texture.XNATexture, pair.Value, CCRectToRectangle(frame.RectInPixels), MyDrawColor);
+				}
+				Vector2 stickCenter = MyLeftStickDownFlag ? MyLastLeftStickCenter : MyFirstLeftStickCenter;
+				Vector2 stickKnob = stickCenter + GetStickDirection(MyLeftStickTouchId, stickCenter) * new Vector2(1, -1) * MyCornerButtonRadius * 2;
+				CCDrawManager.spriteBatch.Draw(MyDefaultButtonFrames[Buttons.LeftStick].Texture.XNATexture, CreateCenteredRectangle(stickCenter, MyCornerButtonRadius * 4),
+					CCRectToRectangle(MyDefaultButtonFrames[Buttons.LeftStick].RectInPixels), MyDrawColor);
+				CCDrawManager.spriteBatch.Draw(MyPressedButtonFrames[Buttons.LeftStick].Texture.XNATexture, CreateCenteredRectangle(stickKnob, MyCornerButtonRadius * 2),
+					CCRectToRectangle(MyPressedButtonFrames[Buttons.LeftStick].RectInPixels), MyDrawColor);
+				CCDrawManager.spriteBatch.End();
+				CCDrawManager.GraphicsDevice.Viewport = previousViewport;
+			}
 			if (MyActionSprites.Count > 0)
 			{
 				Viewport previousViewport = CCDrawManager.GraphicsDevice.Viewport;
@@ -169,14 +188,22 @@ namespace SyteVik
 		{
 			base.Update(gameTime);
 			MyActionManager.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+			if (MyScreenRectangle.IsEmpty)
+			{
+				InitTraditionalItems();
+			}
 			UpdateSwipeGestures(gameTime);
+			UpdateButtonStates();
 			PTouchPoints.Clear();
 			for (int i = 0; i < MyGestureList.Count; i++)
 			{
 				GestureData gestureData = MyGestureList[i];
 				if (gestureData.DidEnd)
 				{
-					PTouchPoints.Add(new CCPoint(gestureData.EndPosition));
+					if (!IsTraditionalPadTouch(gestureData.StartPosition))
+					{
+						PTouchPoints.Add(new CCPoint(gestureData.EndPosition));
+					}
 					MyGestureList.RemoveAt(i);
 					i--;
 				}
@@ -185,7 +212,7 @@ namespace SyteVik
 
 		void UpdateSwipeGestures(GameTime time)
 		{
-			MyCurrentTouchList = TouchPanel.GetState().ToList();
+			MyCurrentTouchList = GetTouches();
 			MyNewTouchIds.Clear();
 			foreach (GestureData gestureData in MyGestureList)
 			{
@@ -383,22 +410,273 @@ namespace SyteVik
 
 		public void InitTraditionalItems(bool scaleChanged = false)
 		{
+			DisplayMetrics displayMetrics = new DisplayMetrics();
+			SlashYourWay.MainActivity.Instance.WindowManager.DefaultDisplay.GetMetrics(displayMetrics);
+			MyScreenRectangle = new Rectangle(0, 0, displayMetrics.WidthPixels, displayMetrics.HeightPixels);
+			MyViewPort = new Viewport(MyScreenRectangle);
+			MyCornerButtonRadius = ItemGap * TraditionalDrawScale * GamePadScale / (2 * TouchDivider);
+			float gap = ItemGap * TraditionalDrawScale / TouchDivider;
+			Vector2 corner = new Vector2(MyScreenRectangle.Width - gap - MyCornerButtonRadius, MyScreenRectangle.Height - gap - MyCornerButtonRadius);
+			MyFirstLeftStickCenter = new Vector2(OppositeDirection ? MyScreenRectangle.Width - gap - MyCornerButtonRadius * 2 : gap + MyCornerButtonRadius * 2, corner.Y - MyCornerButtonRadius);
 
+			MyButtonRectangles.Clear();
+			MyButtonRectangles[Buttons.A] = CreateButtonRectangle(corner, gap, 0, 0);
+			MyButtonRectangles[Buttons.X] = CreateButtonRectangle(corner, gap, 1, 0);
+			MyButtonRectangles[Buttons.B] = CreateButtonRectangle(corner, gap, 0, 1);
+			MyButtonRectangles[Buttons.LeftShoulder] = CreateButtonRectangle(corner, gap, 0, 2);
+			MyButtonRectangles[Buttons.Start] = CreateCenteredRectangle(new Vector2(MyScreenRectangle.Center.X, gap + MyCornerButtonRadius / 2), MyCornerButtonRadius);
+			if (!TraditionalGamePadBasicLayout)
+			{
+				MyButtonRectangles[Buttons.Y] = CreateButtonRectangle(corner, gap, 1, 1);
+				MyButtonRectangles[Buttons.RightShoulder] = CreateButtonRectangle(corner, gap, 2, 0);
+			}
+			foreach (KeyValuePair<Buttons, Vector2> pair in GetButtonPositions(MyCustomizationData))
+			{
+				if (MyButtonRectangles.ContainsKey(pair.Key))
+				{
+					MyButtonRectangles[pair.Key] = CreateCenteredRectangle(pair.Value * new Vector2(MyScreenRectangle.Width, MyScreenRectangle.Height), MyButtonRectangles[pair.Key].Width);
+				}
+			}
+			MyJumpButtonRectangle = MyButtonRectangles[Buttons.A];
+			MySpecialAttackButtonRectangle = MyButtonRectangles[Buttons.LeftShoulder];
+			MyPauseButtonRectangle = MyButtonRectangles[Buttons.Start];
+
+			foreach (Buttons button in MyButtonRectangles.Keys.Append(Buttons.LeftStick))
+			{
+				MyDefaultButtonFrames[button] = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("VirtualGamePad_" + button + ".png");
+				MyPressedButtonFrames[button] = CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("VirtualGamePad_" + button + "_Pressed.png");
+				if (button != Buttons.LeftStick && !MyButtonStates.ContainsKey(button))
+				{
+					MyButtonStates[button] = ButtonState.Released;
+					MyLastButtonStates[button] = ButtonState.Released;
+				}
+			}
+
+			if (!scaleChanged)
+			{
+				MyLeftStickTouchId = -1;
+				MyLeftStickDownFlag = false;
+				MyLastLeftStickCenter = MyFirstLeftStickCenter;
+			}
 		}
 
 		public GamePadState GetGamePadState()
 		{
-			return default(GamePadState);
+			if (!GamePadEnabled || EditMode)
+			{
+				MyLastGamePadState = default(GamePadState);
+				return MyLastGamePadState;
+			}
+
+			Buttons buttons = 0;
+			foreach (KeyValuePair<Buttons, ButtonState> pair in MyButtonStates)
+			{
+				ButtonState lastState;
+				MyLastButtonStates.TryGetValue(pair.Key, out lastState);
+				if (PReversePressedButtons.Contains(pair.Key) ? (lastState == ButtonState.Pressed && pair.Value == ButtonState.Released) : pair.Value == ButtonState.Pressed)
+				{
+					buttons |= pair.Key;
+				}
+			}
+			GestureData rightStickGesture = MyGestureList.Find(gesture => gesture.Id == MyRightStickTouchId);
+			Vector2 rightStick = rightStickGesture == null ? Vector2.Zero : GetStickDirection(MyRightStickTouchId, rightStickGesture.StartPosition);
+			MyLastGamePadState = new GamePadState(new GamePadThumbSticks(GetStickDirection(MyLeftStickTouchId, MyLastLeftStickCenter), rightStick), new GamePadTriggers(), new GamePadButtons(buttons), new GamePadDPad());
+			return MyLastGamePadState;
 		}
 
 		public string GetCustomizationData()
 		{
-			return string.Empty;
+			string data = "Scale=" + Convert.ToString(GamePadScale, System.Globalization.CultureInfo.InvariantCulture) + "|FixedStick=" + Convert.ToString(FixedStick, System.Globalization.CultureInfo.InvariantCulture);
+			return MyCustomizationData == string.Empty ? data : data + "|" + MyCustomizationData;
 		}
 
 		public void SetCustomizationData(string data)
 		{
+			foreach (string pair in data.Split('|'))
+			{
+				string[] detail = pair.Split('=');
+				switch (detail[0])
+				{
+					case "Scale":
+						GamePadScale = Convert.ToInt32(detail[1], System.Globalization.CultureInfo.InvariantCulture);
+						break;
+					case "FixedStick":
+						FixedStick = Convert.ToBoolean(detail[1], System.Globalization.CultureInfo.InvariantCulture);
+						break;
+				}
+			}
+			MyCustomizationData = string.Join("|", GetButtonPositions(data).Select(pair => pair.Key + "=" + Convert.ToString(pair.Value.X, System.Globalization.CultureInfo.InvariantCulture)
+				+ "," + Convert.ToString(pair.Value.Y, System.Globalization.CultureInfo.InvariantCulture)));
+			InitTraditionalItems(true);
+		}
 
+		// The touches of this frame, in window pixels (y down).
+		protected virtual List<TouchLocation> GetTouches()
+		{
+			return TouchPanel.GetState().ToList();
+		}
+
+		void UpdateButtonStates()
+		{
+			foreach (Buttons button in MyButtonStates.Keys.ToList())
+			{
+				MyLastButtonStates[button] = MyButtonStates[button];
+				MyButtonStates[button] = ButtonState.Released;
+			}
+			MyButtonPressedPositions.Clear();
+			if (!MyCurrentTouchList.Any(touch => touch.Id == MyLeftStickTouchId && touch.State != TouchLocationState.Released))
+			{
+				MyLeftStickTouchId = -1;
+				MyLeftStickDownFlag = false;
+			}
+			if (!MyCurrentTouchList.Any(touch => touch.Id == MyRightStickTouchId && touch.State != TouchLocationState.Released))
+			{
+				MyRightStickTouchId = -1;
+			}
+			if (EditMode)
+			{
+				UpdateEditMode();
+				return;
+			}
+
+			foreach (TouchLocation touchLocation in MyCurrentTouchList)
+			{
+				TouchLocation modifiedTouch = GetModifiedTouch(touchLocation);
+				if (modifiedTouch.State == TouchLocationState.Released || modifiedTouch.Id == MyLeftStickTouchId || modifiedTouch.Id == MyRightStickTouchId)
+				{
+					continue;
+				}
+				// Without the drawn pad (mini-games) the stick's half of the screen is A and the other half the single button.
+				bool stickSide = IsStickSide(modifiedTouch.Position);
+				Buttons button = stickSide ? Buttons.A : GamePadSingleButton;
+				bool pressed = !GamePadVisible || (TraditionalGamePad && TryGetTouchedButton(modifiedTouch.Position, out button));
+				if (pressed)
+				{
+					MyButtonStates[button] = ButtonState.Pressed;
+					MyButtonPressedPositions[button] = modifiedTouch.Position;
+				}
+				if ((!pressed || !GamePadVisible) && MyNewTouchIds.Contains(modifiedTouch.Id))
+				{
+					if (stickSide && MyLeftStickTouchId == -1)
+					{
+						MyLeftStickTouchId = modifiedTouch.Id;
+						MyLeftStickDownFlag = true;
+						MyLastLeftStickCenter = FixedStick ? MyFirstLeftStickCenter : modifiedTouch.Position;
+					}
+					else if (!stickSide && MyRightStickTouchId == -1)
+					{
+						MyRightStickTouchId = modifiedTouch.Id;
+					}
+				}
+			}
+		}
+
+		// Customizing: a touch on a button drags it; where it is let go is kept in the customization data.
+		void UpdateEditMode()
+		{
+			if (MyEditTouchLocation.State == TouchLocationState.Invalid)
+			{
+				foreach (TouchLocation touchLocation in MyCurrentTouchList)
+				{
+					Buttons button;
+					if (MyNewTouchIds.Contains(touchLocation.Id) && TryGetTouchedButton(touchLocation.Position, out button))
+					{
+						MyCurrentEditButton = button;
+						MyEditTouchLocation = touchLocation;
+						MyEditTouchButtonDifference = MyButtonRectangles[button].Center.ToVector2() - touchLocation.Position;
+						break;
+					}
+				}
+			}
+			else if (MyCurrentTouchList.Any(touch => touch.Id == MyEditTouchLocation.Id && touch.State != TouchLocationState.Released))
+			{
+				MyEditTouchLocation = MyCurrentTouchList.First(touch => touch.Id == MyEditTouchLocation.Id);
+				Vector2 center = Vector2.Clamp(MyEditTouchLocation.Position + MyEditTouchButtonDifference, Vector2.Zero, new Vector2(MyScreenRectangle.Width, MyScreenRectangle.Height));
+				MyButtonRectangles[MyCurrentEditButton] = CreateCenteredRectangle(center, MyButtonRectangles[MyCurrentEditButton].Width);
+			}
+			else
+			{
+				Vector2 position = MyButtonRectangles[MyCurrentEditButton].Center.ToVector2() / new Vector2(MyScreenRectangle.Width, MyScreenRectangle.Height);
+				MyEditTouchLocation = new TouchLocation(-1, TouchLocationState.Invalid, Vector2.Zero);
+				SetCustomizationData(GetCustomizationData() + "|" + MyCurrentEditButton + "=" + Convert.ToString(position.X, System.Globalization.CultureInfo.InvariantCulture)
+					+ "," + Convert.ToString(position.Y, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			if (MyEditTouchLocation.State != TouchLocationState.Invalid)
+			{
+				MyButtonStates[MyCurrentEditButton] = ButtonState.Pressed;
+			}
+		}
+
+		bool IsStickSide(Vector2 position)
+		{
+			return (position.X < MyScreenRectangle.Center.X) != OppositeDirection;
+		}
+
+		// Touches the drawn pad takes for itself are not taps for TouchPlayerAI.
+		bool IsTraditionalPadTouch(Vector2 position)
+		{
+			Buttons button;
+			return GamePadEnabled && GamePadVisible && TraditionalGamePad && (IsStickSide(position) || TryGetTouchedButton(position, out button));
+		}
+
+		bool TryGetTouchedButton(Vector2 position, out Buttons button)
+		{
+			foreach (KeyValuePair<Buttons, Rectangle> pair in MyButtonRectangles)
+			{
+				if (pair.Value.Contains(position))
+				{
+					button = pair.Key;
+					return true;
+				}
+			}
+			button = GamePadSingleButton;
+			return false;
+		}
+
+		// The stick's direction (y up, length at most 1) for the touch with this id, relative to the centre.
+		Vector2 GetStickDirection(int touchId, Vector2 center)
+		{
+			foreach (TouchLocation touchLocation in MyCurrentTouchList)
+			{
+				if (touchLocation.Id == touchId && touchId != -1)
+				{
+					Vector2 direction = (touchLocation.Position - center) / (MyCornerButtonRadius * 2);
+					direction.Y = -direction.Y;
+					if (direction.Length() > 1)
+					{
+						direction.Normalize();
+					}
+					return direction.Length() < 0.2f ? Vector2.Zero : direction;
+				}
+			}
+			return Vector2.Zero;
+		}
+
+		Dictionary<Buttons, Vector2> GetButtonPositions(string data)
+		{
+			Dictionary<Buttons, Vector2> positions = new();
+			foreach (string pair in data.Split('|'))
+			{
+				string[] detail = pair.Split('=');
+				Buttons button;
+				if (detail.Length == 2 && detail[1].Contains(',') && Enum.TryParse(detail[0], out button))
+				{
+					string[] position = detail[1].Split(',');
+					positions[button] = new Vector2(Convert.ToSingle(position[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(position[1], System.Globalization.CultureInfo.InvariantCulture));
+				}
+			}
+			return positions;
+		}
+
+		Rectangle CreateButtonRectangle(Vector2 corner, float gap, int column, int row)
+		{
+			Vector2 center = corner - new Vector2(column, row) * (MyCornerButtonRadius * 2 + gap);
+			return CreateCenteredRectangle(new Vector2(OppositeDirection ? MyScreenRectangle.Width - center.X : center.X, center.Y), MyCornerButtonRadius * 2);
+		}
+
+		Rectangle CreateCenteredRectangle(Vector2 center, float size)
+		{
+			return new Rectangle((int)(center.X - size / 2), (int)(center.Y - size / 2), (int)size, (int)size);
 		}
 
 		private Rectangle CCRectToRectangle(CCRect rectangle)

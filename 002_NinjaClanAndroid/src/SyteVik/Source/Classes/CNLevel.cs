@@ -13,7 +13,7 @@ namespace SyteVik
 		{
 			CNScrollPoint item = ScrollPoints[CurrentScrollPointIndex];
 
-			if (CurrentScrollPointState == ScrollPointState.StartedForAI && item.Position == (-ScrollPosition + General.GameAreaSize / 2))
+			if (CurrentScrollPointState == ScrollPointState.Scrolling && item.Position == (-ScrollPosition + General.GameAreaSize / 2))
 			{
 				// remove the emptied AI groups
 				for (int i = 0; i < AI.Members.Count; i++)

@@ -1,0 +1,95 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Cocos2D;
+using SyteVik;
+using Xunit;
+
+namespace NinjaClan.Tests.Game
+{
+    // J34: the news feed downloaded from the stand-in news server (stubs/NewsServer) on 127.0.0.1, then read back.
+    [Collection("Game")]
+    public class NewsTests
+    {
+        // Serves the folder on a free loopback port; Ads.xml names the README's port 8765, replaced by this one.
+        private static HttpListener ServeFolder(string folder, out string prefix)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            prefix = "http://127.0.0.1:" + port + "/";
+            string myPrefix = prefix;
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); }
+                    catch (Exception) { return; }
+                    string file = Path.Combine(folder, context.Request.Url.AbsolutePath.TrimStart('/'));
+                    byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : null;
+                    if (body != null && file.EndsWith(".xml"))
+                        body = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(body).Replace("http://127.0.0.1:8765/", myPrefix));
+                    context.Response.StatusCode = body == null ? 404 : 200;
+                    if (body != null)
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
+        }
+
+        [Fact]
+        public void FeedIsDownloadedThenReadBack()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "NewsServer")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            // Isolated storage under a temp folder, chosen before the process first uses it
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N")));
+            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            foreach (string name in new[] { "Ads.xml", "News1.png", "News1News.png" })
+                if (store.FileExists(name))
+                    store.DeleteFile(name);
+
+            string prefix;
+            using (HttpListener listener = ServeFolder(Path.Combine(root, "stubs", "NewsServer"), out prefix))
+            {
+                NewsManager.AppId = "NinjaClan";
+                NewsManager.AdDataURL = prefix + "Ads.xml";
+                NewsManager.Start();
+                var clock = Stopwatch.StartNew();
+                while ((NewsManager.IsUpdating || !store.FileExists("Ads.xml")) && clock.Elapsed < TimeSpan.FromSeconds(20))
+                    Thread.Sleep(50);
+            }
+
+            Assert.True(store.FileExists("Ads.xml"));
+            Assert.True(store.FileExists("News1.png"));
+            Assert.True(store.FileExists("News1News.png"));
+            Assert.False(store.FileExists("News2.png"));
+
+            NewsManager.LoadLocalData();
+            Assert.True(NewsManager.HasNewNews);
+            NewsItem news = Assert.Single(NewsManager.News);
+            Assert.Equal("News1News.png", news.ImageFile);
+            Assert.Equal(prefix + "OtherClanGame", news.DownloadURL);
+            Assert.Equal(1, CCUserDefault.SharedUserDefault.GetIntegerForKey("MaxNewsId"));
+            SaveAndSettingsTests.UseTempSaveFolder();
+            ((Microsoft.Xna.Framework.IGraphicsDeviceManager)Microsoft.Xna.Framework.AndroidGameActivity.Game.Services.GetService(typeof(Microsoft.Xna.Framework.IGraphicsDeviceManager))).CreateDevice();
+            CCSprite ad = NewsManager.GetAdSprite();
+            Assert.Equal(16f, ad.ContentSize.Width);
+            CCSprite img = NewsManager.GetImageFileSprite(news.ImageFile);
+            Assert.Equal(16f, img.ContentSize.Height);
+        }
+    }
+}
