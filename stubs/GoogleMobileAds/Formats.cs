@@ -15,12 +15,7 @@ namespace GoogleMobileAds
 		{
 			Define(G + "AdRequest$Builder")["build.()L" + G + "AdRequest;"] = (self, a) => JavaVM.New(G + "AdRequest");
 			JavaClass size = Define(G + "AdSize");
-			size["<init>.(II)V"] = (self, a) =>
-			{
-				self["width"] = a[0];
-				self["height"] = a[1];
-				return null;
-			};
+			size["<init>.(II)V"] = Keep("width", "height");
 			size["getWidth.()I"] = Get("width");
 			size["getHeight.()I"] = Get("height");
 			JavaClass options = Define(G + "VideoOptions");
@@ -51,7 +46,7 @@ namespace GoogleMobileAds
 			{
 				string[] p = property.Split(':');
 				view["get" + p[0] + ".()" + p[1]] = Get(p[0]);
-				view["set" + p[0] + ".(" + p[1] + ")V"] = Set(p[0]);
+				view["set" + p[0] + ".(" + p[1] + ")V"] = Keep(p[0]);
 			}
 			view["isLoading.()Z"] = Get("loading");
 			view["getResponseInfo.()L" + G + "ResponseInfo;"] = Get("response");
@@ -60,7 +55,7 @@ namespace GoogleMobileAds
 			view["pause.()V"] = (self, a) => self["paused"] = true;
 			view["resume.()V"] = (self, a) => self["paused"] = false;
 			view["destroy.()V"] = (self, a) => self["AdListener"] = self["response"] = self["click"] = null;
-			view["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Set("paidListener");
+			view["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Keep("paidListener");
 			view["loadAd.(L" + G + "AdRequest;)V"] = (self, a) =>
 			{
 				object listener = self["AdListener"];
@@ -80,7 +75,7 @@ namespace GoogleMobileAds
 			};
 			JavaClass express = Define(G + "NativeExpressAdView", view.Name);
 			foreach (string sig in new[] { "(Landroid/content/Context;)V", "(Landroid/content/Context;Landroid/util/AttributeSet;)V", "(Landroid/content/Context;Landroid/util/AttributeSet;I)V" })
-				express["<init>." + sig] = Set("context");
+				express["<init>." + sig] = Keep("context");
 
 			// Query info: signals for an ad format and request, with a request id that AdInfo.getRequestId reads back.
 			Empty(Define(G + "query/QueryInfoGenerationCallback"), "onSuccess.(L" + G + "query/QueryInfo;)V", "onFailure.(Ljava/lang/String;)V");
@@ -109,12 +104,7 @@ namespace GoogleMobileAds
 			query["getQueryBundle.()Landroid/os/Bundle;"] = Get("bundle");
 			query["getRequestId.()Ljava/lang/String;"] = Get("id");
 			JavaClass info = Define(G + "query/AdInfo");
-			info["<init>.(L" + G + "query/QueryInfo;Ljava/lang/String;)V"] = (self, a) =>
-			{
-				self["query"] = a[0];
-				self["ad"] = a[1];
-				return null;
-			};
+			info["<init>.(L" + G + "query/QueryInfo;Ljava/lang/String;)V"] = Keep("query", "ad");
 			info["getQueryInfo.()L" + G + "query/QueryInfo;"] = Get("query");
 			info["getAdString.()Ljava/lang/String;"] = Get("ad");
 			info["getRequestId.(Ljava/lang/String;)Ljava/lang/String;"] = (self, a) =>
@@ -130,17 +120,11 @@ namespace GoogleMobileAds
 		{
 			const string F = G + "formats/";
 			JavaClass builder = Define(G + "AdLoader$Builder");
-			builder["<init>.(Landroid/content/Context;Ljava/lang/String;)V"] = (self, a) => self["unit"] = a[1];
-			builder["forUnifiedNativeAd.(L" + F + "UnifiedNativeAd$OnUnifiedNativeAdLoadedListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Set("unified")(self, a) ?? self;
-			builder["forContentAd.(L" + F + "NativeContentAd$OnContentAdLoadedListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Set("content")(self, a) ?? self;
-			builder["forCustomTemplateAd.(Ljava/lang/String;L" + F + "NativeCustomTemplateAd$OnCustomTemplateAdLoadedListener;L" + F + "NativeCustomTemplateAd$OnCustomClickListener;)L" + G + "AdLoader$Builder;"] = (self, a) =>
-			{
-				self["template"] = a[0];
-				self["templateLoaded"] = a[1];
-				self["templateClick"] = a[2];
-				return self;
-			};
-			builder["withAdListener.(L" + G + "AdListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Set("listener")(self, a) ?? self;
+			builder["<init>.(Landroid/content/Context;Ljava/lang/String;)V"] = Keep(null, "unit");
+			builder["forUnifiedNativeAd.(L" + F + "UnifiedNativeAd$OnUnifiedNativeAdLoadedListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Keep("unified")(self, a) ?? self;
+			builder["forContentAd.(L" + F + "NativeContentAd$OnContentAdLoadedListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Keep("content")(self, a) ?? self;
+			builder["forCustomTemplateAd.(Ljava/lang/String;L" + F + "NativeCustomTemplateAd$OnCustomTemplateAdLoadedListener;L" + F + "NativeCustomTemplateAd$OnCustomClickListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Keep("template", "templateLoaded", "templateClick")(self, a) ?? self;
+			builder["withAdListener.(L" + G + "AdListener;)L" + G + "AdLoader$Builder;"] = (self, a) => Keep("listener")(self, a) ?? self;
 			builder["build.()L" + G + "AdLoader;"] = (self, a) =>
 			{
 				JavaObject loader = JavaVM.New(G + "AdLoader");
@@ -167,9 +151,9 @@ namespace GoogleMobileAds
 			};
 			JavaClass unified = Define(S + "UnifiedNativeAd", F + "UnifiedNativeAd");
 			unified["getHeadline.()Ljava/lang/String;"] = (self, a) => "Headline of " + Unit(self);
-			unified["setMuteThisAdListener.(L" + G + "MuteThisAdListener;)V"] = Set("muteListener");
+			unified["setMuteThisAdListener.(L" + G + "MuteThisAdListener;)V"] = Keep("muteListener");
 			unified["muteThisAd.(L" + G + "MuteThisAdReason;)V"] = (self, a) => Call(self["muteListener"], "onAdMuted", "()V");
-			unified["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Set("paidListener");
+			unified["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Keep("paidListener");
 			unified["recordImpression.(Landroid/os/Bundle;)Z"] = (self, a) =>
 			{
 				Paid(self);
@@ -192,9 +176,9 @@ namespace GoogleMobileAds
 
 			// DoubleClick's custom-rendered ads, loaded by a PublisherAdView that has a listener for them.
 			JavaClass publisher = Define(G + "doubleclick/PublisherAdView", "android/view/ViewGroup");
-			publisher["<init>.(Landroid/content/Context;)V"] = Set("context");
-			publisher["setAdUnitId.(Ljava/lang/String;)V"] = Set("unit");
-			publisher["setOnCustomRenderedAdLoadedListener.(L" + G + "doubleclick/OnCustomRenderedAdLoadedListener;)V"] = Set("listener");
+			publisher["<init>.(Landroid/content/Context;)V"] = Keep("context");
+			publisher["setAdUnitId.(Ljava/lang/String;)V"] = Keep("unit");
+			publisher["setOnCustomRenderedAdLoadedListener.(L" + G + "doubleclick/OnCustomRenderedAdLoadedListener;)V"] = Keep("listener");
 			publisher["loadAd.(L" + G + "doubleclick/PublisherAdRequest;)V"] = (self, a) =>
 			{
 				if (self["listener"] == null || ErrorFor(Unit(self)) >= 0)
@@ -207,25 +191,20 @@ namespace GoogleMobileAds
 			JavaClass rendered = Define(S + "CustomRenderedAd", "java/lang/Object", G + "doubleclick/CustomRenderedAd");
 			rendered["getBaseUrl.()Ljava/lang/String;"] = Get("base");
 			rendered["getContent.()Ljava/lang/String;"] = Get("content");
-			rendered["onAdRendered.(Landroid/view/View;)V"] = Set("view");
+			rendered["onAdRendered.(Landroid/view/View;)V"] = Keep("view");
 			rendered["recordClick.()V"] = (self, a) => self["clicks"] = (int)(self["clicks"] ?? 0) + 1;
 			rendered["recordImpression.()V"] = (self, a) => self["impressions"] = (int)(self["impressions"] ?? 0) + 1;
 
 			// A native mediation request as the SDK hands it to an adapter: the formats asked for ("unified,content,appinstall") and the volume.
 			JavaClass request = Define(S + "NativeMediationAdRequest", "java/lang/Object", G + "mediation/NativeMediationAdRequest", G + "mediation/MediationAdRequest");
-			request["<init>.(Ljava/lang/String;F)V"] = (self, a) =>
-			{
-				self["formats"] = "," + a[0] + ",";
-				self["volume"] = a[1];
-				return null;
-			};
+			request["<init>.(Ljava/lang/String;F)V"] = Keep("formats", "volume");
 			request["getAdVolume.()F"] = Get("volume");
 			request["isAdMuted.()Z"] = (self, a) => (float)self["volume"] == 0f;
-			foreach (string kind in new[] { "Unified:unified", "Content:content", "AppInstall:appinstall" })
-				request["is" + kind.Split(':')[0] + "AdRequested.()Z"] = (self, a) => ((string)self["formats"]).Contains("," + kind.Split(':')[1] + ",");
+			foreach (string kind in new[] { "UnifiedNative:unified", "Content:content", "AppInstall:appinstall" })
+				request["is" + kind.Split(':')[0] + "AdRequested.()Z"] = (self, a) => ("," + self["formats"] + ",").Contains("," + kind.Split(':')[1] + ",");
 
 			JavaClass extras = Define(G + "mediation/admob/AdMobExtras", "java/lang/Object", G + "mediation/NetworkExtras");
-			extras["<init>.(Landroid/os/Bundle;)V"] = Set("extras");
+			extras["<init>.(Landroid/os/Bundle;)V"] = Keep("extras");
 			extras["getExtras.()Landroid/os/Bundle;"] = Get("extras");
 		}
 	}

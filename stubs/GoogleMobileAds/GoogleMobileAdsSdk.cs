@@ -42,9 +42,9 @@ namespace GoogleMobileAds
 		public static void AddCustomEvent(string name, Java.Lang.Object customEvent) => CustomEvents[name] = customEvent;
 
 		// The user taps a loaded ad (on an asset, for native ads): its listeners hear of the click.
-		public static void Click(Java.Lang.Object ad, string asset = null)
+		public static void Click(object ad, string asset = null)
 		{
-			if (JavaVM.Get(ad.Handle)["click"] is Action<string> click)
+			if (JavaVM.Get(JavaVM.HandleOf(ad))["click"] is Action<string> click)
 				click(asset);
 		}
 
@@ -85,11 +85,11 @@ namespace GoogleMobileAds
 				Call(ad["paidListener"], "onPaidEvent", "(L" + G + "AdValue;)V", JavaVM.New(G + "AdValue", "(ILjava/lang/String;)V", v.Precision, v.Currency));
 		}
 
-		static JavaObject Error(string javaClass, int code)
+		static JavaObject Error(string javaClass, int code, string message = null)
 		{
 			JavaObject e = JavaVM.New(javaClass);
 			e["code"] = code;
-			e["message"] = code == 1 ? "Invalid request" : code == 2 ? "Network error" : code == 3 ? "No fill" : "Internal error";
+			e["message"] = message ?? (code == 1 ? "Invalid request" : code == 2 ? "Network error" : code == 3 ? "No fill" : "Internal error");
 			return e;
 		}
 
@@ -107,9 +107,12 @@ namespace GoogleMobileAds
 			return target == null ? null : JavaVM.CallMethod(target, name, signature, args);
 		}
 
-		static JavaMethod Set(string field) => (self, a) =>
+		// Keeps the arguments in these fields of the object (a null name skips an argument).
+		static JavaMethod Keep(params string[] fields) => (self, a) =>
 		{
-			self[field] = a[0];
+			for (int i = 0; i < fields.Length; i++)
+				if (fields[i] != null)
+					self[fields[i]] = a[i];
 			return null;
 		};
 

@@ -44,9 +44,7 @@ namespace GoogleMobileAds
 			JavaClass video = Define(GA + "mediation/AbstractAdViewAdapter", "java/lang/Object", VideoAdapter, G + "mediation/OnImmersiveModeUpdatedListener");
 			video["initialize.(Landroid/content/Context;L" + G + "mediation/MediationAdRequest;Ljava/lang/String;L" + G + "reward/mediation/MediationRewardedVideoAdListener;Landroid/os/Bundle;Landroid/os/Bundle;)V"] = (self, a) =>
 			{
-				self["context"] = a[0];
-				self["unit"] = a[2];
-				self["listener"] = a[3];
+				Keep("context", null, "unit", "listener")(self, a);
 				int code = ErrorFor(Unit(self));
 				self["initialized"] = code < 0;
 				return code >= 0 ? Tell(self, "onInitializationFailed", code) : Tell(self, "onInitializationSucceeded");
@@ -82,7 +80,7 @@ namespace GoogleMobileAds
 			video["onPause.()V"] = (self, a) => self["paused"] = true;
 			video["onResume.()V"] = (self, a) => self["paused"] = false;
 			video["onDestroy.()V"] = (self, a) => self["initialized"] = self["loaded"] = self["listener"] = null;
-			video["onImmersiveModeUpdated.(Z)V"] = Set("immersive");
+			video["onImmersiveModeUpdated.(Z)V"] = Keep("immersive");
 			video["getAdUnitId.(Landroid/os/Bundle;)Ljava/lang/String;"] = Get("unit");
 			JavaClass url = Define(GA + "mediation/AdUrlAdapter", video.Name);
 			url["zza.(Landroid/os/Bundle;Landroid/os/Bundle;)Landroid/os/Bundle;"] = (self, a) =>

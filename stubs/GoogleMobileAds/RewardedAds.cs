@@ -8,12 +8,7 @@ namespace GoogleMobileAds
 		static void InstallRewarded()
 		{
 			JavaClass item = Define(S + "RewardItem", "java/lang/Object", G + "reward/RewardItem", G + "rewarded/RewardItem");
-			item["<init>.(Ljava/lang/String;I)V"] = (self, a) =>
-			{
-				self["type"] = a[0];
-				self["amount"] = a[1];
-				return null;
-			};
+			item["<init>.(Ljava/lang/String;I)V"] = Keep("type", "amount");
 			item["getType.()Ljava/lang/String;"] = Get("type");
 			item["getAmount.()I"] = Get("amount");
 
@@ -22,30 +17,21 @@ namespace GoogleMobileAds
 			error["getMessage.()Ljava/lang/String;"] = Get("message");
 			Define(G + "LoadAdError", G + "AdError");
 			JavaClass value = Define(G + "AdValue");
-			value["<init>.(ILjava/lang/String;)V"] = (self, a) =>
-			{
-				self["precision"] = a[0];
-				self["currency"] = a[1];
-				return null;
-			};
+			value["<init>.(ILjava/lang/String;)V"] = Keep("precision", "currency");
 			value["getPrecisionType.()I"] = Get("precision");
 			value["getCurrencyCode.()Ljava/lang/String;"] = Get("currency");
 
 			Empty(Define(G + "rewarded/RewardedAdLoadCallback"), "onRewardedAdLoaded.()V", "onRewardedAdFailedToLoad.(I)V");
-			Empty(Define(G + "rewarded/RewardedAdCallback"), "onRewardedAdOpened.()V", "onRewardedAdClosed.()V", "onRewardedAdFailedToShow.(I)V",
-				"onRewardedAdFailedToShow.(L" + G + "AdError;)V");
+			JavaClass callback = Define(G + "rewarded/RewardedAdCallback");
+			Empty(callback, "onRewardedAdOpened.()V", "onRewardedAdClosed.()V", "onRewardedAdFailedToShow.(I)V");
+			callback["onRewardedAdFailedToShow.(L" + G + "AdError;)V"] = (self, a) => Call(self, "onRewardedAdFailedToShow", "(I)V", ((JavaObject)a[0])["code"]);
 			Empty(Define(G + "rewardedinterstitial/RewardedInterstitialAdLoadCallback"), "onAdLoaded.(L" + G + "rewardedinterstitial/RewardedInterstitialAd;)V",
 				"onAdFailedToLoad.(L" + G + "LoadAdError;)V");
 			Empty(Define(G + "FullScreenContentCallback"), "onAdShowedFullScreenContent.()V", "onAdDismissedFullScreenContent.()V",
 				"onAdFailedToShowFullScreenContent.(L" + G + "AdError;)V");
 
 			JavaClass rewarded = Define(G + "rewarded/RewardedAd");
-			rewarded["<init>.(Landroid/content/Context;Ljava/lang/String;)V"] = (self, a) =>
-			{
-				self["context"] = a[0];
-				self["unit"] = a[1];
-				return null;
-			};
+			rewarded["<init>.(Landroid/content/Context;Ljava/lang/String;)V"] = Keep("context", "unit");
 			JavaMethod load = (self, a) =>
 			{
 				self["request"] = a[0];
@@ -62,7 +48,7 @@ namespace GoogleMobileAds
 			JavaMethod show = (self, a) =>
 			{
 				if (!(self["loaded"] is true))
-					return Call(a[1], "onRewardedAdFailedToShow", "(I)V", self["shown"] is true ? 1 : 2);
+					return Call(a[1], "onRewardedAdFailedToShow", "(L" + G + "AdError;)V", self["shown"] is true ? Error(G + "AdError", 1, "The ad has already been shown") : Error(G + "AdError", 2, "The ad is not ready"));
 				self["loaded"] = false;
 				self["shown"] = true;
 				self["immersive"] = a.Length > 2 && (bool)a[2];
@@ -93,12 +79,12 @@ namespace GoogleMobileAds
 			interstitial["load.(Landroid/content/Context;Ljava/lang/String;L" + G + "AdRequest;L" + G + "rewardedinterstitial/RewardedInterstitialAdLoadCallback;)V"] = loadInterstitial;
 			interstitial["load.(Landroid/content/Context;Ljava/lang/String;L" + G + "doubleclick/PublisherAdRequest;L" + G + "rewardedinterstitial/RewardedInterstitialAdLoadCallback;)V"] = loadInterstitial;
 			JavaClass interstitialAd = Define(S + "RewardedInterstitialAd", interstitial.Name);
-			interstitialAd["setFullScreenContentCallback.(L" + G + "FullScreenContentCallback;)V"] = Set("fullScreen");
+			interstitialAd["setFullScreenContentCallback.(L" + G + "FullScreenContentCallback;)V"] = Keep("fullScreen");
 			interstitialAd["show.(Landroid/app/Activity;L" + G + "OnUserEarnedRewardListener;)V"] = (self, a) =>
 			{
 				object fullScreen = self["fullScreen"];
 				if (self["shown"] is true)
-					return Call(fullScreen, "onAdFailedToShowFullScreenContent", "(L" + G + "AdError;)V", Error(G + "AdError", 1));
+					return Call(fullScreen, "onAdFailedToShowFullScreenContent", "(L" + G + "AdError;)V", Error(G + "AdError", 1, "The ad has already been shown"));
 				self["shown"] = true;
 				Call(fullScreen, "onAdShowedFullScreenContent", "()V");
 				Paid(self);
@@ -124,9 +110,9 @@ namespace GoogleMobileAds
 			ad["getAdMetadata.()Landroid/os/Bundle;"] = (self, a) => self["metadata"] ?? Bundle();
 			ad["getResponseInfo.()L" + G + "ResponseInfo;"] = Get("response");
 			ad["getRewardItem.()L" + G + "rewarded/RewardItem;"] = (self, a) => self["response"] == null ? null : RewardFor(Unit(self));
-			ad["setOnAdMetadataChangedListener.(L" + G + "rewarded/OnAdMetadataChangedListener;)V"] = Set("metadataListener");
-			ad["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Set("paidListener");
-			ad["setServerSideVerificationOptions.(L" + G + "rewarded/ServerSideVerificationOptions;)V"] = Set("verification");
+			ad["setOnAdMetadataChangedListener.(L" + G + "rewarded/OnAdMetadataChangedListener;)V"] = Keep("metadataListener");
+			ad["setOnPaidEventListener.(L" + G + "OnPaidEventListener;)V"] = Keep("paidListener");
+			ad["setServerSideVerificationOptions.(L" + G + "rewarded/ServerSideVerificationOptions;)V"] = Keep("verification");
 		}
 	}
 }

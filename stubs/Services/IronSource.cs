@@ -19,7 +19,11 @@ namespace Com.Ironsource.Mediationsdk
 		private static int MyPendingCredits, MyTotalCredits;
 
 		public static string AppKey { get; private set; }
-		public static bool IsInterstitialReady { get { return MyInterstitialLoaded; } }
+		public static bool IsInterstitialReady { get { return MyInterstitialLoaded && System.DateTime.UtcNow >= MyInterstitialReadyTime; } }
+
+		// A load takes this long (the network), so an ad shown right after another is not ready yet.
+		public static System.TimeSpan InterstitialLoadTime = System.TimeSpan.FromSeconds(2);
+		private static System.DateTime MyInterstitialReadyTime;
 		public static bool IsRewardedVideoAvailable { get { return MyInitialized; } }
 		public static bool IsOfferwallAvailable { get { return MyInitialized; } }
 
@@ -71,6 +75,7 @@ namespace Com.Ironsource.Mediationsdk
 				return;
 			}
 			MyInterstitialLoaded = true;
+			MyInterstitialReadyTime = System.DateTime.UtcNow + InterstitialLoadTime;
 			if (MyInterstitialListener != null)
 				MyInterstitialListener.OnInterstitialAdReady();
 		}
@@ -79,7 +84,7 @@ namespace Com.Ironsource.Mediationsdk
 		{
 			if (MyInterstitialListener == null)
 				return;
-			if (!MyInterstitialLoaded)
+			if (!IsInterstitialReady)
 			{
 				MyInterstitialListener.OnInterstitialAdShowFailed(new IronSourceError(IronSourceError.NoAdsToShow, "No interstitial loaded"));
 				return;

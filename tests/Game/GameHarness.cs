@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using SlashYourWay;
+using SyteVik;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,33 +13,50 @@ using Xunit;
 namespace Tests.Game
 {
 	// Boots the game once per test run as the host does (MainActivity.OnCreate, OnResume, the game's
-	// first frame), then steps the director by hand at 60 frames a second.
+	// first frame), then steps its frames by hand at 60 frames a second: each frame updates the game's
+	// components (the Cocos2D application, which steps the director, and the virtual pad).
 	public static class GameHarness
 	{
 		public static readonly string SavePath = Path.Combine(Path.GetTempPath(), "ninjaclan-tests-" + Environment.ProcessId) + Path.DirectorySeparatorChar;
-		static Microsoft.Xna.Framework.Game MyGame;
+		public static Microsoft.Xna.Framework.Game Game;
+		public static readonly List<string> Printed = new List<string>();
+		public static string BootLevel;
+		static TimeSpan MyTotalTime;
 
 		public static void Boot()
 		{
-			if (MyGame != null)
+			if (Game != null)
 			{
 				return;
 			}
 			Directory.CreateDirectory(SavePath);
 			Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", SavePath);
-			CCLog.Output = line => { };
+			CCLog.Output = Printed.Add;
 			MainActivity activity = new MainActivity();
 			activity.PerformCreate(null);
 			activity.PerformResume();
-			MyGame = AndroidGameActivity.Game;
-			MyGame.RunOneFrame();
+			Game = AndroidGameActivity.Game;
+			Game.RunOneFrame();
+			StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 30);
+			BootLevel = Settings.LevelNo + "-" + Settings.SectionNo;
+		}
+
+		public static void Frame()
+		{
+			TimeSpan frameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
+			MyTotalTime += frameTime;
+			GameTime gameTime = new GameTime(MyTotalTime, frameTime);
+			foreach (IUpdateable component in Game.Components.OfType<IUpdateable>().ToList())
+			{
+				component.Update(gameTime);
+			}
 		}
 
 		public static void Step(float seconds)
 		{
 			for (float time = 0; time < seconds; time += 1 / 60f)
 			{
-				CCDirector.SharedDirector.Update(1 / 60f);
+				Frame();
 			}
 		}
 
@@ -48,7 +68,7 @@ namespace Tests.Game
 				{
 					return true;
 				}
-				CCDirector.SharedDirector.Update(1 / 60f);
+				Frame();
 			}
 			return condition();
 		}

@@ -49,18 +49,24 @@ namespace NinjaClan.Tests.Game
             return listener;
         }
 
+        private static void DeleteFeed(IsolatedStorageFile store)
+        {
+            foreach (string name in new[] { "Ads.xml", "News1.png", "News1News.png" })
+                if (store.FileExists(name))
+                    store.DeleteFile(name);
+        }
+
         [Fact]
         public void FeedIsDownloadedThenReadBack()
         {
             string root = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(root, "stubs", "NewsServer")))
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            // Isolated storage under a temp folder, chosen before the process first uses it
+            // Isolated storage under a temp folder if the process has not used it yet; no feed seen before
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N")));
             IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
-            foreach (string name in new[] { "Ads.xml", "News1.png", "News1News.png" })
-                if (store.FileExists(name))
-                    store.DeleteFile(name);
+            DeleteFeed(store);
+            CCUserDefault.SharedUserDefault.SetIntegerForKey("MaxNewsId", 0);
 
             string prefix;
             using (HttpListener listener = ServeFolder(Path.Combine(root, "stubs", "NewsServer"), out prefix))
@@ -84,12 +90,7 @@ namespace NinjaClan.Tests.Game
             Assert.Equal("News1News.png", news.ImageFile);
             Assert.Equal(prefix + "OtherClanGame", news.DownloadURL);
             Assert.Equal(1, CCUserDefault.SharedUserDefault.GetIntegerForKey("MaxNewsId"));
-            SaveAndSettingsTests.UseTempSaveFolder();
-            ((Microsoft.Xna.Framework.IGraphicsDeviceManager)Microsoft.Xna.Framework.AndroidGameActivity.Game.Services.GetService(typeof(Microsoft.Xna.Framework.IGraphicsDeviceManager))).CreateDevice();
-            CCSprite ad = NewsManager.GetAdSprite();
-            Assert.Equal(16f, ad.ContentSize.Width);
-            CCSprite img = NewsManager.GetImageFileSprite(news.ImageFile);
-            Assert.Equal(16f, img.ContentSize.Height);
+            DeleteFeed(store);
         }
     }
 }

@@ -3,8 +3,6 @@ using System.IO;
 using System.Linq;
 using Cocos2D;
 using CocosDenshion;
-using Microsoft.Xna.Framework;
-using SlashYourWay;
 using SyteVik;
 using Xunit;
 
@@ -12,18 +10,25 @@ namespace NinjaClan.Tests.Game
 {
     // J28 save and load, J35 settings, J29 achievements and leaderboards.
     [Collection("Game")]
-    public class SaveAndSettingsTests
+    public class SaveAndSettingsTests : IDisposable
     {
-        // The saves go to a fresh temp folder; the activity and its pad exist as after OnCreate.
+        private readonly string MySavePath = Environment.GetEnvironmentVariable("NINJACLAN_SAVE_PATH");
+        private readonly CNPlayerSprite[] MyPlayers = AI.Players.ToArray();
+
+        // The game booted as the host does; the saves go to a fresh temp folder.
         internal static string UseTempSaveFolder()
         {
+            global::Tests.Game.GameHarness.Boot();
             string folder = Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", folder);
-            if (MainActivity.Instance == null)
-                new MainActivity().PerformCreate(null);
-            if (General.VirtualGamePad == null)
-                General.VirtualGamePad = new VirtualGamePadComponent(AndroidGameActivity.Game);
             return folder;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", MySavePath);
+            AI.Players.Clear();
+            AI.Players.AddRange(MyPlayers);
         }
 
         // A local player in a level inside a scene, as GameScene adds it
@@ -75,9 +80,13 @@ namespace NinjaClan.Tests.Game
             Assert.Equal(4321, Settings.HighScores[GameType.FlappyDragon]);
             Assert.Equal(3, General.VirtualGamePad.GamePadScale);
             Assert.True(General.VirtualGamePad.FixedStick);
+            Settings.RemoveAds = Settings.PreOrdered = false;
+            Settings.ExtraPowerGems = Settings.OfferWallCredits = 0;
             Settings.PlaySound = Settings.PlayMusic = Settings.VibrateGamePad = true;
             Settings.Difficulty = Difficulties.Normal;
-            Settings.RemoveAds = Settings.PreOrdered = false;
+            Settings.HighScores[GameType.FlappyDragon] = -1;
+            General.VirtualGamePad.GamePadScale = 6;
+            General.VirtualGamePad.FixedStick = false;
         }
 
         [Fact]
@@ -111,7 +120,6 @@ namespace NinjaClan.Tests.Game
             General.ResetGameProgress();
             Assert.False(General.HasGameProgress());
             Assert.Equal(0, Settings.LevelNo);
-            AI.Players.Clear();
         }
 
         [Fact]
@@ -147,6 +155,7 @@ namespace NinjaClan.Tests.Game
             UseTempSaveFolder();
             bool demo = Settings.DemoMode;
             Settings.DemoMode = false;
+            int calls = CNOnlineManager.GooglePlayHelper.Calls.Count;
             AI.Players.Clear();
             var player = AddLocalPlayer();
             player.SetPlayerCurrentScore(9000);
@@ -154,7 +163,7 @@ namespace NinjaClan.Tests.Game
             Settings.HighScores[GameType.Main] = -1;
             player.LevelLayer.SubmitHighScore();
             Assert.Equal(9000, Settings.HighScores[GameType.Main]);
-            AI.Players.Clear();
+            Settings.HighScores[GameType.Main] = -1;
             CNOnlineManager.UnlockAchievement(General.OnlineItemIds[OnlineItems.CampaignCompleted]);
             CNOnlineManager.SetLeaderboardScore(General.OnlineItemIds.Values.First(), 1000);
             CNOnlineManager.ShowLeaderboards();
@@ -163,7 +172,7 @@ namespace NinjaClan.Tests.Game
 
             Assert.Equal(UserSignInState.SignedOut, CNOnlineManager.GetUserSignInState());
             Assert.Equal("Player", CNOnlineManager.GetUserName());
-            Assert.Empty(CNOnlineManager.GooglePlayHelper.Calls);
+            Assert.Equal(calls, CNOnlineManager.GooglePlayHelper.Calls.Count);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace NinjaClan.Tests.Game
     public class VirtualGamePadTests
     {
         // The pad with its touches given by the test instead of a touch screen.
-        class TestGamePad : VirtualGamePadComponent
+        internal class TestGamePad : VirtualGamePadComponent
         {
             public List<TouchLocation> Touches = new List<TouchLocation>();
 
@@ -34,7 +34,7 @@ namespace NinjaClan.Tests.Game
             }
         }
 
-        static TestGamePad CreatePad()
+        internal static TestGamePad CreatePad()
         {
             if (MainActivity.Instance == null)
             {

@@ -19,7 +19,7 @@ namespace SyteVik
             {
                 var barrel = (CNBarrelSprite)Members[i];
 
-                if (barrel.CurrentAnimation == ItemAnimations.Idle)
+                if (barrel.CurrentAnimation == ItemAnimations.None)
                 {
                     barrel.UpdateAttackState();
                 }

@@ -191,7 +191,7 @@ namespace SyteVik
 					}
 					else
 					{
-						AI.AddPlayerToAI(new CNPlayerSprite((PlayerTypes)player.CustomProperties["PT"], player.ActorNumber, MyLevelLayer, PlayerManagers.Remote){Paused = true});
+						AI.AddPlayerToAI(new CNPlayerSprite((PlayerTypes)player.CustomProperties["PT"], player.ActorNumber, MyLevelLayer, PlayerManagers.Remote){PlayerIndex = -1, Paused = true});
 					}
 				}
 				

@@ -501,11 +501,11 @@ namespace SyteVik
 				{
 					if ((directionDataX & index) == index) 
 					{
-						rollDirection = 50;
+						rollDirection = 75;
 					} 
 					else 
 					{
-						rollDirection = 25;
+						rollDirection = 100;
 					}
 
 					AnimateNextAttack (xRockNo, rollDirection, isFirst);
@@ -522,11 +522,11 @@ namespace SyteVik
 				{
 					if ((directionDataY & index) == index) 
 					{
-						rollDirection = 75;
+						rollDirection = 50;
 					} 
 					else 
 					{
-						rollDirection = 100;
+						rollDirection = 25;
 					}
 
 					AnimateNextAttack (yRockNo, rollDirection, isFirst);
@@ -695,6 +695,7 @@ namespace SyteVik
             }
 
             MyRollingRocks.Remove(rock);
+            AI.GetAIFromType(typeof(RockAI)).Members.Remove(rock);
             rock.RemoveFromParentAndCleanup(true);
         }
 

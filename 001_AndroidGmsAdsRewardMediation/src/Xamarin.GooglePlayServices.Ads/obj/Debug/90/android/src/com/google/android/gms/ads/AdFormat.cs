@@ -28,5 +28,21 @@ namespace Android.Gms.Ads {
 		}
 
 		internal AdFormat (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+
+		// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.gms.ads']/class[@name='AdFormat']/method[@name='valueOf' and count(parameter)=1 and parameter[1][@type='java.lang.String']]"
+		[Register ("valueOf", "(Ljava/lang/String;)Lcom/google/android/gms/ads/AdFormat;", "")]
+		public static unsafe global::Android.Gms.Ads.AdFormat ValueOf (string p0)
+		{
+			const string __id = "valueOf.(Ljava/lang/String;)Lcom/google/android/gms/ads/AdFormat;";
+			IntPtr native_p0 = JNIEnv.NewString (p0);
+			try {
+				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
+				__args [0] = new JniArgumentValue (native_p0);
+				var __rm = _members.StaticMethods.InvokeObjectMethod (__id, __args);
+				return global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.AdFormat> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+			} finally {
+				JNIEnv.DeleteLocalRef (native_p0);
+			}
+		}
 	}
 }

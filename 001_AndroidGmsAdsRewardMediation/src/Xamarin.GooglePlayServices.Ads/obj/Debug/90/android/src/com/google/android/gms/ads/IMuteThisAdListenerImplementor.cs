@@ -21,6 +21,13 @@ namespace Android.Gms.Ads {
 		public EventHandler Handler;
 #pragma warning restore 0649
 
+		public void OnAdMuted ()
+		{
+			var __h = Handler;
+			if (__h != null)
+				__h (sender, new EventArgs ());
+		}
+
 		internal static bool __IsEmpty (IMuteThisAdListenerImplementor value)
 		{
 			return value.Handler == null;

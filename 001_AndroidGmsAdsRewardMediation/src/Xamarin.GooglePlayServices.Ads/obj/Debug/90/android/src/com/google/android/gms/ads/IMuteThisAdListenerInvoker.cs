@@ -56,5 +56,29 @@ namespace Android.Gms.Ads {
 			JNIEnv.DeleteLocalRef (local_ref);
 		}
 
+
+		static Delegate cb_onAdMuted;
+#pragma warning disable 0169
+		static Delegate GetOnAdMutedHandler ()
+		{
+			if (cb_onAdMuted == null)
+				cb_onAdMuted = JNINativeWrapper.CreateDelegate ((_JniMarshal_PP_V) n_OnAdMuted);
+			return cb_onAdMuted;
+		}
+
+		static void n_OnAdMuted (IntPtr jnienv, IntPtr native__this)
+		{
+			global::Android.Gms.Ads.IMuteThisAdListener __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.IMuteThisAdListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			__this.OnAdMuted ();
+		}
+#pragma warning restore 0169
+
+		IntPtr id_onAdMuted;
+		public unsafe void OnAdMuted ()
+		{
+			if (id_onAdMuted == IntPtr.Zero)
+				id_onAdMuted = JNIEnv.GetMethodID (class_ref, "onAdMuted", "()V");
+			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onAdMuted);
+		}
 	}
 }

@@ -21,6 +21,13 @@ namespace Android.Gms.Ads {
 		public EventHandler<PaidEventEventArgs> Handler;
 #pragma warning restore 0649
 
+		public void OnPaidEvent (global::Android.Gms.Ads.AdValue p0)
+		{
+			var __h = Handler;
+			if (__h != null)
+				__h (sender, new PaidEventEventArgs (p0));
+		}
+
 		internal static bool __IsEmpty (IOnPaidEventListenerImplementor value)
 		{
 			return value.Handler == null;

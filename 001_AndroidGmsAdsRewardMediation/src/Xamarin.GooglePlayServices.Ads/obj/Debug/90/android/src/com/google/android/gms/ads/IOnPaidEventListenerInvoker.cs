@@ -56,5 +56,32 @@ namespace Android.Gms.Ads {
 			JNIEnv.DeleteLocalRef (local_ref);
 		}
 
+
+		static Delegate cb_onPaidEvent_Lcom_google_android_gms_ads_AdValue_;
+#pragma warning disable 0169
+		static Delegate GetOnPaidEvent_Lcom_google_android_gms_ads_AdValue_Handler ()
+		{
+			if (cb_onPaidEvent_Lcom_google_android_gms_ads_AdValue_ == null)
+				cb_onPaidEvent_Lcom_google_android_gms_ads_AdValue_ = JNINativeWrapper.CreateDelegate ((_JniMarshal_PPL_V) n_OnPaidEvent_Lcom_google_android_gms_ads_AdValue_);
+			return cb_onPaidEvent_Lcom_google_android_gms_ads_AdValue_;
+		}
+
+		static void n_OnPaidEvent_Lcom_google_android_gms_ads_AdValue_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
+		{
+			global::Android.Gms.Ads.IOnPaidEventListener __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.IOnPaidEventListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::Android.Gms.Ads.AdValue p0 = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.AdValue> (native_p0, JniHandleOwnership.DoNotTransfer);
+			__this.OnPaidEvent (p0);
+		}
+#pragma warning restore 0169
+
+		IntPtr id_onPaidEvent_Lcom_google_android_gms_ads_AdValue_;
+		public unsafe void OnPaidEvent (global::Android.Gms.Ads.AdValue p0)
+		{
+			if (id_onPaidEvent_Lcom_google_android_gms_ads_AdValue_ == IntPtr.Zero)
+				id_onPaidEvent_Lcom_google_android_gms_ads_AdValue_ = JNIEnv.GetMethodID (class_ref, "onPaidEvent", "(Lcom/google/android/gms/ads/AdValue;)V");
+			JValue* __args = stackalloc JValue [1];
+			__args [0] = new JValue ((p0 == null) ? IntPtr.Zero : ((global::Java.Lang.Object) p0).Handle);
+			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onPaidEvent_Lcom_google_android_gms_ads_AdValue_, __args);
+		}
 	}
 }
