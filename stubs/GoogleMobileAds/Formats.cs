@@ -50,8 +50,6 @@ namespace GoogleMobileAds
 			}
 			view["isLoading.()Z"] = Get("loading");
 			view["getResponseInfo.()L" + G + "ResponseInfo;"] = Get("response");
-			view["getVideoController.()L" + G + "VideoController;"] = (self, a) => self["video"] ?? (self["video"] = JavaVM.New(G + "VideoController"));
-			view["getMediationAdapterClassName.()Ljava/lang/String;"] = (self, a) => null;
 			view["pause.()V"] = (self, a) => self["paused"] = true;
 			view["resume.()V"] = (self, a) => self["paused"] = false;
 			view["destroy.()V"] = (self, a) => self["AdListener"] = self["response"] = self["click"] = null;
@@ -166,11 +164,8 @@ namespace GoogleMobileAds
 				return null;
 			};
 			unified["cancelUnconfirmedClick.()V"] = (self, a) => Call(self["clickListener"], "onUnconfirmedClickCancelled", "()V");
-			unified["destroy.()V"] = (self, a) => self["muteListener"] = self["paidListener"] = self["clickListener"] = null;
 			JavaClass content = Define(S + "NativeContentAd", F + "NativeContentAd");
 			content["getHeadline.()Ljava/lang/CharSequence;"] = (self, a) => "Headline of " + Unit(self);
-			content["getBody.()Ljava/lang/CharSequence;"] = (self, a) => "Body of " + Unit(self);
-			content["destroy.()V"] = (self, a) => null;
 			Define(S + "NativeCustomTemplateAd", "java/lang/Object", F + "NativeCustomTemplateAd")["getText.(Ljava/lang/String;)Ljava/lang/CharSequence;"] = (self, a) =>
 				a[0] + " of " + self["template"] + " for " + Unit(self);
 
@@ -192,7 +187,6 @@ namespace GoogleMobileAds
 			rendered["getBaseUrl.()Ljava/lang/String;"] = Get("base");
 			rendered["getContent.()Ljava/lang/String;"] = Get("content");
 			rendered["onAdRendered.(Landroid/view/View;)V"] = Keep("view");
-			rendered["recordClick.()V"] = (self, a) => self["clicks"] = (int)(self["clicks"] ?? 0) + 1;
 			rendered["recordImpression.()V"] = (self, a) => self["impressions"] = (int)(self["impressions"] ?? 0) + 1;
 
 			// A native mediation request as the SDK hands it to an adapter: the formats asked for ("unified,content,appinstall") and the volume.

@@ -107,7 +107,7 @@ namespace GoogleMobileAds
 			JavaClass loaded = Define(S + "MediationAdLoadCallback", "java/lang/Object", G + "mediation/MediationAdLoadCallback");
 			loaded["onSuccess.(Ljava/lang/Object;)Ljava/lang/Object;"] = (self, a) =>
 			{
-				Record("loaded")(self, a);
+				Record("loaded")(self, new object[0]);
 				JavaObject callback = JavaVM.New(S + "MediationRewardedAdCallback");
 				callback["events"] = self["events"];
 				return callback;

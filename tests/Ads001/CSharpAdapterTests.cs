@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Gms.Ads.Mediation;
 using Android.Gms.Ads.Reward.Mediation;
 using Android.OS;
+using Android.Runtime;
 using Google.Ads.Mediation;
 using GoogleMobileAds;
 using Xunit;
@@ -36,6 +37,14 @@ namespace Tests.Ads001
 
 			Assert.Equal(new object[] { MyServer, MyExtras }, MyAdapter.MyZzaCalls);
 			Assert.Equal(new[] { "loaded", "rewarded 3 stars" }, MyEvents);
+		}
+
+		[Fact]
+		public void AnAdapterSubclassLoadsARewardedAdAndReportsItsShowThroughTheCallback()
+		{
+			List<string> MyEvents = GoogleMobileAdsSdk.LoadMediatedAd(new NetworkAdapter(), new Activity(), "csharp-network", "Rewarded");
+
+			Assert.Equal(new[] { "initialized", "loaded", "onAdOpened", "onVideoStart", "reward crystals 7", "onVideoComplete", "onAdClosed" }, MyEvents);
 		}
 
 		[Fact]
@@ -88,6 +97,23 @@ namespace Tests.Ads001
 				else
 					callback.OnInitializationSucceeded();
 			}
+
+			public override void LoadRewardedAd(MediationRewardedAdConfiguration configuration, IMediationAdLoadCallback callback)
+			{
+				IMediationRewardedAdCallback MyShow = Java.Lang.Object.GetObject<IMediationRewardedAdCallback>(callback.OnSuccess(this).Handle, JniHandleOwnership.DoNotTransfer);
+				MyShow.OnAdOpened();
+				MyShow.OnVideoStart();
+				MyShow.OnUserEarnedReward(new Crystals());
+				MyShow.OnVideoComplete();
+				MyShow.OnAdClosed();
+			}
+		}
+
+		sealed class Crystals : Java.Lang.Object, Android.Gms.Ads.Rewarded.IRewardItem
+		{
+			public int Amount => 7;
+
+			public string Type => "crystals";
 		}
 	}
 }

@@ -100,7 +100,7 @@ namespace Tests.Ads001
 		}
 
 		[Fact]
-		public void AUnifiedNativeAdArrivesAndReportsUnconfirmedClicks()
+		public void AUnifiedNativeAdArrivesAndReportsClicksMutesAndPaidEvents()
 		{
 			UnifiedNativeAd.IOnUnifiedNativeAdLoadedListenerImplementor MyLoaded = new UnifiedNativeAd.IOnUnifiedNativeAdLoadedListenerImplementor(this);
 			UnifiedNativeAd MyAd = null;
@@ -109,11 +109,16 @@ namespace Tests.Ads001
 			LoadNative("native-unified", "forUnifiedNativeAd", "(L" + G + "formats/UnifiedNativeAd$OnUnifiedNativeAdLoadedListener;)L" + G + "AdLoader$Builder;", MyLoaded);
 			MyAd.UnconfirmedClickReceived += (s, e) => MyEvents.Add("unconfirmed click " + e.P0);
 			MyAd.UnconfirmedClickCancelled += (s, e) => MyEvents.Add("cancelled");
+			MyAd.MuteThisAdEvent += (s, e) => MyEvents.Add("muted");
+			MyAd.PaidEvent += (s, e) => MyEvents.Add("paid " + e.P0.CurrencyCode);
+			GoogleMobileAdsSdk.SetPaidValue("native-unified", "USD", 1);
 			GoogleMobileAdsSdk.Click(MyAd, "Headline");
 			MyAd.CancelUnconfirmedClick();
+			MyAd.RecordImpression(null);
+			MyAd.MuteThisAd(null);
 
 			Assert.Equal("Headline of native-unified", MyAd.Headline);
-			Assert.Equal(new[] { "unconfirmed click Headline", "cancelled" }, MyEvents);
+			Assert.Equal(new[] { "unconfirmed click Headline", "cancelled", "paid USD", "muted" }, MyEvents);
 		}
 
 		[Fact]

@@ -26,7 +26,7 @@ namespace Tests.Ads001
 			RewardedAd MyAd = new RewardedAd(MyActivity, "rewarded-coins");
 			MyAd.AdMetadataChanged += (s, e) => MyEvents.Add("metadata changed");
 
-			MyAd.LoadAd((AdRequest)null, new LoadCallback(MyEvents));
+			MyAd.LoadAd(new AdRequest.Builder().Build(), new LoadCallback(MyEvents));
 			bool MyLoaded = MyAd.IsLoaded;
 			MyAd.Show(MyActivity, new ShowCallback(MyEvents));
 
@@ -40,12 +40,25 @@ namespace Tests.Ads001
 		}
 
 		[Fact]
+		public void TheShowReportsThePaidEventOfItsAdUnit()
+		{
+			GoogleMobileAdsSdk.SetPaidValue("rewarded-paid", "EUR", 3);
+			RewardedAd MyAd = new RewardedAd(MyActivity, "rewarded-paid");
+			MyAd.PaidEvent += (s, e) => MyEvents.Add("paid " + e.P0.CurrencyCode + " precision " + e.P0.PrecisionType + (s == MyAd ? " by the ad" : ""));
+
+			MyAd.LoadAd(new AdRequest.Builder().Build(), new LoadCallback(MyEvents));
+			MyAd.Show(MyActivity, new ShowCallback(MyEvents), true);
+
+			Assert.Equal(new[] { "loaded", "opened", "paid EUR precision 3 by the ad", "closed" }, MyEvents);
+		}
+
+		[Fact]
 		public void AFailedLoadReportsItsErrorCodeAndTheShowFails()
 		{
 			GoogleMobileAdsSdk.FailLoads("rewarded-nofill", 3);
 			RewardedAd MyAd = new RewardedAd(MyActivity, "rewarded-nofill");
 
-			MyAd.LoadAd((AdRequest)null, new LoadCallback(MyEvents));
+			MyAd.LoadAd(new AdRequest.Builder().Build(), new LoadCallback(MyEvents));
 			MyAd.Show(MyActivity, new ShowCallback(MyEvents));
 
 			Assert.Equal(new[] { "failed to load 3", "failed to show " + RewardedAdCallback.ErrorCodeNotReady }, MyEvents);

@@ -19,12 +19,15 @@ namespace Tests.Ads001
 			Activity MyActivity = new Activity();
 			LoadCallback MyCallback = new LoadCallback();
 			RewardListener MyListener = new RewardListener();
+			ContentCallback MyContent = new ContentCallback(MyListener.MyEvents);
 
-			RewardedInterstitialAd.Load(MyActivity, "interstitial-lives", (AdRequest)null, MyCallback);
+			RewardedInterstitialAd.Load(MyActivity, "interstitial-lives", new AdRequest.Builder().Build(), MyCallback);
+			MyCallback.MyAd.SetFullScreenContentCallback(MyContent);
+			MyCallback.MyAd.Show(MyActivity, MyListener);
 			MyCallback.MyAd.Show(MyActivity, MyListener);
 
 			Assert.Equal("lives", MyCallback.MyAd.RewardItem.Type);
-			Assert.Equal(new[] { "2 lives" }, MyListener.MyRewards);
+			Assert.Equal(new[] { "showed", "reward 2 lives", "dismissed", "failed to show" }, MyListener.MyEvents);
 		}
 
 		sealed class LoadCallback : RewardedInterstitialAdLoadCallback
@@ -36,9 +39,25 @@ namespace Tests.Ads001
 
 		sealed class RewardListener : Java.Lang.Object, IOnUserEarnedRewardListener
 		{
-			public readonly List<string> MyRewards = new List<string>();
+			public readonly List<string> MyEvents = new List<string>();
 
-			public void OnUserEarnedReward(IRewardItem reward) => MyRewards.Add(reward.Amount + " " + reward.Type);
+			public void OnUserEarnedReward(IRewardItem reward) => MyEvents.Add("reward " + reward.Amount + " " + reward.Type);
+		}
+
+		sealed class ContentCallback : FullScreenContentCallback
+		{
+			readonly List<string> MyEvents;
+
+			public ContentCallback(List<string> events)
+			{
+				MyEvents = events;
+			}
+
+			public override void OnAdShowedFullScreenContent() => MyEvents.Add("showed");
+
+			public override void OnAdDismissedFullScreenContent() => MyEvents.Add("dismissed");
+
+			public override void OnAdFailedToShowFullScreenContent(AdError error) => MyEvents.Add("failed to show");
 		}
 	}
 }

@@ -63,8 +63,10 @@ namespace NinjaClan.Tests.Game
             while (!Directory.Exists(Path.Combine(root, "stubs", "NewsServer")))
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             // Isolated storage under a temp folder if the process has not used it yet; no feed seen before
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N")));
             IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             DeleteFeed(store);
             CCUserDefault.SharedUserDefault.SetIntegerForKey("MaxNewsId", 0);
 

@@ -656,7 +656,7 @@ namespace SyteVik
 				ProcessGamePadDPadUpdate(leftButton, upButton, rightButton, downButton, sprintButton);
 			}
 
-			ProcessGamePadButtonUpdate(CCGamePadButtonStatus.NotApplicable, startButton, CCGamePadButtonStatus.NotApplicable, backButton, xButton, aButton, bButton, yButton, leftShoulder);
+			ProcessGamePadButtonUpdate(backButton, startButton, CCGamePadButtonStatus.NotApplicable, aButton, bButton, xButton, yButton, leftShoulder, CCGamePadButtonStatus.NotApplicable);
 			
 			MyKeyboardState = currentState;
 		}

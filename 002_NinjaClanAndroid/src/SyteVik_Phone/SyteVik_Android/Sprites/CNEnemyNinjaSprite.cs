@@ -20,11 +20,11 @@ namespace SyteVik
             base.InitWithSpriteFrame(CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("EnemyNinja_Walk_Right_0.png"));
             base.IsAntialiased = false;
             base.AnchorPoint = new CCPoint(0.5f, 0f);
-            base.CreateDirectionAnimations(base.MyUpAnimations, ItemDirections.Up);
-            base.CreateDirectionAnimations(base.MyUpRightAnimations, ItemDirections.UpRight);
-            base.CreateDirectionAnimations(base.MyRightAnimations, ItemDirections.Right);
-            base.CreateDirectionAnimations(base.MyDownRightAnimations, ItemDirections.DownRight);
-            base.CreateDirectionAnimations(base.MyDownAnimations, ItemDirections.Down);
+            this.CreateDirectionAnimations(base.MyUpAnimations, ItemDirections.Up);
+            this.CreateDirectionAnimations(base.MyUpRightAnimations, ItemDirections.UpRight);
+            this.CreateDirectionAnimations(base.MyRightAnimations, ItemDirections.Right);
+            this.CreateDirectionAnimations(base.MyDownRightAnimations, ItemDirections.DownRight);
+            this.CreateDirectionAnimations(base.MyDownAnimations, ItemDirections.Down);
             base.CurrentAction = EnemyActions.Idle;
             base.Energy = 150;
             base.MoveSpeed = 65f;
