@@ -66,6 +66,14 @@ namespace Tests.Game
 			GameHarness.StepUntil(() => !Player.Paused && General.VirtualGamePad.GamePadEnabled, 10);
 		}
 
+		// The lines the stand-in writes (scenes, labels) from now on.
+		public static System.Collections.Generic.List<string> CaptureOutput()
+		{
+			System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
+			CCLog.Output = line => lines.Add(line);
+			return lines;
+		}
+
 		public static T Field<T>(object target, string name)
 		{
 			for (Type type = target.GetType(); type != null; type = type.BaseType)
