@@ -29,11 +29,8 @@ namespace Cocos2D
 		public void Schedule(Action<float> selector, object target, float interval, uint repeat, float delay, bool paused)
 		{
 			Unschedule(selector, target);
+			SetPausedIfNew(target, paused);
 			MyTimers.Add(new Timer { Selector = selector, Target = target, Interval = interval, Repeat = repeat, Delay = delay });
-			if (paused)
-			{
-				MyPausedTargets.Add(target);
-			}
 		}
 
 		public void Unschedule(Action<float> selector, object target)
@@ -54,11 +51,25 @@ namespace Cocos2D
 		{
 			if (!MyUpdateTargets.Contains(target))
 			{
+				SetPausedIfNew(target, paused);
 				MyUpdateTargets.Add(target);
 			}
-			if (paused)
+		}
+
+		// A target with nothing scheduled yet takes the paused state it is scheduled with; one that has
+		// something scheduled keeps its own.
+		private void SetPausedIfNew(object target, bool paused)
+		{
+			if (!MyUpdateTargets.Contains(target as CCNode) && !MyTimers.Exists(timer => timer.Target == target))
 			{
-				MyPausedTargets.Add(target);
+				if (paused)
+				{
+					MyPausedTargets.Add(target);
+				}
+				else
+				{
+					MyPausedTargets.Remove(target);
+				}
 			}
 		}
 
@@ -82,7 +93,14 @@ namespace Cocos2D
 			MyPausedTargets.Remove(target);
 		}
 
-		public void PauseTarget(object target) { MyPausedTargets.Add(target); }
+		// Pauses what the target has scheduled now; a target with nothing scheduled is not marked.
+		public void PauseTarget(object target)
+		{
+			if (MyUpdateTargets.Contains(target as CCNode) || MyTimers.Exists(timer => timer.Target == target))
+			{
+				MyPausedTargets.Add(target);
+			}
+		}
 
 		public void ResumeTarget(object target) { MyPausedTargets.Remove(target); }
 

@@ -10,7 +10,7 @@ using SyteVik;
 
 namespace Tests.Game
 {
-	// The game's virtual pad with a finger played by the test: touches held on its buttons, on the stick side,
+	// The game's virtual pad with a finger and a keyboard played by the test: touches held on its buttons, on the stick side,
 	// or taps on the play area, fed to the pad each frame before the director steps (as MonoGame does).
 	public sealed class CampaignPad : VirtualGamePadComponent, IDisposable
 	{
@@ -19,6 +19,7 @@ namespace Tests.Game
 		readonly HashSet<int> MyNewFingers = new HashSet<int>();
 		readonly List<TouchLocation> MyReleased = new List<TouchLocation>();
 		int MyNextId = 100;
+		KeyboardState MyKeys;
 		int MyStickId = -1;
 		int MyRightStickId = -1;
 		readonly Dictionary<Buttons, int> MyButtonFingers = new Dictionary<Buttons, int>();
@@ -142,11 +143,18 @@ namespace Tests.Game
 			return condition();
 		}
 
+		// The keys held down on the keyboard from now on (none to let go).
+		public void Keys(params Keys[] keys)
+		{
+			MyKeys = new KeyboardState(keys);
+		}
+
 		void Frame()
 		{
 			Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
 			MyNewFingers.Clear();
 			MyReleased.Clear();
+			CCDirector.SharedDirector.DispatchKeyboardState(MyKeys);
 			CCDirector.SharedDirector.Update(1 / 60f);
 		}
 

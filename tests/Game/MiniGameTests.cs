@@ -25,7 +25,7 @@ namespace Tests.Game
 			MyOutput.WriteLine(aiType + " started at " + t + " " + General.GameType);
 			MiniGameAIBase game = MiniGameRun.MiniGame;
 			float next = 0;
-			bool ok = GameHarness.StepUntil(() => { t += 1 / 60f; if (t > next) { next += 2; Dump(game, t); } return game.HasFinished() || (aiType == "WallJumpMiniGameAI" && run.Printed("Mini Game Bonus")); }, 300);
+			bool ok = GameHarness.StepUntil(() => { t += 1 / 60f; if (t > next) { next += 5; Dump(game, t); } return game.HasFinished() || (aiType == "WallJumpMiniGameAI" && run.Printed("Mini Game Bonus")); }, 300);
 			CNPlayerSprite p = AI.Players[0];
 			MyOutput.WriteLine(aiType + " finished=" + ok + " at " + t + " wall " + watch.Elapsed + " type " + General.GameType + " energy " + p.Energy + " lives " + p.GetPlayerLifeCount() + " hs " + Settings.HighScores[gameType]);
 			Assert.True(ok);
@@ -36,16 +36,18 @@ namespace Tests.Game
 			return ((CNLevel)AI.Players[0].LevelLayer).GetVisibleScreenRect().ToString();
 		}
 
+		public static string[] MyFields;
+
 		void Dump(object game, float t)
 		{
 			string text = "t=" + t;
 			foreach (var f in game.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
-				if (f.FieldType.IsPrimitive) text += " " + f.Name + "=" + f.GetValue(game);
+				if (f.FieldType.IsPrimitive && (MyFields == null || Array.IndexOf(MyFields, f.Name) >= 0)) text += " " + f.Name + "=" + f.GetValue(game);
 			var st = game.GetType().GetProperty("State", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 			if (st != null) text += " State=" + st.GetValue(game);
 			text += " enemies=" + AI.GetEnemyCount(true) + " members=" + AI.Members.Count;
 			CNPlayerSprite p = AI.Players[0];
-			foreach (string n in new[] { "MyIsDragonFlapping", "MyIsDragonRaising", "MyDragonFallRatio" })
+			foreach (string n in new[] { "MyCliffJumpState" })
 			{
 				var fi = typeof(CNPlayerSprite).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 				if (fi != null) text += " " + n + "=" + fi.GetValue(p);
@@ -78,6 +80,30 @@ namespace Tests.Game
 			using (MiniGameRun run = MiniGameRun.Start(1, 6))
 			{
 				PlayToEnd(run, GameType.FlappyDragon, "FlappyDragonMiniGameAI");
+				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
+				foreach (string l in run.Lines) MyOutput.WriteLine(l);
+			}
+		}
+
+		[Fact]
+		public void CliffJump()
+		{
+			MyFields = new[] { "MyJumpItemsY", "MyScrollTopY", "MyGameTimer" };
+			using (MiniGameRun run = MiniGameRun.Start(1, 7))
+			{
+				PlayToEnd(run, GameType.CliffJump, "CliffJumpMiniGameAI");
+				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
+				foreach (string l in run.Lines) MyOutput.WriteLine(l);
+			}
+		}
+
+		[Fact]
+		public void BridgeRunner()
+		{
+			MyFields = new[] { "MyGameTimer", "MyPlayersRunning", "CanRollTheRock" };
+			using (MiniGameRun run = MiniGameRun.Start(1, 8))
+			{
+				PlayToEnd(run, GameType.BridgeRunner, "BridgeRunnerMiniGameAI");
 				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
 				foreach (string l in run.Lines) MyOutput.WriteLine(l);
 			}

@@ -23,23 +23,31 @@ namespace Tests.Game
 		[Fact]
 		public void ATouchOnTheVirtualStickMovesThePlayer()
 		{
-			GameHarness.Boot();
+			CampaignPlay.StartSection(0, 1);
+			VirtualGamePadComponent gamePad = General.VirtualGamePad;
 			var pad = NinjaClan.Tests.Game.VirtualGamePadTests.CreatePad();
 			General.VirtualGamePad = pad;
-			Assert.True(GameHarness.StepUntil(() => AI.Players.Count > 0 && !AI.Players[0].Paused && AI.Players[0].CurrentPlayerAction == PlayerActions.Idle, 30));
-			CNPlayerSprite player = AI.Players[0];
-			float startX = player.RealPosition.X;
-
-			Vector2 start = new Vector2(Android.Views.Display.ScreenWidth / 10, Android.Views.Display.ScreenHeight / 2);
-			pad.Touch(new TouchLocation(1, TouchLocationState.Pressed, start));
-			for (int frame = 0; frame < 30; frame++)
+			try
 			{
-				pad.Touch(new TouchLocation(1, TouchLocationState.Moved, start + new Vector2(100, 0)));
-				GameHarness.Frame();
-			}
-			pad.Touch();
+				Assert.True(GameHarness.StepUntil(() => AI.Players.Count > 0 && !AI.Players[0].Paused && AI.Players[0].CurrentPlayerAction == PlayerActions.Idle, 30));
+				CNPlayerSprite player = AI.Players[0];
+				float startX = player.RealPosition.X;
 
-			Assert.True(player.RealPosition.X > startX + 10, $"{startX} -> {player.RealPosition.X}");
+				Vector2 start = new Vector2(Android.Views.Display.ScreenWidth / 10, Android.Views.Display.ScreenHeight / 2);
+				pad.Touch(new TouchLocation(1, TouchLocationState.Pressed, start));
+				for (int frame = 0; frame < 30; frame++)
+				{
+					pad.Touch(new TouchLocation(1, TouchLocationState.Moved, start + new Vector2(100, 0)));
+					GameHarness.Frame();
+				}
+				pad.Touch();
+
+				Assert.True(player.RealPosition.X > startX + 10, $"{startX} -> {player.RealPosition.X}");
+			}
+			finally
+			{
+				General.VirtualGamePad = gamePad;
+			}
 		}
 	}
 }

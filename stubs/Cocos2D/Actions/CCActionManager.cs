@@ -73,15 +73,13 @@ namespace Cocos2D
 
 		public int NumberOfRunningActionsInTarget(CCNode target) => target != null && MyElements.TryGetValue(target, out Element element) ? element.Actions.Count : 0;
 
+		// Pauses what the target runs now; an action it is given later runs as the node's state says.
 		public void PauseTarget(CCNode target)
 		{
-			if (!MyElements.TryGetValue(target, out Element element))
+			if (MyElements.TryGetValue(target, out Element element))
 			{
-				element = new Element { Target = target };
-				MyElements[target] = element;
-				MyOrder.Add(element);
+				element.Paused = true;
 			}
-			element.Paused = true;
 		}
 
 		public void ResumeTarget(CCNode target)
@@ -126,7 +124,7 @@ namespace Cocos2D
 		{
 			if (element.Actions.Remove(action))
 			{
-				if (element.Actions.Count == 0 && !element.Paused)
+				if (element.Actions.Count == 0)
 				{
 					Drop(element);
 				}

@@ -123,6 +123,7 @@ namespace SyteVik
             }
 
             General.GameType = GameType.CliffJump;
+            State = CliffJumpMiniGameState.Initializing;
 
             foreach (CNPlayerSprite aPlayerSprite in AI.Players)
             {

@@ -2,8 +2,8 @@ namespace SyteVik
 {
     public enum CliffJumpState
     {
-        None,
         Jump,
+        None,
         JumpFall,
         FreeFall
     }
