@@ -11,14 +11,40 @@ namespace Tests.Game
 	public sealed class MiniGameRun : IDisposable
 	{
 		public GameScene Scene { get; private set; }
-		public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+		int MyFirstLine;
+		string MyProgress;
+		Action<string> MyOutput;
 
 		public static MiniGameRun Start(int levelNo, int sectionNo, bool aiPlayer = true)
 		{
 			GameHarness.Boot();
-			File.WriteAllText(General.GetSavePath() + "Progress.svf", General.XOREncrypt("Version:1\nLevel:" + levelNo + "\nSection:" + sectionNo + "\n", General.SortString("Progress")));
-			Settings.GameMode = GameModes.LocalCampaign;
-			General.GameType = GameType.Main;
+			string progress = General.HasGameProgress() ? File.ReadAllText(ProgressFile) : null;
+			File.WriteAllText(ProgressFile, General.XOREncrypt("Version:1\nLevel:" + levelNo + "\nSection:" + sectionNo + "\n", General.SortString("Progress")));
+			MiniGameRun run = Start(GameModes.LocalCampaign, GameType.Main, aiPlayer);
+			run.MyProgress = progress;
+			return run;
+		}
+
+		static string ProgressFile
+		{
+			get { return General.GetSavePath() + "Progress.svf"; }
+		}
+
+		// The stand-alone mini-game: what the lost mini-game menu would set before the game scene (LoadLevel then
+		// reads MiniGame{n}.xml).
+		public static MiniGameRun StartStandAlone(GameType gameType, bool aiPlayer = false)
+		{
+			GameHarness.Boot();
+			string progress = General.HasGameProgress() ? File.ReadAllText(ProgressFile) : null;
+			MiniGameRun run = Start(GameModes.MiniGame, gameType, aiPlayer);
+			run.MyProgress = progress;
+			return run;
+		}
+
+		static MiniGameRun Start(GameModes gameMode, GameType gameType, bool aiPlayer)
+		{
+			Settings.GameMode = gameMode;
+			General.GameType = gameType;
 			if (aiPlayer)
 			{
 				// gamepad indexes lie below the virtual pad's; player 0 has no gamepad connected, so PlayerAI takes it
@@ -27,9 +53,12 @@ namespace Tests.Game
 				MultiPlayerTest.ControlSecondaryPlayerByAI = true;
 			}
 			MiniGameRun run = new MiniGameRun();
-			CCLog.Output = line => run.Lines.Add(line);
+			run.MyOutput = CCLog.Output;
+			CCLog.Output = GameHarness.Printed.Add;
+			run.MyFirstLine = GameHarness.Printed.Count;
+			CCScene before = CCDirector.SharedDirector.RunningScene;
 			CCDirector.SharedDirector.ReplaceScene(new MenuScene());
-			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 2);
+			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene && CCDirector.SharedDirector.RunningScene != before, 2);
 			run.Scene = (GameScene)CCDirector.SharedDirector.RunningScene;
 			return run;
 		}
@@ -39,6 +68,18 @@ namespace Tests.Game
 			get { return AI.GetMiniGameAI(); }
 		}
 
+		// The scene and label lines the stand-in printed since this run started.
+		public System.Collections.Generic.List<string> Lines
+		{
+			get { return GameHarness.Printed.GetRange(MyFirstLine, GameHarness.Printed.Count - MyFirstLine); }
+		}
+
+		// Whether the named mini-game is the one running now (some of the mini-game classes are internal).
+		public static bool Runs(string aiType)
+		{
+			return MiniGame != null && MiniGame.GetType().Name == aiType;
+		}
+
 		public bool Printed(string text)
 		{
 			return Lines.Exists(line => line.Contains(text));
@@ -46,12 +87,21 @@ namespace Tests.Game
 
 		public void Dispose()
 		{
-			CCLog.Output = line => { };
 			General.VirtualGamePadPlayerIndex = 0;
 			LevelTest.ControlPlayersByAI = false;
 			MultiPlayerTest.ControlSecondaryPlayerByAI = false;
 			Settings.GameMode = GameModes.LocalCampaign;
 			General.GameType = GameType.Main;
+
+			// leave the game as booting left it: the saved progress as it was, a game scene from the menu
+			if (MyProgress == null)
+				File.Delete(ProgressFile);
+			else
+				File.WriteAllText(ProgressFile, MyProgress);
+			CCScene before = CCDirector.SharedDirector.RunningScene;
+			CCDirector.SharedDirector.ReplaceScene(new MenuScene());
+			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene && CCDirector.SharedDirector.RunningScene != before, 2);
+			CCLog.Output = MyOutput;
 		}
 	}
 }

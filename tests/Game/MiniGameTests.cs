@@ -1,123 +1,188 @@
 using System;
-using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using Cocos2D;
+using Microsoft.Xna.Framework.Input;
 using SyteVik;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests.Game
 {
+	// The seven mini-games, each started from its scroll point in a campaign section played from its start
+	// (Level1-4 … Level1-8) and played to its end by the game's own AI; then the unlock rule and the
+	// stand-alone mini-game (MiniGame{n}.xml).
 	public class MiniGameTests
 	{
-		readonly ITestOutputHelper MyOutput;
-
-		public MiniGameTests(ITestOutputHelper output)
+		// Plays the running section until the named mini-game starts from its scroll point and then until it
+		// has ended (its GameEnded ran, or for WallJump, which ends the section itself, until it has unlocked).
+		static void PlayMiniGame(GameType gameType, string aiType)
 		{
-			MyOutput = output;
-		}
-
-		void PlayToEnd(MiniGameRun run, GameType gameType, string aiType)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
 			Settings.HighScores[gameType] = -1;
-			float t = 0;
-			Assert.True(GameHarness.StepUntil(() => { t += 1 / 60f; return MiniGameRun.MiniGame != null && MiniGameRun.MiniGame.GetType().Name == aiType; }, 60), "not started " + aiType);
-			MyOutput.WriteLine(aiType + " started at " + t + " " + General.GameType);
-			MiniGameAIBase game = MiniGameRun.MiniGame;
-			float next = 0;
-			bool ok = GameHarness.StepUntil(() => { t += 1 / 60f; if (t > next) { next += 5; Dump(game, t); } return game.HasFinished() || (aiType == "WallJumpMiniGameAI" && run.Printed("Mini Game Bonus")); }, 300);
-			CNPlayerSprite p = AI.Players[0];
-			MyOutput.WriteLine(aiType + " finished=" + ok + " at " + t + " wall " + watch.Elapsed + " type " + General.GameType + " energy " + p.Energy + " lives " + p.GetPlayerLifeCount() + " hs " + Settings.HighScores[gameType]);
-			Assert.True(ok);
+			Assert.True(GameHarness.StepUntil(() => MiniGameRun.Runs(aiType), 30), aiType + " did not start");
+			MiniGameAIBase miniGame = MiniGameRun.MiniGame;
+			Assert.Equal(gameType, General.GameType);
+			// the pad's stick and buttons still work, unseen (the dojo fight keeps it shown)
+			Assert.Equal(gameType == GameType.DojoFight, General.VirtualGamePad.GamePadVisible);
+			Assert.True(General.VirtualGamePad.GamePadEnabled);
+
+			Assert.True(GameHarness.StepUntil(() => miniGame.HasFinished() || Settings.HighScores[gameType] == 0, 200), aiType + " did not end");
+			Assert.Equal(0, Settings.HighScores[gameType]);
 		}
 
-		static string MyLevelLayerRect()
+		// The section ends after its last mini-game: the results screen counts the mini-game bonus.
+		static void AssertResultsWithMiniGameBonus(MiniGameRun run)
 		{
-			return ((CNLevel)AI.Players[0].LevelLayer).GetVisibleScreenRect().ToString();
-		}
-
-		public static string[] MyFields;
-
-		void Dump(object game, float t)
-		{
-			string text = "t=" + t;
-			foreach (var f in game.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance))
-				if (f.FieldType.IsPrimitive && (MyFields == null || Array.IndexOf(MyFields, f.Name) >= 0)) text += " " + f.Name + "=" + f.GetValue(game);
-			var st = game.GetType().GetProperty("State", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
-			if (st != null) text += " State=" + st.GetValue(game);
-			text += " enemies=" + AI.GetEnemyCount(true) + " members=" + AI.Members.Count;
-			CNPlayerSprite p = AI.Players[0];
-			foreach (string n in new[] { "MyCliffJumpState" })
-			{
-				var fi = typeof(CNPlayerSprite).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-				if (fi != null) text += " " + n + "=" + fi.GetValue(p);
-			}
-			text += " actions=" + p.NumberOfRunningActions() + " bb=" + p.BoundingBox.MinY + "/" + p.BoundingBox.MaxY + " vis=" + MyLevelLayerRect();
-			text += " player " + p.RealPosition + " " + p.CurrentPlayerAction + " e" + p.Energy + " paused " + p.Paused;
-			MyOutput.WriteLine(text);
-			if (t > 100 && t < 111)
-				foreach (AIBase ai in AI.Members)
-					foreach (var m in ai.Members)
-						if (m is CNEnemySpriteBase e)
-							MyOutput.WriteLine("  " + ai.GetType().Name + " " + e.GetType().Name + " " + e.RealPosition + " " + e.CurrentAction + " paused " + e.Paused + " vis " + e.Visible + " parent " + (e.Parent != null) + " e" + e.Energy);
+			Assert.True(GameHarness.StepUntil(() => run.Printed("Mini Game Bonus"), 30), "no results screen with the mini-game bonus");
+			Assert.False(run.Printed("Hit Bonus"));
 		}
 
 		[Fact]
-		public void WallCrushAndWallJump()
-		{
-			using (MiniGameRun run = MiniGameRun.Start(1, 5))
-			{
-				PlayToEnd(run, GameType.WallCrush, "WallCrushMiniGameAI");
-				PlayToEnd(run, GameType.WallJump, "WallJumpMiniGameAI");
-				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
-				foreach (string l in run.Lines) MyOutput.WriteLine(l);
-			}
-		}
-
-		[Fact]
-		public void FlappyDragon()
-		{
-			using (MiniGameRun run = MiniGameRun.Start(1, 6))
-			{
-				PlayToEnd(run, GameType.FlappyDragon, "FlappyDragonMiniGameAI");
-				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
-				foreach (string l in run.Lines) MyOutput.WriteLine(l);
-			}
-		}
-
-		[Fact]
-		public void CliffJump()
-		{
-			MyFields = new[] { "MyJumpItemsY", "MyScrollTopY", "MyGameTimer" };
-			using (MiniGameRun run = MiniGameRun.Start(1, 7))
-			{
-				PlayToEnd(run, GameType.CliffJump, "CliffJumpMiniGameAI");
-				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
-				foreach (string l in run.Lines) MyOutput.WriteLine(l);
-			}
-		}
-
-		[Fact]
-		public void BridgeRunner()
-		{
-			MyFields = new[] { "MyGameTimer", "MyPlayersRunning", "CanRollTheRock" };
-			using (MiniGameRun run = MiniGameRun.Start(1, 8))
-			{
-				PlayToEnd(run, GameType.BridgeRunner, "BridgeRunnerMiniGameAI");
-				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
-				foreach (string l in run.Lines) MyOutput.WriteLine(l);
-			}
-		}
-
-		[Fact]
-		public void RockAvoidAndDojoFight()
+		public void RockAvoidIsPlayedFromLevel1Section4()
 		{
 			using (MiniGameRun run = MiniGameRun.Start(1, 4))
 			{
-				PlayToEnd(run, GameType.RockAvoid, "RockAvoidMiniGameAI");
-				PlayToEnd(run, GameType.DojoFight, "DojoFightMiniGameAI");
-				GameHarness.StepUntil(() => run.Printed("Bonus"), 20);
-				foreach (string l in run.Lines) MyOutput.WriteLine(l);
+				PlayMiniGame(GameType.RockAvoid, "RockAvoidMiniGameAI");
+				// back to the level: its next scroll point, the dojo, follows
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.MiniGame is DojoFightMiniGameAI, 5));
+			}
+		}
+
+		[Fact]
+		public void DojoFightFollowsRockAvoidAndEndsLevel1Section4()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 4))
+			{
+				PlayMiniGame(GameType.RockAvoid, "RockAvoidMiniGameAI");
+				PlayMiniGame(GameType.DojoFight, "DojoFightMiniGameAI");
+				Assert.Equal(GameType.Main, General.GameType);
+				Assert.True(General.VirtualGamePad.GamePadVisible);
+				Assert.Equal(0, AI.GetEnemyCount(true));
+				AssertResultsWithMiniGameBonus(run);
+			}
+		}
+
+		[Fact]
+		public void WallCrushIsPlayedFromLevel1Section5()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 5))
+			{
+				PlayMiniGame(GameType.WallCrush, "WallCrushMiniGameAI");
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.MiniGame is WallJumpMiniGameAI, 5));
+			}
+		}
+
+		[Fact]
+		public void WallJumpFollowsWallCrushAndEndsLevel1Section5()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 5))
+			{
+				PlayMiniGame(GameType.WallCrush, "WallCrushMiniGameAI");
+				PlayMiniGame(GameType.WallJump, "WallJumpMiniGameAI");
+				AssertResultsWithMiniGameBonus(run);
+			}
+		}
+
+		[Fact]
+		public void FlappyDragonIsPlayedFromLevel1Section6()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 6))
+			{
+				PlayMiniGame(GameType.FlappyDragon, "FlappyDragonMiniGameAI");
+				Assert.Equal(GameType.Main, General.GameType);
+				AssertResultsWithMiniGameBonus(run);
+			}
+		}
+
+		[Fact]
+		public void CliffJumpIsPlayedFromLevel1Section7()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 7))
+			{
+				PlayMiniGame(GameType.CliffJump, "CliffJumpMiniGameAI");
+				Assert.Equal(GameType.Main, General.GameType);
+				AssertResultsWithMiniGameBonus(run);
+			}
+		}
+
+		[Fact]
+		public void BridgeRunnerIsPlayedFromLevel1Section8()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 8))
+			{
+				PlayMiniGame(GameType.BridgeRunner, "BridgeRunnerMiniGameAI");
+				Assert.Equal(GameType.Main, General.GameType);
+				AssertResultsWithMiniGameBonus(run);
+			}
+		}
+
+		[Fact]
+		public void EndingAMiniGameUnlocksItOnceAndSavesIt()
+		{
+			using (MiniGameRun run = MiniGameRun.Start(1, 4))
+			{
+				Settings.HighScores[GameType.DojoFight] = 1234;
+				Settings.HighScores[GameType.WallCrush] = -1;
+				PlayMiniGame(GameType.RockAvoid, "RockAvoidMiniGameAI");
+				Assert.Equal(-1, Settings.HighScores[GameType.WallCrush]);
+
+				string saved = General.XORDecrypt(File.ReadAllText(General.GetSavePath() + "Settings.svf"), General.SortString("Settings"));
+				string[] scores = saved.Substring(saved.IndexOf("HighScores:") + "HighScores:".Length).Split('#')[0].Split(',');
+				Assert.Equal("0", scores[Array.IndexOf(scores, ((int)GameType.RockAvoid).ToString()) + 1]);
+
+				// an unlocked mini-game keeps its high score
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.MiniGame is DojoFightMiniGameAI && MiniGameRun.MiniGame.HasFinished(), 200));
+				Assert.Equal(1234, Settings.HighScores[GameType.DojoFight]);
+			}
+		}
+
+		[Theory]
+		[InlineData(GameType.RockAvoid, "RockAvoidMiniGameAI")]
+		[InlineData(GameType.WallCrush, "WallCrushMiniGameAI")]
+		[InlineData(GameType.BridgeRunner, "BridgeRunnerMiniGameAI")]
+		[InlineData(GameType.FlappyDragon, "FlappyDragonMiniGameAI")]
+		[InlineData(GameType.CliffJump, "CliffJumpMiniGameAI")]
+		[InlineData(GameType.DojoFight, "DojoFightMiniGameAI")]
+		[InlineData(GameType.WallJump, "WallJumpMiniGameAI")]
+		public void EachStandAloneMiniGameLoadsItsFileAndPlays(GameType gameType, string aiType)
+		{
+			using (MiniGameRun run = MiniGameRun.StartStandAlone(gameType, true))
+			{
+				// MiniGame{n}.xml, n = the GameType number; past the Ready logo the mini-game is under way
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.Runs(aiType), 10), aiType + " did not start");
+				GameHarness.Step(20);
+				Assert.True(MiniGameRun.Runs(aiType));
+				Assert.Equal(gameType, General.GameType);
+				Assert.False(MiniGameRun.MiniGame.HasFinished());
+			}
+		}
+
+		[Fact]
+		public void StandAloneMiniGameEndsWithMedalsThenPlaysAgainOrGoesBack()
+		{
+			Settings.HighScores[GameType.FlappyDragon] = 0;
+			using (MiniGameRun run = MiniGameRun.StartStandAlone(GameType.FlappyDragon))
+			{
+				// MiniGame4.xml: the dragons wait; nobody flaps, so the dragon hits the pillars until it falls
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.MiniGame is FlappyDragonMiniGameAI, 10));
+				CNLevel level = AI.Players[0].LevelLayer;
+				Assert.True(GameHarness.StepUntil(() => run.Printed("Play Again"), 300), "no game over");
+				Assert.True(level.IsGameOver());
+				// one player: the gold medal, and the trophy for the new high score
+				Assert.Contains(level.UILayer.Children, node => node is CNThrowItem medal && medal.DisplayFrame.FrameKey == "GoldMedal.png");
+				Assert.Contains(level.UILayer.Children, node => node is CNThrowItem trophy && trophy.DisplayFrame.FrameKey == "Trophy.png");
+				Assert.True(Settings.HighScores[GameType.FlappyDragon] > 0);
+
+				// Enter plays again
+				run.Scene.KeyPressed(Keys.Enter);
+				Assert.True(GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene scene && scene != run.Scene, 5));
+				GameScene again = (GameScene)CCDirector.SharedDirector.RunningScene;
+				int lines = run.Lines.Count;
+				Assert.True(GameHarness.StepUntil(() => MiniGameRun.MiniGame is FlappyDragonMiniGameAI, 10));
+				Assert.True(GameHarness.StepUntil(() => run.Lines.Skip(lines).Any(line => line.Contains("Play Again")), 300), "no second game over");
+
+				// Back leaves for the menu
+				again.KeyPressed(Keys.Back);
+				Assert.True(GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is MenuScene, 5));
 			}
 		}
 	}

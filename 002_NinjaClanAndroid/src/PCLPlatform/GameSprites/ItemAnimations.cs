@@ -90,12 +90,10 @@ namespace SyteVik
         HorseRearUp,
         HorseAttackRun,
         HorseHurt,
-        HorseHurt2,
         HorseAttack1Part1,
         HorseAttack2Part1,
         HorseAttack2Part2,
         HorseAttack3Part1,
-        HorseAttack3Part2,
         Move = Walk,
         ReverseWalk = WalkBackward,
         Hurt = Hit,
@@ -104,6 +102,8 @@ namespace SyteVik
         ClimbUp = Climb,
         ClimbSit = ClimbDown,
         JumpDown = Jump,
-        Sleep = Stand
+        Sleep = Stand,
+        HorseHurt2 = HorseFall,
+        HorseAttack3Part2 = HorsePrance
     }
 }
