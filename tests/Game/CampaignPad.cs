@@ -20,6 +20,7 @@ namespace Tests.Game
 		readonly List<TouchLocation> MyReleased = new List<TouchLocation>();
 		int MyNextId = 100;
 		KeyboardState MyKeys;
+		bool MyKeyboard;
 		int MyStickId = -1;
 		int MyRightStickId = -1;
 		readonly Dictionary<Buttons, int> MyButtonFingers = new Dictionary<Buttons, int>();
@@ -109,6 +110,36 @@ namespace Tests.Game
 			MyFingers[MyRightStickId] = center + new Vector2(direction.X, -direction.Y) * Display.ScreenWidth / 8;
 		}
 
+		// Walks the player on the stick to a point of the level (within tolerance), then lets the stick go.
+		public bool WalkTo(CNPlayerSprite player, CCPoint target, float tolerance, float maxSeconds)
+		{
+			for (float time = 0; time < maxSeconds; time += 1 / 60f)
+			{
+				CCPoint way = target - player.RealPosition;
+				if (way.Length <= tolerance)
+				{
+					Stick(Vector2.Zero);
+					Step(2 / 60f);
+					return true;
+				}
+				Stick(new Vector2(way.X, way.Y) / way.Length);
+				Frame();
+			}
+			Stick(Vector2.Zero);
+			return false;
+		}
+
+		// A finger put down at one point, moved to another and lifted.
+		public void Drag(Vector2 from, Vector2 to)
+		{
+			int id = Put(from);
+			Step(2 / 60f);
+			MyFingers[id] = to;
+			Step(2 / 60f);
+			Lift(id);
+			Step(2 / 60f);
+		}
+
 		// A tap (down and up) at a point of the play area given in level coordinates.
 		public void TapLevelPoint(CNLevel level, CCPoint point)
 		{
@@ -143,10 +174,12 @@ namespace Tests.Game
 			return condition();
 		}
 
-		// The keys held down on the keyboard from now on (none to let go).
+		// The keys held down on an attached keyboard from now on (none to let go). Without a keyboard (a phone)
+		// no keyboard state reaches the game.
 		public void Keys(params Keys[] keys)
 		{
 			MyKeys = new KeyboardState(keys);
+			MyKeyboard = true;
 		}
 
 		void Frame()
@@ -154,7 +187,10 @@ namespace Tests.Game
 			Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
 			MyNewFingers.Clear();
 			MyReleased.Clear();
-			CCDirector.SharedDirector.DispatchKeyboardState(MyKeys);
+			if (MyKeyboard)
+			{
+				CCDirector.SharedDirector.DispatchKeyboardState(MyKeys);
+			}
 			CCDirector.SharedDirector.Update(1 / 60f);
 		}
 

@@ -32,9 +32,9 @@ namespace Tests.Game
 			GameHarness.StepUntil(() => Scene != null, 15);
 		}
 
-		// Continue from saved progress at level/section: the demo's way (MenuScene forces DemoMode) or, past the
-		// demo, a GameScene begun behind the demo check (the test sets DemoMode itself).
-		public static GameScene StartSection(int level, int section, bool demoMode = true)
+		// Continue from saved progress at level/section: the demo's way (MenuScene forces DemoMode and the Ninja) or,
+		// past the demo, a GameScene begun behind the demo check (the test sets DemoMode itself) with this hero.
+		public static GameScene StartSection(int level, int section, bool demoMode = true, PlayerTypes hero = PlayerTypes.Ninja)
 		{
 			BootToGame();
 			CCDirector.SharedDirector.End();
@@ -54,7 +54,7 @@ namespace Tests.Game
 			{
 				Settings.DemoMode = false;
 				Settings.IsNewGame = false;
-				General.SelectedCharacters.Add(General.VirtualGamePadPlayerIndex, PlayerTypes.Ninja);
+				General.SelectedCharacters.Add(General.VirtualGamePadPlayerIndex, hero);
 				CCDirector.SharedDirector.RunWithScene(new GameScene());
 			}
 			return Scene;
