@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Cocos2D;
+using Com.Ironsource.Mediationsdk;
 using Microsoft.Xna.Framework;
 using SlashYourWay;
 using SyteVik;
@@ -32,6 +33,8 @@ namespace Tests.Game
 			Directory.CreateDirectory(SavePath);
 			Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", SavePath);
 			CCLog.Output = Printed.Add;
+			// No interstitial gets ready by itself between sections (a load takes a day): tests stay independent of the clock.
+			IronSource.InterstitialLoadTime = TimeSpan.FromDays(1);
 			MainActivity activity = new MainActivity();
 			activity.PerformCreate(null);
 			activity.PerformResume();

@@ -1,4 +1,5 @@
 using System;
+using Com.Ironsource.Mediationsdk;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -263,8 +264,9 @@ namespace Tests.Game
 		public void InterstitialShowsBetweenSections()
 		{
 			CNPlayerSprite player = EnterLevel(0, 3);
-			for (int wait = 0; wait < 40 && !AdManager.Instance.HasInterstitial; wait++)
-				Thread.Sleep(100);
+			IronSource.InterstitialLoadTime = TimeSpan.Zero;
+			IronSource.LoadInterstitial();
+			IronSource.InterstitialLoadTime = TimeSpan.FromDays(1);
 			Assert.True(AdManager.Instance.HasInterstitial);
 			int shown = Events("Show Interstitial");
 			Assert.True(Walk(player, () => player.RealPosition + new CCPoint(100, 0), () => Settings.LevelNo == 1, 60));
