@@ -1,7 +1,8 @@
 // Stand-in for the Android host: does what Android does for the game and no more. It creates the
 // activity, runs its lifecycle (create, resume), lets the activity's game run until its window
-// closes, then pauses the activity.
+// closes (handing it the Back key), then pauses the activity.
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using SlashYourWay;
 
 namespace AndroidHost
@@ -15,6 +16,14 @@ namespace AndroidHost
 			activity.PerformResume();
 			using (Game game = AndroidGameActivity.Game)
 			{
+				// Escape stands for the Back key, as on an Android emulator.
+				game.Window.KeyDown += (sender, args) =>
+				{
+					if (args.Key == Keys.Escape)
+					{
+						activity.OnBackPressed();
+					}
+				};
 				game.Run();
 			}
 			activity.PerformPause();

@@ -5,7 +5,10 @@ namespace Cocos2D
 {
 	public static class CCRandom
 	{
-		private static readonly Random MyRandom = new Random();
+		private static Random MyRandom = new Random();
+
+		// Restarts the source from a seed (a test's own call, for numbers that repeat).
+		public static void Seed(int seed) { MyRandom = new Random(seed); }
 
 		// 0 <= result < max.
 		public static int Next(int max) { return MyRandom.Next(max); }

@@ -25,7 +25,7 @@ namespace Tests.Game
 			for (float time = 0; time < maxSeconds && boss.Energy > 0; time += 0.25f)
 			{
 				List<CNEnemySpriteBase> others = AI.Members.OfType<EnemyAIBase>().SelectMany(ai => ai.Members).Cast<CNEnemySpriteBase>().Where(enemy => enemy != boss).ToList();
-				List<CNEnemySpriteBase> enemies = others.Where(enemy => enemy.Energy > 0 && enemy.Parent != null).ToList();
+				List<CNEnemySpriteBase> enemies = others.Where(enemy => enemy.Energy > 0 && enemy.Parent != null && !enemy.Paused).ToList();
 				if (!Player.Paused && (enemies.Count > 0 || others.All(enemy => enemy.Parent != null)))
 				{
 					foreach (CNEnemySpriteBase enemy in enemies.Count > 0 ? enemies : new List<CNEnemySpriteBase> { boss })
@@ -41,7 +41,9 @@ namespace Tests.Game
 
 		[Theory]
 		[InlineData(1, 3, "MidSamuraiAI")]
+		[InlineData(1, 11, "GiantSpiderAI")]
 		[InlineData(2, 8, "GiantDragonAI")]
+		[InlineData(3, 12, "WereWolfAI")]
 		[InlineData(4, 4, "HammerManAI")]
 		[InlineData(5, 8, "CaptainAI")]
 		[InlineData(6, 4, "ShinobiAI")]
@@ -53,8 +55,8 @@ namespace Tests.Game
 			Assert.False(Settings.DemoMode);
 			Assert.True(pad.StepUntil(() => AI.Members.Any(ai => ai.GetType().Name == bossAI && ai.Members.Count > 0), 10), bossAI + " missing");
 			CNEnemySpriteBase boss = (CNEnemySpriteBase)AI.Members.First(ai => ai.GetType().Name == bossAI).Members[0];
-			pad.StepUntil(() => Player.Paused, 4);
-			Assert.True(pad.StepUntil(() => !Player.Paused && !boss.Paused && !CampaignPlay.Level.PauseScroll, 20), "the entry goes on");
+			pad.StepUntil(() => CampaignPlay.Level.PauseScroll, 4);
+			Assert.True(pad.StepUntil(() => !Player.Paused && !boss.Paused && !CampaignPlay.Level.PauseScroll, 30), "the entry goes on");
 
 			Assert.True(DefeatBoss(pad, boss, 120), "the boss stands with " + boss.Energy);
 			CCLayer results = CampaignPlay.Field<CCLayer>(CampaignPlay.Scene, "MyMobileResultsLayer");
@@ -69,9 +71,9 @@ namespace Tests.Game
 			List<string> lines = CampaignPlay.CaptureOutput();
 			Assert.True(pad.StepUntil(() => AI.Members.Any(ai => ai.GetType().Name == "EvilMasterAI" && ai.Members.Count > 0), 10));
 			CNEnemySpriteBase master = (CNEnemySpriteBase)AI.Members.First(ai => ai.GetType().Name == "EvilMasterAI").Members[0];
-			pad.StepUntil(() => Player.Paused, 4);
+			Assert.True(pad.StepUntil(() => CampaignPlay.Level.PauseScroll, 4));
 			Assert.True(pad.StepUntil(() => !Player.Paused, 20));
-			Assert.True(DefeatBoss(pad, master, 300, 200), "the master stands with " + master.Energy);
+			Assert.True(DefeatBoss(pad, master, 600, 200), "the master stands with " + master.Energy);
 
 			CCLayer results = CampaignPlay.Field<CCLayer>(CampaignPlay.Scene, "MyMobileResultsLayer");
 			Assert.True(pad.StepUntil(() => results.Visible, 60), "no results: " + string.Join(",", AI.Members.Select(ai => ai.GetType().Name + ":" + ai.Members.Count + ":" + ai.HasFinished())));

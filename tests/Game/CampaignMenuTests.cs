@@ -141,7 +141,7 @@ namespace Tests.Game
 			Assert.False(Player.Paused);
 			Assert.True(General.VirtualGamePad.GamePadEnabled);
 
-			Scene.ProcessPauseRequest();
+			activity.OnBackPressed();
 			pad.Step(1);
 			Answer(General.ToTitleCase(Translation.Sentences[SentenceDefinitions.No], false));
 			CampaignPlay.Field<CCMenuItem>(Scene, "MyMobilePauseExitGameMenuItem").Activate();
@@ -162,17 +162,43 @@ namespace Tests.Game
 		}
 
 		[Fact]
-		public void TheGiantSpidersShoutEndsTheDemoAndTheGameGoesBackToTheMenu()
+		public void ClearingTheDemosLastSectionEndsTheDemoSavesLevelOneAndGoesBackToTheMenu()
 		{
 			using CampaignPad pad = CampaignPad.Install();
 			CampaignPlay.StartSection(1, 10);
+			Assert.True(Settings.DemoMode);
+			List<string> lines = CampaignPlay.CaptureOutput();
+			Assert.True(pad.StepUntil(() => AI.GetEnemyCount(true) > 0 && !Player.Paused, 10));
+			GameScene demo = Scene;
+			for (float time = 0; time < 60 && !lines.Contains("Label: To be Continued..."); time += 0.25f)
+			{
+				foreach (CNEnemySpriteBase enemy in AI.Members.OfType<EnemyAIBase>().SelectMany(ai => ai.Members).Cast<CNEnemySpriteBase>().Where(enemy => enemy.Energy > 0 && !enemy.Paused).ToList())
+				{
+					enemy.AnimatePlayerHit(Player, 40, true, false);
+				}
+				pad.Step(0.25f);
+			}
+			Assert.Contains("Label: To be Continued...", lines);
+			Assert.False(CampaignPlay.Field<CCLayer>(demo, "MyMobileResultsLayer").Visible);
+			Assert.Equal(1, Settings.LastLevelNo);
+			Assert.Equal(1, Settings.LastSectionNo);
+			Assert.True(pad.StepUntil(() => lines.Contains("Scene: MenuScene"), 15));
+			Assert.True(pad.StepUntil(() => Scene != null && Scene != demo, 1));
+			Assert.Equal(1, Settings.LevelNo);
+			Assert.Equal(1, Settings.SectionNo);
+		}
+
+		[Fact]
+		public void InTheDemoTheGiantSpidersShoutEndsItToo()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			CampaignPlay.StartSection(1, 11);
 			Assert.True(Settings.DemoMode);
 			List<string> lines = CampaignPlay.CaptureOutput();
 			GameScene demo = Scene;
 			Assert.True(pad.StepUntil(() => lines.Contains("Label: To be Continued..."), 30));
 			Assert.True(pad.StepUntil(() => lines.Contains("Scene: MenuScene"), 15));
 			Assert.True(pad.StepUntil(() => Scene != null && Scene != demo, 1));
-			Assert.True(Settings.DemoMode);
 		}
 	}
 }

@@ -37,6 +37,7 @@ namespace Tests.Game
 		public static GameScene StartSection(int level, int section, bool demoMode = true, PlayerTypes hero = PlayerTypes.Ninja)
 		{
 			BootToGame();
+			CCRandom.Seed(level * 100 + section);
 			CCDirector.SharedDirector.End();
 			AI.Players.Clear();
 			AI.DeadPlayers.Clear();

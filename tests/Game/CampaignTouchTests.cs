@@ -27,8 +27,13 @@ namespace Tests.Game
 			// stick every frame, over what TouchPlayerAI set.)
 			CNEnemySpriteBase soldier = AI.Members.OfType<SoldierAI>().Single().Members.Cast<CNEnemySpriteBase>().Single();
 			int energy = soldier.Energy, score = player.GetPlayerCurrentScore();
-			pad.TapLevelPoint(CampaignPlay.Level, soldier.RealPosition + new CCPoint(0, 8));
-			Assert.True(pad.StepUntil(() => soldier.Energy < energy, 10), "no hit");
+			// The player sometimes tumbles towards a far tap instead (at random): tap again then.
+			for (int tap = 0; tap < 5 && soldier.Energy >= energy; tap++)
+			{
+				pad.TapLevelPoint(CampaignPlay.Level, soldier.RealPosition + new CCPoint(0, 8));
+				pad.StepUntil(() => soldier.Energy < energy, 3);
+			}
+			Assert.True(soldier.Energy < energy, "no hit");
 			Assert.True(player.GetPlayerCurrentScore() > score);
 			Assert.True(pad.StepUntil(() => soldier.Energy <= 0, 20));
 		}

@@ -24,17 +24,25 @@ namespace Tests.Game
 		public static string BootLevel;
 		static TimeSpan MyTotalTime;
 
+		// Before any test runs: the game saves into this run's own folder.
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void UseOwnSaveFolder()
+		{
+			Directory.CreateDirectory(SavePath);
+			Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", SavePath);
+		}
+
 		public static void Boot()
 		{
 			if (Game != null)
 			{
 				return;
 			}
-			Directory.CreateDirectory(SavePath);
-			Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", SavePath);
 			CCLog.Output = Printed.Add;
 			// No interstitial gets ready by itself between sections (a load takes a day): tests stay independent of the clock.
 			IronSource.InterstitialLoadTime = TimeSpan.FromDays(1);
+			// The game's random numbers repeat from run to run.
+			CCRandom.Seed(1);
 			MainActivity activity = new MainActivity();
 			activity.PerformCreate(null);
 			activity.PerformResume();

@@ -56,9 +56,14 @@ namespace Tests.Game
 			run.MyOutput = CCLog.Output;
 			CCLog.Output = GameHarness.Printed.Add;
 			run.MyFirstLine = GameHarness.Printed.Count;
-			CCScene before = CCDirector.SharedDirector.RunningScene;
-			CCDirector.SharedDirector.ReplaceScene(new MenuScene());
-			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene && CCDirector.SharedDirector.RunningScene != before, 2);
+			// Whatever an earlier test left running ends first; the random numbers start over.
+			CCDirector.SharedDirector.End();
+			CCRandom.Seed((int)gameType);
+			AI.Players.Clear();
+			AI.DeadPlayers.Clear();
+			General.SelectedCharacters.Clear();
+			CCDirector.SharedDirector.RunWithScene(new MenuScene());
+			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 2);
 			run.Scene = (GameScene)CCDirector.SharedDirector.RunningScene;
 			return run;
 		}
@@ -98,9 +103,12 @@ namespace Tests.Game
 				File.Delete(ProgressFile);
 			else
 				File.WriteAllText(ProgressFile, MyProgress);
-			CCScene before = CCDirector.SharedDirector.RunningScene;
-			CCDirector.SharedDirector.ReplaceScene(new MenuScene());
-			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene && CCDirector.SharedDirector.RunningScene != before, 2);
+			CCDirector.SharedDirector.End();
+			AI.Players.Clear();
+			AI.DeadPlayers.Clear();
+			General.SelectedCharacters.Clear();
+			CCDirector.SharedDirector.RunWithScene(new MenuScene());
+			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 2);
 			CCLog.Output = MyOutput;
 		}
 	}

@@ -30,6 +30,11 @@ namespace SlashYourWay
 			CCSimpleAudioEngine.SharedEngine.ResumeBackgroundMusic();
 		}
 
+		public override void OnBackPressed()
+		{
+			(CCDirector.SharedDirector.RunningScene as GameScene)?.ProcessPauseRequest();
+		}
+
 		protected override void OnPause()
 		{
 			(CCDirector.SharedDirector.RunningScene as GameScene)?.ProcessPauseRequest();

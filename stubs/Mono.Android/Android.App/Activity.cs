@@ -41,6 +41,11 @@ namespace Android.App
 		{
 		}
 
+		// Android calls it when the user presses Back.
+		public virtual void OnBackPressed()
+		{
+		}
+
 		// What Android itself calls to run the lifecycle (the host stands in for it).
 		public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
 

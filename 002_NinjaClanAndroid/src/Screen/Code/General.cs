@@ -18,7 +18,6 @@ namespace SyteVik
 
     private const int MyMaxOpenAnimationFrames = 16;
     private const string MyProgressFile = "Progress.svf";
-    private static long MySeedCounter = 0;
 
     #endregion
 
@@ -49,7 +48,7 @@ namespace SyteVik
     public static int KeyboardPlayerIndex = 0;
 
     //Sections per level, levels 0 (tutorial) to 7
-    public static int[] Levels = new int[] { 3, 10, 8, 12, 8, 8, 8, 7 };
+    public static int[] Levels = new int[] { 3, 11, 8, 12, 8, 8, 8, 7 };
     public static Dictionary<OnlineItems, string> OnlineItemIds = Enum.GetValues(typeof(OnlineItems)).Cast<OnlineItems>().ToDictionary(item => item, item => item.ToString());
     public static Dictionary<int, PlayerTypes> SelectedCharacters = new Dictionary<int, PlayerTypes>();
     public static string PlatformCode = "Android";
@@ -245,7 +244,7 @@ namespace SyteVik
 
     public static long GetRandomSeed()
     {
-      return DateTime.Now.Ticks + MySeedCounter++;
+      return CCRandom.Next(int.MaxValue);
     }
 
     //Title case for each word, or only the first letter when firstWordOnly (sentences)
