@@ -92,6 +92,10 @@ namespace Tests.Game
 
 			Back(store).Activate();
 			Assert.True(GameHarness.StepUntil(() => !store.Visible, 5));
+
+			// Back in the pause menu, Continue resumes the game.
+			Field<CCMenuItem>(scene, "MyMobilePauseBackMenuItem").Activate();
+			Assert.True(GameHarness.StepUntil(() => !Field<CCLayerColor>(scene, "MyPauseLayer").Visible && !player.Paused, 5));
 		}
 
 		// J19 with the billing stand-in as it answers by itself (unpaid): a purchase gives nothing, a restore finds
