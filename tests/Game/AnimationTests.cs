@@ -3,7 +3,7 @@ using Cocos2D;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class AnimationTests
     {

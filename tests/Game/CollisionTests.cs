@@ -2,7 +2,7 @@ using Cocos2D;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class CollisionTests
     {

@@ -2,7 +2,7 @@ using System.IO;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class EncryptionTests
     {

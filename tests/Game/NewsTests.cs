@@ -11,7 +11,7 @@ using Cocos2D;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     // J34: the news feed downloaded from the stand-in news server (stubs/NewsServer) on 127.0.0.1, then read back.
     [Collection("Game")]

@@ -4,7 +4,7 @@ using SyteVik;
 using SyteVik.PathFinding;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class PolygonMapTests
     {

@@ -6,7 +6,7 @@ using CocosDenshion;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     // J28 save and load, J35 settings, J29 achievements and leaderboards.
     [Collection("Game")]

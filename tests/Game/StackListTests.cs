@@ -1,7 +1,7 @@
 using SyteVik.PathFinding;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class StackListTests
     {

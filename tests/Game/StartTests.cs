@@ -25,7 +25,7 @@ namespace Tests.Game
 		{
 			CampaignPlay.StartSection(0, 1);
 			VirtualGamePadComponent gamePad = General.VirtualGamePad;
-			var pad = NinjaClan.Tests.Game.VirtualGamePadTests.CreatePad();
+			var pad = VirtualGamePadTests.CreatePad();
 			General.VirtualGamePad = pad;
 			try
 			{

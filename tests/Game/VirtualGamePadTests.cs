@@ -8,7 +8,7 @@ using SlashYourWay;
 using SyteVik;
 using Xunit;
 
-namespace NinjaClan.Tests.Game
+namespace Tests.Game
 {
     public class VirtualGamePadTests
     {
