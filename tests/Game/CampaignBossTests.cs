@@ -45,6 +45,7 @@ namespace Tests.Game
 		[InlineData(2, 8, "GiantDragonAI")]
 		[InlineData(3, 12, "WereWolfAI")]
 		[InlineData(4, 4, "HammerManAI")]
+		[InlineData(4, 8, "SnakeAI")]
 		[InlineData(5, 8, "CaptainAI")]
 		[InlineData(6, 4, "ShinobiAI")]
 		[InlineData(6, 8, "MansionSamuraiAI")]

@@ -98,17 +98,16 @@ namespace Tests.Game
 			Settings.GameMode = GameModes.LocalCampaign;
 			General.GameType = GameType.Main;
 
-			// leave the game as booting left it: the saved progress as it was, a game scene from the menu
-			if (MyProgress == null)
-				File.Delete(ProgressFile);
-			else
-				File.WriteAllText(ProgressFile, MyProgress);
+			// leave the game as booting left it: a new game's scene from the menu, then the saved progress as it was
+			File.Delete(ProgressFile);
 			CCDirector.SharedDirector.End();
 			AI.Players.Clear();
 			AI.DeadPlayers.Clear();
 			General.SelectedCharacters.Clear();
 			CCDirector.SharedDirector.RunWithScene(new MenuScene());
 			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 2);
+			if (MyProgress != null)
+				File.WriteAllText(ProgressFile, MyProgress);
 			CCLog.Output = MyOutput;
 		}
 	}

@@ -333,7 +333,7 @@ namespace SyteVik
 		{
 			Shadow.Visible = false;
 			Visible = false;
-			SnakeMoveState.MoveType = (BodyPart == SnakePart.Head) ? SnakeMoveType.UnderGround : SnakeMoveType.Crawl;
+			SnakeMoveState.MoveType = (BodyPart == SnakePart.Head) ? SnakeMoveType.PrepareSpikeAttack : SnakeMoveType.UnderGround;
 		}
 
 		public void UpdateDirectionAngleFrame()
