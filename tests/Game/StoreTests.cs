@@ -94,8 +94,8 @@ namespace Tests.Game
 			Assert.True(GameHarness.StepUntil(() => !store.Visible, 5));
 
 			// Back in the pause menu, Continue resumes the game.
-			Field<CCMenuItem>(scene, "MyMobilePauseBackMenuItem").Activate();
-			Assert.True(GameHarness.StepUntil(() => !Field<CCLayerColor>(scene, "MyPauseLayer").Visible && !player.Paused, 5));
+			CampaignPlay.Field<CCMenuItem>(scene, "MyMobilePauseBackMenuItem").Activate();
+			Assert.True(GameHarness.StepUntil(() => !CampaignPlay.Field<CCLayerColor>(scene, "MyPauseLayer").Visible && !player.Paused, 5));
 		}
 
 		// J19 with the billing stand-in as it answers by itself (unpaid): a purchase gives nothing, a restore finds
@@ -106,14 +106,14 @@ namespace Tests.Game
 			CNPlayerSprite player = EnterLevel(1, 1);
 			player.MySkillScore = 10;
 			CNMobileStoreLayer store = OpenStoreInShop(player);
-			Assert.Contains(Field<List<CCLabelBMFont>>(store, "MyIAPLabels"), label => label.Text == "1000\n0.99 USD");
+			Assert.Contains(CampaignPlay.Field<List<CCLabelBMFont>>(store, "MyIAPLabels"), label => label.Text == "1000\n0.99 USD");
 
 			Buy(store, "iap_clnnpgem1000");
 			Buy(store, "iap_clnnremoveads");
 			Assert.Equal(0, Settings.ExtraPowerGems);
 			Assert.False(Settings.RemoveAds);
 			Assert.Equal(10, player.MySkillPurchaseCount);
-			Assert.False(Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
+			Assert.False(CampaignPlay.Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
 
 			List<string> dialogs = Restore(store);
 			Assert.Equal(new[] { "Restore: Your purchases have been restored." }, dialogs);
@@ -142,7 +142,7 @@ namespace Tests.Game
 				billing.NextPurchaseState = PurchaseState.Purchased;
 				Buy(store, "iap_clnnremoveads");
 				Assert.True(Settings.RemoveAds);
-				Assert.False(Field<CCMenuItemSprite>(store, "MyRemoveAdsButton").Enabled);
+				Assert.False(CampaignPlay.Field<CCMenuItemSprite>(store, "MyRemoveAdsButton").Enabled);
 
 				billing.OwnedPurchases.Add(new InAppBillingPurchase { ProductId = "iap_clnnpoelife", PurchaseToken = "pre-order", State = PurchaseState.Purchased });
 				Assert.Single(Restore(store));
@@ -180,7 +180,7 @@ namespace Tests.Game
 			CNPlayerSprite player = EnterLevel(1, 1);
 			player.MySkillScore = 10;
 			CNMobileStoreLayer store = OpenStoreInShop(player);
-			CCMenuItemSprite video = Field<CCMenuItemSprite>(store, "MyVideoOfferButton");
+			CCMenuItemSprite video = CampaignPlay.Field<CCMenuItemSprite>(store, "MyVideoOfferButton");
 			Assert.True(video.Enabled);
 			video.Activate();
 			GameHarness.Step(1.5f);
@@ -188,7 +188,7 @@ namespace Tests.Game
 			Assert.Equal(10 + Settings.ExtraPowerGems, player.MySkillPurchaseCount);
 			int gems = player.MySkillPurchaseCount;
 
-			Field<CCMenuItemSprite>(store, "MyOfferWallButton").Activate();
+			CampaignPlay.Field<CCMenuItemSprite>(store, "MyOfferWallButton").Activate();
 			GameHarness.Step(1.5f);
 			Assert.Equal(Com.Ironsource.Mediationsdk.IronSource.OfferwallCredits, Settings.OfferWallCredits);
 			Assert.Equal(gems + Settings.OfferWallCredits, player.MySkillPurchaseCount);
@@ -212,14 +212,14 @@ namespace Tests.Game
 		{
 			CNPlayerSprite player = EnterLevel(1, 1, false);
 			GameScene scene = (GameScene)CCDirector.SharedDirector.RunningScene;
-			CCLayer results = Field<CCLayer>(scene, "MyMobileResultsLayer");
+			CCLayer results = CampaignPlay.Field<CCLayer>(scene, "MyMobileResultsLayer");
 			Assert.True(Walk(player, () => player.RealPosition + new CCPoint(100, 0), () => results.Visible, 60));
-			Assert.Equal(Android.Views.ViewStates.Visible, Field<Android.Widget.RelativeLayout>(AdManager.Instance, "MyBannerLayout").Visibility);
-			List<CCNode> offer = Field<List<CCNode>>(scene, "MyMobileOfferItems");
+			Assert.Equal(Android.Views.ViewStates.Visible, CampaignPlay.Field<Android.Widget.RelativeLayout>(AdManager.Instance, "MyBannerLayout").Visibility);
+			List<CCNode> offer = CampaignPlay.Field<List<CCNode>>(scene, "MyMobileOfferItems");
 			Assert.True(GameHarness.StepUntil(() => offer.Count > 2 && offer[2].Children[0].Visible, 5));
 
-			MobileOfferTypes type = Field<MobileOfferTypes>(scene, "MyMobileOfferType");
-			int value = Field<int>(scene, "MyMobileResultsOfferValue");
+			MobileOfferTypes type = CampaignPlay.Field<MobileOfferTypes>(scene, "MyMobileOfferType");
+			int value = CampaignPlay.Field<int>(scene, "MyMobileResultsOfferValue");
 			int special = player.GetPlayerSpecialAttackLevel(), throws = player.GetPlayerThrowItemCount(), lives = player.GetPlayerLifeCount();
 			int earned = (int)Math.Ceiling(player.MySkillScore - player.MyMobileStartSkillScore);
 			((CCMenuItem)offer[2].Children[0]).Activate();
@@ -250,14 +250,14 @@ namespace Tests.Game
 
 			GameHarness.Step(3);
 			CNMobileStoreLayer store = Store(player);
-			Field<CCMenuItem>(scene, "MyMobileResultsStoreMenuItem").Activate();
+			CampaignPlay.Field<CCMenuItem>(scene, "MyMobileResultsStoreMenuItem").Activate();
 			Assert.True(GameHarness.StepUntil(() => store.Visible, 5));
 			GameHarness.Step(1);
 			Back(store).Activate();
-			Assert.True(GameHarness.StepUntil(() => !store.Visible && !Field<bool>(scene, "MyMobileShopActive"), 5));
+			Assert.True(GameHarness.StepUntil(() => !store.Visible && !CampaignPlay.Field<bool>(scene, "MyMobileShopActive"), 5));
 
-			Field<CCMenuItem>(scene, "MyMobileResultsContinueMenuItem").Activate();
-			Assert.Equal(Android.Views.ViewStates.Invisible, Field<Android.Widget.RelativeLayout>(AdManager.Instance, "MyBannerLayout").Visibility);
+			CampaignPlay.Field<CCMenuItem>(scene, "MyMobileResultsContinueMenuItem").Activate();
+			Assert.Equal(Android.Views.ViewStates.Invisible, CampaignPlay.Field<Android.Widget.RelativeLayout>(AdManager.Instance, "MyBannerLayout").Visibility);
 			Settings.DemoMode = true;
 			Settings.ExtraPowerGems = Settings.OfferWallCredits = 0;
 			Settings.SaveSettings();
@@ -344,12 +344,12 @@ namespace Tests.Game
 		// menu's Store.
 		static CNMobileStoreLayer OpenStoreFromPause(GameScene scene, CNPlayerSprite player)
 		{
-			Assert.True(GameHarness.StepUntil(() => !Field<CCLayerColor>(scene, "MyTopBlackLayer").Visible, 3));
+			Assert.True(GameHarness.StepUntil(() => !CampaignPlay.Field<CCLayerColor>(scene, "MyTopBlackLayer").Visible, 3));
 			SlashYourWay.MainActivity.Instance.PerformPause();
 			SlashYourWay.MainActivity.Instance.PerformResume();
-			Assert.True(Field<CCLayer>(scene, "MyPauseLayer").Visible);
+			Assert.True(CampaignPlay.Field<CCLayer>(scene, "MyPauseLayer").Visible);
 			GameHarness.Step(1);
-			Field<CCMenuItem>(scene, "MyMobilePauseStoreMenuItem").Activate();
+			CampaignPlay.Field<CCMenuItem>(scene, "MyMobilePauseStoreMenuItem").Activate();
 			CNMobileStoreLayer store = Store(player);
 			Assert.True(GameHarness.StepUntil(() => store.Visible, 5));
 			GameHarness.Step(1);
@@ -371,12 +371,12 @@ namespace Tests.Game
 		// Presses a Buy button; the purchase runs on its own task as on the phone, which hands its result back.
 		static void Buy(CNMobileStoreLayer store, string productId)
 		{
-			Field<List<CCMenuItemSprite>>(store, "MyIAPButtons").First(button => (string)button.UserData == productId).Activate();
-			Assert.True(Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
+			CampaignPlay.Field<List<CCMenuItemSprite>>(store, "MyIAPButtons").First(button => (string)button.UserData == productId).Activate();
+			Assert.True(CampaignPlay.Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
 			for (int wait = 0; wait < 50 && IAPManager.Instance.Player != null; wait++)
 				Thread.Sleep(20);
 			GameHarness.Step(0.1f);
-			Assert.False(Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
+			Assert.False(CampaignPlay.Field<CCLayerColor>(store, "MyIAPFadeLayer").Visible);
 		}
 
 		// Presses Restore; the game's dialog is answered OK. Returns the dialogs shown.
@@ -384,22 +384,16 @@ namespace Tests.Game
 		{
 			List<string> dialogs = new List<string>();
 			Answer((title, text, buttons) => { lock (dialogs) dialogs.Add(title + ": " + text); return 0; });
-			Field<CCMenuItem>(store, "MyMobileShopRestoreMenuItem").Activate();
+			CampaignPlay.Field<CCMenuItem>(store, "MyMobileShopRestoreMenuItem").Activate();
 			for (int wait = 0; wait < 50 && IAPManager.Instance.Player != null; wait++)
 				Thread.Sleep(20);
 			GameHarness.Step(0.1f);
-			CCLayerColor fade = Field<CCLayerColor>(store, "MyIAPFadeLayer");
+			CCLayerColor fade = CampaignPlay.Field<CCLayerColor>(store, "MyIAPFadeLayer");
 			for (int wait = 0; wait < 50 && fade.Visible; wait++)
 				Thread.Sleep(20);
 			Assert.False(fade.Visible);
 			Answer(null);
 			return dialogs;
-		}
-
-		// Reads the store's private parts: the game builds its buttons from Shop_Mobile.xml and keeps them there.
-		static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, Any).GetValue(owner);
 		}
 
 		// The game's dialog (the MessageBox stand-in compiled into the game) answered by the test.
@@ -415,17 +409,17 @@ namespace Tests.Game
 
 		static CCLabelBMFont GemLabel(CNMobileStoreLayer store)
 		{
-			return Field<CCLabelBMFont>(store, "MyShopPowerGemCountLabel");
+			return CampaignPlay.Field<CCLabelBMFont>(store, "MyShopPowerGemCountLabel");
 		}
 
 		static CCMenuItem Back(CNMobileStoreLayer store)
 		{
-			return Field<CCMenuItem>(store, "MyMobileShopBackMenuItem");
+			return CampaignPlay.Field<CCMenuItem>(store, "MyMobileShopBackMenuItem");
 		}
 
 		static IEnumerable<CCMenuItemSprite> PlusButtons(CNMobileStoreLayer store)
 		{
-			return Field<List<CCMenuItemSprite>>(store, "MyMinusButtons").Select(minus => (CCMenuItemSprite)minus.UserObject);
+			return CampaignPlay.Field<List<CCMenuItemSprite>>(store, "MyMinusButtons").Select(minus => (CCMenuItemSprite)minus.UserObject);
 		}
 
 		static CCMenuItemSprite Plus(CNMobileStoreLayer store, PlayerAbilities ability)
