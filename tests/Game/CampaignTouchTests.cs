@@ -23,8 +23,6 @@ namespace Tests.Game
 			Assert.True(pad.StepUntil(() => !Player.Paused && General.VirtualGamePad.GamePadEnabled && AI.GetEnemyCount(true) > 0, 10));
 			CNPlayerSprite player = Player;
 
-			// (A tap on the ground does not walk the player: CNPlayerSprite.Update sets MoveRatio from the pad's
-			// stick every frame, over what TouchPlayerAI set.)
 			CNEnemySpriteBase soldier = AI.Members.OfType<SoldierAI>().Single().Members.Cast<CNEnemySpriteBase>().Single();
 			int energy = soldier.Energy, score = player.GetPlayerCurrentScore();
 			// The player sometimes tumbles towards a far tap instead (at random): tap again then.
@@ -36,6 +34,18 @@ namespace Tests.Game
 			Assert.True(soldier.Energy < energy, "no hit");
 			Assert.True(player.GetPlayerCurrentScore() > score);
 			Assert.True(pad.StepUntil(() => soldier.Energy <= 0, 20));
+		}
+
+		[Fact]
+		public void ATapOnTheGroundWalksThePlayerThere()
+		{
+			using CampaignPad pad = CampaignPad.Install(false);
+			CampaignPlay.StartSection(1, 2);
+			Assert.True(pad.StepUntil(() => !Player.Paused && General.VirtualGamePad.GamePadEnabled, 10));
+			CCPoint target = Player.RealPosition + new CCPoint(40, 10);
+			pad.TapLevelPoint(CampaignPlay.Level, target);
+			Assert.True(pad.StepUntil(() => Player.RealPosition == target, 5), "the player stands at " + Player.RealPosition);
+			Assert.Equal(CCPoint.Zero, Player.MoveRatio);
 		}
 
 		[Fact]
