@@ -10,6 +10,7 @@ using Com.Ironsource.Mediationsdk.Sdk;
 using Com.Ironsource.Mediationsdk;
 using Com.Ironsource.Mediationsdk.Config;
 using Com.Ironsource.Mediationsdk.Utils;
+using Android.Runtime;
 using Android.Widget;
 using Microsoft.AppCenter.Analytics;
 using SlashYourWay;

@@ -847,7 +847,7 @@ namespace SyteVik
 				return false;
 			}
 
-            if (General.GameType == GameType.DojoFight)
+            if (General.GameType == GameType.DojoFight || General.GameType == GameType.LevelEndBossFight)
 			{
 				// In fight mode incoming attack commands need to be processed before local execution.
 				if (eventData.No == (byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedPlayer ||

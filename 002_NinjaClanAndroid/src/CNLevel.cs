@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
 using Cocos2D;
 using CocosDenshion;
 using Color = Microsoft.Xna.Framework.Color;

@@ -2,14 +2,17 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Text;
+using Android.OS;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
+using Android.Content;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using GooglePlay.Services.Helpers;
 using SlashYourWay;
 using Xamarin.Essentials;
+using Android.Widget;
 
 namespace SyteVik
 {

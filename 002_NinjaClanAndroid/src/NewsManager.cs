@@ -37,7 +37,7 @@ namespace SyteVik
         public static bool HasNewNews { get; set; }
         public static List<NewsItem> News { get; set; }
 
-        private static volatile NewsDownloadState DownloadState = NewsDownloadState.None;
+        private static NewsDownloadState DownloadState = NewsDownloadState.None;
 
         public static void LoadLocalData()
         {

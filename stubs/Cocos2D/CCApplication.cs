@@ -19,8 +19,6 @@ namespace Cocos2D
 
 		public GraphicsDeviceManager Graphics { get; private set; }
 		public virtual bool ApplicationDidFinishLaunching() { return true; }
-		public virtual void ApplicationDidEnterBackground() { }
-		public virtual void ApplicationWillEnterForeground() { }
 
 		public override void Initialize()
 		{

@@ -246,8 +246,6 @@ namespace Cocos2D
 
 		public void ScheduleUpdate() { CCDirector.SharedDirector.Scheduler.ScheduleUpdateForTarget(this, !IsRunning); }
 
-		public void UnscheduleUpdate() { CCDirector.SharedDirector.Scheduler.UnscheduleUpdateForTarget(this); }
-
 		// Called each frame after ScheduleUpdate().
 		public virtual void Update(float dt) { }
 

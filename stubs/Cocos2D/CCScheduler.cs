@@ -73,8 +73,6 @@ namespace Cocos2D
 			}
 		}
 
-		public void UnscheduleUpdateForTarget(CCNode target) { MyUpdateTargets.Remove(target); }
-
 		public void UnscheduleAllForTarget(object target)
 		{
 			for (int i = MyTimers.Count - 1; i >= 0; i--)
@@ -103,8 +101,6 @@ namespace Cocos2D
 		}
 
 		public void ResumeTarget(object target) { MyPausedTargets.Remove(target); }
-
-		public bool IsTargetPaused(object target) { return MyPausedTargets.Contains(target); }
 
 		public void Update(float dt)
 		{

@@ -15,16 +15,12 @@ namespace Cocos2D
 
 		private static CCSpriteFrameCache PSharedSpriteFrameCache;
 		private readonly Dictionary<string, CCSpriteFrame> MyFrames = new Dictionary<string, CCSpriteFrame>();
-		private readonly List<string> PLoadedFiles = new List<string>();
 		private readonly CCTexture2D MyPlaceholderTexture = new CCTexture2D();
 
 		public static CCSpriteFrameCache SharedSpriteFrameCache { get { return PSharedSpriteFrameCache ?? (PSharedSpriteFrameCache = new CCSpriteFrameCache()); } }
-		// The sheet files the game asked for, in order.
-		public List<string> LoadedFiles { get { return PLoadedFiles; } }
 
 		public void AddSpriteFramesWithFile(string plist)
 		{
-			PLoadedFiles.Add(plist);
 			string path = Path.Combine(AppContext.BaseDirectory, "Content", plist);
 			if (!File.Exists(path))
 				return;

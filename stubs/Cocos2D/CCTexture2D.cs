@@ -12,7 +12,6 @@ namespace Cocos2D
 		public CCTexture2D() { ContentSize = new CCSize(CCSpriteFrameCache.PlaceholderSize, CCSpriteFrameCache.PlaceholderSize); }
 
 		public CCSize ContentSize { get; private set; }
-		public CCSize ContentSizeInPixels { get { return ContentSize; } }
 		// A blank texture of the placeholder size is made when a graphics device exists and none was given.
 		public Texture2D XNATexture
 		{

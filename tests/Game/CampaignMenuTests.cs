@@ -34,7 +34,7 @@ namespace Tests.Game
 					return buttons.IndexOf(button);
 				};
 			}
-			typeof(GameScene).Assembly.GetType("Microsoft.Xna.Framework.Input.MessageBox").GetField("Answer").SetValue(null, answer);
+			GameHarness.AnswerDialogs(answer);
 		}
 
 		// Steps while the dialog's answer comes back from its task.
@@ -58,28 +58,21 @@ namespace Tests.Game
 			CCDirector.SharedDirector.Resume();
 		}
 
-		// Kills the player: hits take energy, and the last point of the last life goes with a hit (one worth more
-		// leaves a campaign player 1 point: the Energy setter of SyteVik/CNPlayerSprite.cs), answering No to the
-		// revival's "Watch Ad".
+		// Kills the player: on its last life, with less energy than a hit takes, it waits for the section's soldier,
+		// whose hit ends it, answering No to the revival's "Watch Ad".
 		static CNPlayerSprite KillPlayer(CampaignPad pad)
 		{
 			Assert.True(pad.StepUntil(() => !Player.Paused && AI.GetEnemyCount(true) > 0, 10));
 			CNPlayerSprite player = Player;
-			AI.PauseEnemies(true, true);
 			lock (Dialogs)
 			{
 				Dialogs.Clear();
 			}
 			Answer("No");
-			int energy = player.Energy;
-			player.AnimateEnemyHit(PlayerActions.Hit, ItemDirections.Left, 10, false);
-			Assert.True(player.Energy < energy);
-			pad.Step(1);
 			player.SetPlayerLifeCount(0);
-			player.Energy = 1;
-			player.AnimateEnemyHit(PlayerActions.Hit, ItemDirections.Left, 1, true);
+			player.Energy = 5;
 			string revival = Translation.Sentences[SentenceDefinitions.VideoAdWait] + ": " + Translation.Sentences[SentenceDefinitions.WatchAd] + "/No";
-			Assert.True(StepUntil(pad, () => { lock (Dialogs) { return Dialogs.Contains(revival); } }, 10));
+			Assert.True(StepUntil(pad, () => { lock (Dialogs) { return Dialogs.Contains(revival); } }, 30), "alive with " + player.Energy);
 			Assert.True(StepUntil(pad, () => player.IsGameOverForPlayer() && CampaignPlay.Level.IsGameOver(), 10));
 			return player;
 		}

@@ -71,6 +71,12 @@ namespace Tests.Game
 			}
 		}
 
+		// The game's dialogs (the MessageBox stand-in compiled into the game) answered by the test; null leaves them to the console.
+		public static void AnswerDialogs(Func<string, string, IList<string>, int?> answer)
+		{
+			typeof(GameScene).Assembly.GetType("Microsoft.Xna.Framework.Input.MessageBox").GetField("Answer").SetValue(null, answer);
+		}
+
 		public static bool StepUntil(Func<bool> condition, float maxSeconds)
 		{
 			for (float time = 0; time < maxSeconds; time += 1 / 60f)

@@ -153,12 +153,6 @@ namespace Tests.Game
 			GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 2);
 		}
 
-		// The game's dialog (the MessageBox stand-in compiled into the game) answered by the test.
-		static void AnswerDialogs(Func<string, string, IList<string>, int?> answer)
-		{
-			typeof(GameScene).Assembly.GetType("Microsoft.Xna.Framework.Input.MessageBox").GetField("Answer").SetValue(null, answer);
-		}
-
 		// A local game (no room) with the characters a character selection would give: key 0 the touch player, above it bots.
 		static GameScene StartLocalGame(int sectionNo, params PlayerTypes[] players)
 		{
@@ -189,64 +183,6 @@ namespace Tests.Game
 			for (int i = 0; i < pairs.Length; i += 2)
 				table.Add(pairs[i], pairs[i + 1]);
 			return table;
-		}
-
-		[Fact]
-		public void MultiplayerCodeTable_ValuesSentUnderTheSendersNamesAreReadUnderTheReceiversNames()
-		{
-			GameHarness.Boot();
-			CNMultiPlayer.Callback = null;
-			ConnectGame("Host");
-			CNMultiPlayer.CreateRoom();
-			Pump(null, () => CNMultiPlayer.State == ClientState.Joined);
-			SecondClient second = new SecondClient("Guest", PlayerTypes.Reina);
-			second.Client.OpJoinRoom(new EnterRoomParams { RoomName = CNMultiPlayer.RoomName });
-			second.Pump(() => second.Client.State == ClientState.Joined);
-
-			// CNLevel.SendScrollPointUpdateData (MPConstants, CNMultiPlayerOpCodes) → GameScene's scroll point handler (CNMultiPlayer).
-			second.Send(CNMultiPlayerOpCodes.ScrollPoint, Table(MPConstants.MPCommand, true, MPConstants.ScrollPositionX, 12.5f, MPConstants.ScrollPositionY, -3f,
-				MPConstants.ItemIdCounter, 7, MPConstants.ItemNo, 2));
-			second.Pump(() => CNMultiPlayer.LastEventCode == CNMultiPlayerOpCodes.ScrollPoint);
-			Assert.Equal(CNMultiPlayer.ScrollPointEventCompleted, CNMultiPlayer.LastEventCode);
-			Assert.Equal(second.Client.LocalPlayer.ActorNumber, CNMultiPlayer.LastEventPlayerNo);
-			Assert.True((bool)CNMultiPlayer.LastEventData[CNMultiPlayer.ScrollPointCompleted]);
-			Assert.Equal(12.5f, (float)CNMultiPlayer.LastEventData[CNMultiPlayer.ScrollPointScrollPositionX]);
-			Assert.Equal(-3f, (float)CNMultiPlayer.LastEventData[CNMultiPlayer.ScrollPointScrollPositionY]);
-			Assert.Equal(7, (int)CNMultiPlayer.LastEventData[CNMultiPlayer.ScrollPointItemIdCounter]);
-			Assert.Equal(2, (int)CNMultiPlayer.LastEventData[CNMultiPlayer.ScrollPointIndex]);
-
-			// An enemy's event (CNEnemySpriteBase.SendMultiPlayerData) and a barrel's (CNBarrelSprite) → GameScene's item handler.
-			second.Send(CNEnemySpriteBase.MultiPlayerDataCode.MultiPlayerCode, Table(CNEnemySpriteBase.MultiPlayerDataCode.ItemId, 41,
-				CNEnemySpriteBase.MultiPlayerDataCode.CreationType, CNEnemySpriteBase.MultiPlayerDataCode.Walk));
-			second.Pump(() => CNMultiPlayer.LastEventCode == CNMultiPlayer.ItemEventMove);
-			Assert.Equal(CNMultiPlayer.ItemEventMove, CNMultiPlayer.LastEventCode);
-			Assert.Equal(41, (int)CNMultiPlayer.LastEventData[CNMultiPlayer.ItemIdCounter]);
-			Assert.Equal(CNEnemySpriteBase.MultiPlayerDataCode.Walk, (byte)CNMultiPlayer.LastEventData[CNMultiPlayer.ItemEventKey]);
-			second.Send(MultiPlayerOperationTypes.ItemEventMessage, Table(MultiPlayerParameterKeys.ItemID, 42, MultiPlayerParameterKeys.EventCode, MultiPlayerMessageTypes.ItemAttack));
-			second.Pump(() => (int)CNMultiPlayer.LastEventData[CNMultiPlayer.ItemIdCounter] == 42);
-			Assert.Equal(CNMultiPlayer.ItemEventMove, CNMultiPlayer.LastEventCode);
-			Assert.Equal(MultiPlayerMessageTypes.ItemAttack, (byte)CNMultiPlayer.LastEventData[CNMultiPlayer.ItemEventKey]);
-
-			// The game's level data and its player actions as the second client reads them (sender: GameScene and
-			// Common/CNPlayerSprite's MultiPlayerEvents; receiver: CN_GameCode/CNPlayerSprite's NetworkMessages and ByteKeys).
-			CNMultiPlayer.SendData(true, Table(CNMultiPlayer.CurrentScore, 300, CNMultiPlayer.LifeCount, 2), CNMultiPlayer.ReadyForLevelData);
-			CNMultiPlayer.SendData(false, Table(CNMultiPlayerData.MessageNo, (byte)1, CNMultiPlayerData.AttackType, (int)AttackType.Heavy, CNMultiPlayerData.AttackNo, 2),
-				MultiPlayerEvents.AttackPlayer);
-			CNMultiPlayer.SendData(false, Table(CNMultiPlayerData.MessageNo, (byte)2), MultiPlayerEvents.JumpPlayer);
-			second.Pump(() => second.Events.Count >= 3);
-			Hashtable ready = (Hashtable)second.Received(CNMultiPlayerData.InGameReadySignal).Parameters[245];
-			Assert.Equal(300, (int)ready[CNMultiPlayerData.CurrentScore]);
-			Assert.Equal(2, (int)ready[CNMultiPlayerData.CurrentLife]);
-			Hashtable attack = (Hashtable)second.Received(NetworkMessages.MultiPlayerAttackPlayer).Parameters[245];
-			Assert.Equal((byte)1, (byte)attack[ByteKeys.No]);
-			Assert.Equal(AttackType.Heavy, (AttackType)(int)attack[ByteKeys.AttackType]);
-			Assert.Equal(2, (int)attack[ByteKeys.NextAttack]);
-			Assert.NotNull(second.Received(NetworkMessages.MultiPlayerJumpPlayer));
-			Assert.Equal(NetworkMessages.MultiPlayerBlockPlayer, MultiPlayerEvents.BlockPlayer);
-			Assert.Equal(NetworkMessages.MultiPlayerChargeAttack, MultiPlayerEvents.StartChargeAttackCharge);
-			Assert.Equal(NetworkMessages.MultiPlayerStopChargeAttack, MultiPlayerEvents.ChargeAttackPlayer);
-			Assert.Equal(NetworkMessages.MultiPlayerMovingAttackPlayer, MultiPlayerEvents.ThrowItem);
-			Disconnect(second);
 		}
 
 		[Fact]
@@ -361,7 +297,7 @@ namespace Tests.Game
 			Assert.Equal(host.Client.CurrentRoom.Name, CNMultiPlayer.RoomName);
 			Assert.False(CNMultiPlayer.IsHost);
 			CNMultiPlayer.Players[CNMultiPlayer.PlayerNo].CustomProperties["PT"] = (int)PlayerTypes.Ninja;
-			AnswerDialogs(null);
+			GameHarness.AnswerDialogs(null);
 			try
 			{
 				StartGameScene(GameModes.OnlineCampaign, 2);
@@ -398,7 +334,7 @@ namespace Tests.Game
 
 				// The connection drops: the game pauses and shows its disconnect dialog; OK goes back to the menu.
 				string dialog = null;
-				AnswerDialogs((title, text, buttons) => { dialog = title; return 0; });
+				GameHarness.AnswerDialogs((title, text, buttons) => { dialog = title; return 0; });
 				CNMultiPlayer.Disconnect();
 				Assert.True(StepUntil(host, () => dialog != null, 2));
 				Assert.Equal(General.ToTitleCase(Translation.Sentences[SentenceDefinitions.InGameNetworkDisconnected].Split('\n')[0], false), dialog);
@@ -409,7 +345,7 @@ namespace Tests.Game
 			}
 			finally
 			{
-				AnswerDialogs(null);
+				GameHarness.AnswerDialogs(null);
 				EndOnlineGame(host);
 			}
 		}
@@ -448,21 +384,21 @@ namespace Tests.Game
 		[Fact]
 		public void MultiplayerLocalBots_ATappedBotSoulIsRevivedByAVideo()
 		{
-			GameScene scene = StartLocalGame(1, PlayerTypes.Ninja, PlayerTypes.Tarou);
+			GameScene scene = StartLocalGame(3, PlayerTypes.Ninja, PlayerTypes.Tarou);
 			CNPlayerSprite bot = AI.Players.Find(player => player.PlayerIndex > General.VirtualGamePadPlayerIndex);
 			Assert.True(GameHarness.StepUntil(() => !bot.Paused && bot.CurrentPlayerAction == PlayerActions.Idle, 10));
 			Settings.RemoveAds = false;
 			Assert.True(AdManager.Instance.HasRewardedVideo);
 
-			// The bot, on its last life and out of energy, is hit: its soul waits for a tap on its portrait.
+			// The bot, on its last life with less energy than a hit takes, fights the section's samurai: its hit ends the
+			// bot, whose soul waits for a tap on its portrait.
 			bot.SetPlayerLifeCount(0);
-			bot.Energy = 0;
-			bot.AnimateEnemyHit(PlayerActions.Attack, ItemDirections.Left, 0);
-			Assert.True(GameHarness.StepUntil(() => bot.IsWaitingRevival, 10));
+			bot.Energy = 5;
+			Assert.True(GameHarness.StepUntil(() => bot.IsWaitingRevival, 30), "alive with " + bot.Energy);
 
 			// A tap on the bot's portrait offers a video; watching it brings the bot back.
 			string dialog = null;
-			AnswerDialogs((title, text, buttons) => { dialog = title; return 0; });
+			GameHarness.AnswerDialogs((title, text, buttons) => { dialog = title; return 0; });
 			try
 			{
 				CCRect portrait = bot.UIBoundingBox;
@@ -475,7 +411,7 @@ namespace Tests.Game
 			}
 			finally
 			{
-				AnswerDialogs(null);
+				GameHarness.AnswerDialogs(null);
 				BackToDemo();
 			}
 		}

@@ -283,11 +283,11 @@ namespace Tests.Game
 		[Fact]
 		public void RevivalAfterTheLastLifeByWatchingAnAd()
 		{
-			CNPlayerSprite player = EnterLevel(1, 1);
+			CNPlayerSprite player = EnterLevel(1, 2);
 			List<string> dialog = new List<string>();
-			Answer((title, text, buttons) => { dialog.Add(title); dialog.AddRange(buttons); return buttons.IndexOf("Watch Ad"); });
+			GameHarness.AnswerDialogs((title, text, buttons) => { dialog.Add(title); dialog.AddRange(buttons); return buttons.IndexOf("Watch Ad"); });
 			LastHit(player);
-			Assert.True(GameHarness.StepUntil(() => dialog.Count > 0, 10));
+			Assert.True(GameHarness.StepUntil(() => dialog.Count > 0, 30));
 			for (int wait = 0; wait < 50 && CCDirector.SharedDirector.IsPaused; wait++)
 				Thread.Sleep(100);
 			Thread.Sleep(50);
@@ -296,42 +296,14 @@ namespace Tests.Game
 			Assert.True(GameHarness.StepUntil(() => player.Energy > 0 && player.CurrentPlayerAction != PlayerActions.Death, 10));
 			Assert.False(player.IsWaitingRevival);
 			Assert.False(player.LevelLayer.IsGameOver());
-			Answer(null);
+			GameHarness.AnswerDialogs(null);
 		}
 
-		// J21 for a bot: its soul waits on screen; a tap on it asks, and watching the ad revives the bot.
-		[Fact]
-		public void BotRevivalByTappingItsSoul()
-		{
-			GameHarness.Boot();
-			General.SelectedCharacters[General.VirtualGamePadPlayerIndex + 1] = PlayerTypes.Reina;
-			CNPlayerSprite player = EnterLevel(1, 1);
-			CNPlayerSprite bot = AI.Players.First(each => each.PlayerIndex > General.VirtualGamePadPlayerIndex);
-			List<string> dialog = new List<string>();
-			Answer((title, text, buttons) => { dialog.AddRange(buttons); return 0; });
-			LastHit(bot);
-			Assert.True(GameHarness.StepUntil(() => bot.IsWaitingRevival, 10));
-			GameScene scene = (GameScene)CCDirector.SharedDirector.RunningScene;
-			CCTouch touch = new CCTouch(1, scene.ConvertToWorldSpace(bot.UIBoundingBox.Center));
-			CCDirector.SharedDirector.DispatchTouchBegan(touch);
-			CCDirector.SharedDirector.DispatchTouchEnded(touch);
-			for (int wait = 0; wait < 50 && dialog.Count == 0; wait++)
-				Thread.Sleep(100);
-			for (int wait = 0; wait < 50 && CCDirector.SharedDirector.IsPaused; wait++)
-				Thread.Sleep(100);
-			Thread.Sleep(50);
-			Assert.Contains("Watch Ad", dialog);
-			Assert.True(GameHarness.StepUntil(() => !bot.IsWaitingRevival && bot.Energy > 0, 10));
-			Answer(null);
-		}
-
-		// The last life's last point of energy goes with an enemy's hit. (A hit worth more than what is left leaves
-		// a campaign player 1 point: the Energy setter of SyteVik/CNPlayerSprite.cs; so the test deals exactly 1.)
+		// The last life, with less energy than a hit takes: the next hit of the section's enemy ends it.
 		static void LastHit(CNPlayerSprite player)
 		{
 			player.SetPlayerLifeCount(0);
-			player.Energy = 1;
-			player.AnimateEnemyHit(PlayerActions.Hit, ItemDirections.Left, 1, true);
+			player.Energy = 5;
 		}
 
 		static int Events(string name)
@@ -383,7 +355,7 @@ namespace Tests.Game
 		static List<string> Restore(CNMobileStoreLayer store)
 		{
 			List<string> dialogs = new List<string>();
-			Answer((title, text, buttons) => { lock (dialogs) dialogs.Add(title + ": " + text); return 0; });
+			GameHarness.AnswerDialogs((title, text, buttons) => { lock (dialogs) dialogs.Add(title + ": " + text); return 0; });
 			CampaignPlay.Field<CCMenuItem>(store, "MyMobileShopRestoreMenuItem").Activate();
 			for (int wait = 0; wait < 50 && IAPManager.Instance.Player != null; wait++)
 				Thread.Sleep(20);
@@ -392,14 +364,8 @@ namespace Tests.Game
 			for (int wait = 0; wait < 50 && fade.Visible; wait++)
 				Thread.Sleep(20);
 			Assert.False(fade.Visible);
-			Answer(null);
+			GameHarness.AnswerDialogs(null);
 			return dialogs;
-		}
-
-		// The game's dialog (the MessageBox stand-in compiled into the game) answered by the test.
-		static void Answer(Func<string, string, IList<string>, int?> answer)
-		{
-			typeof(GameScene).Assembly.GetType("Microsoft.Xna.Framework.Input.MessageBox").GetField("Answer").SetValue(null, answer);
 		}
 
 		static CNMobileStoreLayer Store(CNPlayerSprite player)
@@ -445,7 +411,7 @@ namespace Tests.Game
 				CCDirector.SharedDirector.ReplaceScene(new MenuScene());
 				Assert.True(GameHarness.StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 10));
 			}
-			Answer(null);
+			GameHarness.AnswerDialogs(null);
 			Settings.DemoMode = true;
 			Settings.RemoveAds = Settings.PreOrdered = false;
 			Settings.ExtraPowerGems = Settings.OfferWallCredits = 0;

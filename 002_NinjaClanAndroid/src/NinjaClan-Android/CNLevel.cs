@@ -6,6 +6,7 @@ using Cocos2D;
 using CocosDenshion;
 
 using Microsoft.Xna.Framework.Graphics;
+using Java.Lang;
 
 
 

@@ -144,7 +144,7 @@ namespace SyteVik
                     }
                     else if (value <= 0)
                     {
-                        base.Energy = 1;
+                        base.Energy = 0;
                     }
                 }
                 else

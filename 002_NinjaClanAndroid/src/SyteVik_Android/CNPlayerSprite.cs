@@ -2,6 +2,10 @@ using Cocos2D;
 using System;
 using System.Globalization;
 using System.Xml.Linq;
+using Microsoft.AppCenter.Analytics;
+using Xamarin.Essentials;
+using Android.Content;
+using Android.App;
 
 
 namespace SyteVik

@@ -9,8 +9,6 @@ namespace CocosDenshion
 		private static CCSimpleAudioEngine PSharedEngine;
 
 		private readonly List<string> PPlayedEffects = new List<string>();
-		private readonly List<string> PPreloadedEffects = new List<string>();
-		private readonly HashSet<int> MyLoopingEffects = new HashSet<int>();
 		private int MyLastEffectId;
 		private float MyBackgroundMusicVolume = 1;
 		private float MyEffectsVolume = 1;
@@ -19,16 +17,11 @@ namespace CocosDenshion
 		public static CCSimpleAudioEngine SharedEngine { get { return PSharedEngine ?? (PSharedEngine = new CCSimpleAudioEngine()); } }
 		// Every effect asked for, in order.
 		public List<string> PlayedEffects { get { return PPlayedEffects; } }
-		public List<string> PreloadedEffects { get { return PPreloadedEffects; } }
-		public int LoopingEffectCount { get { return MyLoopingEffects.Count; } }
 		public string LastBackgroundMusic { get; private set; }
-		public bool LastBackgroundMusicLoops { get; private set; }
-		// The volume given with the last effect (EffectsVolume when -1 or none was given).
-		public float LastEffectVolume { get; private set; }
 		public float BackgroundMusicVolume { get { return MyBackgroundMusicVolume; } set { MyBackgroundMusicVolume = Math.Clamp(value, 0f, 1f); } }
 		public float EffectsVolume { get { return MyEffectsVolume; } set { MyEffectsVolume = Math.Clamp(value, 0f, 1f); } }
 
-		public void PreloadEffect(string filePath) { PPreloadedEffects.Add(filePath); }
+		public void PreloadEffect(string filePath) { }
 
 		public int PlayEffect(string filePath) { return PlayEffect(filePath, false, -1); }
 		public int PlayEffect(string filePath, bool loop) { return PlayEffect(filePath, loop, -1); }
@@ -36,23 +29,17 @@ namespace CocosDenshion
 		public int PlayEffect(string filePath, bool loop, float volume)
 		{
 			PPlayedEffects.Add(filePath);
-			LastEffectVolume = volume < 0 ? EffectsVolume : volume;
 			MyLastEffectId++;
-			if (loop)
-			{
-				MyLoopingEffects.Add(MyLastEffectId);
-			}
 			return MyLastEffectId;
 		}
 
-		public void StopEffect(int soundId) { MyLoopingEffects.Remove(soundId); }
+		public void StopEffect(int soundId) { }
 
-		public void StopAllLoopingEffects() { MyLoopingEffects.Clear(); }
+		public void StopAllLoopingEffects() { }
 
 		public void PlayBackgroundMusic(string filePath, bool loop)
 		{
 			LastBackgroundMusic = filePath;
-			LastBackgroundMusicLoops = loop;
 			MyMusicPlaying = true;
 		}
 

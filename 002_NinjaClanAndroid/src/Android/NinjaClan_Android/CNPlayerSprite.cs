@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Cocos2D;
 using SyteVik;
+using ExitGames.Client.Photon;
 using CocosDenshion;
 
 namespace SyteVik

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CocosDenshion;
 using Cocos2D;
+using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 

@@ -11,6 +11,7 @@ using Microsoft.Xna.Framework.Media;
 using CocosDenshion;
 using Photon.Realtime;
 using ExitGames.Client.Photon;
+using Xamarin.Essentials;
 using Microsoft.AppCenter.Analytics;
 namespace SyteVik
 {

@@ -10,6 +10,7 @@ namespace SyteVik
 		CliffJump = 5,
 		DojoFight = 6,
 		WallJump = 7,
+		LevelEndBossFight = 8,
 		None = -1
 	}
 }

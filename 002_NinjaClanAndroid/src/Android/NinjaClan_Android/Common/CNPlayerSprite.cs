@@ -1,5 +1,6 @@
 using Cocos2D;
 using CocosDenshion;
+using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using System;

@@ -1,6 +1,8 @@
 using Cocos2D;
 using CocosDenshion;
+using ExitGames.Client.Photon;
 using Microsoft.Xna.Framework;
+using Plugin.InAppBilling;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Cocos2D;
 using CocosDenshion;
 using Microsoft.Xna.Framework;
+using Android.Content;
 
 namespace SyteVik
 {

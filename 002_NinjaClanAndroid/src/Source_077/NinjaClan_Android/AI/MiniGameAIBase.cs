@@ -1,9 +1,11 @@
 using Cocos2D;
 using CocosDenshion;
+using Microsoft.AppCenter.Analytics;
 using ExitGames.Client.Photon;
 
 using System;
 using System.Collections.Generic;
+using Xamarin.Essentials;
 
 
 namespace SyteVik

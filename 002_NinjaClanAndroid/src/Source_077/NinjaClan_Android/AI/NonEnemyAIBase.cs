@@ -1,7 +1,10 @@
 using Cocos2D;
 using CocosDenshion;
+using Microsoft.AppCenter.Analytics;
+using ExitGames.Client.Photon;
 
 
+using Xamarin.Essentials;
 
 namespace SyteVik
 {

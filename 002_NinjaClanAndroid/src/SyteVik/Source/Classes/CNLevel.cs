@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Cocos2D;
 using System.Runtime.Serialization.Json;
 using System.Linq;
+using ExitGames.Client.Photon;
 
 
 namespace SyteVik

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Cocos2D;
 using CocosDenshion;
+using Android.Content.PM;
+using Android.Content;
 
 namespace SyteVik
 {

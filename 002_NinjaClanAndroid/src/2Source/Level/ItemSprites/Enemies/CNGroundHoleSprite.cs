@@ -46,8 +46,8 @@ namespace SyteVik
         private void PlayStopGrounHoleShakeSound()
         {
             if (this.MyHoleGroundShakeSoundId == 0)
-                this.MyHoleGroundShakeSoundId = Settings.PlaySound ? CCSimpleAudioEngine.SharedEngine.PlayEffect("MountainShake",
-                        true, 0.5f) : 0;
+                this.MyHoleGroundShakeSoundId = CCSimpleAudioEngine.SharedEngine.PlayEffect("MountainShake",
+                        Settings.PlaySound, 0.5f);
             else
             {
                 CCSimpleAudioEngine.SharedEngine.StopEffect(this.MyHoleGroundShakeSoundId);

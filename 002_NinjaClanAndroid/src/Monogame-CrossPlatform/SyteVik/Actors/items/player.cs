@@ -6,6 +6,7 @@ using CocosDenshion;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
+using Xamarin.Essentials;
 
 namespace SyteVik
 {
