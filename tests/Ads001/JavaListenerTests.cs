@@ -184,6 +184,17 @@ namespace Tests.Ads001
 			Assert.Equal(new[] { "context changed to the activity" }, MyEvents);
 		}
 
+		[Fact]
+		public void JavaCallsACSharpMediationAdCallback()
+		{
+			AdCallback MyCallback = new AdCallback(MyEvents);
+
+			foreach (string MyMethod in new[] { "onAdOpened", "reportAdImpression", "reportAdClicked", "onAdClosed" })
+				JavaVM.CallMethod(MyCallback, MyMethod, "()V");
+
+			Assert.Equal(new[] { "opened", "impression", "clicked", "closed" }, MyEvents);
+		}
+
 		void LoadNative(string adUnitId, string method, string signature, params object[] listeners)
 		{
 			JavaObject MyBuilder = JavaVM.New(G + "AdLoader$Builder", "(Landroid/content/Context;Ljava/lang/String;)V", MyActivity, adUnitId);
@@ -210,6 +221,24 @@ namespace Tests.Ads001
 			public void OnLeaveApplication(IMediationInterstitialAdapter adapter) => MyEvents.Add("leave");
 
 			public void OnDismissScreen(IMediationInterstitialAdapter adapter) => MyEvents.Add("dismiss");
+		}
+
+		sealed class AdCallback : Java.Lang.Object, IMediationAdCallback
+		{
+			readonly List<string> MyEvents;
+
+			public AdCallback(List<string> events)
+			{
+				MyEvents = events;
+			}
+
+			public void OnAdOpened() => MyEvents.Add("opened");
+
+			public void ReportAdImpression() => MyEvents.Add("impression");
+
+			public void ReportAdClicked() => MyEvents.Add("clicked");
+
+			public void OnAdClosed() => MyEvents.Add("closed");
 		}
 
 		sealed class CustomInterstitial : Java.Lang.Object, ICustomEventInterstitial

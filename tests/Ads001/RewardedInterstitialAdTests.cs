@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Ads001
 {
-	// Job 3: the rewarded interstitial ad: static Load, the callback with the ad, Show with the reward listener.
+	// Job 3: the rewarded interstitial ad: static Load, the callback with the ad or the error, Show with the reward listener.
 	public class RewardedInterstitialAdTests
 	{
 		[Fact]
@@ -30,11 +30,28 @@ namespace Tests.Ads001
 			Assert.Equal(new[] { "showed", "reward 2 lives", "dismissed", "failed to show" }, MyListener.MyEvents);
 		}
 
+		[Fact]
+		public void AFailedLoadReachesTheCallbackWithItsCode()
+		{
+			GoogleMobileAdsSdk.Install();
+			GoogleMobileAdsSdk.FailLoads("interstitial-nofill", 3);
+			LoadCallback MyCallback = new LoadCallback();
+
+			RewardedInterstitialAd.Load(new Activity(), "interstitial-nofill", new AdRequest.Builder().Build(), MyCallback);
+			RewardedInterstitialAd.Load(new Activity(), "", new AdRequest.Builder().Build(), MyCallback);
+
+			Assert.Null(MyCallback.MyAd);
+			Assert.Equal(new[] { "failed 3 No fill", "failed 1 Invalid request" }, MyCallback.MyErrors);
+		}
+
 		sealed class LoadCallback : RewardedInterstitialAdLoadCallback
 		{
 			public RewardedInterstitialAd MyAd;
+			public readonly List<string> MyErrors = new List<string>();
 
 			public override void OnAdLoaded(RewardedInterstitialAd ad) => MyAd = ad;
+
+			public override void OnAdFailedToLoad(LoadAdError error) => MyErrors.Add("failed " + error.Code + " " + error.Message);
 		}
 
 		sealed class RewardListener : Java.Lang.Object, IOnUserEarnedRewardListener

@@ -48,6 +48,34 @@ namespace Com.Google.Android.Gms.Ads.Rewardedinterstitial
             _members.InstanceMethods.FinishCreateInstance(__id, this, null);
         }
 
+        static Delegate cb_onAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_;
+#pragma warning disable 0169
+        static Delegate GetOnAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_Handler()
+        {
+            if (cb_onAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_ == null)
+                cb_onAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_ = JNINativeWrapper.CreateDelegate((_JniMarshal_PPL_V) n_OnAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_);
+            return cb_onAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_;
+        }
+
+        static void n_OnAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_(IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
+        {
+            global::Com.Google.Android.Gms.Ads.Rewardedinterstitial.RewardedInterstitialAdLoadCallback __this = global::Java.Lang.Object.GetObject<global::Com.Google.Android.Gms.Ads.Rewardedinterstitial.RewardedInterstitialAdLoadCallback>(jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+            global::Android.Gms.Ads.LoadAdError p0 = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.LoadAdError>(native_p0, JniHandleOwnership.DoNotTransfer);
+            __this.OnAdFailedToLoad(p0);
+        }
+#pragma warning restore 0169
+
+        // Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.gms.ads.rewardedinterstitial']/class[@name='RewardedInterstitialAdLoadCallback']/method[@name='onAdFailedToLoad' and count(parameter)=1 and parameter[1][@type='com.google.android.gms.ads.LoadAdError']]"
+        [Register("onAdFailedToLoad", "(Lcom/google/android/gms/ads/LoadAdError;)V", "GetOnAdFailedToLoad_Lcom_google_android_gms_ads_LoadAdError_Handler")]
+        public virtual unsafe void OnAdFailedToLoad(global::Android.Gms.Ads.LoadAdError p0)
+        {
+            const string __id = "onAdFailedToLoad.(Lcom/google/android/gms/ads/LoadAdError;)V";
+            JniArgumentValue* __args = stackalloc JniArgumentValue[1];
+            __args[0] = new JniArgumentValue((p0 == null) ? IntPtr.Zero : ((global::Java.Lang.Object) p0).Handle);
+            _members.InstanceMethods.InvokeVirtualVoidMethod(__id, this, __args);
+            GC.KeepAlive(p0);
+        }
+
         static Delegate cb_onAdLoaded_Lcom_google_android_gms_ads_rewardedinterstitial_RewardedInterstitialAd_;
 #pragma warning disable 0169
         static Delegate GetOnAdLoaded_Lcom_google_android_gms_ads_rewardedinterstitial_RewardedInterstitialAd_Handler()

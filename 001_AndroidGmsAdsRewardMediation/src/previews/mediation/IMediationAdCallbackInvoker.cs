@@ -56,6 +56,22 @@ namespace Android.Gms.Ads.Mediation {
 			JNIEnv.DeleteLocalRef (local_ref);
 		}
 
+		static Delegate cb_onAdClosed;
+#pragma warning disable 0169
+		static Delegate GetOnAdClosedHandler ()
+		{
+			if (cb_onAdClosed == null)
+				cb_onAdClosed = JNINativeWrapper.CreateDelegate ((_JniMarshal_PP_V) n_OnAdClosed);
+			return cb_onAdClosed;
+		}
+
+		static void n_OnAdClosed (IntPtr jnienv, IntPtr native__this)
+		{
+			global::Android.Gms.Ads.Mediation.IMediationAdCallback __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.Mediation.IMediationAdCallback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			__this.OnAdClosed ();
+		}
+#pragma warning restore 0169
+
 		IntPtr id_onAdClosed;
 		public unsafe void OnAdClosed ()
 		{
@@ -63,6 +79,22 @@ namespace Android.Gms.Ads.Mediation {
 				id_onAdClosed = JNIEnv.GetMethodID (class_ref, "onAdClosed", "()V");
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onAdClosed);
 		}
+
+		static Delegate cb_onAdOpened;
+#pragma warning disable 0169
+		static Delegate GetOnAdOpenedHandler ()
+		{
+			if (cb_onAdOpened == null)
+				cb_onAdOpened = JNINativeWrapper.CreateDelegate ((_JniMarshal_PP_V) n_OnAdOpened);
+			return cb_onAdOpened;
+		}
+
+		static void n_OnAdOpened (IntPtr jnienv, IntPtr native__this)
+		{
+			global::Android.Gms.Ads.Mediation.IMediationAdCallback __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.Mediation.IMediationAdCallback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			__this.OnAdOpened ();
+		}
+#pragma warning restore 0169
 
 		IntPtr id_onAdOpened;
 		public unsafe void OnAdOpened ()
@@ -72,6 +104,22 @@ namespace Android.Gms.Ads.Mediation {
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onAdOpened);
 		}
 
+		static Delegate cb_reportAdClicked;
+#pragma warning disable 0169
+		static Delegate GetReportAdClickedHandler ()
+		{
+			if (cb_reportAdClicked == null)
+				cb_reportAdClicked = JNINativeWrapper.CreateDelegate ((_JniMarshal_PP_V) n_ReportAdClicked);
+			return cb_reportAdClicked;
+		}
+
+		static void n_ReportAdClicked (IntPtr jnienv, IntPtr native__this)
+		{
+			global::Android.Gms.Ads.Mediation.IMediationAdCallback __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.Mediation.IMediationAdCallback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			__this.ReportAdClicked ();
+		}
+#pragma warning restore 0169
+
 		IntPtr id_reportAdClicked;
 		public unsafe void ReportAdClicked ()
 		{
@@ -79,6 +127,22 @@ namespace Android.Gms.Ads.Mediation {
 				id_reportAdClicked = JNIEnv.GetMethodID (class_ref, "reportAdClicked", "()V");
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_reportAdClicked);
 		}
+
+		static Delegate cb_reportAdImpression;
+#pragma warning disable 0169
+		static Delegate GetReportAdImpressionHandler ()
+		{
+			if (cb_reportAdImpression == null)
+				cb_reportAdImpression = JNINativeWrapper.CreateDelegate ((_JniMarshal_PP_V) n_ReportAdImpression);
+			return cb_reportAdImpression;
+		}
+
+		static void n_ReportAdImpression (IntPtr jnienv, IntPtr native__this)
+		{
+			global::Android.Gms.Ads.Mediation.IMediationAdCallback __this = global::Java.Lang.Object.GetObject<global::Android.Gms.Ads.Mediation.IMediationAdCallback> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			__this.ReportAdImpression ();
+		}
+#pragma warning restore 0169
 
 		IntPtr id_reportAdImpression;
 		public unsafe void ReportAdImpression ()

@@ -28,5 +28,31 @@ namespace Android.Gms.Ads {
 		}
 
 		protected AdError (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+
+		public unsafe int Code {
+			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.gms.ads']/class[@name='AdError']/method[@name='getCode' and count(parameter)=0]"
+			[Register ("getCode", "()I", "")]
+			get {
+				const string __id = "getCode.()I";
+				try {
+					var __rm = _members.InstanceMethods.InvokeNonvirtualInt32Method (__id, this, null);
+					return __rm;
+				} finally {
+				}
+			}
+		}
+
+		public unsafe string Message {
+			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.gms.ads']/class[@name='AdError']/method[@name='getMessage' and count(parameter)=0]"
+			[Register ("getMessage", "()Ljava/lang/String;", "")]
+			get {
+				const string __id = "getMessage.()Ljava/lang/String;";
+				try {
+					var __rm = _members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null);
+					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+				} finally {
+				}
+			}
+		}
 	}
 }
