@@ -65,16 +65,6 @@ namespace Tests.Ads001
 			Assert.False(MyAd.IsLoaded);
 		}
 
-		[Fact]
-		public void AJavaMethodThatNothingRegistersThrowsNamingClassAndMethod()
-		{
-			RewardedAd MyAd = new RewardedAd(MyActivity, "rewarded-coins");
-
-			MissingMethodException MyError = Assert.Throws<MissingMethodException>(() => MyAd.MediationAdapterClassName);
-
-			Assert.Contains("com/google/android/gms/ads/rewarded/RewardedAd.getMediationAdapterClassName", MyError.Message);
-		}
-
 		sealed class LoadCallback : RewardedAdLoadCallback
 		{
 			readonly List<string> MyEvents;

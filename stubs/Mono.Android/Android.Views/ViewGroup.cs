@@ -19,10 +19,6 @@ namespace Android.Views
 		{
 		}
 
-		public int ChildCount => children.Count;
-
-		public View GetChildAt(int index) => children[index];
-
 		public void AddView(View child)
 		{
 			children.Add(child);
@@ -38,7 +34,6 @@ namespace Android.Views
 		public class LayoutParams : Java.Lang.Object
 		{
 			public const int MatchParent = -1;
-			public const int WrapContent = -2;
 
 			public LayoutParams(int width, int height)
 			{

@@ -63,20 +63,15 @@ namespace Java.Interop
 			public void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => Call(encodedMember, self, parameters, null);
 			public JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => new JniObjectReference((IntPtr)Call(encodedMember, self, parameters, null));
 			public bool InvokeVirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (bool)Call(encodedMember, self, parameters, null);
-			public int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters, null);
-			public float InvokeVirtualSingleMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (float)Call(encodedMember, self, parameters, null);
 
 			public void InvokeNonvirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => Call(encodedMember, self, parameters, false);
 			public JniObjectReference InvokeNonvirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => new JniObjectReference((IntPtr)Call(encodedMember, self, parameters, false));
 			public bool InvokeNonvirtualBooleanMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (bool)Call(encodedMember, self, parameters, false);
 			public int InvokeNonvirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters, false);
-			public float InvokeNonvirtualSingleMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (float)Call(encodedMember, self, parameters, false);
 
 			public void InvokeAbstractVoidMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => Call(encodedMember, self, parameters, true);
 			public JniObjectReference InvokeAbstractObjectMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => new JniObjectReference((IntPtr)Call(encodedMember, self, parameters, true));
 			public bool InvokeAbstractBooleanMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (bool)Call(encodedMember, self, parameters, true);
-			public int InvokeAbstractInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters, true);
-			public float InvokeAbstractSingleMethod(string encodedMember, IJavaPeerable self, JniArgs parameters) => (float)Call(encodedMember, self, parameters, true);
 		}
 
 		public sealed unsafe class JniStaticMethods
@@ -96,8 +91,6 @@ namespace Java.Interop
 
 			public void InvokeVoidMethod(string encodedMember, JniArgs parameters) => Call(encodedMember, parameters);
 			public JniObjectReference InvokeObjectMethod(string encodedMember, JniArgs parameters) => new JniObjectReference((IntPtr)Call(encodedMember, parameters));
-			public bool InvokeBooleanMethod(string encodedMember, JniArgs parameters) => (bool)Call(encodedMember, parameters);
-			public int InvokeInt32Method(string encodedMember, JniArgs parameters) => (int)Call(encodedMember, parameters);
 		}
 	}
 }

@@ -15,7 +15,5 @@ namespace Java.Lang
 		internal Boolean(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
 		}
-
-		public bool BooleanValue() => (bool)JavaVM.Get(Handle).Value;
 	}
 }

@@ -15,7 +15,5 @@ namespace Java.Lang
 		internal Double(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
 		}
-
-		public double DoubleValue() => Convert.ToDouble(JavaVM.Get(Handle).Value);
 	}
 }
