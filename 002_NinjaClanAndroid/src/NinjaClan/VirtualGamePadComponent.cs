@@ -111,6 +111,16 @@ namespace SyteVik
 		}
 		bool PGamePadEnabled;
 
+		// The drawn pad's stick walks the player while a finger holds it, and stops the walk in the frame the finger lets go.
+		public bool LeftStickInUse
+		{
+			get
+			{
+				return TraditionalGamePad && (MyLeftStickTouchId != -1 || MyLeftStickLetGo);
+			}
+		}
+		bool MyLeftStickLetGo;
+
 		public bool GamePadVisible { get; set; }
 
 		public float DrawScale { get; set; }
@@ -524,7 +534,9 @@ namespace SyteVik
 				MyButtonStates[button] = ButtonState.Released;
 			}
 			MyButtonPressedPositions.Clear();
-			if (!MyCurrentTouchList.Any(touch => touch.Id == MyLeftStickTouchId && touch.State != TouchLocationState.Released))
+			bool leftStickHeld = MyCurrentTouchList.Any(touch => touch.Id == MyLeftStickTouchId && touch.State != TouchLocationState.Released);
+			MyLeftStickLetGo = MyLeftStickTouchId != -1 && !leftStickHeld;
+			if (!leftStickHeld)
 			{
 				MyLeftStickTouchId = -1;
 				MyLeftStickDownFlag = false;
