@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content.Res;
 using Android.OS;
 using Cocos2D;
 using CocosDenshion;
@@ -17,6 +18,7 @@ namespace SlashYourWay
 		protected override void OnCreate(Bundle bundle)
 		{
 			Instance = this;
+			General.KeyboardAvailable = Resources.Configuration.Keyboard == KeyboardType.Qwerty;
 			base.OnCreate(bundle);
 			AppCenter.Start(typeof(Analytics));
 			Game = new Game1();

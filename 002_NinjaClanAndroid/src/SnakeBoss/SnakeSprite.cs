@@ -76,6 +76,7 @@ namespace SyteVik
 		{
 			BodyPart = snakePart;
 			PSnakeMoveState = new SnakeMove();
+			PSnakeMoveState.MoveType = SnakeMoveType.UnderGround;
 			SnakeMoveId = 1;
 			MoveSpeed = 60.0f;
 			RotateSpeed = 180.0f - Settings.DifficultyRatio * 45.0f;

@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Content.Context (android/content/Context).
 using System;
+using Android.Content.Res;
 using Android.Runtime;
 
 namespace Android.Content
@@ -14,5 +15,7 @@ namespace Android.Content
 		protected Context(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
 		}
+
+		public Resources Resources { get; } = new Resources();
 	}
 }

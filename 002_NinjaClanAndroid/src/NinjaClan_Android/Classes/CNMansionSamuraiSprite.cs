@@ -257,7 +257,7 @@ namespace SyteVik
 
 			CNPause pause = new CNPause(false);
 
-			RunAction(new CCSequence(resetCloneCounter, resetGroundPunchCounter, cloneSamurai, pause));
+			RunAction(new CCSequence(resetCloneCounter, resetGroundPunchCounter, pause, cloneSamurai));
 		}
 
 		public void CloneSamurai()

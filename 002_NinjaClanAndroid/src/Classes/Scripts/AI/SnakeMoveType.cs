@@ -2,10 +2,10 @@ namespace SyteVik
 {
     public enum SnakeMoveType
     {
-        UnderGround,
         BurrowOut,
         Crawl,
         BurrowIn,
+        UnderGround,
         PrepareSpikeAttack,
         RunningSpikeAttack,
         PostSpikeAttack
