@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Cocos2D;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using SyteVik;
+using Xunit;
+
+namespace Tests.Game
+{
+	// Past the demo (each test sets DemoMode off itself): the sections of levels 2-7 and what their bosses do, the
+	// results' Continue into the next section, and the end scene left with the keyboard.
+	public class CampaignLevelTests : IDisposable
+	{
+		static CNPlayerSprite Player { get { return CampaignPlay.Player; } }
+
+		public void Dispose()
+		{
+			Settings.DemoMode = true;
+		}
+
+		// A frame of play; the player is kept on its feet.
+		static void Frame(CampaignPad pad)
+		{
+			pad.Step(1 / 60f);
+			Player.Energy = 200;
+		}
+
+		// Walks beside the enemy on the stick, faces it and attacks with X.
+		static void Strike(CampaignPad pad, CNEnemySpriteBase enemy)
+		{
+			float side = Player.RealPosition.X < enemy.RealPosition.X ? -1 : 1;
+			for (int frame = 0; frame < 90; frame++)
+			{
+				CCPoint way = enemy.RealPosition + new CCPoint(side * 18, -8) - Player.RealPosition;
+				if (way.Length < 3)
+				{
+					break;
+				}
+				pad.Stick(new Vector2(way.X, way.Y) / way.Length);
+				Frame(pad);
+			}
+			pad.Stick(new Vector2(-side, 0));
+			Frame(pad);
+			pad.Stick(Vector2.Zero);
+			pad.Hold(Buttons.X);
+			Frame(pad);
+			Frame(pad);
+			pad.Release(Buttons.X);
+			for (int frame = 0; frame < 60 && Player.CurrentPlayerAction != PlayerActions.Idle; frame++)
+			{
+				Frame(pad);
+			}
+		}
+
+		[Fact]
+		public void TheSnakeBurrowsOutCrawlsBurrowsInSpikesAndFallsAndContinueLoadsTheNextLevel()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			CampaignPlay.StartSection(4, 8, false);
+			Assert.True(pad.StepUntil(() => AI.Members.OfType<SnakeAI>().Any(ai => ai.Members.Count > 1), 10));
+			List<CNSnakeSprite> parts = AI.Members.OfType<SnakeAI>().Single().Members.Cast<CNSnakeSprite>().ToList();
+			CNSnakeSprite head = parts[0];
+			Assert.All(parts, part => Assert.Equal(SnakeMoveType.UnderGround, part.SnakeMoveState.MoveType));
+
+			// One full cycle, the head's states in order, the tail following it out and back under the ground.
+			List<SnakeMoveType> states = new List<SnakeMoveType>();
+			bool tailCrawled = false;
+			for (float time = 0; time < 60 && (states.Count < 6 || states.Last() != SnakeMoveType.UnderGround); time += 1 / 60f)
+			{
+				if (states.Count == 0 || states.Last() != head.SnakeMoveState.MoveType)
+				{
+					states.Add(head.SnakeMoveState.MoveType);
+				}
+				tailCrawled |= parts.Last().SnakeMoveState.MoveType == SnakeMoveType.Crawl;
+				Frame(pad);
+			}
+			Assert.Equal(new[] { SnakeMoveType.UnderGround, SnakeMoveType.BurrowOut, SnakeMoveType.Crawl, SnakeMoveType.BurrowIn, SnakeMoveType.RunningSpikeAttack, SnakeMoveType.UnderGround }, states.Where(state => state != SnakeMoveType.PrepareSpikeAttack && state != SnakeMoveType.PostSpikeAttack));
+			Assert.True(tailCrawled, "the tail stayed under the ground");
+
+			// The pad's attacks land on the parts above the ground until it dies; the section ends in its results.
+			for (float time = 0; time < 600 && head.Energy > 0; time += 1 / 60f)
+			{
+				CNSnakeSprite target = parts.FirstOrDefault(part => part.Visible && part.SnakeMoveState.MoveType == SnakeMoveType.Crawl);
+				if (target != null && !Player.Paused)
+				{
+					Strike(pad, target);
+				}
+				Frame(pad);
+			}
+			Assert.True(head.Energy <= 0, "the snake stands with " + head.Energy);
+			// Its parts go under the ground before they are taken away.
+			List<SnakeMoveType> lastStates = null;
+			Assert.True(pad.StepUntil(() =>
+			{
+				lastStates = parts.Count(part => part.Parent != null) > 1 ? parts.Select(part => part.SnakeMoveState.MoveType).ToList() : lastStates;
+				return parts.Count(part => part.Parent != null) == 1;
+			}, 30));
+			Assert.DoesNotContain(lastStates, state => state == SnakeMoveType.BurrowOut || state == SnakeMoveType.Crawl || state == SnakeMoveType.BurrowIn);
+			CCLayer results = CampaignPlay.Field<CCLayer>(CampaignPlay.Scene, "MyMobileResultsLayer");
+			Assert.True(pad.StepUntil(() => results.Visible, 30), "no results");
+			Assert.Single(AI.Members.OfType<SnakeAI>().Single().Members);
+
+			List<string> lines = CampaignPlay.CaptureOutput();
+			pad.Step(4);
+			CampaignPlay.Field<CCMenuItem>(CampaignPlay.Scene, "MyMobileResultsContinueMenuItem").Activate();
+			Assert.True(pad.StepUntil(() => Settings.LevelNo == 5 && Settings.SectionNo == 1 && AI.Members.OfType<SoldierAI>().Any(), 20));
+			Assert.Contains("Label: Level 5 - 1: The Pirate Ship", lines);
+		}
+
+		[Fact]
+		public void TheWereWolfHowlsAndItsWolvesRunInFromTheLevelsWolfPoints()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			CampaignPlay.StartSection(3, 12, false);
+			CCPoint[] starts = { new CCPoint(-24, 20), new CCPoint(280, 60) };
+			List<CNEnemySpriteBase> wolves = new List<CNEnemySpriteBase>();
+			for (float time = 0; time < 120 && wolves.Count == 0; time += 1 / 60f)
+			{
+				Frame(pad);
+				wolves = AI.Members.OfType<WolfAI>().SelectMany(ai => ai.Members).Cast<CNEnemySpriteBase>().ToList();
+			}
+			Assert.True(wolves.Count > 0, "no howl called the wolves");
+			Assert.All(wolves, wolf => Assert.Contains(starts, start => CCPoint.Distance(start, wolf.RealPosition) < 2));
+			pad.Step(3);
+			Assert.All(wolves, wolf => Assert.True(wolf.RealPosition.X > 0 && wolf.RealPosition.X < 256, "a wolf stays out at " + wolf.RealPosition));
+		}
+
+		[Fact]
+		public void TheEndScenesCreditsAreLeftWithEnterForTheMenu()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			Assert.True(General.KeyboardAvailable);
+			List<string> lines = CampaignPlay.CaptureOutput();
+			CCDirector.SharedDirector.ReplaceScene(new EndScene());
+			Assert.True(pad.StepUntil(() => lines.Any(line => line.StartsWith("Label: ") && line.Length > 8 && Translation.CreditsText.Contains(line.Substring(7))), 30), "no credits");
+
+			pad.Keys(Keys.Enter);
+			pad.Step(2 / 60f);
+			pad.Keys();
+			Assert.True(pad.StepUntil(() => CCDirector.SharedDirector.RunningScene is MenuScene, 5), "the end scene stays");
+		}
+	}
+}
