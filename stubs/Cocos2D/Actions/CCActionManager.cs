@@ -14,6 +14,7 @@ namespace Cocos2D
 
 		private readonly Dictionary<CCNode, Element> MyElements = new Dictionary<CCNode, Element>();
 		private readonly List<Element> MyOrder = new List<Element>();
+		private CCAction MyStepping;
 
 		// A target's first action sets whether its actions start paused (a node that is not running).
 		public void AddAction(CCAction action, CCNode target, bool paused)
@@ -46,9 +47,13 @@ namespace Cocos2D
 				var actions = element.Actions.ToArray();
 				element.Actions.Clear();
 				Drop(element);
+				// The action stepping now, a part of which stopped them all, runs the rest of its step.
 				foreach (CCAction action in actions)
 				{
-					action.Stop();
+					if (action != MyStepping)
+					{
+						action.Stop();
+					}
 				}
 			}
 		}
@@ -111,7 +116,9 @@ namespace Cocos2D
 						continue;
 					}
 					int run = action.RunCount;
+					MyStepping = action;
 					action.Step(dt);
+					MyStepping = null;
 					if (run == action.RunCount && action.IsDone)
 					{
 						Remove(element, action);

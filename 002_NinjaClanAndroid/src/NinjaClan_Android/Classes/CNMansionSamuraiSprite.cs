@@ -257,7 +257,7 @@ namespace SyteVik
 
 			CNPause pause = new CNPause(false);
 
-			RunAction(new CCSequence(resetCloneCounter, resetGroundPunchCounter, pause, cloneSamurai));
+			RunAction(new CCSequence(resetCloneCounter, resetGroundPunchCounter, cloneSamurai, pause));
 		}
 
 		public void CloneSamurai()
