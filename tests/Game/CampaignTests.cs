@@ -133,14 +133,23 @@ namespace Tests.Game
 			Assert.True(player.RealPosition.X < x - 5, "tumbled to " + player.RealPosition);
 		}
 	
+		// The keyboard's player is the pad's (General.KeyboardPlayerIndex): the untouched stick leaves D's walk be.
 		[Fact]
-		public void TheKeyboardJumpsAttacksAndThrows()
+		public void TheKeyboardWalksJumpsAttacksAndThrows()
 		{
 			using CampaignPad pad = CampaignPad.Install();
 			CampaignPlay.StartSection(1, 2);
 			Assert.True(pad.StepUntil(() => !Player.Paused && General.VirtualGamePad.GamePadEnabled, 10));
 			CNPlayerSprite player = Player;
 			AI.PauseEnemies(true, true);
+
+			float x = player.RealPosition.X;
+			pad.Keys(Keys.D);
+			pad.Step(0.3f);
+			Assert.Equal(PlayerActions.Walk, player.CurrentPlayerAction);
+			Assert.True(player.RealPosition.X > x + 10, "walked to " + player.RealPosition);
+			pad.Keys();
+			Assert.True(pad.StepUntil(() => player.CurrentPlayerAction == PlayerActions.Idle, 2));
 
 			pad.Keys(Keys.O);
 			pad.Step(2 / 60f);

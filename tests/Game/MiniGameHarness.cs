@@ -6,8 +6,7 @@ using SyteVik;
 namespace Tests.Game
 {
 	// Starts a campaign section the way a returning player does (a saved progress file, then MenuScene →
-	// GameScene) with the local player handed to the game's own test AI (LevelTest.ControlPlayersByAI):
-	// PlayerAI drives it through the running mini-game's UpdatePlayerAI.
+	// GameScene): the player that the program creates, on the virtual pad's player index.
 	public sealed class MiniGameRun : IDisposable
 	{
 		public GameScene Scene { get; private set; }
@@ -15,12 +14,12 @@ namespace Tests.Game
 		string MyProgress;
 		Action<string> MyOutput;
 
-		public static MiniGameRun Start(int levelNo, int sectionNo, bool aiPlayer = true)
+		public static MiniGameRun Start(int levelNo, int sectionNo)
 		{
 			GameHarness.Boot();
 			string progress = General.HasGameProgress() ? File.ReadAllText(ProgressFile) : null;
 			File.WriteAllText(ProgressFile, General.XOREncrypt("Version:1\nLevel:" + levelNo + "\nSection:" + sectionNo + "\n", General.SortString("Progress")));
-			MiniGameRun run = Start(GameModes.LocalCampaign, GameType.Main, aiPlayer);
+			MiniGameRun run = Start(GameModes.LocalCampaign, GameType.Main);
 			run.MyProgress = progress;
 			return run;
 		}
@@ -32,26 +31,19 @@ namespace Tests.Game
 
 		// The stand-alone mini-game: what the lost mini-game menu would set before the game scene (LoadLevel then
 		// reads MiniGame{n}.xml).
-		public static MiniGameRun StartStandAlone(GameType gameType, bool aiPlayer = false)
+		public static MiniGameRun StartStandAlone(GameType gameType)
 		{
 			GameHarness.Boot();
 			string progress = General.HasGameProgress() ? File.ReadAllText(ProgressFile) : null;
-			MiniGameRun run = Start(GameModes.MiniGame, gameType, aiPlayer);
+			MiniGameRun run = Start(GameModes.MiniGame, gameType);
 			run.MyProgress = progress;
 			return run;
 		}
 
-		static MiniGameRun Start(GameModes gameMode, GameType gameType, bool aiPlayer)
+		static MiniGameRun Start(GameModes gameMode, GameType gameType)
 		{
 			Settings.GameMode = gameMode;
 			General.GameType = gameType;
-			if (aiPlayer)
-			{
-				// gamepad indexes lie below the virtual pad's; player 0 has no gamepad connected, so PlayerAI takes it
-				General.VirtualGamePadPlayerIndex = 4;
-				LevelTest.ControlPlayersByAI = true;
-				MultiPlayerTest.ControlSecondaryPlayerByAI = true;
-			}
 			MiniGameRun run = new MiniGameRun();
 			run.MyOutput = CCLog.Output;
 			CCLog.Output = GameHarness.Printed.Add;
@@ -92,9 +84,6 @@ namespace Tests.Game
 
 		public void Dispose()
 		{
-			General.VirtualGamePadPlayerIndex = 0;
-			LevelTest.ControlPlayersByAI = false;
-			MultiPlayerTest.ControlSecondaryPlayerByAI = false;
 			Settings.GameMode = GameModes.LocalCampaign;
 			General.GameType = GameType.Main;
 

@@ -111,12 +111,13 @@ namespace SyteVik
 		}
 		bool PGamePadEnabled;
 
-		// The drawn pad's stick walks the player while a finger holds it, and stops the walk in the frame the finger lets go.
+		// The drawn pad's stick walks the player while a finger holds it, and stops the walk in the frame the finger lets go
+		// (not on BridgeRunner's bridge: the run is the mini-game's, the stick only slides).
 		public bool LeftStickInUse
 		{
 			get
 			{
-				return TraditionalGamePad && (MyLeftStickTouchId != -1 || MyLeftStickLetGo);
+				return TraditionalGamePad && General.GameType != GameType.BridgeRunner && (MyLeftStickTouchId != -1 || MyLeftStickLetGo);
 			}
 		}
 		bool MyLeftStickLetGo;

@@ -997,6 +997,7 @@ namespace SyteVik
                 Settings.HighScores[GameType.WallJump] = 0;
                 Settings.SaveSettings();
             }
+            MyLevelLayer.CurrentScrollPointState = ScrollPointState.Paused; // the section ends here, as at its last scroll point: the next section's scroll points start over
             MyLevelLayer.RaiseLevelEvent(LevelEventsMethods.LevelCompleted);
         }
 
