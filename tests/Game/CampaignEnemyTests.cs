@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Cocos2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -14,6 +15,109 @@ namespace Tests.Game
 	public class CampaignEnemyTests
 	{
 		static CNPlayerSprite Player { get { return CampaignPlay.Player; } }
+
+		// The pad player fighting, from a fresh shape cache (only what the section loads, as in a game just started).
+		// Each frame it notes which kinds of enemy lost energy while its last button was X (Swung) or B (Thrown)
+		// and which kinds hit it (HitBy); it stays on its feet.
+		internal sealed class Fight
+		{
+			readonly CampaignPad MyPad;
+			HashSet<string> MyHurt;
+			public readonly HashSet<string> Swung = new HashSet<string>(), Thrown = new HashSet<string>(), HitBy = new HashSet<string>();
+			public int Frames;
+
+			public Fight(CampaignPad pad)
+			{
+				MyPad = pad;
+				MyHurt = Swung;
+				typeof(CNShapeCache).GetField("PSharedShapeCache", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new CNShapeCache());
+			}
+
+			public static List<CNEnemySpriteBase> Enemies
+			{
+				get { return AI.Members.OfType<EnemyAIBase>().SelectMany(ai => ai.Members).Cast<CNEnemySpriteBase>().ToList(); }
+			}
+
+			public void Frame()
+			{
+				List<CNEnemySpriteBase> enemies = Enemies;
+				Dictionary<CNEnemySpriteBase, int> energies = enemies.ToDictionary(enemy => enemy, enemy => enemy.Energy);
+				Dictionary<CNEnemySpriteBase, List<CNThrowItem>> thrown = enemies.ToDictionary(enemy => enemy, enemy => enemy.ThrownItems.Where(item => CCPoint.Distance(item.Position, Player.Position) < 48).ToList());
+				List<CNEnemySpriteBase> struck = enemies.Where(enemy => enemy.HitItems.Contains(Player)).ToList();
+				int energy = Player.Energy;
+				MyPad.Step(1 / 60f);
+				Frames++;
+				MyHurt.UnionWith(energies.Where(pair => pair.Key.Energy < pair.Value).Select(pair => pair.Key.GetType().Name));
+				if (Player.Energy < energy)
+				{
+					// who hit it: an attack that landed now, or a thrown item of its that was near and is gone
+					HitBy.UnionWith(enemies.Where(enemy => !struck.Contains(enemy) && enemy.HitItems.Contains(Player) || thrown[enemy].Any(item => !enemy.ThrownItems.Contains(item))).Select(enemy => enemy.GetType().Name));
+					Player.Energy = 200;
+				}
+			}
+
+			public bool Until(Func<bool> condition, float seconds)
+			{
+				for (float time = 0; time < seconds && !condition(); time += 1 / 60f)
+				{
+					Frame();
+				}
+				return condition();
+			}
+
+			// Where the player must not walk (a man hole): it jumps off it, and stops short of it.
+			public CCRect KeepOff;
+
+			// Walks to a step beside the enemy and a little below it (where the blank frames' boxes meet).
+			public void Approach(CNEnemySpriteBase enemy)
+			{
+				WalkTo(() => enemy.AttackPosition + new CCPoint(Player.RealPosition.X < enemy.AttackPosition.X ? -12 : 12, -10), 1);
+			}
+
+			public void WalkTo(Func<CCPoint> spot, float seconds)
+			{
+				if (KeepOff.ContainsPoint(Player.RealPosition))
+				{
+					CCPoint away = Player.RealPosition - KeepOff.Center;
+					MyPad.Stick(new Vector2(away.X, away.Y) / Math.Max(away.Length, 1));
+					MyPad.Hold(Buttons.A);
+					Until(() => Player.CurrentPlayerAction == PlayerActions.Jump, 1);
+					MyPad.Release(Buttons.A);
+					Until(() => Player.CurrentPlayerAction != PlayerActions.Jump, 2);
+				}
+				Until(() =>
+				{
+					CCPoint way = spot() - Player.RealPosition;
+					bool there = way.Length < 3 || KeepOff.ContainsPoint(Player.RealPosition + way / way.Length * 4);
+					MyPad.Stick(there ? Vector2.Zero : new Vector2(way.X, way.Y) / way.Length);
+					return there;
+				}, seconds);
+				MyPad.Stick(Vector2.Zero);
+			}
+
+			// A combo of four swings (X) once the enemy is within reach (a swing turns to the closest enemy), or a throw
+			// (B: it flies at the closest enemy); true when some enemy lost energy by it.
+			public bool Strike(CNEnemySpriteBase enemy, bool throwIt)
+			{
+				Until(() => Player.CurrentPlayerAction == PlayerActions.Idle, 3);
+				int energy = Enemies.Sum(other => Math.Max(other.Energy, 0));
+				if (throwIt || Until(() => CCPoint.Distance(enemy.AttackPosition, Player.RealPosition) < General.SizeConstant * 1.2f, 0.5f))
+				{
+					Buttons button = throwIt ? Buttons.B : Buttons.X;
+					MyHurt = throwIt ? Thrown : Swung;
+					for (int press = 0; press < (throwIt ? 1 : 4); press++)
+					{
+						MyPad.Hold(button);
+						Frame();
+						Frame();
+						MyPad.Release(button);
+						Until(() => false, 0.15f);
+					}
+					Until(() => Player.CurrentPlayerAction == PlayerActions.Idle, 1.5f);
+				}
+				return Enemies.Sum(other => Math.Max(other.Energy, 0)) < energy;
+			}
+		}
 
 		static int Count(string aiName)
 		{
@@ -131,11 +235,8 @@ namespace Tests.Game
 			pad.Step(2 / 60f);
 			pad.Release(Buttons.LeftShoulder);
 			Assert.Equal(PlayerActions.SpecialAttack, player.CurrentPlayerAction);
-			// (Reina's ground punch, Daiki's tornado and Tarou's dragon flame travel the level on random ways and
-			// measure their hit boxes on the art's frame sizes, which the blank frames lack: for them only the magic
-			// used up is checked; Ninja's lightning strikes the enemy it picks, which may block it: it strikes again.)
-			bool measuredOnArt = hero != PlayerTypes.Ninja;
-			bool hit = measuredOnArt || pad.StepUntil(() => soldier.Energy < energy, 10);
+			// Each special strikes the enemy it picks, which may block it: it strikes again.
+			bool hit = pad.StepUntil(() => soldier.Energy < energy, 10);
 			Assert.True(pad.StepUntil(() => player.GetPlayerSpecialAttackLevel() < 2 && player.CurrentPlayerAction != PlayerActions.SpecialAttack, 10));
 			for (int strike = 0; strike < 4 && !hit; strike++)
 			{
@@ -147,6 +248,72 @@ namespace Tests.Game
 				pad.StepUntil(() => player.CurrentPlayerAction != PlayerActions.SpecialAttack, 10);
 			}
 			Assert.True(hit, hero + "'s special attack missed");
+		}
+
+		[Fact]
+		public void TheEnemiesOfALevelFileFallToPadAttacksAndThrowsAndHitBack()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			Fight fight = new Fight(pad);
+			CampaignPlay.StartSection(1, 9, false);
+			// One fighter of each kind at a time (the scarecrows and the target only take hits, the cart only drives)
+			// comes to the player and hits it, then falls to its swings and throws.
+			Assert.True(fight.Until(() => AI.GetEnemyCount(true) > 0, 10));
+			AI.PauseEnemies(true);
+			List<CNEnemySpriteBase> fighters = Fight.Enemies.Where(enemy => enemy.Energy > 0 && !(enemy is CNCartSprite)).GroupBy(enemy => enemy.GetType()).Select(kind => kind.First()).ToList();
+			Assert.True(fight.Until(() => !Player.Paused, 10));
+			// the player keeps off the man hole (a walk on it may drop it in)
+			CNItemSpriteBase hole = AI.Members.OfType<ManHoleAI>().Single().Members[0];
+			fight.KeepOff = new CCRect(hole.PositionX - hole.ContentSize.Height / 2 - 8, hole.PositionY - 8, hole.ContentSize.Height + 16, hole.ContentSize.Height + 16);
+			foreach (CNEnemySpriteBase enemy in fighters)
+			{
+				fight.WalkTo(() => new CCPoint(120, 40), 3);
+				enemy.Paused = false;
+				fight.Until(() => fight.HitBy.Contains(enemy.GetType().Name), 20);
+				for (int strike = 0, miss = 0; strike < 150 && enemy.Energy > 0; strike++)
+				{
+					// an enemy that keeps out of reach (the ninja under the ground) is drawn out by a walk across the field
+					if (miss > 4)
+					{
+						fight.WalkTo(() => new CCPoint(Player.RealPosition.X < 160 ? 220 : 120, 40), 3);
+						miss = 0;
+					}
+					fight.Approach(enemy);
+					miss = fight.Strike(enemy, strike % 4 == 3) ? 0 : miss + 1;
+				}
+				Assert.True(enemy.Energy <= 0, enemy.GetType().Name + " stands with " + enemy.Energy);
+			}
+			HashSet<string> kinds = new HashSet<string>(fighters.Select(enemy => enemy.GetType().Name));
+			Assert.Subset(fight.HitBy, kinds);
+			Assert.Subset(new HashSet<string>(fight.Swung.Union(fight.Thrown)), kinds);
+			Assert.NotEmpty(fight.Thrown);
+		}
+
+		// A new game's tutorial section 0-2 lists no barrel: an item its soldier drops (one in ten does; the section is
+		// played until one does) lies there to be collected, with the barrel shapes the section loads itself.
+		[Fact]
+		public void TheTutorialSoldiersDroppedItemLiesThereToBeCollected()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			Fight fight = new Fight(pad);
+			bool dropped = false;
+			for (int play = 0; play < 60 && !dropped; play++)
+			{
+				CampaignPlay.StartSection(0, 2);
+				CCRandom.Seed(play);
+				pad.Stick(new Vector2(1, 0));
+				Assert.True(fight.Until(() => Fight.Enemies.Count > 0, 15));
+				pad.Stick(Vector2.Zero);
+				CNEnemySpriteBase soldier = Fight.Enemies.Single();
+				for (int strike = 0; strike < 40 && soldier.Energy > 0; strike++)
+				{
+					fight.Approach(soldier);
+					fight.Strike(soldier, false);
+				}
+				Assert.True(soldier.Energy <= 0);
+				dropped = fight.Until(() => AI.Members.OfType<BarrelAI>().Any(ai => ai.Members.Count > 0), 3);
+			}
+			Assert.True(dropped, "no item dropped");
 		}
 	}
 }
