@@ -111,14 +111,13 @@ namespace SyteVik
 		}
 		bool PGamePadEnabled;
 
-		// The drawn pad's stick walks the player while a finger holds it, and stops the walk in the frame the finger lets go
-		// (not on BridgeRunner's bridge: the run is the mini-game's, the stick only slides).
-		public bool LeftStickInUse
+		// Whether the drawn pad's stick sets its player's walk now: while a finger holds it, and once after the finger lets go,
+		// to stop the walk (not on BridgeRunner's bridge: the run is the mini-game's, the stick only slides).
+		public bool UseLeftStick()
 		{
-			get
-			{
-				return TraditionalGamePad && General.GameType != GameType.BridgeRunner && (MyLeftStickTouchId != -1 || MyLeftStickLetGo);
-			}
+			bool used = MyLeftStickTouchId != -1 || MyLeftStickLetGo;
+			MyLeftStickLetGo = false;
+			return used && TraditionalGamePad && General.GameType != GameType.BridgeRunner;
 		}
 		bool MyLeftStickLetGo;
 
@@ -536,7 +535,7 @@ namespace SyteVik
 			}
 			MyButtonPressedPositions.Clear();
 			bool leftStickHeld = MyCurrentTouchList.Any(touch => touch.Id == MyLeftStickTouchId && touch.State != TouchLocationState.Released);
-			MyLeftStickLetGo = MyLeftStickTouchId != -1 && !leftStickHeld;
+			MyLeftStickLetGo |= MyLeftStickTouchId != -1 && !leftStickHeld;
 			if (!leftStickHeld)
 			{
 				MyLeftStickTouchId = -1;

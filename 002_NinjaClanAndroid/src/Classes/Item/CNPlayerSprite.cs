@@ -20,7 +20,7 @@ namespace SyteVik
 				GamePadState aCurrentState = General.VirtualGamePad.GetGamePadState();
 									
 				// Only allow walk on left thumb stick if user is not pressing the attack buttons
-				if (General.VirtualGamePad.LeftStickInUse && !aCurrentState.IsButtonDown(Buttons.X) && !aCurrentState.IsButtonDown(Buttons.Y) && GetPlayerActionAvailability(PlayerActions.Walk))
+				if (!aCurrentState.IsButtonDown(Buttons.X) && !aCurrentState.IsButtonDown(Buttons.Y) && GetPlayerActionAvailability(PlayerActions.Walk) && General.VirtualGamePad.UseLeftStick())
 				{
 					MoveRatio = new CCPoint(aCurrentState.ThumbSticks.Left.X, aCurrentState.ThumbSticks.Left.Y);
 				}
