@@ -80,7 +80,7 @@ namespace Tests.Game
 		[Theory]
 		[InlineData(1, 3, "MidSamuraiAI")]
 		[InlineData(1, 11, "GiantSpiderAI")]
-		[InlineData(2, 8, "GiantDragonAI", Skip = "level 2-8 (campaign work): the dragon's entry jump ends while it is paused and leaves it with no action, so it never acts")]
+		[InlineData(2, 8, "GiantDragonAI")]
 		[InlineData(3, 12, "WereWolfAI")]
 		[InlineData(4, 4, "HammerManAI")]
 		[InlineData(4, 8, "SnakeAI")]
