@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cocos2D;
+using Microsoft.Xna.Framework.Input;
 using SyteVik;
 using Xunit;
 
@@ -9,7 +10,7 @@ namespace Tests.Game
 {
 	// Past the demo (each test sets DemoMode off itself): the bosses of levels 1 to 7 come in through their level
 	// entry commands, hit the player, fall to its pad swings and throws, and the section ends; after level 7 the end
-	// scene and credits.
+	// scene, its credits and the way back to the menu.
 	public class CampaignBossTests : IDisposable
 	{
 		static CNPlayerSprite Player { get { return CampaignPlay.Player; } }
@@ -106,7 +107,7 @@ namespace Tests.Game
 		}
 	
 		[Fact]
-		public void AfterLevelSevensMasterTheEndingLeadsToTheEndSceneAndItsCredits()
+		public void AfterLevelSevensMasterTheEndingLeadsToTheEndSceneWhoseCreditsEnterLeavesForTheMenu()
 		{
 			using CampaignPad pad = CampaignPad.Install();
 			CampaignEnemyTests.Fight fight = new CampaignEnemyTests.Fight(pad);
@@ -127,6 +128,12 @@ namespace Tests.Game
 			Assert.True(pad.StepUntil(() => CCDirector.SharedDirector.RunningScene is EndScene, 20));
 			Assert.Contains("Scene: EndScene", lines);
 			Assert.True(pad.StepUntil(() => lines.Any(line => line.StartsWith("Label: ") && Translation.CreditsText.Contains(line.Substring(7)) && line.Length > 8), 90), "no credits");
+
+			// Enter on the keyboard leaves the credits for the menu.
+			pad.Keys(Keys.Enter);
+			pad.Step(2 / 60f);
+			pad.Keys();
+			Assert.True(pad.StepUntil(() => CCDirector.SharedDirector.RunningScene is MenuScene, 5), "the end scene stays");
 		}
 	}
 }

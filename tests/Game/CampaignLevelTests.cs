@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Game
 {
 	// Past the demo (each test sets DemoMode off itself): the sections of levels 2-7 and what their bosses do, the
-	// results' Continue into the next section, and the end scene left with the keyboard.
+	// results' Continue into the next section.
 	public class CampaignLevelTests : IDisposable
 	{
 		static CNPlayerSprite Player { get { return CampaignPlay.Player; } }
@@ -125,21 +125,6 @@ namespace Tests.Game
 			Assert.All(wolves, wolf => Assert.Contains(starts, start => CCPoint.Distance(start, wolf.RealPosition) < 2));
 			pad.Step(3);
 			Assert.All(wolves, wolf => Assert.True(wolf.RealPosition.X > 0 && wolf.RealPosition.X < 256, "a wolf stays out at " + wolf.RealPosition));
-		}
-
-		[Fact]
-		public void TheEndScenesCreditsAreLeftWithEnterForTheMenu()
-		{
-			using CampaignPad pad = CampaignPad.Install();
-			Assert.True(General.KeyboardAvailable);
-			List<string> lines = CampaignPlay.CaptureOutput();
-			CCDirector.SharedDirector.ReplaceScene(new EndScene());
-			Assert.True(pad.StepUntil(() => lines.Any(line => line.StartsWith("Label: ") && line.Length > 8 && Translation.CreditsText.Contains(line.Substring(7))), 30), "no credits");
-
-			pad.Keys(Keys.Enter);
-			pad.Step(2 / 60f);
-			pad.Keys();
-			Assert.True(pad.StepUntil(() => CCDirector.SharedDirector.RunningScene is MenuScene, 5), "the end scene stays");
 		}
 	}
 }
