@@ -60,12 +60,13 @@ namespace Tests.Game
 				string.Join(",", CampaignEnemyTests.Fight.Enemies.Select(enemy => enemy.GetType().Name + ":" + enemy.Energy + ":" + enemy.CurrentAction));
 		}
 
-		// After the boss: the player strikes what is left (the boss's clones) until the results show.
+		// After the boss: the player strikes what is left until the results show: the boss's clones, then a boss that
+		// still stands with no energy (the MansionSamurai falls only to a hit it takes when no clone of it is left).
 		static bool ClearSection(CampaignEnemyTests.Fight fight, CCLayer results)
 		{
 			for (int time = fight.Frames; !results.Visible && fight.Frames < time + 60 * 60; )
 			{
-				CNEnemySpriteBase enemy = CampaignEnemyTests.Fight.Enemies.Where(other => other.Energy > 0 && other.Parent != null && !other.Paused).OrderBy(other => CCPoint.Distance(other.RealPosition, Player.RealPosition)).FirstOrDefault();
+				CNEnemySpriteBase enemy = CampaignEnemyTests.Fight.Enemies.Where(other => other.Parent != null && !other.Paused).OrderBy(other => other.Energy <= 0).ThenBy(other => CCPoint.Distance(other.RealPosition, Player.RealPosition)).FirstOrDefault();
 				if (enemy == null || Player.Paused)
 				{
 					fight.Frame();
@@ -86,7 +87,7 @@ namespace Tests.Game
 		[InlineData(4, 8, "SnakeAI")]
 		[InlineData(5, 8, "CaptainAI")]
 		[InlineData(6, 4, "ShinobiAI")]
-		[InlineData(6, 8, "MansionSamuraiAI", Skip = "MansionSamurai (campaign work): once its energy is gone a clone stays in its attack, where it has no body, and the section never ends")]
+		[InlineData(6, 8, "MansionSamuraiAI")]
 		public void TheBossComesInFallsToTheHitsAndTheSectionIsCleared(int level, int section, string bossAI)
 		{
 			using CampaignPad pad = CampaignPad.Install();
