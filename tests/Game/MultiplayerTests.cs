@@ -161,6 +161,8 @@ namespace Tests.Game
 			General.SelectedCharacters.Clear();
 			for (int i = 0; i < players.Length; i++)
 				General.SelectedCharacters.Add(General.VirtualGamePadPlayerIndex + i, players[i]);
+			// The bots' and enemies' random choices repeat from run to run.
+			CCRandom.Seed(sectionNo);
 			return StartGameScene(GameModes.LocalCampaign, sectionNo);
 		}
 
