@@ -24,6 +24,8 @@ namespace AndroidHost
 						activity.OnBackPressed();
 					}
 				};
+				// The mouse is the finger on the touch screen, read before the game's own components.
+				game.Components.Insert(0, new MouseFinger(game));
 				game.Run();
 			}
 			activity.PerformPause();

@@ -1,5 +1,5 @@
 // Stand-in for Cocos2D-XNA's CCApplication: a MonoGame component that each frame reads the keyboard, game pads and
-// touch panel (the mouse stands for the finger), hands them to CCDirector's running scene, then steps the director.
+// touch panel (on the host, the mouse stands for the finger), hands them to CCDirector's running scene, then steps the director.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -24,7 +24,6 @@ namespace Cocos2D
 		{
 			base.Initialize();
 			CCDrawManager.CreateSpriteBatch();
-			TouchPanel.EnableMouseTouchPoint = true;
 			ApplicationDidFinishLaunching();
 		}
 
