@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cocos2D;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
 using SyteVik;
 using Xunit;
 
@@ -20,44 +18,11 @@ namespace Tests.Game
 			Settings.DemoMode = true;
 		}
 
-		// A frame of play; the player is kept on its feet.
-		static void Frame(CampaignPad pad)
-		{
-			pad.Step(1 / 60f);
-			Player.Energy = 200;
-		}
-
-		// Walks beside the enemy on the stick, faces it and attacks with X.
-		static void Strike(CampaignPad pad, CNEnemySpriteBase enemy)
-		{
-			float side = Player.RealPosition.X < enemy.RealPosition.X ? -1 : 1;
-			for (int frame = 0; frame < 90; frame++)
-			{
-				CCPoint way = enemy.RealPosition + new CCPoint(side * 18, -8) - Player.RealPosition;
-				if (way.Length < 3)
-				{
-					break;
-				}
-				pad.Stick(new Vector2(way.X, way.Y) / way.Length);
-				Frame(pad);
-			}
-			pad.Stick(new Vector2(-side, 0));
-			Frame(pad);
-			pad.Stick(Vector2.Zero);
-			pad.Hold(Buttons.X);
-			Frame(pad);
-			Frame(pad);
-			pad.Release(Buttons.X);
-			for (int frame = 0; frame < 60 && Player.CurrentPlayerAction != PlayerActions.Idle; frame++)
-			{
-				Frame(pad);
-			}
-		}
-
 		[Fact]
 		public void TheSnakeBurrowsOutCrawlsBurrowsInSpikesAndFallsAndContinueLoadsTheNextLevel()
 		{
 			using CampaignPad pad = CampaignPad.Install();
+			CampaignEnemyTests.Fight fight = new CampaignEnemyTests.Fight(pad);
 			CampaignPlay.StartSection(4, 8, false);
 			Assert.True(pad.StepUntil(() => AI.Members.OfType<SnakeAI>().Any(ai => ai.Members.Count > 1), 10));
 			List<CNSnakeSprite> parts = AI.Members.OfType<SnakeAI>().Single().Members.Cast<CNSnakeSprite>().ToList();
@@ -74,7 +39,7 @@ namespace Tests.Game
 					states.Add(head.SnakeMoveState.MoveType);
 				}
 				tailCrawled |= parts.Last().SnakeMoveState.MoveType == SnakeMoveType.Crawl;
-				Frame(pad);
+				fight.Frame();
 			}
 			Assert.Equal(new[] { SnakeMoveType.UnderGround, SnakeMoveType.BurrowOut, SnakeMoveType.Crawl, SnakeMoveType.BurrowIn, SnakeMoveType.RunningSpikeAttack, SnakeMoveType.UnderGround }, states.Where(state => state != SnakeMoveType.PrepareSpikeAttack && state != SnakeMoveType.PostSpikeAttack));
 			Assert.True(tailCrawled, "the tail stayed under the ground");
@@ -85,9 +50,10 @@ namespace Tests.Game
 				CNSnakeSprite target = parts.FirstOrDefault(part => part.Visible && part.SnakeMoveState.MoveType == SnakeMoveType.Crawl);
 				if (target != null && !Player.Paused)
 				{
-					Strike(pad, target);
+					fight.Approach(target);
+					fight.Strike(target, false);
 				}
-				Frame(pad);
+				fight.Frame();
 			}
 			Assert.True(head.Energy <= 0, "the snake stands with " + head.Energy);
 			// Its parts go under the ground before they are taken away.
@@ -113,12 +79,13 @@ namespace Tests.Game
 		public void TheWereWolfHowlsAndItsWolvesRunInFromTheLevelsWolfPoints()
 		{
 			using CampaignPad pad = CampaignPad.Install();
+			CampaignEnemyTests.Fight fight = new CampaignEnemyTests.Fight(pad);
 			CampaignPlay.StartSection(3, 12, false);
 			CCPoint[] starts = { new CCPoint(-24, 20), new CCPoint(280, 60) };
 			List<CNEnemySpriteBase> wolves = new List<CNEnemySpriteBase>();
 			for (float time = 0; time < 120 && wolves.Count == 0; time += 1 / 60f)
 			{
-				Frame(pad);
+				fight.Frame();
 				wolves = AI.Members.OfType<WolfAI>().SelectMany(ai => ai.Members).Cast<CNEnemySpriteBase>().ToList();
 			}
 			Assert.True(wolves.Count > 0, "no howl called the wolves");
