@@ -50,6 +50,8 @@ namespace GoogleMobileAds
 			}
 			view["isLoading.()Z"] = Get("loading");
 			view["getResponseInfo.()L" + G + "ResponseInfo;"] = Get("response");
+			// The stand-in serves every ad itself, as AdMob's own network does: its adapter is AdMob's, once an ad has loaded.
+			view["getMediationAdapterClassName.()Ljava/lang/String;"] = (self, a) => self["response"] == null ? null : "com.google.ads.mediation.admob.AdMobAdapter";
 			view["pause.()V"] = (self, a) => self["paused"] = true;
 			view["resume.()V"] = (self, a) => self["paused"] = false;
 			view["destroy.()V"] = (self, a) => self["AdListener"] = self["response"] = self["click"] = null;
@@ -188,6 +190,7 @@ namespace GoogleMobileAds
 			rendered["getContent.()Ljava/lang/String;"] = Get("content");
 			rendered["onAdRendered.(Landroid/view/View;)V"] = Keep("view");
 			rendered["recordImpression.()V"] = (self, a) => self["impressions"] = (int)(self["impressions"] ?? 0) + 1;
+			rendered["recordClick.()V"] = (self, a) => self["clicks"] = (int)(self["clicks"] ?? 0) + 1;
 
 			// A native mediation request as the SDK hands it to an adapter: the formats asked for ("unified,content,appinstall") and the volume.
 			JavaClass request = Define(S + "NativeMediationAdRequest", "java/lang/Object", G + "mediation/NativeMediationAdRequest", G + "mediation/MediationAdRequest");
