@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Cocos2D;
 using Com.Ironsource.Mediationsdk;
 using Microsoft.Xna.Framework;
+using Plugin.InAppBilling;
 using SlashYourWay;
 using SyteVik;
 using Xunit;
@@ -22,6 +24,7 @@ namespace Tests.Game
 		public static Microsoft.Xna.Framework.Game Game;
 		public static readonly List<string> Printed = new List<string>();
 		public static string BootLevel;
+		public static bool BootRemoveAds;
 		static TimeSpan MyTotalTime;
 
 		// Before any test runs: the game saves into this run's own folder.
@@ -43,6 +46,9 @@ namespace Tests.Game
 			IronSource.InterstitialLoadTime = TimeSpan.FromDays(1);
 			// The game's random numbers repeat from run to run.
 			CCRandom.Seed(1);
+			// The player already owns "remove ads" as the game starts; the tests after the start play unpaid.
+			InAppBillingImplementation billing = (InAppBillingImplementation)CrossInAppBilling.Current;
+			billing.OwnedPurchases.Add(new InAppBillingPurchase { ProductId = "iap_clnnremoveads", PurchaseToken = "owned", State = PurchaseState.Purchased });
 			MainActivity activity = new MainActivity();
 			activity.PerformCreate(null);
 			activity.PerformResume();
@@ -50,6 +56,10 @@ namespace Tests.Game
 			Game.RunOneFrame();
 			StepUntil(() => CCDirector.SharedDirector.RunningScene is GameScene, 30);
 			BootLevel = Settings.LevelNo + "-" + Settings.SectionNo;
+			BootRemoveAds = SpinWait.SpinUntil(() => Settings.RemoveAds, TimeSpan.FromSeconds(5));
+			billing.OwnedPurchases.Clear();
+			Settings.RemoveAds = false;
+			Settings.SaveSettings();
 		}
 
 		public static void Frame()

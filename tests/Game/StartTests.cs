@@ -14,5 +14,14 @@ namespace Tests.Game
 			Assert.Equal(new[] { "Scene: SplashScene", "Scene: IntroScene", "Scene: MenuScene", "Scene: GameScene" }, scenes);
 			Assert.Equal("0-1", GameHarness.BootLevel);
 		}
+
+		// Issue 26: a "remove ads" that the billing already holds at the start is recognised.
+		[Fact]
+		public void AnAlreadyOwnedRemoveAdsIsRecognisedAtTheStart()
+		{
+			GameHarness.Boot();
+
+			Assert.True(GameHarness.BootRemoveAds);
+		}
 	}
 }

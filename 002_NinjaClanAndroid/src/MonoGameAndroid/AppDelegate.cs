@@ -22,7 +22,8 @@ namespace SlashYourWay
 
 			Settings.LoadSettings();
 			IAPManager.Instance.Init();
-			IAPManager.Instance.RestorePurchases(false);
+			// A restore of its own fetches the previous purchases and checks them in one task, on a list that Init's task doesn't touch.
+			new IAPManager().RestorePurchases(true);
 
 			NewsManager.AppId = "NinjaClan";
 			NewsManager.AdDataURL = Environment.GetEnvironmentVariable("NINJACLAN_NEWS_URL");
