@@ -131,6 +131,11 @@ namespace Tests.Game
 			pad.RightStick(Vector2.Zero);
 			pad.Step(0.5f);
 			Assert.True(player.RealPosition.X < x - 5, "tumbled to " + player.RealPosition);
+			// The drag was the pad's right stick, not a tap: the hero stays where the tumble took him.
+			CCPoint tumbledTo = player.RealPosition;
+			pad.Step(1);
+			Assert.Equal(PlayerActions.Idle, player.CurrentPlayerAction);
+			Assert.Equal(tumbledTo, player.RealPosition);
 		}
 	
 		// The keyboard's player is the pad's (General.KeyboardPlayerIndex): the untouched stick leaves D's walk be.

@@ -17,6 +17,7 @@ namespace SyteVik
         public Vector2 EndPosition = Vector2.Zero;
         public bool DidEnd = false;
         public float Speed = 0;
+        public bool IsRightStick = false;
     }
 
     public class VirtualGamePadComponent : DrawableGameComponent
@@ -210,7 +211,7 @@ namespace SyteVik
 				GestureData gestureData = MyGestureList[i];
 				if (gestureData.DidEnd)
 				{
-					if (!IsTraditionalPadTouch(gestureData.StartPosition))
+					if (!IsTraditionalPadTouch(gestureData))
 					{
 						PTouchPoints.Add(new CCPoint(gestureData.EndPosition));
 					}
@@ -578,6 +579,7 @@ namespace SyteVik
 					else if (!stickSide && MyRightStickTouchId == -1)
 					{
 						MyRightStickTouchId = modifiedTouch.Id;
+						MyGestureList.Find(gesture => gesture.Id == modifiedTouch.Id).IsRightStick = true;
 					}
 				}
 			}
@@ -625,10 +627,10 @@ namespace SyteVik
 		}
 
 		// Touches the drawn pad takes for itself are not taps for TouchPlayerAI.
-		bool IsTraditionalPadTouch(Vector2 position)
+		bool IsTraditionalPadTouch(GestureData gesture)
 		{
 			Buttons button;
-			return GamePadEnabled && GamePadVisible && TraditionalGamePad && (IsStickSide(position) || TryGetTouchedButton(position, out button));
+			return GamePadEnabled && GamePadVisible && TraditionalGamePad && (IsStickSide(gesture.StartPosition) || gesture.IsRightStick || TryGetTouchedButton(gesture.StartPosition, out button));
 		}
 
 		bool TryGetTouchedButton(Vector2 position, out Buttons button)
