@@ -63,7 +63,7 @@ namespace Tests.Game
 
 		// After the boss: the player strikes what is left until the results show: the boss's clones, then a boss that
 		// still stands with no energy (the MansionSamurai falls only to a hit it takes when no clone of it is left).
-		static bool ClearSection(CampaignEnemyTests.Fight fight, CCLayer results)
+		internal static bool ClearSection(CampaignEnemyTests.Fight fight, CCLayer results)
 		{
 			for (int time = fight.Frames; !results.Visible && fight.Frames < time + 60 * 60; )
 			{

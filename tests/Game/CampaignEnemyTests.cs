@@ -289,6 +289,30 @@ namespace Tests.Game
 			Assert.NotEmpty(fight.Thrown);
 		}
 
+		// Section 4-7 names one Soldier, which the loader makes a Soldier2 (loading the Soldier2 shapes) and the factory
+		// gives colour 2, 4, 6 or 8 as the game's random numbers fall; colours 4, 6 and 8 read the Soldier1 shapes. Played
+		// from a save at 4-7 under a seed for each colour, the soldier hits the player, falls to the pad's swings and
+		// the section ends in its results.
+		[Theory]
+		[InlineData(3, 2)]
+		[InlineData(1, 4)]
+		[InlineData(2, 6)]
+		[InlineData(0, 8)]
+		public void LevelFoursSoldierOfEachColourFallsToPadSwingsAndTheSectionEnds(int seed, int colour)
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			Fight fight = new Fight(pad);
+			CampaignPlay.StartSection(4, 7, true, PlayerTypes.Ninja, seed);
+			Assert.True(fight.Until(() => AI.Members.OfType<SoldierAI>().Any(ai => ai.Members.Count > 0), 10));
+			CNSoldierSprite soldier = AI.Members.OfType<SoldierAI>().Single().Members.Cast<CNSoldierSprite>().Single();
+			Assert.Equal(colour, soldier.SoldierNo);
+			Assert.True(fight.Until(() => fight.HitBy.Contains(soldier.GetType().Name), 30), "the soldier never hit the player");
+			CCLayer results = CampaignPlay.Field<CCLayer>(CampaignPlay.Scene, "MyMobileResultsLayer");
+			Assert.True(CampaignBossTests.ClearSection(fight, results), "no results: the soldier stands with " + soldier.Energy);
+			Assert.True(soldier.Energy <= 0);
+			Assert.Contains(soldier.GetType().Name, fight.Swung);
+		}
+
 		// A new game's tutorial section 0-2 lists no barrel: an item its soldier drops (one in ten does; the section is
 		// played until one does) lies there to be collected, with the barrel shapes the section loads itself.
 		[Fact]

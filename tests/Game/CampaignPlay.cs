@@ -33,11 +33,12 @@ namespace Tests.Game
 		}
 
 		// Continue from saved progress at level/section: the demo's way (MenuScene forces DemoMode and the Ninja) or,
-		// past the demo, a GameScene begun behind the demo check (the test sets DemoMode itself) with this hero.
-		public static GameScene StartSection(int level, int section, bool demoMode = true, PlayerTypes hero = PlayerTypes.Ninja)
+		// past the demo, a GameScene begun behind the demo check (the test sets DemoMode itself) with this hero. The game's
+		// random numbers start from seed (by default level * 100 + section).
+		public static GameScene StartSection(int level, int section, bool demoMode = true, PlayerTypes hero = PlayerTypes.Ninja, int? seed = null)
 		{
 			BootToGame();
-			CCRandom.Seed(level * 100 + section);
+			CCRandom.Seed(seed ?? level * 100 + section);
 			CCDirector.SharedDirector.End();
 			AI.Players.Clear();
 			AI.DeadPlayers.Clear();
