@@ -41,9 +41,11 @@ namespace Tests.Game
 			public void Frame()
 			{
 				List<CNEnemySpriteBase> enemies = Enemies;
+				// what may hit it: the enemies and the hazards (spikes, rocks), which run in AIs of their own
+				List<CNEnemySpriteBase> hitters = AI.Members.SelectMany(ai => ai.Members).OfType<CNEnemySpriteBase>().ToList();
 				Dictionary<CNEnemySpriteBase, int> energies = enemies.ToDictionary(enemy => enemy, enemy => enemy.Energy);
-				Dictionary<CNEnemySpriteBase, List<CNThrowItem>> thrown = enemies.ToDictionary(enemy => enemy, enemy => enemy.ThrownItems.Where(item => CCPoint.Distance(item.Position, Player.Position) < 48).ToList());
-				List<CNEnemySpriteBase> struck = enemies.Where(enemy => enemy.HitItems.Contains(Player)).ToList();
+				Dictionary<CNEnemySpriteBase, List<CNThrowItem>> thrown = hitters.ToDictionary(enemy => enemy, enemy => enemy.ThrownItems.Where(item => CCPoint.Distance(item.Position, Player.Position) < 48).ToList());
+				List<CNEnemySpriteBase> struck = hitters.Where(enemy => enemy.HitItems.Contains(Player)).ToList();
 				int energy = Player.Energy;
 				MyPad.Step(1 / 60f);
 				Frames++;
@@ -51,7 +53,7 @@ namespace Tests.Game
 				if (Player.Energy < energy)
 				{
 					// who hit it: an attack that landed now, or a thrown item of its that was near and is gone
-					HitBy.UnionWith(enemies.Where(enemy => !struck.Contains(enemy) && enemy.HitItems.Contains(Player) || thrown[enemy].Any(item => !enemy.ThrownItems.Contains(item))).Select(enemy => enemy.GetType().Name));
+					HitBy.UnionWith(hitters.Where(enemy => !struck.Contains(enemy) && enemy.HitItems.Contains(Player) || thrown[enemy].Any(item => !enemy.ThrownItems.Contains(item))).Select(enemy => enemy.GetType().Name));
 					Player.Energy = 200;
 				}
 			}
@@ -256,15 +258,30 @@ namespace Tests.Game
 			using CampaignPad pad = CampaignPad.Install();
 			Fight fight = new Fight(pad);
 			CampaignPlay.StartSection(1, 9, false);
-			// One fighter of each kind at a time (the scarecrows and the target only take hits, the cart only drives)
-			// comes to the player and hits it, then falls to its swings and throws.
 			Assert.True(fight.Until(() => AI.GetEnemyCount(true) > 0, 10));
 			AI.PauseEnemies(true);
-			List<CNEnemySpriteBase> fighters = Fight.Enemies.Where(enemy => enemy.Energy > 0 && !(enemy is CNCartSprite)).GroupBy(enemy => enemy.GetType()).Select(kind => kind.First()).ToList();
+			List<CNEnemySpriteBase> section = Fight.Enemies;
+			List<CNEnemySpriteBase> fighters = section.Where(enemy => enemy.Energy > 0 && !(enemy is CNCartSprite)).GroupBy(enemy => enemy.GetType()).Select(kind => kind.First()).ToList();
+			// The ground hole opens and a spider climbs out of it (then it waits, paused, with the rest).
+			CNItemSpriteBase groundHole = AI.Members.OfType<GroundHoleAI>().Single().Members[0];
+			CNEnemySpriteBase climbed = null;
+			Assert.True(fight.Until(() => (climbed = Fight.Enemies.Except(section).FirstOrDefault(enemy => !enemy.Paused)) != null, 10));
+			AI.PauseEnemies(true);
+			Assert.True(groundHole.Visible);
+			Assert.IsType<CNSpiderSprite>(climbed);
+			Assert.True(CCPoint.Distance(climbed.RealPosition, groundHole.Position) < 8, climbed.RealPosition + " is not at the hole " + groundHole.Position);
 			Assert.True(fight.Until(() => !Player.Paused, 10));
 			// the player keeps off the man hole (a walk on it may drop it in)
 			CNItemSpriteBase hole = AI.Members.OfType<ManHoleAI>().Single().Members[0];
 			fight.KeepOff = new CCRect(hole.PositionX - hole.ContentSize.Height / 2 - 8, hole.PositionY - 8, hole.ContentSize.Height + 16, hole.ContentSize.Height + 16);
+			// In the top right corner (reached round the man hole, along the top) the spikes come up under the player and the
+			// rocks rolling out of the dark run it down.
+			fight.WalkTo(() => new CCPoint(24, 76), 3);
+			fight.WalkTo(() => new CCPoint(248, 79), 6);
+			Assert.True(fight.Until(() => fight.HitBy.Contains("CNSpikeSprite"), 10));
+			Assert.True(fight.Until(() => fight.HitBy.Contains("CNRockSprite"), 10));
+			// One fighter of each kind at a time (the scarecrows and the target only take hits, the cart only drives)
+			// comes to the player and hits it, then falls to its swings and throws.
 			foreach (CNEnemySpriteBase enemy in fighters)
 			{
 				fight.WalkTo(() => new CCPoint(120, 40), 3);
