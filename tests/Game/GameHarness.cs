@@ -27,10 +27,14 @@ namespace Tests.Game
 		public static bool BootRemoveAds;
 		static TimeSpan MyTotalTime;
 
-		// Before any test runs: the game saves into this run's own folder.
+		// Before any test runs: the game saves into this run's own folder, empty (an earlier run with the same process id left its saves there).
 		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void UseOwnSaveFolder()
 		{
+			if (Directory.Exists(SavePath))
+			{
+				Directory.Delete(SavePath, true);
+			}
 			Directory.CreateDirectory(SavePath);
 			Environment.SetEnvironmentVariable("NINJACLAN_SAVE_PATH", SavePath);
 		}
