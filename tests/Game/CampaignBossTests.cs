@@ -61,7 +61,7 @@ namespace Tests.Game
 				string.Join(",", CampaignEnemyTests.Fight.Enemies.Select(enemy => enemy.GetType().Name + ":" + enemy.Energy + ":" + enemy.CurrentAction));
 		}
 
-		// After the boss: the player strikes what is left until the results show: the boss's clones, then a boss that
+		// The player strikes what is left until the results show; after a boss, the boss's clones, then a boss that
 		// still stands with no energy (the MansionSamurai falls only to a hit it takes when no clone of it is left).
 		internal static bool ClearSection(CampaignEnemyTests.Fight fight, CCLayer results)
 		{
