@@ -306,6 +306,38 @@ namespace Tests.Game
 			Assert.NotEmpty(fight.Thrown);
 		}
 
+		// The hero walked back and forth on 1-9's man hole falls in when its AI's roll says so (the fall pauses him), climbs
+		// out, and the pad moves him again.
+		[Fact]
+		public void TheHeroWhoFallsIntoTheManHoleClimbsOutAndWalksOn()
+		{
+			using CampaignPad pad = CampaignPad.Install();
+			CampaignPlay.StartSection(1, 9);
+			CampaignPlay.WaitForPlay();
+			AI.PauseEnemies(true);
+			CNPlayerSprite player = Player;
+			CNItemSpriteBase hole = AI.Members.OfType<ManHoleAI>().Single().Members[0];
+			CCPoint middle = hole.Position + new CCPoint(0, hole.ContentSize.Height / 2);
+			bool fell = false;
+			for (int walk = 0; walk < 40 && !fell; walk++)
+			{
+				CCPoint target = middle + new CCPoint(walk % 2 == 0 ? hole.ContentSize.Height / 4 : -hole.ContentSize.Height / 4, 0);
+				fell = pad.StepUntil(() =>
+				{
+					CCPoint way = target - player.RealPosition;
+					pad.Stick(way.Length < 2 ? Vector2.Zero : new Vector2(way.X, way.Y) / way.Length);
+					return player.Paused;
+				}, 1);
+			}
+			pad.Stick(Vector2.Zero);
+			Assert.True(fell, "never fell in");
+			Assert.Equal(middle, player.RealPosition);
+			Assert.True(pad.StepUntil(() => !player.Paused && player.CurrentPlayerAction == PlayerActions.Idle, 5), "still " + player.CurrentPlayerAction + " paused " + player.Paused);
+			Assert.True(player.RealPosition.Y < middle.Y);
+			CCPoint climbedOut = player.RealPosition;
+			Assert.True(pad.WalkTo(player, climbedOut + new CCPoint(40, 0), 2, 3), "the pad no longer moves him from " + climbedOut);
+		}
+
 		// Section 4-7 names one Soldier, which the loader makes a Soldier2 (loading the Soldier2 shapes) and the factory
 		// gives colour 2, 4, 6 or 8 as the game's random numbers fall; colours 4, 6 and 8 read the Soldier1 shapes. Played
 		// from a save at 4-7 under a seed for each colour, the soldier hits the player, falls to the pad's swings and

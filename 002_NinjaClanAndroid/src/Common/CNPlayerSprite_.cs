@@ -470,7 +470,7 @@ namespace SyteVik
       walk.Speed = 0.5f;
       
       CNMoveBy walkAction = new CNMoveBy(moveAmount.Length / MoveSpeed / walk.Speed, moveAmount, LevelLayer, true);
-      CNPause pause = new CNPause();
+      CNPause pause = new CNPause(false);
       CCCallFuncND hitItem = new CCCallFuncND(ActionEnded, ItemAnimations.Hit);
 
       RunAction(walk);
