@@ -318,19 +318,11 @@ namespace Tests.Game
 			CNPlayerSprite player = Player;
 			CNItemSpriteBase hole = AI.Members.OfType<ManHoleAI>().Single().Members[0];
 			CCPoint middle = hole.Position + new CCPoint(0, hole.ContentSize.Height / 2);
-			bool fell = false;
-			for (int walk = 0; walk < 40 && !fell; walk++)
+			for (int walk = 0; walk < 40 && !player.Paused; walk++)
 			{
-				CCPoint target = middle + new CCPoint(walk % 2 == 0 ? hole.ContentSize.Height / 4 : -hole.ContentSize.Height / 4, 0);
-				fell = pad.StepUntil(() =>
-				{
-					CCPoint way = target - player.RealPosition;
-					pad.Stick(way.Length < 2 ? Vector2.Zero : new Vector2(way.X, way.Y) / way.Length);
-					return player.Paused;
-				}, 1);
+				pad.WalkTo(player, middle + new CCPoint(walk % 2 == 0 ? hole.ContentSize.Height / 4 : -hole.ContentSize.Height / 4, 0), 2, 1);
 			}
-			pad.Stick(Vector2.Zero);
-			Assert.True(fell, "never fell in");
+			Assert.True(player.Paused, "never fell in");
 			Assert.Equal(middle, player.RealPosition);
 			Assert.True(pad.StepUntil(() => !player.Paused && player.CurrentPlayerAction == PlayerActions.Idle, 5), "still " + player.CurrentPlayerAction + " paused " + player.Paused);
 			Assert.True(player.RealPosition.Y < middle.Y);
