@@ -941,7 +941,7 @@ namespace SyteVik
                     break;
                 }
             }
-            if (oldPosition != position)
+            if (oldPosition != -1 && oldPosition != position)
             {
                 if (MyPlayState[position] == -1)
                 {
