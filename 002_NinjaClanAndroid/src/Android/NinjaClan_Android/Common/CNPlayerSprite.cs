@@ -245,10 +245,29 @@ namespace SyteVik
                                 {
                                     StopChargeAttackCharge(false);
 
-                                    AttackPlayer(AttackType.Heavy, -1);
+                                    var nextAttack = this.NextAttack;
+                                    var attackResult = AttackPlayer(AttackType.Heavy, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.StartChargeAttackCharge, false, false);
+                                        MyMPData.Add((byte)58, (int)AttackType.Heavy);//AttackType
+                                        MyMPData.Add((byte)22, nextAttack); //NextAttack
+                                        MyMPData.Add((byte)31, attackResult); //AttackRange
+                                        MyMPData.Add((byte)40, (int)Direction); //Direction
+                                        MyMPData.Add((byte)63, (int)PlayerMoveState);
+                                        if (attackResult == -1)
+                                        {
+                                            MyMPData.Add((byte)23, LastMoveRatio.X);
+                                            MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                        }
+                                        else
+                                        {
+                                            var otherEnemy = AI.GetMultiPlayerItem(attackResult);
+
+                                            MyMPData.Add((byte)37, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add((byte)38, otherEnemy.RealPosition.Y); //AimY
+                                        }
+
+                                        SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
                                     }
                                 }
                                 else if (yButton == CCGamePadButtonStatus.Released && MyButtonStates[Buttons.Y] == CCGamePadButtonStatus.Pressed &&
