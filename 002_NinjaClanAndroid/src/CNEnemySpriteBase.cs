@@ -481,6 +481,7 @@ namespace SyteVik
 				if (TargetPlayer != null && AI.PlayerAIStates.ContainsKey(TargetPlayer))
 				{
 					AI.PlayerAIStates[TargetPlayer].CurrentEnemyCount--;
+					PTargetPlayer = null;
 				}
 				TargetPlayer = attackedPlayer;	// Update target
 				AI.CheckPlayerEnemies();
@@ -629,8 +630,8 @@ namespace SyteVik
 
 									if (!Settings.IsLocalPlay())
 									{
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, 100);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall, MyAttackCausesFallDown);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, MyHitEnergy);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall, true);
 										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedEnemyId, enemy.ItemId);
 										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX, enemy.PositionX);
 										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY, enemy.PositionY);
