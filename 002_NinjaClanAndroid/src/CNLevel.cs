@@ -433,7 +433,7 @@ namespace SyteVik
                         bool shouldFall = (bool)CNMultiPlayer.LastEventData[ParameterCode.ShouldFall];
                         CCPoint hitPosition = new CCPoint((float)CNMultiPlayer.LastEventData[ParameterCode.X], (float)CNMultiPlayer.LastEventData[ParameterCode.Y]);
 
-                        if (aHitPlayer != null && aHitPlayer.Paused)
+                        if (aHitPlayer != null && !aHitPlayer.Paused)
                         {
                             aHitPlayer.SetPlayerLifeCount(lifeCount);
                             if (aHitPlayer.Energy != playerEnergy)
