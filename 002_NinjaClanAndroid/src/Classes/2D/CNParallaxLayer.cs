@@ -134,7 +134,7 @@ namespace SyteVik
 					{
 						CNParallaxColumn item = row.Items[i];
 						item.Position = new CCPoint(item.PositionX + currentChange, item.PositionY);
-						if(item.Position.X + MyParallaxColumnWidth / row.Scale < MyParallaxStartX)
+						if(item.Position.X + MyParallaxColumnWidth < MyParallaxStartX)
 						{
 							row.Items.Remove(item);
 							MyParallaxLayer.RemoveChild(item, true);
@@ -143,7 +143,7 @@ namespace SyteVik
 						else
 						{
 							lastColumnNo = item.ColumnNo;
-							lastPositionX = item.PositionX + MyParallaxColumnWidth / row.Scale;
+							lastPositionX = item.PositionX + MyParallaxColumnWidth;
 						}
 					}
 				}
@@ -174,7 +174,7 @@ namespace SyteVik
 						sprite.BlendFunc = CCBlendFunc.AlphaBlend;
 					}
 					if(positionChange > 0.0f)
-						sprite.Position = new CCPoint(lastPositionX - MyParallaxColumnWidth/row.Scale, row.PositionY);
+						sprite.Position = new CCPoint(lastPositionX - MyParallaxColumnWidth, row.PositionY);
 					else
 						sprite.Position = new CCPoint(lastPositionX, row.PositionY);
 					MyParallaxLayer.AddChild(sprite, row.ZIndex);
