@@ -34,7 +34,7 @@ namespace SyteVik
                                             {
                                                 if (CCPoint.Distance(player.RealPosition, enemy.RealPosition) < enemy.ContentSize.Height && enemy.CheckOpponentInFacingDirection(enemy.RealPosition, player.RealPosition))
                                                 {
-                                                    DangerPoint = enemy.RealPosition;
+                                                    DangerPoint = player.RealPosition;
                                                     IsDangerClose = true;
                                                     break;
                                                 }
