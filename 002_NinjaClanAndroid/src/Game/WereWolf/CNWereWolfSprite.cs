@@ -94,7 +94,7 @@ namespace SyteVik
                                                                        CreateAnimation("WereSamurai_Transformed", "Howl", prefix, 0.1f, 2, 3),
                                                                        CreateAnimation("WereSamurai_Transformed", "Howl", prefix, 0.1f, 2, 3),
                                                                        new CCCallFunc(CallWolves),
-                                                                       CreateAnimation("WereSamurai_PreTransformed", "Howl", prefix, 0.1f, 4, 5)));
+                                                                       CreateAnimation("WereSamurai_Transformed", "Howl", prefix, 0.1f, 4, 5)));
                 }
             }
         }
