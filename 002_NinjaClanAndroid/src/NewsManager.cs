@@ -37,7 +37,7 @@ namespace SyteVik
         public static bool HasNewNews { get; set; }
         public static List<NewsItem> News { get; set; }
 
-        private static NewsDownloadState DownloadState = NewsDownloadState.None;
+        private static volatile NewsDownloadState DownloadState = NewsDownloadState.None;
 
         public static void LoadLocalData()
         {
@@ -148,6 +148,8 @@ namespace SyteVik
                 }
                 else
                 {
+                    try
+                    {
                     using (var MyStream = e1.Result)
                     {
                         XDocument MyXDoc = XDocument.Load(MyStream);
@@ -266,6 +268,11 @@ namespace SyteVik
                         MyStreamWriter.Dispose();
                         NewsManager.IsUpdating = false;
                         MyIsolatedStorageFile.Dispose();
+                    }
+                    }
+                    catch (Exception)
+                    {
+                        NewsManager.IsUpdating = false;
                     }
                 }
             };

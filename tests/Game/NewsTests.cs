@@ -49,6 +49,17 @@ namespace Tests.Game
             return listener;
         }
 
+        // Isolated storage under a temp folder if the process has not used it yet; no feed seen before
+        private static IsolatedStorageFile StoreWithoutFeed()
+        {
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N")));
+            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            DeleteFeed(store);
+            return store;
+        }
+
         private static void DeleteFeed(IsolatedStorageFile store)
         {
             foreach (string name in new[] { "Ads.xml", "News1.png", "News1News.png" })
@@ -62,12 +73,7 @@ namespace Tests.Game
             string root = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(root, "stubs", "NewsServer")))
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            // Isolated storage under a temp folder if the process has not used it yet; no feed seen before
-            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N")));
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-            DeleteFeed(store);
+            IsolatedStorageFile store = StoreWithoutFeed();
             CCUserDefault.SharedUserDefault.SetIntegerForKey("MaxNewsId", 0);
 
             string prefix;
@@ -93,6 +99,32 @@ namespace Tests.Game
             Assert.Equal(prefix + "OtherClanGame", news.DownloadURL);
             Assert.Equal(1, CCUserDefault.SharedUserDefault.GetIntegerForKey("MaxNewsId"));
             DeleteFeed(store);
+        }
+
+        // A feed whose item lacks its file ends the update instead of throwing on the download's thread.
+        [Fact]
+        public void FeedWithAnItemWithoutItsFileEndsTheUpdate()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "NinjaClanTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Ads.xml"), "<Items><Item Id=\"1\" AppId=\"OtherClanGame\" /></Items>");
+            IsolatedStorageFile store = StoreWithoutFeed();
+
+            string prefix;
+            using (HttpListener listener = ServeFolder(folder, out prefix))
+            {
+                NewsManager.AppId = "NinjaClan";
+                NewsManager.AdDataURL = prefix + "Ads.xml";
+                NewsManager.Start();
+                var clock = Stopwatch.StartNew();
+                while (!NewsManager.IsUpdating && clock.Elapsed < TimeSpan.FromSeconds(2))
+                    Thread.Sleep(10);
+                while (NewsManager.IsUpdating && clock.Elapsed < TimeSpan.FromSeconds(20))
+                    Thread.Sleep(50);
+            }
+
+            Assert.False(NewsManager.IsUpdating);
+            Assert.False(store.FileExists("Ads.xml"));
         }
     }
 }
