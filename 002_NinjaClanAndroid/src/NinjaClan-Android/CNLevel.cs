@@ -188,7 +188,7 @@ namespace SyteVik
                     last = pp;
                 }
 
-                CCPoint r = exitPoint - p.RealPosition;
+                CCPoint r = exitPoint - last;
                 p.Commands.Add(new CNCommand("Exit", "Walk," + r.X.ToString(CultureInfo.InvariantCulture) + "x" + r.Y.ToString(CultureInfo.InvariantCulture) + "," + (intoDark ? "True" : "False") + "," + Convert.ToString(darkStartDistance, CultureInfo.InvariantCulture)));
 
                 p.Commands.Add(new CNCommand("Paused", "True"));
