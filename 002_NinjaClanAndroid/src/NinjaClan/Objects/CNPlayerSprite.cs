@@ -498,7 +498,10 @@ namespace SyteVik
                         MyCurrentAttackType = attackType;
                         CurrentPlayerAction = PlayerActions.Attack;
                         MoveAngleDiff = Math.Abs(CCMathHelper.ToDegrees((float)Math.Atan2((double)(difference2.Y - LastMoveRatio.Y), (double)(difference2.X - LastMoveRatio.X))));
-                        LastMoveRatio = difference2 / difference2.Length;
+                        if (difference2.Length > 0)
+                        {
+                            LastMoveRatio = difference2 / difference2.Length;
+                        }
                         CCFastRandom random = new CCFastRandom((int)General.GetRandomSeed());
                         if (random.Next(100) > 75)
                         {
