@@ -60,7 +60,7 @@ namespace Tests.Game
 
             var path = map.calculatePath(new CCPoint(0, 0), new CCPoint(100, 0), new CCRect(-10, -10, 120, 20));
 
-            Assert.Single(path);
+            Assert.Empty(path);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace SyteVik.PathFinding
 				}
 				foreach (GraphEdge edge in graph.edges[nextClosestNode])
 				{
-					float hCost = (graph.nodes[edge.to].pos - graph.nodes[target].pos).Length;
+					float hCost = target < 0 ? 0 : (graph.nodes[edge.to].pos - graph.nodes[target].pos).Length;
 					float gCost = G_Cost[nextClosestNode] + edge.cost;
 					if (SF[edge.to] == null)
 					{
@@ -71,7 +71,7 @@ namespace SyteVik.PathFinding
 		public StackList<int> getPath()
 		{
 			StackList<int> path = new StackList<int>();
-			if (target < 0)
+			if (target < 0 || (target != source && SPT[target] == null))
 			{
 				return path;
 			}
