@@ -22,7 +22,7 @@ namespace SyteVik.PathFinding
 			g.nodes.Clear();
 			g.edges.Clear();
 			g.nodes.AddRange(nodes);
-			g.edges.AddRange(edges);
+			foreach (List<GraphEdge> es in edges) g.edges.Add(new List<GraphEdge>(es));
 		}
 
 		public GraphEdge getEdge(int from, int to)
