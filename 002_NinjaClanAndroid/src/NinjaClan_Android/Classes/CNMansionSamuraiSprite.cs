@@ -269,7 +269,7 @@ namespace SyteVik
 			MyCloneSamuraiCount = (byte)(1 + (random.Next(AI.Players.Count)));
 			if (MyCloneSamuraiCount + currentEnemyCount >= PlayerCount)
 			{
-				MyCloneSamuraiCount = (byte)(PlayerCount - currentEnemyCount);
+				MyCloneSamuraiCount = (byte)Math.Max(0f, PlayerCount - currentEnemyCount);
 			}
 
 			if (MyCloneSamuraiCount <= 0)
