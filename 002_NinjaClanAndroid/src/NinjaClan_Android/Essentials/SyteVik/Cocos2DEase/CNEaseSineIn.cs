@@ -27,7 +27,7 @@ namespace SyteVik
 
 		public override object Copy(ICCCopyable pZone)
 		{
-			return new CCEaseSineIn((CCActionInterval)this);
+			return new CNEaseSineIn((CCActionInterval)m_pInner.Copy(null));
 		}
 	}
 }
