@@ -27,7 +27,7 @@ namespace SyteVik
 
 		public override object Copy(ICCCopyable pZone)
 		{
-			return new CNEaseSineOut((CCActionInterval)this);
+			return new CNEaseSineOut((CCActionInterval)m_pInner.Copy(null));
 		}
 	}
 }
