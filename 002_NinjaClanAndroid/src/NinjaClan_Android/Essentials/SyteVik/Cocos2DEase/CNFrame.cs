@@ -15,7 +15,7 @@ namespace SyteVik
 
 		public override void Update(float time)
 		{
-			if(time >= MyFrameCounter * MyFrameInterval)
+			if(time >= MyFrameCounter * MyFrameInterval || time >= 1f)
 			{
 				++MyFrameCounter;
 				m_pInner.Update(time);
