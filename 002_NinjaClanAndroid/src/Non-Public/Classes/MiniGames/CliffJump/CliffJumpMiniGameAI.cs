@@ -86,6 +86,7 @@ namespace SyteVik
 
         int MyCompletedPlayerCount;
         List<CNPlayerSprite> MyCanLandPlayers = new List<CNPlayerSprite>();
+        bool MyIsRemoteInteraction;
 
         public CliffJumpMiniGameAI(CNLevel levelLayer, List<CNCommand> commands)
             : base(levelLayer)
@@ -864,7 +865,7 @@ namespace SyteVik
         {
             CliffJumpItem aItem = (CliffJumpItem)jumpItem.UserData;
             
-            if (!Settings.IsLocalPlay())
+            if (!Settings.IsLocalPlay() && !MyIsRemoteInteraction)
             {
                 MyMultiplayerData.Add(CNMultiPlayer.Data2, jumpItem.Tag);
 
@@ -1509,7 +1510,9 @@ namespace SyteVik
 
                         if (aItem != null)
                         {
+                            MyIsRemoteInteraction = true;
                             ProcessJumpItemInteraction(aItem);
+                            MyIsRemoteInteraction = false;
                         }
 
                         break;
