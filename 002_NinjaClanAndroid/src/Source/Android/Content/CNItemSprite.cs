@@ -612,7 +612,7 @@ namespace SyteVik
         protected void CleanSpeechBubble()
         {
             MyBubbleSprite.RemoveAllChildrenWithCleanup(true);
-            MyBubbleSprite.Cleanup();
+            MyBubbleSprite.RemoveFromParentAndCleanup(true);
             bool continueBubble = (bool)MyBubbleSprite.UserData;
             MyBubbleSprite = null;
             if (continueBubble)
