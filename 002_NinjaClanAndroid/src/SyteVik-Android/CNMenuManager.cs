@@ -228,9 +228,9 @@ namespace SyteVik
                         || (myGamePadState.ThumbSticks.Left.Y >= 0.5f && MyThumbStickCounter == 0);
                     MyDownDirection = (myGamePadState.DPad.Down == ButtonState.Pressed && myGamePadState.DPad.Down != MyLastGamePadState.DPad.Down)
                         || (myGamePadState.ThumbSticks.Left.Y <= -0.5f && MyThumbStickCounter == 0);
-                    MySelection = (myGamePadState.IsButtonDown(Buttons.A) == true
-                        || myGamePadState.IsButtonDown(Buttons.X) == true); 
-                    MyBack = (myGamePadState.IsButtonDown(Buttons.B) == true);
+                    MySelection = (MyLastGamePadState.IsButtonDown(Buttons.A) == true && myGamePadState.IsButtonUp(Buttons.A) == true)
+                        || (MyLastGamePadState.IsButtonDown(Buttons.X) == true && myGamePadState.IsButtonUp(Buttons.X) == true);
+                    MyBack = (MyLastGamePadState.IsButtonDown(Buttons.B) == true && myGamePadState.IsButtonUp(Buttons.B) == true);
 
                     MyLastGamePadState = myGamePadState;
                 }
