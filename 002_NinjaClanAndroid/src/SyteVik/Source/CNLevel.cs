@@ -228,12 +228,12 @@ namespace SyteVik
                                 CCRect rect = sprite.BoundingBox;
                                 if (rect.MinX < spriteMinX)
                                     spriteMinX = rect.MinX;
-                                else if (rect.MaxX > spriteMaxX)
+                                if (rect.MaxX > spriteMaxX)
                                     spriteMaxX = rect.MaxX;
 
                                 if (rect.MinY < spriteMinY)
                                     spriteMinY = rect.MinY;
-                                else if (rect.MaxY > spriteMaxY)
+                                if (rect.MaxY > spriteMaxY)
                                     spriteMaxY = rect.MaxY;
 
                                 break;
