@@ -1465,12 +1465,15 @@ namespace SyteVik
 			            General.ToTitleCase(Translation.Sentences[SentenceDefinitions.Ok], false)
 			        });
 			        
-			        if (CCDirector.SharedDirector.IsPaused)
+			        MainThread.BeginInvokeOnMainThread(() =>
 			        {
-			        	CCDirector.SharedDirector.Resume();
-			        }
-			        
-			        ExitYesClicked(MyExitYesMenuItem);
+			        	if (CCDirector.SharedDirector.IsPaused)
+			        	{
+			        		CCDirector.SharedDirector.Resume();
+			        	}
+			        	
+			        	ExitYesClicked(MyExitYesMenuItem);
+			        });
 		        });
 		}
 		
@@ -3259,7 +3262,7 @@ namespace SyteVik
 			
 			foreach (var player in AI.Players)
 			{
-				if (player.PlayerIndex <= General.VirtualGamePadPlayerIndex)
+				if (player.PlayerManager == PlayerManagers.Local && player.PlayerIndex <= General.VirtualGamePadPlayerIndex)
 				{
 					playerSelected = player;
 					break;
