@@ -642,7 +642,7 @@ namespace SyteVik
                 newDirection = GetFacingDirection(newDirection);
             }
 
-            CCSpeed walkAnimation = (CCSpeed)GetActionListFromDirection(newDirection, false)[HoverState == GiantDragonHoverStates.Ground ? ItemAnimations.Walk : ItemAnimations.Fly];
+            CCSpeed walkAnimation = (CCSpeed)GetActionListFromDirection(newDirection, false)[HoverState == GiantDragonHoverStates.Ground ? ItemAnimations.Walk : ItemAnimations.Hover];
             walkAnimation.Speed = moveSpeedRatio;
 
             if (Direction != newDirection || reverse != MyWalkingReverse || CurrentAction != EnemyActions.Walk || NumberOfRunningActions() == 0)
