@@ -1242,6 +1242,7 @@ namespace SyteVik
                 if (Settings.PlaySound)
                 {
                     CCSimpleAudioEngine.SharedEngine.StopEffect(MyRockRollSound);
+                    CCSimpleAudioEngine.SharedEngine.StopEffect(MyRockShakeSound);
                 }
             }
         }
