@@ -28,8 +28,8 @@ namespace SyteVik
                 if (command.Name == "RevealRect")
                 {
                     String[] values = command.Value.Split('x');
-                    MyRevealRectangle = new CCRect(Convert.ToSingle(values[0]), Convert.ToSingle(values[1]),
-                        Convert.ToSingle(values[2]) - Convert.ToSingle(values[0]), Convert.ToSingle(values[3]) - Convert.ToSingle(values[1]));
+                    MyRevealRectangle = new CCRect(Convert.ToSingle(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(values[1], System.Globalization.CultureInfo.InvariantCulture),
+                        Convert.ToSingle(values[2], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(values[3], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(values[1], System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             General.GameType = GameType.DojoFight;

@@ -74,7 +74,7 @@ namespace SyteVik
                 if (command.Name == "Grid")
                 {
                     string[] values = command.Value.Split('x');
-                    MyGridSize = new CCSize(Convert.ToSingle(values[0]), Convert.ToSingle(values[1]));
+                    MyGridSize = new CCSize(Convert.ToSingle(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(values[1], System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
 

@@ -98,26 +98,26 @@ namespace SyteVik
                     case "JumpLine":
 
                         string[] aSplitX = command.Value.Split('x');
-                        MyJumpLine = new CCRect(Convert.ToSingle(aSplitX[0]), Convert.ToSingle(aSplitX[1]), Convert.ToSingle(aSplitX[2]) - Convert.ToSingle(aSplitX[0]),
-                            Convert.ToSingle(aSplitX[3]) - Convert.ToSingle(aSplitX[1]));
+                        MyJumpLine = new CCRect(Convert.ToSingle(aSplitX[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(aSplitX[1], System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(aSplitX[2], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(aSplitX[0], System.Globalization.CultureInfo.InvariantCulture),
+                            Convert.ToSingle(aSplitX[3], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(aSplitX[1], System.Globalization.CultureInfo.InvariantCulture));
 
                         break;
 
                     case "TrampolineStartY":
 
-                        MyJumpItemsY = Convert.ToSingle(command.Value);
+                        MyJumpItemsY = Convert.ToSingle(command.Value, System.Globalization.CultureInfo.InvariantCulture);
 
                         break;
 
                     case "GameEndPlatformDiff":
 
-                        MyGameEndPlatformDiff = Convert.ToSingle(command.Value);
+                        MyGameEndPlatformDiff = Convert.ToSingle(command.Value, System.Globalization.CultureInfo.InvariantCulture);
 
                         break;
 
                     case "GameEndDiff":
 
-                        MyGameEndDiff = Convert.ToSingle(command.Value);
+                        MyGameEndDiff = Convert.ToSingle(command.Value, System.Globalization.CultureInfo.InvariantCulture);
 
                         break;
                 }

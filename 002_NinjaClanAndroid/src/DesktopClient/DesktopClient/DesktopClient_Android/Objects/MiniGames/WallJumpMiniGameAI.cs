@@ -165,10 +165,10 @@ namespace SyteVik
                 if (command.Name == "JumpRect")
                 {
                     string[] minMaxTexts = command.Value.Split('x');
-                    MyJumpRect = new CCRect(Convert.ToSingle(minMaxTexts[0]), 
-                        Convert.ToSingle(minMaxTexts[1]), 
-                        Convert.ToSingle(minMaxTexts[2]) - Convert.ToSingle(minMaxTexts[0]),
-                        Convert.ToSingle(minMaxTexts[3]) - Convert.ToSingle(minMaxTexts[1]));
+                    MyJumpRect = new CCRect(Convert.ToSingle(minMaxTexts[0], System.Globalization.CultureInfo.InvariantCulture), 
+                        Convert.ToSingle(minMaxTexts[1], System.Globalization.CultureInfo.InvariantCulture), 
+                        Convert.ToSingle(minMaxTexts[2], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(minMaxTexts[0], System.Globalization.CultureInfo.InvariantCulture),
+                        Convert.ToSingle(minMaxTexts[3], System.Globalization.CultureInfo.InvariantCulture) - Convert.ToSingle(minMaxTexts[1], System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             General.GameType = GameType.WallJump; // For UI handling
