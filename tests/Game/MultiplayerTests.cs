@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-	// Online co-op (J30), the invite (J31) and local bots (J32): the game's own CNMultiPlayer, GameScene and
+	// Online co-op, the invite and local bots: the game's own CNMultiPlayer, GameScene and
 	// CNOnlineManager on the Photon stand-in, with a second client of the test's own in the same room.
 	public class MultiplayerTests
 	{

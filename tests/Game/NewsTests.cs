@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    // J34: the news feed downloaded from the stand-in news server (stubs/NewsServer) on 127.0.0.1, then read back.
+    // The news feed downloaded from the stand-in news server (stubs/NewsServer) on 127.0.0.1, then read back.
     [Collection("Game")]
     public class NewsTests
     {

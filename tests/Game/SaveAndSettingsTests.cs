@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    // J28 save and load, J35 settings, J29 achievements and leaderboards.
+    // Save and load, settings, achievements and leaderboards.
     [Collection("Game")]
     public class SaveAndSettingsTests : IDisposable
     {

@@ -15,7 +15,7 @@ namespace Tests.Game
 			Assert.Equal("0-1", GameHarness.BootLevel);
 		}
 
-		// Issue 26: a "remove ads" that the billing already holds at the start is recognised.
+		// A "remove ads" that the billing already holds at the start is recognised.
 		[Fact]
 		public void AnAlreadyOwnedRemoveAdsIsRecognisedAtTheStart()
 		{

@@ -11,13 +11,13 @@ using Xunit;
 
 namespace Tests.Game
 {
-	// Issue 10 (J17-J21): the in-level shop, the mobile store, purchases and rewarded ads, through the game's code
+	// The in-level shop, the mobile store, purchases and rewarded ads, through the game's code
 	// and the stand-ins (IronSource: ads available; billing: unpaid unless the test itself sets the billing stand-in).
 	public class StoreTests
 	{
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-		// J17: the door opens once no enemy is on screen, the player walks in, gems buy abilities and items.
+		// The door opens once no enemy is on screen, the player walks in, gems buy abilities and items.
 		[Fact]
 		public void InLevelShopSpendsPowerGems()
 		{
@@ -73,7 +73,7 @@ namespace Tests.Game
 			Settings.ExtraPowerGems = Settings.OfferWallCredits = 0;
 		}
 
-		// J17 refusal and J18 from the pause menu: with too few gems no button sells anything; Back closes the store.
+		// Refused, and from the pause menu: with too few gems no button sells anything; Back closes the store.
 		[Fact]
 		public void PauseMenuStoreRefusesTooFewGems()
 		{
@@ -98,7 +98,7 @@ namespace Tests.Game
 			Assert.True(GameHarness.StepUntil(() => !CampaignPlay.Field<CCLayerColor>(scene, "MyPauseLayer").Visible && !player.Paused, 5));
 		}
 
-		// J19 with the billing stand-in as it answers by itself (unpaid): a purchase gives nothing, a restore finds
+		// With the billing stand-in as it answers by itself (unpaid): a purchase gives nothing, a restore finds
 		// nothing, and the restore dialog still shows.
 		[Fact]
 		public void UnpaidPurchaseGivesNothingAndRestoreFindsNothing()
@@ -121,7 +121,7 @@ namespace Tests.Game
 			Assert.False(Settings.PreOrdered);
 		}
 
-		// J19 when the test itself makes the billing stand-in sell: a gem pack adds its Value, remove-ads sets RemoveAds,
+		// When the test itself makes the billing stand-in sell: a gem pack adds its Value, remove-ads sets RemoveAds,
 		// the restored pre-order gives the next player its extra life, and Settings.svf keeps all of it.
 		[Fact]
 		public void PaidPurchaseAddsGemsRemovesAdsAndPreOrderGivesALife()
@@ -173,7 +173,7 @@ namespace Tests.Game
 			}
 		}
 
-		// J20 in the store: the video gives 4 to 7 gems, the offerwall its credits; both saved.
+		// In the store: the video gives 4 to 7 gems, the offerwall its credits; both saved.
 		[Fact]
 		public void StoreVideoAndOfferwallGiveGems()
 		{
@@ -204,7 +204,7 @@ namespace Tests.Game
 			Settings.SaveSettings();
 		}
 
-		// J18 and J20 on the results screen: the banner shows, the video offer next to Earned Power Gems gives its
+		// On the results screen: the banner shows, the video offer next to Earned Power Gems gives its
 		// reward, the offerwall its credits, and the screen's Store opens the store. The demo's results menu holds
 		// Continue only, so this test starts its GameScene past the demo check.
 		[Fact]
@@ -263,7 +263,7 @@ namespace Tests.Game
 			Settings.SaveSettings();
 		}
 
-		// J20: the interstitial between sections (after the tutorial's third section, an odd section past 2), then on.
+		// The interstitial between sections (after the tutorial's third section, an odd section past 2), then on.
 		[Fact]
 		public void InterstitialShowsBetweenSections()
 		{
@@ -279,7 +279,7 @@ namespace Tests.Game
 			Assert.False(CCDirector.SharedDirector.IsPaused);
 		}
 
-		// J21: the last life lost, the dialog offers "Watch Ad"; watching it revives the player.
+		// The last life lost, the dialog offers "Watch Ad"; watching it revives the player.
 		[Fact]
 		public void RevivalAfterTheLastLifeByWatchingAnAd()
 		{
