@@ -1,633 +1,413 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
+using Microsoft.Xna.Framework;
 using Cocos2D;
 using CocosDenshion;
-using Color = Microsoft.Xna.Framework.Color;
-using Vector2 = Microsoft.Xna.Framework.Vector2;
-using Rectangle = Microsoft.Xna.Framework.Rectangle;
+using ExitGames.Client.Photon;
 
 namespace SyteVik
 {
     public partial class CNLevel : CCLayerColor
     {
-        #region Sound Load Methods
+        private CCFastRandom MyRandom;
 
-        void LoadItemSounds(string itemType)
-        {
-            switch (itemType)
+        private int MyCurrentPlayerNo;
+        
+        private CCLayer PGamePlayLayer;
+		public CCLayer GamePlayLayer
+		{
+			get 
             {
-                case "Ninja":
-                    PreLoadSound("PlayerTumble");
-                    PreLoadSound("ItemCollect");
-
-                    PreLoadSound("PlayerJump");
-                    PreLoadSound("PlayerLand");
-
-                    PreLoadSound("SwordSwing1");
-                    PreLoadSound("SwordSwing2");
-                    PreLoadSound("SwordSwing3");
-                    PreLoadSound("SwordSwing4");
-                    PreLoadSound("SwordSwingBack");
-                    PreLoadSound("SwordHit1");
-                    PreLoadSound("SwordHit2");
-                    PreLoadSound("SwordHit3");
-                    PreLoadSound("SwordBlock");
-
-                    PreLoadSound("ShurikenThrow");
-                    PreLoadSound("ShurikenHit");
-
-                    PreLoadSound("PunchHit1");
-                    PreLoadSound("PunchHit2");
-                    PreLoadSound("PunchHit3");
-                    PreLoadSound("PunchBlock");
-
-                    PreLoadSound("BodyFall");
-
-                    PreLoadSound("Male1Pain1");
-                    PreLoadSound("Male1Shout1");
-                    PreLoadSound("Male1Shout2");
-                    PreLoadSound("Male1Shout3");
-
-                    PreLoadSound("Female1Pain1");
-                    PreLoadSound("Female1Shout1");
-                    PreLoadSound("Female1Shout2");
-                    PreLoadSound("Female1Shout3");
-
-                    PreLoadSound("Male2Pain1");
-                    PreLoadSound("Male2Shout1");
-                    PreLoadSound("Male2Shout2");
-                    PreLoadSound("Male2Shout3");
-
-                    PreLoadSound("Male3Pain1");
-                    PreLoadSound("Male3Shout1");
-                    PreLoadSound("Male3Shout2");
-                    PreLoadSound("Male3Shout3");
-
-                    PreLoadSound("Lightning1");
-                    PreLoadSound("Lightning2");
-                    PreLoadSound("VolcanoCrumbleHigh");
-                    PreLoadSound("RockExplode1");
-                    PreLoadSound("TarouDragonFlame");
-                    PreLoadSound("GroundImpact");
-
-                    break;
-                case "Soldier1":
-                case "Soldier2":
-                    PreLoadSound("Enemy1Pain1");
-                    PreLoadSound("Enemy1Shout1");
-                    PreLoadSound("Enemy1Shout2");
-                    PreLoadSound("Enemy1Shout3");
-                    PreLoadSound("Enemy1Shout4");
-                    PreLoadSound("SoldierPoint");
-                    PreLoadSound("SoldierLaugh");
-                    
-                    break;
-                case "Samurai":
-                    PreLoadSound("MidSamuraiRoar1");
-                    PreLoadSound("MidSamuraiRoar2");
-                    PreLoadSound("MidSamuraiDeath");
-
-                    break;
-                case "ClawNinja":
-                    PreLoadSound("SplashIn");
-                    PreLoadSound("SplashOut");
-
-                    PreLoadSound("ClawNinjaSpinAttack");
-                    PreLoadSound("MagicalAppearance");
-                    break;
-                case "Horse_Soldier":
-                    PreLoadSound("HorseWalk");
-                    PreLoadSound("HorseWhinny1");
-                    PreLoadSound("HorseWhinny2");
-                    PreLoadSound("HorseWhinny3");
-                    
-                    break;
-                case "Spider":
-                    PreLoadSound("SpiderWalk");
-                    PreLoadSound("SpiderBite");
-                    break;
-                case "Wolf":
-                    PreLoadSound("WolfAttack");
-                    PreLoadSound("WolfDeath");
-                    PreLoadSound("WolfGrowl");
-                    break;
-                case "GiantSpider":
-                    PreLoadSound("SpiderWalk");
-                    PreLoadSound("SpiderBite");
-
-                    PreLoadSound("GiantSpiderShout");
-                    PreLoadSound("GiantSpiderHiss");
-                    PreLoadSound("GroundImpact");
-                    PreLoadSound("GiantSpiderSpit");
-                    PreLoadSound("GiantSpiderSpitSplat");
-                    break;
-
-                case "Sorcerer":
-                    PreLoadSound("EvilMasterTransport");
-                    break;
-                case "Skeleton":
-                    PreLoadSound("SkeletonHit1");
-                    PreLoadSound("SkeletonHit2");
-                    PreLoadSound("SkeletonHit3");
-                    PreLoadSound("SkeletonRevive");
-                    break;
-                case "Scarecrow_Up":
-                case "Scarecrow_Down":
-                case "Scarecrow_DownRight":
-                    PreLoadSound("BarrelHit");
-                    break;
-                case "GiantDragon":
-                    PreLoadSound("GiantDragonShout");
-                    PreLoadSound("DragonFlap");
-                    PreLoadSound("CliffDragonFire");
-                    PreLoadSound("HorseBreath");
-                    break;
-                case "HammerMan":
-                    PreLoadSound("HammerManRoar1");
-                    PreLoadSound("HammerManRoar2");
-                    PreLoadSound("HammerManDeath");
-                    PreLoadSound("RockBumpGround");
-                    break;
-                case "Shinobi":
-                    PreLoadSound("ShinobiRoar1");
-                    PreLoadSound("ShinobiRoar2");
-                    PreLoadSound("ShinobiDeath");
-                    break;
-                case "Bird":
-                    PreLoadSound("BirdFlyAway");
-                    PreLoadSound("BirdChirp1");
-                    PreLoadSound("BirdChirp2");
-                    break;
-                case "Barrel":
-                    PreLoadSound("BarrelHit");
-                    PreLoadSound("BarrelShred");
-                    break;
-                case "Rock":
-                case "CaveRock":
-                    PreLoadSound("SplashIn");
-                    PreLoadSound("RockRoll");
-                    PreLoadSound("RockExplode1");
-                    break;
-                case "GalleyMaster":
-                    PreLoadSound("Whip1");
-                    PreLoadSound("Whip2");
-                    PreLoadSound("Whip3");
-                    break;
-                case "Cart":
-                    PreLoadSound("HorseWalk");
-                    break;
-                case "Shop":
-                    PreLoadSound("ShopDoorOpen");
-                    PreLoadSound("ShopDoorClose");
-                    break;
-                case "Captain":
-                    PreLoadSound("CaptainAttack1");
-                    PreLoadSound("CaptainAttack2");
-                    PreLoadSound("CaptainDeath");
-                    PreLoadSound("CaptainEntry");
-                    PreLoadSound("CaptainHit1");
-                    PreLoadSound("CaptainHit2");
-                    PreLoadSound("CaptainLaugh");
-                    PreLoadSound("CaptainWhistle");
-
-                    PreLoadSound("TentacleSlam");
-                    PreLoadSound("OctopusAppear");
-                    PreLoadSound("OctopusAttack1");
-                    PreLoadSound("OctopusAttack2");
-                    break;
-                case "WereWolf":
-                    PreLoadSound("WereWolfAttack");
-                    PreLoadSound("WereWolfBite");
-                    PreLoadSound("WereWolfDeath");
-                    PreLoadSound("WereWolfGrowl");
-                    PreLoadSound("WereWolfHowl");
-                    PreLoadSound("WereWolfPreTransform");
-                    PreLoadSound("WereWolfPreTransform2");
-                    PreLoadSound("WereWolfTransform");
-
-                    PreLoadSound("HorseWalk");
-                    break;
-                case "MansionSamurai":
-                    PreLoadSound("Armor1");
-                    PreLoadSound("Armor2");
-
-                    PreLoadSound("MansionSamuraiAttack1");
-                    PreLoadSound("MansionSamuraiAttack2");
-                    PreLoadSound("MansionSamuraiHit1");
-                    PreLoadSound("MansionSamuraiHit2");
-                    PreLoadSound("MansionSamuraiDeath1");
-                    PreLoadSound("MansionSamuraiDeath2");
-                    break;
-                case "EvilMaster":
-                    PreLoadSound("EvilMasterAttack");
-                    PreLoadSound("EvilMasterDeath1");
-                    PreLoadSound("EvilMasterDeath2");
-                    PreLoadSound("EvilMasterDeath3");
-                    PreLoadSound("EvilMasterHit1");
-                    PreLoadSound("EvilMasterHit2");
-                    PreLoadSound("EvilMasterLaugh");
-                    PreLoadSound("EvilMasterTorchPutOff");
-
-                    PreLoadSound("EvilMasterHmm");
-                    PreLoadSound("EvilMasterElectricLoop");               
-                    PreLoadSound("EvilMasterTorchFire");
-                    PreLoadSound("EvilMasterTransport");
-
-                    PreLoadSound("VolcanoCrumbleHigh");
-                    PreLoadSound("LavaFlakeExplosion");
-                    PreLoadSound("Lightning1");
-                    PreLoadSound("Lightning2");
-                    break;
-                case "MansionDoor_Single_Exterior":
-                case "MansionDoor_Single_Dark":
-                case "MansionDoor_Single_Light":
-                case "MansionDoor_Double_Exterior":
-                case "MansionDoor_Double_Dark":
-                case "MansionDoor_Double_Light":
-
-                    PreLoadSound("MansionDoorOpen");
-                    PreLoadSound("MansionDoorClose");
-                    break;
-                case "Snake":
-                    PreLoadSound("SnakeHiss1");
-                    PreLoadSound("SnakeHiss2");
-                    PreLoadSound("SnakeHiss3");
-                    PreLoadSound("SnakeHiss4");
-
-                    PreLoadSound("RockExplode1");
-                    break;
-                case "GroundHole":
-                    PreLoadSound("MountaiShake");
-                    PreLoadSound("RockExplode1");
-                    break;
-                    
+                return PGamePlayLayer;
             }
+		}
 
+        private CCLayer PAnimationLayer;
+        public CCLayer AnimationLayer
+        {
+            get
+            {
+                return PAnimationLayer;
+            }
         }
+		
+        private Dictionary<PolygonTypes , List<Collision>> PPolygons;
+        public Dictionary<PolygonTypes, List<Collision>> Polygons 
+        { 
+             get
+             {
+                return PPolygons;
+             }
+        }        
+        public CCPoint ScreenSize { get; set; }
 
-        public void PreLoadSound(string soundName)
-        {
-            if (!Settings.PlaySound)
+        public List<CNScrollPoint> ScrollPoints { get; set; }
+        public int CurrentScrollPointIndex { get; set; }
+        public ScrollPointState CurrentScrollPointState { get; set; }
+
+        private List<ILevelEvents> MyLevelEvents;
+
+        private List<CNLevelLayer> MyLevelLayers;
+        private AirLayerStates MyAirState;
+        private CNLevelLayer MyAirLayer;
+        float MyNextCloudCounter;
+        
+        private Dictionary<string , CNAnimation> MyAnimations;
+        int MySoldierCounter;
+
+        private CNLevelLayer PPlayAreaLayer;
+        /// <summary>
+        /// Layer in which the player can move.
+        /// </summary>
+        public CNLevelLayer PlayAreaLayer 
+        { 
+            get
             {
-                return;
-            }
-
-            if (!MyLoadedSounds.Contains(soundName))
-            {
-                CCSimpleAudioEngine.SharedEngine.PreloadEffect(soundName);
-
-            }
-
-            if (!MyNewLoadedSounds.Contains(soundName))
-            {
-                MyNewLoadedSounds.Add(soundName);
+                return PPlayAreaLayer;
             }
         }
 
-        public void ClearAllLoadedSounds()
-        {
+        private CNLevelLayer PGroundLayer;
+        /// <summary>
+        /// Layer under the PlayAreaLayer. If a player fall from the PlayAreaLayer it will land on this layer.
+        /// </summary>
+        public CNLevelLayer GroundLayer 
+        { 
+            get
+            {
+                return PGroundLayer;
+            }
         }
-
-        #endregion
-
-        #region Gameplay Action Methods
-
-        public CNBarrelSprite CreateCollectibleItem(CCPoint position, int randomCollectible = -1, int itemId = -1, bool shouldSendMultiplayer = false, bool shouldShowSmoke = false)
+        
+        private CCPoint PScrollPosition;
+        public CCPoint ScrollPosition
         {
-            CNBarrelSprite aBarrelSprite = new CNBarrelSprite(BarrelTypes.Regular, this);
-            aBarrelSprite.Position = position;
-            if (itemId == -1)
+            get
             {
-                SecondaryItemIdCounter++;
-                aBarrelSprite.ItemId = SecondaryItemIdCounter;
+                return PScrollPosition;
             }
-            else
+            set
             {
-                aBarrelSprite.ItemId = itemId;
+                PScrollPosition = value;
+                UpdateLayerPositions();
             }
+        }
+               
+        private CCRect MyLevelRectangle = CCRect.Zero;
 
-            PlayAreaLayer.AddChild(aBarrelSprite, General.ZOrderStart - (int)aBarrelSprite.PositionY);
-            aBarrelSprite.BarrelCrashed(randomCollectible, false);
-            AI.AddItemToAI(aBarrelSprite, this);
+        private CCPoint MyAirItemDirection = CCPoint.Zero;
+
+        private CCSprite MyGoSprite;
+        public float GoCounter { get; set; }
+
+        private bool HasBackgroundMountainRocks;
+        private bool HasPlayAreaMountainRocks;
+        private float MyMountainRockBackgroundAreaFallCounter;
+        private float MyMountainRockGamePlayAreaFallCounter;
+        private List<CCSprite> MyDistantRocks;
+
+        private bool HasPlayAreaFallRockInQue;
+
+        private bool HasPlayAreaFallCaveRockInQue;
+
+        private bool HasCaveLavaRocks;
+        private bool HasPlayAreaCaveLavaRocks;
+        private float MyCaveLavaAreaFallCounter;
+        private float MyCaveLavaGamePlayAreaFallCounter;
+        
+        private int MyNightEntryShakeSoundId;
+
+        CNParallaxScroller MySeaScroller;
+        private float MySeaWaveStartX;
+        private float MySeaWaveEndX;
+        private const float MySeaWaveWidth = 80;
+        private bool MyOctopusShipAttack;
+
+        private int MyBlossomCount;
+        private bool HasBlossomFall;
+
+        private int MyPalaceMountainShakeSoundId;
+        private bool HasPlayAreaFallPalaceRockInQue;
+
+        private CCSprite MyGameOverLogo;
+        private CCSprite MyGameOverGlowLogo;
+        private CCTexture2D MyGameOverTexture;
+        private CCTexture2D MyGameOverGlowTexture;
+
+        List<string> MyLoadedSounds = new List<string>();
+        List<string> MyNewLoadedSounds = new List<string>();
+
+        public string Title { get; set; }
+        public CCPoint MapPoint { get; set; }
+
+        private Dictionary<ItemTags , CNSprite> PTaggedItems;
+        public Dictionary<ItemTags , CNSprite> TaggedItems { get { return PTaggedItems; } }
+
+        
+        private int MySnakeUnderGroundTrailSoundId;
+
+        public bool PauseScroll { get; set; }
+
+        private Dictionary<string , int> MyLoopingSounds;
+
+        public int ItemIdCounter { get; set; }
+        public int SecondaryItemIdCounter { get; set; }
+
+        private bool MyIsShaking;
+        public bool ExtraEnemy { get; set; }
+
+        private bool MyHasHighScore;
+
+        protected byte MyMPMessageNo;
+
+        Hashtable MyMPData = new Hashtable();
+
+        private CCLayer PUILayer;
+		public CCLayer UILayer
+		{
+			get {
+                return PUILayer; }
+		}
+
+        public CNLevel()
+        {
+            MyRandom = new CCFastRandom((int) General.GetRandomSeed());
             
-            if (shouldShowSmoke)
-            {
-                CreateSmokeAction(position);
-            }
+            PPolygons = new Dictionary<PolygonTypes, List<Collision>>();
+            ScrollPoints = new List<CNScrollPoint>();
+            MyLevelEvents = new List<ILevelEvents>();
+            CurrentScrollPointIndex = -1;
+            CurrentScrollPointState = ScrollPointState.Paused;
+            MyAnimations = new Dictionary<string, CNAnimation>();
+            MyLevelLayers = new List<CNLevelLayer>();
+            PTaggedItems = new Dictionary<ItemTags, CNSprite>();
+            MyDistantRocks = new List<CCSprite>();
+            PauseScroll = false;
+            this.Title = string.Empty;
+            MyLoopingSounds = new Dictionary<string, int>();
+            ItemIdCounter = 1;
+            SecondaryItemIdCounter = 1000000;
+            GoCounter = 7.5f;
+            ExtraEnemy = ((Settings.GameMode == GameModes.LocalCampaign || (Settings.GameMode == GameModes.OnlineCampaign && CNMultiPlayer.IsHost)) && Settings.ExtraEnemy); 
+            
+            this.InitWithColor(new CCColor4B(49, 96, 42));
+            this.AnchorPoint = CCPoint.Zero;
+            this.Position = CCPoint.Zero;
+            this.ScrollPosition = CCPoint.Zero;
+            this.Scale = General.GameAreaScale / General.ScreenScale;
 
+            PAnimationLayer = new CCLayer();
+            AddChild(PAnimationLayer);
+
+            PGamePlayLayer = new CCLayer();
+            AddChild(PGamePlayLayer);
+
+            MyAirLayer = new CNLevelLayer();
+            AddChild(MyAirLayer);
+
+            PUILayer = new CCLayer();
+            PUILayer.AnchorPoint = new CCPoint(0, 0);
+            PUILayer.Scale = General.ScreenScale / General.GameAreaScale;
+            AddChild(PUILayer);
+
+            MyGoSprite = new CCSprite(CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("GoMarker_Right.png"));
+            MyGoSprite.Visible = false;
+            PUILayer.AddChild(MyGoSprite);
 
             
-            if (shouldSendMultiplayer)
+            ScheduleUpdate();
+        }
+        
+        public override void Update(float dt)
+        {
+            AI.Update(dt);
+            switch (MyAirState)
             {
-                MyMPData.Add(ParameterCode.int16, aBarrelSprite.RandomCollectible);
-                MyMPData.Add(ParameterCode.X, aBarrelSprite.Position.X);
-                MyMPData.Add(ParameterCode.Y, aBarrelSprite.Position.Y);
-                MyMPData.Add(ParameterCode.int5, aBarrelSprite.ItemId);
-                if (shouldShowSmoke)
-                {
-                    MyMPData.Add(ParameterCode.Boolean, shouldShowSmoke);
-                }
-                CNMultiPlayer.SendData(true, MyMPData, (byte)OtherGameEvents.CreateCollectibleItem);
-                MyMPData.Clear();
+                case AirLayerStates.Cloud:
+                    UpdateClouds(dt);
+                    break;
+                case AirLayerStates.Fog:
+                    UpdateFog(dt);
+                    break;
+                case AirLayerStates.Rain:
+                    UpdateRainDrops();
+                    break;
             }
-            
 
-            return aBarrelSprite;
-        }
-
-        public CNBarrelSprite CreateCollectibleItem(CCPoint position, int randomCollectible = -1, int itemId = -1, float delay = 0.0f, float duration = 0.0f, bool shouldSendMultiplayer = false)
-        {
-            CNBarrelSprite aBarrelSprite = CreateCollectibleItem(position, randomCollectible, itemId, false, false);
-            aBarrelSprite.Opacity = 0;
-
-            CCDelayTime delayAnimation = new CCDelayTime(delay);
-            CCFadeTo fadeInAnimation = new CCFadeTo(0.125f, 255);
-            CCDelayTime waitAnimation = new CCDelayTime(duration - 0.25f);
-            CCFadeTo fadeOutAnimation = new CCFadeTo(0.125f, 0);
-            CCCallFuncN removeFromParent = new CCCallFuncN(RemoveCollectibleItem);
-
-            CCSequence fadeInOutAnimation = new CCSequence(delayAnimation, fadeInAnimation, waitAnimation, fadeOutAnimation, removeFromParent);
-            aBarrelSprite.RunAction(fadeInOutAnimation);
-
-            if (shouldSendMultiplayer)
+            if (MyDistantRocks.Count > 0)
             {
-                MyMPData.Add(ParameterCode.int16, aBarrelSprite.RandomCollectible);
-                MyMPData.Add(ParameterCode.X, aBarrelSprite.Position.X);
-                MyMPData.Add(ParameterCode.Y, aBarrelSprite.Position.Y);
-                MyMPData.Add(ParameterCode.int5, aBarrelSprite.ItemId);
-                MyMPData.Add(ParameterCode.float4, delay);
-                MyMPData.Add(ParameterCode.float11, duration);
-                CNMultiPlayer.SendData(true, MyMPData, (byte)OtherGameEvents.CreateCollectibleItem);
-                MyMPData.Clear();
+                UpdateDistantRockTrails();
             }
-            return aBarrelSprite;
+
+            if (HasBackgroundMountainRocks || HasPlayAreaMountainRocks)
+            {
+                UpdateDistantRockFall(dt);
+            }
+
+            if (HasCaveLavaRocks || HasPlayAreaCaveLavaRocks)
+            {
+                UpdateLavaRockFall(dt);
+            }
+
+            if (HasPlayAreaFallRockInQue)
+            {
+                FallDistanceRockIntoPlayArea();
+            }
+
+            if (HasPlayAreaFallCaveRockInQue)
+            {
+                FallCaveRockIntoPlayArea();
+            }
+
+            if (MySeaScroller != null)
+            {
+                MySeaScroller.Update(-dt);
+            }
+
+            if (HasBlossomFall)
+            {
+                UpdateBlossomFalls();
+            }
+            if (HasPlayAreaFallPalaceRockInQue)
+            {
+                FallPalaceRockIntoPlayArea();
+            }
+
+            switch (CurrentScrollPointState)
+            {
+                case ScrollPointState.Scrolling:
+                    if (!PauseScroll)
+                    {
+                        UpdateScreenScrolling(dt, true);
+                    }
+                    break;
+                case ScrollPointState.Paused:
+                    break;
+                case ScrollPointState.InPoint:
+                    if (CanMoveToNextCheckPoint())
+                    {
+                        if (CurrentScrollPointIndex == ScrollPoints.Count - 1)
+                        {
+                            CurrentScrollPointState = ScrollPointState.Paused;
+                            RaiseLevelEvent(LevelEventsMethods.LevelCompleted);
+                        }
+                        else if (CurrentScrollPointState != ScrollPointState.Paused) //if it is not, it might have just finished a level or something
+                        {
+                            CurrentScrollPointIndex = this.CurrentScrollPointIndex + 1;
+                            CurrentScrollPointState = ScrollPointState.Scrolling;
+                        }
+                    }
+
+                    if (!PauseScroll)
+                    {
+                        UpdateScreenScrolling(dt, true);
+                    }
+                    break;
+            }
         }
 
-        void RemoveCollectibleItem(CCNode node)
+        public void ShakeScreen(float duration , float range)
         {
-            CNBarrelSprite aCollectibleItem = (CNBarrelSprite)node;
-            aCollectibleItem.ItemAI.Members.Remove(aCollectibleItem);
-            aCollectibleItem.RemoveFromParentAndCleanup(true);        
+            ShakeScreen(duration, range, range);
         }
 
-        void CreateSmokeAction(CCPoint position)
+        public void ShakeScreen(float duration, float rangeX, float rangeY)
         {
-            CCSprite smokeAction = new CCSprite(CCSpriteFrameCache.SharedSpriteFrameCache.SpriteFrameByName("Common_Smoke_All_0.png"));
-            smokeAction.AnchorPoint = new CCPoint(0.5f, 0);
-            smokeAction.Position = position;
-            PlayAreaLayer.AddChild(smokeAction, General.ZOrderStart - (int)smokeAction.Position.Y + 1);
+            if (!MyIsShaking)
+            {
+                CNShake Shake = new CNShake(duration, rangeX, rangeY);
+                CCCallFunc EndShake = new CCCallFunc(EndScreenShake);
+                PGamePlayLayer.RunAction(new CCSequence(Shake, EndShake));
+                MyIsShaking = true;
+            }
+        }
 
-            CCAnimate smokeAnimation = General.CreateAnimation("Common", "Smoke", "All", 0.1f, 0, 6);
-            CCRemoveSelf removeFromParentAndCleanUp = new CCRemoveSelf();
-            CCSequence smokeAnimationSequence = new CCSequence(smokeAnimation, removeFromParentAndCleanUp);
-            smokeAction.RunAction(smokeAnimationSequence);
+        private void EndScreenShake()
+        {
+            MyIsShaking = false;
+        }
 
+        public void CleanLevel()
+        {
             if (Settings.PlaySound)
             {
-                CCSimpleAudioEngine.SharedEngine.PlayEffect("MagicalAppearance");
+                CocosDenshion.CCSimpleAudioEngine.SharedEngine.StopAllLoopingEffects();
             }
-        }
+            MyAirState = AirLayerStates.None;
 
-        #endregion
+            MyAirLayer.RemoveAllChildrenWithCleanup(true);
+            MyDistantRocks.Clear();
+            HasBackgroundMountainRocks = false;
+            HasPlayAreaMountainRocks = false;
+            HasPlayAreaFallRockInQue = false;
+            HasPlayAreaFallCaveRockInQue = false;
+            HasCaveLavaRocks = false;
+            HasPlayAreaCaveLavaRocks = false;
 
-        #region Gameover & Highscores Methods
-
-        public void EndDemoMode()
-        {
-            RaiseLevelEvent(LevelEventsMethods.DemoCompleted);
-        }
-        #endregion
-
-        #region MultiPlayer Methods
-
-        public MultiPlayerProcessState ProcessMultiPlayerCommand()
-        {
-            MultiPlayerProcessState processState = MultiPlayerProcessState.Processed;
-
-            byte eventCode = (byte)CNMultiPlayer.LastEventData[ParameterCode.EventType];
-            switch (eventCode)
+            if (MySeaScroller != null)
             {
-                case (byte)OtherGameEvents.DropDistanceRock:
-                    {
-                        float rockStartX = (float)CNMultiPlayer.LastEventData[ParameterCode.X];
-                        float rockStartY = (float)CNMultiPlayer.LastEventData[ParameterCode.Y];
-                        float rockFallDistance = (float)CNMultiPlayer.LastEventData[ParameterCode.RockFallDistance];
-                        AnimateFallDistanceRockIntoPlayArea(new CCPoint(rockStartX, rockStartY), rockFallDistance, true, true);
-                    }
-                    break;
-                case (byte)OtherGameEvents.DropCaveRock:
-                    {
-                        float rockStartX = (float)CNMultiPlayer.LastEventData[ParameterCode.X];
-                        float rockStartY = (float)CNMultiPlayer.LastEventData[ParameterCode.Y];
-                        AnimateCaveRockIntoPlayArea(new CCPoint(rockStartX, rockStartY));
-                    }
-                    break;
-                case (byte)PlayerEvents.PlayerAttackEnemy:
-                    {
-                        CNPlayerSprite aHitPlayer = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[ParameterCode.PlayerNo]);
-                        int hitEnergy = (int)CNMultiPlayer.LastEventData[ParameterCode.Energy];
-                        int playerEnergy = (int)CNMultiPlayer.LastEventData[ParameterCode.PlayerEnergy];
-                        int lifeCount = (int)CNMultiPlayer.LastEventData[ParameterCode.LifeCount];
-                        bool shouldFall = (bool)CNMultiPlayer.LastEventData[ParameterCode.ShouldFall];
-                        CCPoint hitPosition = new CCPoint((float)CNMultiPlayer.LastEventData[ParameterCode.X], (float)CNMultiPlayer.LastEventData[ParameterCode.Y]);
-
-                        if (aHitPlayer != null && !aHitPlayer.Paused)
-                        {
-                            aHitPlayer.SetPlayerLifeCount(lifeCount);
-                            if (aHitPlayer.Energy != playerEnergy)
-                            {
-                                aHitPlayer.Energy = playerEnergy;
-                            }
-                            HitLevelItemToPlayer(aHitPlayer, hitPosition, hitEnergy, shouldFall);
-                        }
-                    }
-                    break;
-                case (byte)EnemyEvents.EnemyFreeze:
-                    {
-                        CNEnemySpriteBase aHitEnemy = AI.GetMultiPlayerItem((int)CNMultiPlayer.LastEventData[ParameterCode.ItemId]) as CNEnemySpriteBase;
-
-                        if (aHitEnemy != null && !aHitEnemy.Paused)
-                        {
-                            int hitEnergy = (int)CNMultiPlayer.LastEventData[ParameterCode.Energy];
-                            CCPoint hitPosition = new CCPoint((float)CNMultiPlayer.LastEventData[ParameterCode.X], (float)CNMultiPlayer.LastEventData[ParameterCode.Y]);
-                            bool shouldFall = (bool)CNMultiPlayer.LastEventData[ParameterCode.ShouldFall];
-                            HitLevelItemToEnemy(aHitEnemy, hitPosition, hitEnergy, shouldFall);
-                        }
-                    }
-
-                    break;
-                default:
-                    processState = MultiPlayerProcessState.NotProcessed;
-                    break;
+                MySeaScroller.Dispose();
+                MySeaScroller = null;
             }
+            MyOctopusShipAttack = false;
 
-            return processState;
-        }
+            HasBlossomFall = false;
+            PTaggedItems.Clear();
+            MyLevelLayers.Clear();
 
-        public void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
-        {
-            MyMPMessageNo++;
-            MyMPData.Add(ParameterCode.MessageNo, MyMPMessageNo);
-            MyMPData.Add(ParameterCode.EventType, eventCode);
-
-            CNMultiPlayer.SendData(reliable, MyMPData, (byte)RespondGameEvents.OtherGameEvents, sendAll);
-            MyMPData.Clear();
-        }
-
-        void HitLevelItemToPlayer(CNPlayerSprite player, CCPoint position, int energy, bool shouldFall = true)
-        {
-            PlayerActions hitResult = player.CheckEnemyHit();
-            if (hitResult == PlayerActions.Hit)
+            foreach (PolygonTypes TKey in PPolygons.Keys)
             {
-                CCPoint anOffset = position - player.RealPosition;
-                player.Direction = player.GetDirectionFromRatio(anOffset.X, anOffset.Y, false);
-
-                int playerEnergy = player.Energy;
-                int lifeCount = player.GetPlayerLifeCount();
-
-                player.AnimateEnemyHit(hitResult, player.Direction, energy, shouldFall);
-                CCPoint hitCenter = (position + player.RealPosition) / 2.0f;
-
-                player.CreateAttackHitAnimation(hitCenter, General.ZOrderStart - (int)hitCenter.Y, CCMathHelper.ToDegrees(CCPoint.ToAngle(anOffset)), 1.0f, true);
-
-                if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
+                List<Collision> Collision = PPolygons[TKey];
+                foreach (Collision Col in Collision)
                 {
-                    MyMPData.Add(ParameterCode.PlayerNo, player.MultiPlayerNo);
-                    MyMPData.Add(ParameterCode.Energy, energy);
-                    MyMPData.Add(ParameterCode.ShouldFall, shouldFall);
-                    MyMPData.Add(ParameterCode.PlayerEnergy, playerEnergy);
-                    MyMPData.Add(ParameterCode.LifeCount, lifeCount);
-                    MyMPData.Add(ParameterCode.X, hitCenter.X);
-                    MyMPData.Add(ParameterCode.Y, hitCenter.Y);
-                    SendMultiPlayerData((byte)PlayerEvents.PlayerAttackEnemy, false, false);
+                    Col.Cleanup();
                 }
+                Collision.Clear();
             }
-        }
+            PPolygons.Clear();
 
-        void HitLevelItemToEnemy(CNEnemySpriteBase enemy, CCPoint position, int energy, bool shouldFall = true, float flyOffRatio = 0.0f)
-        {
-            CCPoint anOffset = position - enemy.RealPosition;
-            enemy.Direction = enemy.GetDirectionFromRatio(anOffset.X, anOffset.Y, false);
+            AI.PathFinding.CleanUp();
 
-            enemy.AnimatePlayerHit(enemy, energy, shouldFall, false, flyOffRatio > 0.0f, flyOffRatio);
-            CCPoint hitCenter = (position + enemy.RealPosition) / 2.0f;
-
-            enemy.CreateAttackHitAnimation(hitCenter, General.ZOrderStart - (int)hitCenter.Y, CCMathHelper.ToDegrees(CCPoint.ToAngle(anOffset)), 1.0f, true);
-
-            if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
+            foreach (AIBase Member in AI.Members)
             {
-                MyMPData.Add(ParameterCode.Energy, energy);
-                MyMPData.Add(ParameterCode.ItemId, enemy.ItemId);
-                MyMPData.Add(ParameterCode.ShouldFall, shouldFall);
-                MyMPData.Add(ParameterCode.X, hitCenter.X);
-                MyMPData.Add(ParameterCode.Y, hitCenter.Y);
-                SendMultiPlayerData((byte)EnemyEvents.EnemyFreeze, false, false);
+                Member.CleanUp();
             }
-        }
-        #endregion
+            AI.Members.Clear();
 
-        #region GameOver & Highscore Methods
+            
 
-        public void SubmitHighScore()
-        {
-            int highScore = 0;
-
-            //get the highest score
-            foreach (CNPlayerSprite aPlayer in AI.Players)
+            foreach (CNScrollPoint ScrollPoint in ScrollPoints)
             {
-                if (Settings.GameMode > GameModes.Unlimited || aPlayer.PlayerIndex <= General.VirtualGamePadPlayerIndex)
-                {
-                    if (Settings.GameMode < GameModes.MultiPlayer || aPlayer.PlayerManager != PlayerManagers.Remote)
-                    {
-                        if (aPlayer.GetPlayerCurrentScore() > highScore)
-                        {
-                            highScore = aPlayer.GetPlayerCurrentScore();
-                        }
-                    }
-                }
+                ScrollPoint.Characters.Clear();
+                ScrollPoint.Characters = null;
             }
-            //if a dead player has highest score, use it
-            foreach (CNPlayerSprite aPlayer in AI.DeadPlayers)
+            ScrollPoints.Clear();
+
+            foreach (CNAnimation Animation in MyAnimations.Values)
             {
-                if (Settings.GameMode > GameModes.Unlimited || aPlayer.PlayerIndex <= General.VirtualGamePadPlayerIndex)
-                {
-                    if (Settings.GameMode < GameModes.MultiPlayer || aPlayer.PlayerManager != PlayerManagers.Remote)
-                    {
-                        if (aPlayer.GetPlayerCurrentScore() > highScore)
-                        {
-                            highScore = aPlayer.GetPlayerCurrentScore();
-                        }
-                    }
-                }
+                Animation.AnimationFrames.Clear();
+                Animation.AnimationFrames = null;
             }
+            MyAnimations.Clear();
 
-            if (Settings.HighScores[General.GameType] < highScore)
-            {
-                Settings.HighScores[General.GameType] = highScore;
-                Settings.SaveSettings();
-                if (General.GameType == GameType.Main)
-                {
-                    CNOnlineManager.SetLeaderboardScore(General.OnlineItemIds[OnlineItems.MainLeaderBoard], highScore);
-                }
-                else
-                {
-                    CNOnlineManager.SetLeaderboardScore(General.OnlineItemIds[(OnlineItems)Enum.Parse(typeof(OnlineItems), string.Concat("MiniLeaderBoard", ((int)General.GameType).ToString()))], highScore);
-                }
-                MyHasHighScore = true;
-            }
-            else
-            {
-                MyHasHighScore = false;
-            }
-        }
+            AI.DetachPlayersFromLevel();            
 
-        void ShowGameOverMenu()
-        {
-            CNEaseSineIn aMoveByAction = new CNEaseSineIn(new CCMoveBy(1.0f, new CCPoint(0, General.ScreenSize.Height / 8.0f)));
-            MyGameOverLogo.RunAction(aMoveByAction);
+            PPlayAreaLayer = null;
+            PGroundLayer = null;
 
-            RaiseLevelEvent(LevelEventsMethods.GameOverShown);
-        }
+            PAnimationLayer.StopAllActions();
+            PAnimationLayer.RemoveAllChildrenWithCleanup(true);
 
+            PGamePlayLayer.StopAllActions();
+            PGamePlayLayer.RemoveAllChildrenWithCleanup(true);
+                        
 
-        #endregion
+            MyLoopingSounds.Clear();
 
-        #region Cleanup
-
-        public override void Cleanup()
-        {
-            CleanLevel();
-
-            AI.PlayerAIStates.Clear();
-
-            foreach (CNPlayerSprite aPlayer in AI.Players)
-            {
-                aPlayer.Cleanup();
-            }
-            AI.Players.Clear();
-
-            foreach (CNPlayerSprite aPlayer in AI.DeadPlayers)
-            {
-                aPlayer.Cleanup();
-            }
-            AI.DeadPlayers.Clear();
-
-            if(MyGameOverTexture != null)
-            {
-                MyGameOverTexture.Dispose();
-                MyGameOverTexture = null;
-            }
-
-            if (MyGameOverGlowTexture != null)
-            {
-                MyGameOverGlowTexture.Dispose();
-                MyGameOverGlowTexture = null;
-            }
-
-            base.Cleanup();
-        }
-        #endregion
+            MyCurrentPlayerNo = 0;
+			CCTextureCache.SharedTextureCache.RemoveUnusedTextures();  
+            GC.Collect();
+		}
     }
 }
