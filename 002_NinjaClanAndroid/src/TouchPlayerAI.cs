@@ -119,8 +119,8 @@ namespace SyteVik
 						}
 						else if (CCPoint.Distance(player.RealPosition, MyTargetEnemy.RealPosition) > MyAttackDistance && MyLastPlayerAction != PlayerActions.Attack)
 						{
-							StackList<int> pathy = AI.PathFinding.calculatePath(player.RealPosition, MyTargetEnemy.RealPosition, levelRect);
-							CCPoint location = (pathy.Count > 1) ? AI.PathFinding.walkgraph.nodes[pathy[1]].pos : MyTargetEnemy.RealPosition;
+							StackList<int> path = AI.PathFinding.calculatePath(player.RealPosition, MyTargetEnemy.RealPosition, levelRect);
+							CCPoint location = (path.Count > 1) ? AI.PathFinding.walkgraph.nodes[path[1]].pos : MyTargetEnemy.RealPosition;
 							
 							if (CheckPlayerTumble(player, location) == false)
 								WalkPlayerToLocation(player, location);
@@ -150,8 +150,8 @@ namespace SyteVik
 					}
 					else if (MyFinalWalkPoint != CCPoint.Zero)
 					{
-						StackList<int> pathy = AI.PathFinding.calculatePath(player.RealPosition, MyFinalWalkPoint, levelRect);
-						MyLastWalkPoint = (pathy.Count > 1) ? AI.PathFinding.walkgraph.nodes[pathy[1]].pos : MyFinalWalkPoint;
+						StackList<int> path = AI.PathFinding.calculatePath(player.RealPosition, MyFinalWalkPoint, levelRect);
+						MyLastWalkPoint = (path.Count > 1) ? AI.PathFinding.walkgraph.nodes[path[1]].pos : MyFinalWalkPoint;
 						WalkPlayerToLocation(player, MyLastWalkPoint);
 						if (player.RealPosition == MyFinalWalkPoint)
 						{
