@@ -647,10 +647,10 @@ namespace SyteVik
 
 		public static void SendWalkMoveDataToEnemy(CNEnemySpriteBase enemy)
 		{
-			enemy.MultiplayerData.Add((byte)36, enemy.TargetRingNo);
-			enemy.MultiplayerData.Add((byte)34, (int)enemy.WalkDestination);
-			enemy.MultiplayerData.Add((byte)35, enemy.TargetAngle);
-			enemy.SendMultiPlayerData(6, false, false);
+			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerRing, enemy.TargetRingNo);
+			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.WalkDestination, (int)enemy.WalkDestination);
+			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerAngle, enemy.TargetAngle);
+			enemy.SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.Walk, false, false);
 		}
 
 		public static MiniGameAIBase GetMiniGameAI()

@@ -290,10 +290,10 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MyMPData.Add((byte)12, fallPosition.X);
-				MyMPData.Add((byte)13, fallPosition.Y);
-				MyMPData.Add((byte)39, xDiff);
-				SendMultiPlayerData(98, true, false);
+				MyMPData.Add((byte)ParameterCode.X, fallPosition.X);
+				MyMPData.Add((byte)ParameterCode.Y, fallPosition.Y);
+				MyMPData.Add((byte)ParameterCode.RockFallDistance, xDiff);
+				SendMultiPlayerData(OtherGameEvents.DropDistanceRock, true, false);
 			}
 		}
 

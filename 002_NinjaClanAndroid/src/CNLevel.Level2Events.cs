@@ -142,8 +142,8 @@ namespace SyteVik
             // Send multiplayer data
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MyMPData.Add((byte)12, fallPosition.X);
-                MyMPData.Add((byte)13, fallPosition.Y);
+                MyMPData.Add((byte)ParameterCode.X, fallPosition.X);
+                MyMPData.Add((byte)ParameterCode.Y, fallPosition.Y);
                 SendMultiPlayerData((byte)LevelMultiPlayerDataType.Cave2_FallCaveRockIntoPlayArea, true, false);
             }
         }

@@ -68,8 +68,8 @@ namespace SyteVik
                 ShowGameOverText();
                 if (!Settings.IsLocalPlay() && Settings.IsCampaignPlay() && !remoteRequest)
                 {
-                    MyMPData.Add((byte)166, false);
-                    SendMultiPlayerData(165, true);
+                    MyMPData.Add((byte)ByteKeys.HandleDeath, false);
+                    SendMultiPlayerData(NetworkMessages.MultiPlayerEndEnemyDeathAnimation, true);
                 }
             }
         }
@@ -321,40 +321,40 @@ namespace SyteVik
         private void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
         {
             MyMPMessageNo++;
-            MyMPData.Add((byte)41, MyMPMessageNo);
+            MyMPData.Add((byte)ByteKeys.No, MyMPMessageNo);
             if (General.GameType == GameType.CliffJump || General.GameType == GameType.FlappyDragon)
             {
                 CCPoint realPosition = RealPosition;
-                MyMPData.Add((byte)12, realPosition.X);
-                MyMPData.Add((byte)13, realPosition.Y);
+                MyMPData.Add((byte)ByteKeys.PositionX, realPosition.X);
+                MyMPData.Add((byte)ByteKeys.PositionY, realPosition.Y);
             }
             else if (General.GameType == GameType.Main)
             {
                 CCPoint realPosition2 = RealPosition;
-                MyMPData.Add((byte)12, realPosition2.X);
-                MyMPData.Add((byte)13, realPosition2.Y);
+                MyMPData.Add((byte)ByteKeys.PositionX, realPosition2.X);
+                MyMPData.Add((byte)ByteKeys.PositionY, realPosition2.Y);
                 
-                MyMPData.Add((byte)14, (int)CurrentPlayerAction);
-                if (eventCode == 21)
+                MyMPData.Add((byte)ByteKeys.Action, (int)CurrentPlayerAction);
+                if (eventCode == NetworkMessages.MultiPlayerAttackPlayer)
                 {
-                    int comboCount = (int)MyMPData[(byte)22];
+                    int comboCount = (int)MyMPData[(byte)ByteKeys.NextAttack];
                     if (comboCount > 1)
                     {
-                        MyMPData.Add((byte)60, (int)MyRecentAttacks[0]);
+                        MyMPData.Add((byte)ByteKeys.Attack1, (int)MyRecentAttacks[0]);
                         if (comboCount > 2)
                         {
-                            MyMPData.Add((byte)61, (int)MyRecentAttacks[1]);
+                            MyMPData.Add((byte)ByteKeys.Attack2, (int)MyRecentAttacks[1]);
                             if (comboCount > 3)
                             {
-                                MyMPData.Add((byte)62, (int)MyRecentAttacks[2]);
+                                MyMPData.Add((byte)ByteKeys.Attack3, (int)MyRecentAttacks[2]);
                             }
                         }
                     }
                 }
-                if (eventCode == 15)
+                if (eventCode == NetworkMessages.MultiPlayerChargeAttack)
                 {
-                    MyMPData.Add((byte)17, (int)MyChargeAttackState);
-                    MyMPData.Add((byte)18, (int)MyChargeMeterState);
+                    MyMPData.Add((byte)ByteKeys.ChargeAttackState, (int)MyChargeAttackState);
+                    MyMPData.Add((byte)ByteKeys.MeterState, (int)MyChargeMeterState);
                 }
             }
             CNMultiPlayer.SendData(reliable, MyMPData, eventCode, sendAll);
@@ -363,11 +363,11 @@ namespace SyteVik
 
         public override bool PreProcessMultiPlayerCommand(CNMultiplayerEventData eventData)
         {
-            if (!Paused && General.GameType == GameType.RockAvoid && eventData.No == 94 && CurrentPlayerAction == PlayerActions.Tumble)
+            if (!Paused && General.GameType == GameType.RockAvoid && eventData.No == NetworkMessages.MultiPlayerRockAvoidMove && CurrentPlayerAction == PlayerActions.Tumble)
             {
                 return false;
             }
-            if (!Paused && General.GameType == GameType.WallJump && eventData.No == 142 && MyWallJumpState == WallJumpState.Jump)
+            if (!Paused && General.GameType == GameType.WallJump && eventData.No == NetworkMessages.MultiPlayerWallJump && MyWallJumpState == WallJumpState.Jump)
             {
                 return false;
             }
@@ -376,12 +376,12 @@ namespace SyteVik
                 ProcessMultiPlayerCommand(eventData);
                 return true;
             }
-            if (CurrentPlayerAction != PlayerActions.Death && eventData.No == 65)
+            if (CurrentPlayerAction != PlayerActions.Death && eventData.No == NetworkMessages.MultiPlayerPlayerHit)
             {
                 ProcessMultiPlayerCommand(eventData);
                 return true;
             }
-            if (CurrentPlayerAction == PlayerActions.Death && eventData.No == 165)
+            if (CurrentPlayerAction == PlayerActions.Death && eventData.No == NetworkMessages.MultiPlayerEndEnemyDeathAnimation)
             {
                 if (Paused)
                 {
@@ -392,7 +392,7 @@ namespace SyteVik
             }
             if (MyShop != null)
             {
-                if (eventData.No == 157)
+                if (eventData.No == NetworkMessages.MultiPlayerGetItemPlayer)
                 {
                     ProcessMultiPlayerCommand(eventData);
                 }
@@ -400,13 +400,13 @@ namespace SyteVik
             }
             if (!Paused && CurrentPlayerAction != PlayerActions.Death)
             {
-                if (eventData.No == 44 || eventData.No == 50 || eventData.No == 162)
+                if (eventData.No == NetworkMessages.MultiPlayerEnemyHitByAttack || eventData.No == NetworkMessages.MultiPlayerEnemyHitByThrowItem || eventData.No == NetworkMessages.MultiPlayerSpecialAttackEnemyCollision)
                 {
-                    var member = (CNEnemySpriteBase)AI.GetMultiPlayerItem((int)eventData.Data[(byte)31]);
+                    var member = (CNEnemySpriteBase)AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]);
                     if (member != null && !member.Paused)
                     {
                         
-                        if ((int)eventData.Data[(byte)46] == int.MaxValue || (member.Opacity == 255 && member.CurrentAction != EnemyActions.Hit && member.CurrentAction != EnemyActions.Fall && member.InAttackSight))
+                        if ((int)eventData.Data[(byte)ByteKeys.AttackEnergy] == int.MaxValue || (member.Opacity == 255 && member.CurrentAction != EnemyActions.Hit && member.CurrentAction != EnemyActions.Fall && member.InAttackSight))
                         {
                             ProcessMultiPlayerCommand(eventData);
                         }

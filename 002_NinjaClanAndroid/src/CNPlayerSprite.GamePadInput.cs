@@ -148,7 +148,7 @@ namespace SyteVik
 
                         if (!Settings.IsLocalPlay())
                         {
-                            MyMPData.Add((byte)166, true);
+                            MyMPData.Add((byte)ByteKeys.HandleDeath, true);
 
                             SendMultiPlayerData((int)MultiPlayerEvents.WaitingUserInputToContinue, true, false);
                         }
@@ -184,22 +184,22 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Light, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)58, (int)AttackType.Light);//AttackType
-                                        MyMPData.Add((byte)22, NextAttack); //NextAttack
-                                        MyMPData.Add((byte)31, attackResult); //AttackRange
-                                        MyMPData.Add((byte)40, (int)Direction); //Direction
-                                        MyMPData.Add((byte)63, (int)PlayerMoveState);
+                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Light);//AttackType
+                                        MyMPData.Add((byte)ByteKeys.NextAttack, NextAttack); //NextAttack
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)23, LastMoveRatio.X);
-                                            MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)37, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)38, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
                                         SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
@@ -212,22 +212,22 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Heavy, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)58, (int)AttackType.Heavy);//AttackType
-                                        MyMPData.Add((byte)22, nextAttack); //NextAttack
-                                        MyMPData.Add((byte)31, attackResult); //AttackRange
-                                        MyMPData.Add((byte)40, (int)Direction); //Direction
-                                        MyMPData.Add((byte)63, (int)PlayerMoveState);
+                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
+                                        MyMPData.Add((byte)ByteKeys.NextAttack, nextAttack); //NextAttack
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)23, LastMoveRatio.X);
-                                            MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)37, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)38, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
                                         SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
@@ -249,22 +249,22 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Heavy, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)58, (int)AttackType.Heavy);//AttackType
-                                        MyMPData.Add((byte)22, nextAttack); //NextAttack
-                                        MyMPData.Add((byte)31, attackResult); //AttackRange
-                                        MyMPData.Add((byte)40, (int)Direction); //Direction
-                                        MyMPData.Add((byte)63, (int)PlayerMoveState);
+                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
+                                        MyMPData.Add((byte)ByteKeys.NextAttack, nextAttack); //NextAttack
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)23, LastMoveRatio.X);
-                                            MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)37, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)38, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
                                         SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
@@ -295,9 +295,9 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)31, playerrem);
-                                        MyMPData.Add((byte)23, LastMoveRatio.X);
-                                        MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, playerrem);
+                                        MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                        MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
 
                                         SendMultiPlayerData((int)MultiPlayerEvents.ChargeAttackPlayer, false, false);
                                     }
@@ -333,7 +333,7 @@ namespace SyteVik
                                                 ThrowItem(MyRopeCounter == 10);
                                                 if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                                 {
-                                                    MyMPData.Add((byte)26, MyThrowItemCount);
+                                                    MyMPData.Add((byte)ByteKeys.AttackId, MyThrowItemCount);
 
                                                     SendMultiPlayerData((int)MultiPlayerEvents.ThrowItem, false, false);
                                                 }
@@ -382,21 +382,21 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Light, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)58, (int)AttackType.Light);//AttackType
-                                        MyMPData.Add((byte)22, NextAttack); //NextAttack
-                                        MyMPData.Add((byte)31, attackResult); //AttackRange
-                                        MyMPData.Add((byte)40, (int)Direction); //Direction
+                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Light);//AttackType
+                                        MyMPData.Add((byte)ByteKeys.NextAttack, NextAttack); //NextAttack
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)23, LastMoveRatio.X);
-                                            MyMPData.Add((byte)24, LastMoveRatio.Y);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)37, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)38, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
                                         SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);

@@ -263,8 +263,8 @@ namespace SyteVik
                 switch (PlayerManager)
                 {
                     case PlayerManagers.Player:
-                        MyMPData.Add((byte)125, shop.ItemId);
-                        SendMultiPlayerData((byte)157, true, false);
+                        MyMPData.Add((byte)ByteKeys.ItemId, shop.ItemId);
+                        SendMultiPlayerData((byte)NetworkMessages.MultiPlayerGetItemPlayer, true, false);
                         break;
                 }
             }
@@ -436,8 +436,8 @@ namespace SyteVik
                 switch (PlayerManager)
                 {
                     case PlayerManagers.Player:
-                        MyMPData.Add((byte)158, new int[] { MySpecialAttackLevel, MyThrowItemCount, MyLifeCount });
-                        SendMultiPlayerData((byte)157, true, false);
+                        MyMPData.Add((byte)ByteKeys.PurchaseData, new int[] { MySpecialAttackLevel, MyThrowItemCount, MyLifeCount });
+                        SendMultiPlayerData((byte)NetworkMessages.MultiPlayerGetItemPlayer, true, false);
                         break;
                 }
             }

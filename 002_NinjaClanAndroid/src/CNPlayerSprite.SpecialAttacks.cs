@@ -495,11 +495,11 @@ namespace SyteVik
 
                             if (!Settings.IsLocalPlay())
                             {
-                                MyMPData.Add((byte)31, enemy.ItemId);
-                                MyMPData.Add((byte)37, itemSprite.RealPosition.X);
-                                MyMPData.Add((byte)38, itemSprite.RealPosition.Y);
-                                MyMPData.Add((byte)46, hitEnergy);
-                                SendMultiPlayerData(162);
+                                MyMPData.Add((byte)ByteKeys.EnemyId, enemy.ItemId);
+                                MyMPData.Add((byte)ByteKeys.TargetPositionX, itemSprite.RealPosition.X);
+                                MyMPData.Add((byte)ByteKeys.TargetPositionY, itemSprite.RealPosition.Y);
+                                MyMPData.Add((byte)ByteKeys.AttackEnergy, hitEnergy);
+                                SendMultiPlayerData(NetworkMessages.MultiPlayerSpecialAttackEnemyCollision);
                             }
                         }
                     }

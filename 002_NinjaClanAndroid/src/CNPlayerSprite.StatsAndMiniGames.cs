@@ -689,8 +689,8 @@ namespace SyteVik
       // send the jump height
       if (PlayerManager == PlayerManagers.Local && !Settings.IsLocalPlay())
       {
-        MyMPData.Add((byte) 80, jumpHeight);
-        SendMultiPlayerData(126, true);
+        MyMPData.Add((byte) ByteKeys.PrevPositionY, jumpHeight);
+        SendMultiPlayerData(NetworkMessages.MultiPlayerCliffJump, true);
       }
     }
     
@@ -887,9 +887,9 @@ namespace SyteVik
             {
               if (shouldSlide)
               {
-                MyMPData.Add((byte) 45, shouldSlide);
+                MyMPData.Add((byte) ByteKeys.PlayerSlide, shouldSlide);
               }
-              SendMultiPlayerData(156, false);
+              SendMultiPlayerData(NetworkMessages.MultiPlayerShowMiniGameBridgeRunnerPlayerSlide, false);
             }
           }
         }

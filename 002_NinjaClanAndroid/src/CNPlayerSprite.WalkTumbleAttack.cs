@@ -76,21 +76,21 @@ namespace SyteVik
                 case GameType.Main:
                 case GameType.DojoFight:
                     {
-                        MyMPData.Add((byte)7, MoveRatio.X);
-                        MyMPData.Add((byte)8, MoveRatio.Y);
+                        MyMPData.Add((byte)ByteKeys.DirectionX, MoveRatio.X);
+                        MyMPData.Add((byte)ByteKeys.DirectionY, MoveRatio.Y);
                         if (General.GameType == GameType.Main)
                         {
                             switch (PlayerMoveState)
                             {
                                 case PlayerMoveState.BeginRun:
-                                    MyMPData.Add((byte)63, 2);
+                                    MyMPData.Add((byte)ByteKeys.MoveState, 2);
                                     break;
                                 case PlayerMoveState.StopRun:
-                                    MyMPData.Add((byte)63, 0);
+                                    MyMPData.Add((byte)ByteKeys.MoveState, 0);
                                     break;
                             }
                         }
-                        SendMultiPlayerData(6);
+                        SendMultiPlayerData(NetworkMessages.MultiPlayerPlayerMove);
                         break;
                     }
                 case GameType.CliffJump:
@@ -100,8 +100,8 @@ namespace SyteVik
                         {
                             if (MoveRatio.X != LastMoveRatio.X)
                             {
-                                MyMPData.Add((byte)7, MoveRatio.X);
-                                SendMultiPlayerData(124);
+                                MyMPData.Add((byte)ByteKeys.DirectionX, MoveRatio.X);
+                                SendMultiPlayerData(NetworkMessages.MultiPlayerPlayerRiseMove);
                             }
                         }
                         break;
@@ -140,9 +140,9 @@ namespace SyteVik
             }
             if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Local && sendMultiplayerData)
             {
-                MyMPData.Add((byte)10, moveX);
-                MyMPData.Add((byte)11, moveY);
-                SendMultiPlayerData(9);
+                MyMPData.Add((byte)ByteKeys.TumbleDirectionX, moveX);
+                MyMPData.Add((byte)ByteKeys.TumbleDirectionY, moveY);
+                SendMultiPlayerData(NetworkMessages.MultiPlayerPlayerTumble);
             }
         }
 
@@ -568,7 +568,7 @@ namespace SyteVik
             MySpecialAttackRunning = true;
             if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Local)
             {
-                SendMultiPlayerData(160, true);
+                SendMultiPlayerData(NetworkMessages.MultiPlayerSpecialAttack, true);
             }
         }
 
@@ -654,9 +654,9 @@ namespace SyteVik
                     }
                     if (!Settings.IsLocalPlay())
                     {
-                        MyMPData.Add((byte)31, enemy.ItemId);
-                        MyMPData.Add((byte)22, delayCount);
-                        SendMultiPlayerData(161, true);
+                        MyMPData.Add((byte)ByteKeys.EnemyId, enemy.ItemId);
+                        MyMPData.Add((byte)ByteKeys.NextAttack, delayCount);
+                        SendMultiPlayerData(NetworkMessages.MultiPlayerShowSpecialAttackEnded, true);
                     }
                     delayCount++;
                     if (delayCount > playerSpecialLevel)
@@ -685,9 +685,9 @@ namespace SyteVik
                 }
                 if (!Settings.IsLocalPlay())
                 {
-                    MyMPData.Add((byte)31, -1);
-                    MyMPData.Add((byte)22, delayCount);
-                    SendMultiPlayerData(161, true);
+                    MyMPData.Add((byte)ByteKeys.EnemyId, -1);
+                    MyMPData.Add((byte)ByteKeys.NextAttack, delayCount);
+                    SendMultiPlayerData(NetworkMessages.MultiPlayerShowSpecialAttackEnded, true);
                 }
                 delayCount++;
             }
