@@ -794,11 +794,11 @@ namespace SyteVik
                             {
                                 MyPlayerObstacleWaitStates[p] = true;
 
-                                MyMultiplayerData.Add((byte)33, p.MultiPlayerNo);
-                                MyMultiplayerData.Add((byte)37, screenRect.MaxX + General.SizeConstant);
-                                MyMultiplayerData.Add((byte)31, (int)obstacleType);
+                                MyMultiplayerData.Add(CNMultiPlayerData.TargetPlayer, p.MultiPlayerNo);
+                                MyMultiplayerData.Add(CNMultiPlayerData.TargetX, screenRect.MaxX + General.SizeConstant);
+                                MyMultiplayerData.Add(CNMultiPlayerData.ItemId, (int)obstacleType);
 
-                                SendMultiPlayerData(105, true, true);
+                                SendMultiPlayerData(CNMultiPlayerData.BridgeRunnerObstacle, true, true);
                             }
 
                             obstacleMade = true;
@@ -928,11 +928,11 @@ namespace SyteVik
                     {
                         MyShouldWaitForRailObstacle = true;
 
-                        MyMultiplayerData.Add((byte)33, -1);
-                        MyMultiplayerData.Add((byte)37, posX);
-                        MyMultiplayerData.Add((byte)31, (int)BridgeRunnerObstacleType.MetalRail);
+                        MyMultiplayerData.Add(CNMultiPlayerData.TargetPlayer, -1);
+                        MyMultiplayerData.Add(CNMultiPlayerData.TargetX, posX);
+                        MyMultiplayerData.Add(CNMultiPlayerData.ItemId, (int)BridgeRunnerObstacleType.MetalRail);
 
-                        SendMultiPlayerData(105, true, true);
+                        SendMultiPlayerData(CNMultiPlayerData.BridgeRunnerObstacle, true, true);
                     }
                 }
             }
@@ -1048,9 +1048,9 @@ namespace SyteVik
 
             if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManagers.Player))
             {
-                MyMultiplayerData.Add((byte)33, player.MultiPlayerNo);
-                MyMultiplayerData.Add((byte)154, duration);
-                SendMultiPlayerData(155, false, false);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetPlayer, player.MultiPlayerNo);
+                MyMultiplayerData.Add(CNMultiPlayerData.Duration, duration);
+                SendMultiPlayerData(CNMultiPlayerData.BridgeRunnerOilSlip, false, false);
             }
         }
 
@@ -1111,10 +1111,10 @@ namespace SyteVik
 
             if ((!Settings.IsLocalPlay()) && (player.PlayerManager == PlayerManagers.Player))
             {
-                MyMultiplayerData.Add((byte)33, player.MultiPlayerNo);
-                MyMultiplayerData.Add((byte)37, position.X);
-                MyMultiplayerData.Add((byte)38, position.Y);
-                SendMultiPlayerData(106, true, false);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetPlayer, player.MultiPlayerNo);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetX, position.X);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetY, position.Y);
+                SendMultiPlayerData(CNMultiPlayerData.BridgeRunnerPlayerHit, true, false);
             }
         }
 
@@ -1272,40 +1272,40 @@ namespace SyteVik
             {
                 processState = MultiPlayerProcessState.Processed;
 
-                byte multiActionType = (byte)CNMultiPlayer.LastEventData[(byte)88];
+                byte multiActionType = (byte)CNMultiPlayer.LastEventData[MultiPlayerDataKeys.EventType];
                 switch (multiActionType)
                 {
-                    case 105:
+                    case CNMultiPlayerData.BridgeRunnerObstacle:
                         {
-                            int playerMultiPlayerNo = (int)CNMultiPlayer.LastEventData[(byte)33];
+                            int playerMultiPlayerNo = (int)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetPlayer];
                             CNPlayerSprite targetPlayer = playerMultiPlayerNo == -1 ? null : AI.GetMultiPlayerPlayer(playerMultiPlayerNo);
-                            BridgeRunnerObstacleType obstacleType = (BridgeRunnerObstacleType)CNMultiPlayer.LastEventData[(byte)31];
+                            BridgeRunnerObstacleType obstacleType = (BridgeRunnerObstacleType)CNMultiPlayer.LastEventData[CNMultiPlayerData.ItemId];
 
                             if ((targetPlayer != null) || ((targetPlayer == null) && (obstacleType == BridgeRunnerObstacleType.MetalRail)))
                             {
-                                CCPoint position = new CCPoint((float)CNMultiPlayer.LastEventData[(byte)37], targetPlayer == null ? MyBridgePartSprites[MyBridgePartSprites.Count - 1].PositionY + 72f : MyPlayerYPositions[targetPlayer] - 6f);
+                                CCPoint position = new CCPoint((float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetX], targetPlayer == null ? MyBridgePartSprites[MyBridgePartSprites.Count - 1].PositionY + 72f : MyPlayerYPositions[targetPlayer] - 6f);
                                 CreateObstacleForPlayer(targetPlayer, obstacleType, position);
                             }
                         }
                         break;
 
-                    case 106:
+                    case CNMultiPlayerData.BridgeRunnerPlayerHit:
                         {
-                            CNPlayerSprite target = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)33]);
+                            CNPlayerSprite target = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetPlayer]);
                             if (target != null)
                             {
-                                CCPoint position = new CCPoint((float)CNMultiPlayer.LastEventData[(byte)37], (float)CNMultiPlayer.LastEventData[(byte)38]);
+                                CCPoint position = new CCPoint((float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetX], (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetY]);
                                 ProcessPlayerHit(target, position);
                             }
                         }
                         break;
 
-                    case 155:
+                    case CNMultiPlayerData.BridgeRunnerOilSlip:
                         {
-                            CNPlayerSprite target = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)33]);
+                            CNPlayerSprite target = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetPlayer]);
                             if (target != null)
                             {
-                                float duration = (float)CNMultiPlayer.LastEventData[(byte)154];
+                                float duration = (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.Duration];
                                 SlipPlayer(target, duration);
                             }
                         }

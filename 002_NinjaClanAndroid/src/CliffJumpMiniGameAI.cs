@@ -492,9 +492,9 @@ namespace SyteVik
                                 {
                                     MyMultiplayerData.Add(CNMultiPlayer.Data1, aPlayerSprite.MultiPlayerNo);
 
-                                    MyMultiplayerData.Add((byte)37, aPosition.X);
-                                    MyMultiplayerData.Add((byte)38, aPosition.Y);
-                                    MyMultiplayerData.Add((byte)35, aAngle);
+                                    MyMultiplayerData.Add(CNMultiPlayerData.TargetX, aPosition.X);
+                                    MyMultiplayerData.Add(CNMultiPlayerData.TargetY, aPosition.Y);
+                                    MyMultiplayerData.Add(CNMultiPlayerData.TargetAngle, aAngle);
                                     MyMultiplayerData.Add(CNMultiPlayer.Data2, aJumpItem.Tag);
 
                                     SendMultiPlayerData(Settings.MultiPlayerPlayerHitByCliffJumpFire, true);
@@ -677,8 +677,8 @@ namespace SyteVik
                     CCSprite aAddedSprite = MyJumpItems[MyJumpItems.Count - 1];
 
                     MyMultiplayerData.Add(CNMultiPlayer.Data7, itemNo);
-                    MyMultiplayerData.Add((byte)12, aAddedSprite.PositionX);
-                    MyMultiplayerData.Add((byte)13, aAddedSprite.PositionY);
+                    MyMultiplayerData.Add(CNMultiPlayerData.PositionX, aAddedSprite.PositionX);
+                    MyMultiplayerData.Add(CNMultiPlayerData.PositionY, aAddedSprite.PositionY);
                     MyMultiplayerData.Add(CNMultiPlayer.Data2, aAddedSprite.Tag);
                     MyMultiplayerData.Add((byte)29, appearanceDelay);
 
@@ -1494,8 +1494,8 @@ namespace SyteVik
                     case Settings.MultiPlayerCreatedCliffJumpItem:
 
                         int aCliffJumpItem = (int)CNMultiPlayer.LastEventData[CNMultiPlayer.Data7];
-                        float aCliffJumpItemX = (float)CNMultiPlayer.LastEventData[(byte)12];
-                        float aCliffJumpItemY = (float)CNMultiPlayer.LastEventData[(byte)13];
+                        float aCliffJumpItemX = (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.PositionX];
+                        float aCliffJumpItemY = (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.PositionY];
                         float aCliffJumpItemDelay = 0;
                         int aCliffJumpItemTag = (int)CNMultiPlayer.LastEventData[CNMultiPlayer.Data2];
 
@@ -1534,8 +1534,8 @@ namespace SyteVik
 
                         if (aHitPlayerSprite != null)
                         {
-                            CCPoint aPosition = new CCPoint((float)CNMultiPlayer.LastEventData[(byte)37], (float)CNMultiPlayer.LastEventData[(byte)38]);
-                            float aAngle = (float)CNMultiPlayer.LastEventData[(byte)35];
+                            CCPoint aPosition = new CCPoint((float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetX], (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetY]);
+                            float aAngle = (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetAngle];
 
                             ProcessPlayerHit(aHitPlayerSprite, aPosition, aAngle);
 

@@ -29,10 +29,10 @@ namespace SyteVik
             public bool InPosition;
         }
 
-        private const byte CommandDataKey = 88;
-        private const byte FlappyDragonHitCommand = 117;
-        private const byte FlappyDragonCreateBlockCommand = 118;
-        private const byte FlappyDragonAttackFinishedCommand = 122;
+        private const byte CommandDataKey = MultiPlayerDataKeys.EventType;
+        private const byte FlappyDragonHitCommand = CNMultiPlayerData.FlappyDragonHit;
+        private const byte FlappyDragonCreateBlockCommand = CNMultiPlayerData.FlappyDragonBlock;
+        private const byte FlappyDragonAttackFinishedCommand = CNMultiPlayerData.FlappyDragonCompleted;
 
         protected List<PlayerPosition> MyPlayerPositions = new List<PlayerPosition>();
         protected List<CNPlayerSprite> MyDragonFlyOrder = new List<CNPlayerSprite>();
@@ -457,10 +457,10 @@ namespace SyteVik
             
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MyMultiplayerData.Add((byte)22, MyAttackNo);
-                MyMultiplayerData.Add((byte)119, positionX);
-                MyMultiplayerData.Add((byte)120, topY);
-                MyMultiplayerData.Add((byte)121, bottomY);
+                MyMultiplayerData.Add(CNMultiPlayerData.AttackNo, MyAttackNo);
+                MyMultiplayerData.Add(CNMultiPlayerData.FlappyDragonBlockX, positionX);
+                MyMultiplayerData.Add(CNMultiPlayerData.FlappyDragonBlockTopY, topY);
+                MyMultiplayerData.Add(CNMultiPlayerData.FlappyDragonBlockBottomY, bottomY);
                 SendMultiPlayerData(FlappyDragonCreateBlockCommand, true, false);
             }
         }
@@ -619,10 +619,10 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay() && player.PlayerManager == PlayerManagers.Human)
             {
-                MyMultiplayerData.Add((byte)33, player.MultiPlayerNo);
-                MyMultiplayerData.Add((byte)37, hitPosition.X);
-                MyMultiplayerData.Add((byte)38, hitPosition.Y);
-                MyMultiplayerData.Add((byte)71, player.GetPlayerCurrentScore());
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetPlayer, player.MultiPlayerNo);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetX, hitPosition.X);
+                MyMultiplayerData.Add(CNMultiPlayerData.TargetY, hitPosition.Y);
+                MyMultiplayerData.Add(CNMultiPlayerData.CurrentScore, player.GetPlayerCurrentScore());
                 SendMultiPlayerData(FlappyDragonHitCommand, true, false);
             }
         }
@@ -783,20 +783,20 @@ namespace SyteVik
                 switch ((byte)CNMultiPlayer.LastEventData[CommandDataKey])
                 {
                     case FlappyDragonCreateBlockCommand:
-                        MyAttackNo = (int)CNMultiPlayer.LastEventData[(byte)22];
+                        MyAttackNo = (int)CNMultiPlayer.LastEventData[CNMultiPlayerData.AttackNo];
                         CreateBlock(
-                            (float)CNMultiPlayer.LastEventData[(byte)119], 
-                            (float)CNMultiPlayer.LastEventData[(byte)120], 
-                            (float)CNMultiPlayer.LastEventData[(byte)121]);
+                            (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.FlappyDragonBlockX], 
+                            (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.FlappyDragonBlockTopY], 
+                            (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.FlappyDragonBlockBottomY]);
                         break;
                     case FlappyDragonHitCommand:
-                        var player = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)33]);
+                        var player = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetPlayer]);
                         if (player == null)
                         {
                             break;
                         }
-                        player.SetPlayerCurrentScore((int)CNMultiPlayer.LastEventData[(byte)71]);
-                        var position = new CCPoint((float)CNMultiPlayer.LastEventData[(byte)37], (float)CNMultiPlayer.LastEventData[(byte)38]);
+                        player.SetPlayerCurrentScore((int)CNMultiPlayer.LastEventData[CNMultiPlayerData.CurrentScore]);
+                        var position = new CCPoint((float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetX], (float)CNMultiPlayer.LastEventData[CNMultiPlayerData.TargetY]);
                         ShowPlayerHitAnimation(player, position);
                         MyDragonFlyOrder.Remove(player);
                         var found = false;

@@ -427,9 +427,9 @@ namespace SyteVik
                     spaces.Add(section.IsSpace);
                 }
 
-                MyMultiplayerData.Add((byte)101, upperGaps.ToArray());
-                MyMultiplayerData.Add((byte)102, lowerGaps.ToArray());
-                MyMultiplayerData.Add((byte)103, spaces.ToArray());
+                MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallUpperData, upperGaps.ToArray());
+                MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallLowerData, lowerGaps.ToArray());
+                MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallSpaceData, spaces.ToArray());
                 SendMultiPlayerData((byte)MiniGames.WallCrush, true, true);
             }
 
@@ -1015,9 +1015,9 @@ namespace SyteVik
                 {
                     case (byte)MiniGames.WallCrush:
                         {
-                            short[] upperGaps = (short[])CNMultiPlayer.LastEventData[(byte)101];
-                            short[] lowerGaps = (short[])CNMultiPlayer.LastEventData[(byte)102];
-                            bool[] spaces = (bool[])CNMultiPlayer.LastEventData[(byte)103];
+                            short[] upperGaps = (short[])CNMultiPlayer.LastEventData[CNMultiPlayerData.WallCrushMiniGameWallUpperData];
+                            short[] lowerGaps = (short[])CNMultiPlayer.LastEventData[CNMultiPlayerData.WallCrushMiniGameWallLowerData];
+                            bool[] spaces = (bool[])CNMultiPlayer.LastEventData[CNMultiPlayerData.WallCrushMiniGameWallSpaceData];
                             int sectionCount = Math.Min(MyWallSections.Count, Math.Min(upperGaps.Length, Math.Min(lowerGaps.Length, spaces.Length)));
                             for (int i = 0; i < sectionCount; i++)
                             {
