@@ -286,7 +286,7 @@ namespace SyteVik
                                         }
                                     }
 
-                                    var playerrem = DoChargeAttack(MyJumpPaused ? MyAirAttackEnemyId : -1);
+                                    var attackResult = DoChargeAttack(MyJumpPaused ? MyAirAttackEnemyId : -1);
 
                                     if (PlayerManager == PlayerManagers.LocalPlayer && Settings.VibrateGamePad)
                                     {
@@ -295,7 +295,7 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, playerrem);
+                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult);
                                         MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
                                         MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
 
