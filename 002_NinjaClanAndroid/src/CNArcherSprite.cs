@@ -194,11 +194,11 @@ namespace SyteVik
 									ProcessPlayerThrownItemHit(throwItem, player, action);
 									if(!Settings.IsLocalPlay())
 									{
-										MultiplayerData.Add((byte)51, throwItem.ItemId);
-										MultiplayerData.Add((byte)45, (int)action);
-										MultiplayerData.Add((byte)46, MyThrownHitEnergy);
-										MultiplayerData.Add((byte)48, player.MultiPlayerNo);
-										SendMultiPlayerData(50, false, false);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ThrownItemId, throwItem.ItemId);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction, (int)action);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, MyThrownHitEnergy);
+										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo, player.MultiPlayerNo);
+										SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit, false, false);
 									}
 									removeItem = true;
 									break;

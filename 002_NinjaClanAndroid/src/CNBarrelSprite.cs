@@ -164,7 +164,7 @@ namespace SyteVik
             {
                 if (Settings.IsAIDecider() && !Settings.IsLocalPlay())
                 {
-                    this.MultiplayerData.Add((byte)53, randomCollectible);
+                    this.MultiplayerData.Add((byte)CNMultiPlayerData.CollectibleValue, randomCollectible);
                     this.SendMultiPlayerData((byte)MultiPlayerMessageTypes.BarrelCollectible, true);
                 }
             }
@@ -480,7 +480,7 @@ namespace SyteVik
 						break;
 					case (byte)MultiPlayerMessageTypes.BarrelCollectible:
 
-						int randomCollectible = (int)eventData.Data[(byte)53];
+						int randomCollectible = (int)eventData.Data[(byte)CNMultiPlayerData.CollectibleValue];
 						CreateCollectible(randomCollectible);
 						if (!this.Visible)
 						{

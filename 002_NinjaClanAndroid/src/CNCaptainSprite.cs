@@ -574,12 +574,12 @@ namespace SyteVik
             //Send the data to other players if this is an online game.
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
                 {
-                MultiplayerData.Add((byte)125, tentacleNo);
+                MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, tentacleNo);
                 CCPoint position = tentacle.Position + movePosition;
-                MultiplayerData.Add((byte)37, position.X);
-                MultiplayerData.Add((byte)38, position.Y);
+                MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, position.X);
+                MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, position.Y);
                 MultiplayerData.Add((byte)32, moveDuration);
-                SendMultiPlayerData(129, true);
+                SendMultiPlayerData(CNMultiPlayerData.OctopusAttack, true);
                 }
 
             if (Settings.PlaySound)
@@ -716,13 +716,13 @@ namespace SyteVik
             //Send the data to other players if this is an online game.
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
                 {
-                MultiplayerData.Add((byte)48, player.MultiPlayerNo);
-                MultiplayerData.Add((byte)45, (int)playerAction);
-                MultiplayerData.Add((byte)46, energy);
-                MultiplayerData.Add((byte)69, playerEnergy);
-                MultiplayerData.Add((byte)70, livesRemaining);
-                MultiplayerData.Add((byte)40, (int)direction);
-                SendMultiPlayerData(152, true);
+                MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
+                MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)playerAction);
+                MultiplayerData.Add((byte)CNMultiPlayerData.Energy, energy);
+                MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, playerEnergy);
+                MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, livesRemaining);
+                MultiplayerData.Add((byte)CNMultiPlayerData.Direction, (int)direction);
+                SendMultiPlayerData(CNMultiPlayerData.TentacleHitMove, true);
                 }
             }
 
@@ -776,9 +776,9 @@ namespace SyteVik
             //Send the data to other players if this is an online game.
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
                 {
-                MultiplayerData.Add((byte)10, tumbleDirection.X);
-                MultiplayerData.Add((byte)11, tumbleDirection.Y);
-                SendMultiPlayerData(9, true);
+                MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveX, tumbleDirection.X);
+                MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveY, tumbleDirection.Y);
+                SendMultiPlayerData(CNMultiPlayerData.TumbleMove, true);
                 }
             }
 
@@ -906,29 +906,29 @@ namespace SyteVik
                 {
                 processed = MultiPlayerProcessState.Processed;
 
-                switch ((byte)eventData.Data[(byte)30])
+                switch ((byte)eventData.Data[(byte)ParameterCodes.CommandNo])
                     {
-                    case 129:
-                        int tentacleNo = (int)(object)eventData.Data[(byte)125];
+                    case CNMultiPlayerData.OctopusAttack:
+                        int tentacleNo = (int)(object)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
                         CCSprite tentacle = MyOctopusTentacles[tentacleNo];
-                        float moveX = (float)eventData.Data[(byte)37];
-                        float moveY = (float)eventData.Data[(byte)38];
+                        float moveX = (float)eventData.Data[(byte)CNMultiPlayerData.TargetX];
+                        float moveY = (float)eventData.Data[(byte)CNMultiPlayerData.TargetY];
                         float moveTime = (float)eventData.Data[(byte)32];
                         AttackOctopus(tentacleNo, new CCPoint(moveX - tentacle.PositionX, moveY - tentacle.PositionY), moveTime);
                         break;
 
-                    case 9:
-                        CCPoint direction = new CCPoint((float)eventData.Data[(byte)10], (float)eventData.Data[(byte)11]);
+                    case CNMultiPlayerData.TumbleMove:
+                        CCPoint direction = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveX], (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveY]);
                         TumbleCaptain(direction);
                         break;
 
-                    case 152:
-                        PlayerActions playerAction = (PlayerActions)(object)eventData.Data[(byte)45];
-                        CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)(object)eventData.Data[(byte)48]);
-                        int energy = (int)(object)eventData.Data[(byte)46];
-                        int currentEnergy = (int)(object)eventData.Data[(byte)69];
-                        int livesRemaining = (int)(object)eventData.Data[(byte)70];
-                        ItemDirections tickDirection = (ItemDirections)eventData.Data[(byte)40];
+                    case CNMultiPlayerData.TentacleHitMove:
+                        PlayerActions playerAction = (PlayerActions)(object)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
+                        CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)(object)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
+                        int energy = (int)(object)eventData.Data[(byte)CNMultiPlayerData.Energy];
+                        int currentEnergy = (int)(object)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
+                        int livesRemaining = (int)(object)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
+                        ItemDirections tickDirection = (ItemDirections)eventData.Data[(byte)CNMultiPlayerData.Direction];
 
                         if (player != null)
                             {

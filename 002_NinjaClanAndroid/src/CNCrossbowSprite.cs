@@ -137,7 +137,7 @@ namespace SyteVik
             {
                 MultiplayerData.Add((byte)MultiPlayerDataKeys.ShootDirectionX, shootDirection.X);
                 MultiplayerData.Add((byte)MultiPlayerDataKeys.ShootDirectionY, shootDirection.Y);
-                MultiplayerData.Add((byte)125, throwItem.ItemId);  // shot item id
+                MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, throwItem.ItemId);  // shot item id
                 SendMultiPlayerData((byte)ItemMultiPlayerEventCode.Shoot, true);
             }
         }
@@ -234,7 +234,7 @@ namespace SyteVik
         public virtual void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
         {
             MyMPMessageNo++;
-            MultiplayerData.Add((byte)41, MyMPMessageNo);  // message no
+            MultiplayerData.Add((byte)MultiPlayerDataKeys.MessageNo, MyMPMessageNo);  // message no
 
             MultiplayerData.Add((byte)MultiPlayerDataKeys.ItemId, this.ItemId);
             MultiplayerData.Add((byte)MultiPlayerDataKeys.MultiPlayerEventCode, eventCode);
@@ -249,14 +249,14 @@ namespace SyteVik
             {
                 processState = MultiPlayerProcessState.Processed;
 
-                byte eventCode = (byte)eventData.Data[((byte)30)];
-                byte receivedMessageNo = (byte)eventData.Data[(byte)41];
+                byte eventCode = (byte)eventData.Data[((byte)MultiPlayerDataKeys.MultiPlayerEventCode)];
+                byte receivedMessageNo = (byte)eventData.Data[(byte)MultiPlayerDataKeys.MessageNo];
                 MyMPMessageNo = receivedMessageNo;
                 switch (eventCode)
                 {
                     case (byte)ItemMultiPlayerEventCode.Shoot:
                         CCPoint shootDirection = new CCPoint((float)eventData.Data[(byte)MultiPlayerDataKeys.ShootDirectionX], (float)eventData.Data[(byte)MultiPlayerDataKeys.ShootDirectionY]);
-                        int thrownItemId = (int)eventData.Data[(byte)125];
+                        int thrownItemId = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
                         ShootArrow(shootDirection, thrownItemId);
                         break;
                     case (byte)ItemMultiPlayerEventCode.PlayerHit:

@@ -129,9 +129,9 @@ namespace SyteVik
             }
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                base.MultiplayerData.Add((byte)10, moveX);
-                base.MultiplayerData.Add((byte)11, moveY);
-                this.SendMultiPlayerData(9, false, false);
+                base.MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveX, moveX);
+                base.MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveY, moveY);
+                this.SendMultiPlayerData(CNMultiPlayerData.TumbleMove, false, false);
             }
         }
 
@@ -178,11 +178,11 @@ namespace SyteVik
                                     this.ProcessPlayerThrownItemHit(item, player2, actions);
                                     if (!Settings.IsLocalPlay())
                                     {
-                                        base.MultiplayerData.Add((byte)51, item.ItemId);
-                                        base.MultiplayerData.Add((byte)45, (int)actions);
-                                        base.MultiplayerData.Add((byte)46, 5);
-                                        base.MultiplayerData.Add((byte)48, player2.MultiPlayerNo);
-                                        this.SendMultiPlayerData(50, false, false);
+                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ThrownItemId, item.ItemId);
+                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction, (int)actions);
+                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, 5);
+                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo, player2.MultiPlayerNo);
+                                        this.SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit, false, false);
                                     }
                                     flag = true;
                                     break;
@@ -277,8 +277,8 @@ namespace SyteVik
             this.StopAllActions();
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                base.MultiplayerData.Add((byte)111, (int)this.WalkState);
-                this.SendMultiPlayerData(110, true, false);
+                base.MultiplayerData.Add((byte)CNMultiPlayerData.EnemyNinjaWalkState, (int)this.WalkState);
+                this.SendMultiPlayerData(CNMultiPlayerData.EnemyNinjaWalkStateChange, true, false);
             }
             if (this.WalkState == EnemyNinjaWalkStates.Underground)
             {
@@ -405,19 +405,19 @@ namespace SyteVik
             if (state == MultiPlayerProcessState.NotProcessed)
             {
                 state = MultiPlayerProcessState.Processed;
-                switch ((byte)eventData.Data[(byte)30])
+                switch ((byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType])
                 {
-                    case 9:
+                    case CNMultiPlayerData.TumbleMove:
                         {
-                            float moveX = (float)eventData.Data[(byte)10];
-                            float moveY = (float)eventData.Data[(byte)11];
+                            float moveX = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveX];
+                            float moveY = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveY];
                             this.TumbleNinja(moveX, moveY, true);
                             break;
                         }
 
-                    case 110:
+                    case CNMultiPlayerData.EnemyNinjaWalkStateChange:
                         {
-                            EnemyNinjaWalkStates states = (EnemyNinjaWalkStates)eventData.Data[(byte)111];
+                            EnemyNinjaWalkStates states = (EnemyNinjaWalkStates)eventData.Data[(byte)CNMultiPlayerData.EnemyNinjaWalkState];
                             this.WalkState = states;
                             this.ChangeWalkState();
                             break;

@@ -324,12 +324,12 @@ namespace SyteVik
 				ProcessEnemyWave(MyEnemyTypes.ToArray(), MyEnemyXStarts.ToArray(), MyEnemyYStarts.ToArray(), MyEnemyXJumps.ToArray(), MyEnemyYJumps.ToArray(), MyEnemyDelays.ToArray());
 			}
 			else {
-				MultiplayerData.Add((byte)146, MyEnemyTypes.ToArray());
-				MultiplayerData.Add((byte)147, MyEnemyXStarts.ToArray());
-				MultiplayerData.Add((byte)148, MyEnemyYStarts.ToArray());
-				MultiplayerData.Add((byte)149, MyEnemyXJumps.ToArray());
-				MultiplayerData.Add((byte)150, MyEnemyYJumps.ToArray());
-				MultiplayerData.Add((byte)151, MyEnemyDelays.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyTypes, MyEnemyTypes.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyXStarts, MyEnemyXStarts.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyYStarts, MyEnemyYStarts.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyXJumps, MyEnemyXJumps.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyYJumps, MyEnemyYJumps.ToArray());
+				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyDelays, MyEnemyDelays.ToArray());
 				SendMultiPlayerData(ActionCodes.EvilMasterCallEnemies, true, true);
 			}
 
@@ -815,10 +815,10 @@ namespace SyteVik
 
 			//Multiplayer
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)37, startPosition.X);
-				MultiplayerData.Add((byte)38, startPosition.Y);
-				MultiplayerData.Add((byte)27, moveDistance.X);
-				MultiplayerData.Add((byte)28, moveDistance.Y);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, startPosition.X);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, startPosition.Y);
+				MultiplayerData.Add((byte)CNMultiPlayerData.ThrowRatioX, moveDistance.X);
+				MultiplayerData.Add((byte)CNMultiPlayerData.ThrowRatioY, moveDistance.Y);
 				SendMultiPlayerData(ActionCodes.EvilMasterStartLightningTrail, true, false);
 			}
 		}
@@ -938,15 +938,15 @@ namespace SyteVik
 
 			//Send multiplayer data
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)48, player.MultiPlayerNo);
-				MultiplayerData.Add((byte)45, (int)playerAction);
-				MultiplayerData.Add((byte)46, energy);
-				MultiplayerData.Add((byte)47, causesFallDown);
-				MultiplayerData.Add((byte)69, playerEnergy);
-				MultiplayerData.Add((byte)70, lives);
-				MultiplayerData.Add((byte)37, hitPosition.X);
-				MultiplayerData.Add((byte)38, hitPosition.Y);
-				MultiplayerData.Add((byte)40, (int)direction);
+				MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
+				MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)playerAction);
+				MultiplayerData.Add((byte)CNMultiPlayerData.Energy, energy);
+				MultiplayerData.Add((byte)CNMultiPlayerData.HitFallDown, causesFallDown);
+				MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, playerEnergy);
+				MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, lives);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitPosition.X);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitPosition.Y);
+				MultiplayerData.Add((byte)CNMultiPlayerData.Direction, (int)direction);
 				SendMultiPlayerData(ActionCodes.EvilMasterLightningHit, true, false);
 			}
 		}
@@ -978,8 +978,8 @@ namespace SyteVik
 
 			//Send multiplayer data
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)37, MyTransportPosition.X);
-				MultiplayerData.Add((byte)38, MyTransportPosition.Y);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, MyTransportPosition.X);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, MyTransportPosition.Y);
 				SendMultiPlayerData(ActionCodes.EvilMasterTransport, true, false);
 			}
 		}
@@ -1021,17 +1021,17 @@ namespace SyteVik
 			MultiPlayerProcessState processResult = base.ProcessMultiPlayerCommand(eventData);
 			if (processResult == MultiPlayerProcessState.Processed) return processResult;
 			processResult = MultiPlayerProcessState.Processed;
-			byte actionCode = (byte)eventData.Data[(byte)30];
+			byte actionCode = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
 			switch (actionCode) {
 				case ActionCodes.EvilMasterCallEnemies:
 					//Call enemies
 					{
-					byte[] enemyTypes = (byte[])eventData.Data[(byte)146];
-					float[] enemyXStarts = (float[])eventData.Data[(byte)147];
-					float[] enemyYStarts = (float[])eventData.Data[(byte)148];
-					float[] enemyXJumps = (float[])eventData.Data[(byte)149];
-					float[] enemyYJumps = (float[])eventData.Data[(byte)150];
-					float[] enemyDelays = (float[])eventData.Data[(byte)151];
+					byte[] enemyTypes = (byte[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyTypes];
+					float[] enemyXStarts = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyXStarts];
+					float[] enemyYStarts = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyYStarts];
+					float[] enemyXJumps = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyXJumps];
+					float[] enemyYJumps = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyYJumps];
+					float[] enemyDelays = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyDelays];
 					ProcessEnemyWave(enemyTypes, enemyXStarts, enemyYStarts, enemyXJumps, enemyYJumps, enemyDelays);
 					}
 					break;
@@ -1039,14 +1039,14 @@ namespace SyteVik
 					//Process hit
 					{
 					//Get data
-					PlayerActions attack = (PlayerActions)eventData.Data[(byte)45];
-					CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)48]);
-					int energy = (int)eventData.Data[(byte)46];
-					int playerEnergy = (int)eventData.Data[(byte)69];
-					int playerLives = (int)eventData.Data[(byte)70];
-					CCPoint hitPosition = new CCPoint((float)eventData.Data[(byte)37], (float)eventData.Data[(byte)38]);
-					ItemDirections direction = (ItemDirections)eventData.Data[(byte)40];
-					MyAttackCausesFallDown = (bool)eventData.Data[(byte)47];
+					PlayerActions attack = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
+					CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
+					int energy = (int)eventData.Data[(byte)CNMultiPlayerData.Energy];
+					int playerEnergy = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
+					int playerLives = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
+					CCPoint hitPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
+					ItemDirections direction = (ItemDirections)eventData.Data[(byte)CNMultiPlayerData.Direction];
+					MyAttackCausesFallDown = (bool)eventData.Data[(byte)CNMultiPlayerData.HitFallDown];
 					if (player != null) {
 						player.SetPlayerLifeCount(playerLives);
 						if (player.Energy != playerEnergy)
@@ -1065,7 +1065,7 @@ namespace SyteVik
 					break;
 				case ActionCodes.EvilMasterTransport:
 					//Get position
-					MyTransportPosition = new CCPoint((float)eventData.Data[(byte)37], (float)eventData.Data[(byte)38]);
+					MyTransportPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
 					TransportEvilMaster();
 					break;
 				case ActionCodes.EvilMasterStartLightningAttack:
@@ -1075,8 +1075,8 @@ namespace SyteVik
 				case ActionCodes.EvilMasterStartLightningTrail:
 					//Create trail
 					{
-					CCPoint startPosition = new CCPoint((float)eventData.Data[(byte)37], (float)eventData.Data[(byte)38]);
-					CCPoint moveDistance = new CCPoint((float)eventData.Data[(byte)27], (float)eventData.Data[(byte)28]);
+					CCPoint startPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
+					CCPoint moveDistance = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.ThrowRatioX], (float)eventData.Data[(byte)CNMultiPlayerData.ThrowRatioY]);
 					CreateLightningTrail(startPosition, moveDistance);
 					}
 					break;

@@ -208,7 +208,7 @@ namespace SyteVik {
                     new CCCallFuncND(ActionEnded, ItemAnimations.Shout)
                 }));
                 if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                    SendMultiPlayerData(74, true);
+                    SendMultiPlayerData(CNMultiPlayerData.GiantSpiderShout, true);
                 }
             }
             if(Settings.PlaySound) {
@@ -236,8 +236,8 @@ namespace SyteVik {
                 number = 1;
             }
             if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                MultiplayerData.Add((byte)76, number);
-                SendMultiPlayerData(75, true);
+                MultiplayerData.Add((byte)CNMultiPlayerData.GiantSpiderCallSpiderCount, number);
+                SendMultiPlayerData(CNMultiPlayerData.GiantSpiderCallSpiders, true);
             }
             float delay = 0;
             while(number > 0) {
@@ -305,7 +305,7 @@ namespace SyteVik {
             RunAction(new CCSequence(attackAnim, startJump));
             CurrentAction = EnemyActions.Jump;
             if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                SendMultiPlayerData(77, true);
+                SendMultiPlayerData(CNMultiPlayerData.GiantSpiderPrepareJumpAttack, true);
             }
         }
 
@@ -341,9 +341,9 @@ namespace SyteVik {
             RunAction(GetActionListFromDirection(Direction, true)[ItemAnimations.Attack3Part2]);
             CurrentAction = EnemyActions.JumpAttack;
             if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                MultiplayerData.Add((byte)79, targetDistance.X);
-                MultiplayerData.Add((byte)80, targetDistance.Y);
-                SendMultiPlayerData(78, true);
+                MultiplayerData.Add((byte)CNMultiPlayerData.JumpMoveX, targetDistance.X);
+                MultiplayerData.Add((byte)CNMultiPlayerData.JumpMoveY, targetDistance.Y);
+                SendMultiPlayerData(CNMultiPlayerData.GiantSpiderJumpAttack, true);
             }
         }
 
@@ -558,21 +558,21 @@ namespace SyteVik {
             MultiPlayerProcessState state = base.ProcessMultiPlayerCommand(eventData);
             if(state == MultiPlayerProcessState.NotProcessed) {
                 state = MultiPlayerProcessState.Processed;
-                byte action = (byte)eventData.Data[(byte)30];
+                byte action = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
                 switch(action) {
-                    case 74:
+                    case CNMultiPlayerData.GiantSpiderShout:
                         ShoutSpider();
                         break;
-                    case 77:
+                    case CNMultiPlayerData.GiantSpiderPrepareJumpAttack:
                         JumpAttack();
                         break;
-                    case 78:
-                        float x = (float)eventData.Data[(byte)79];
-                        float y = (float)eventData.Data[(byte)80];
+                    case CNMultiPlayerData.GiantSpiderJumpAttack:
+                        float x = (float)eventData.Data[(byte)CNMultiPlayerData.JumpMoveX];
+                        float y = (float)eventData.Data[(byte)CNMultiPlayerData.JumpMoveY];
                         StartAttackJump(new CCPoint(x, y));
                         break;
-                    case 75:
-                        int count = (int)eventData.Data[(byte)76];
+                    case CNMultiPlayerData.GiantSpiderCallSpiders:
+                        int count = (int)eventData.Data[(byte)CNMultiPlayerData.GiantSpiderCallSpiderCount];
                         CallSmallSpiders(count);
                         break;
                     default:

@@ -296,8 +296,8 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)138, MyCloneSamuraiCount);
-				SendMultiPlayerData(137, true, false);
+				MultiplayerData.Add((byte)CNMultiPlayerData.MansionSamuraiCloneCount, MyCloneSamuraiCount);
+				SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiCloneBegin, true, false);
 			}
 
 			MyCanStartCloning = true;
@@ -341,11 +341,11 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)37, movePosition.X);
-				MultiplayerData.Add((byte)38, movePosition.Y);
-				MultiplayerData.Add((byte)140, delay);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, movePosition.X);
+				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, movePosition.Y);
+				MultiplayerData.Add((byte)CNMultiPlayerData.Delay, delay);
 
-				SendMultiPlayerData(139, true, false);
+				SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiClone, true, false);
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace SyteVik
 					{
 						if (!Settings.IsLocalPlay())
 						{
-							SendMultiPlayerData(170);
+							SendMultiPlayerData(MutliPlayerCommands.BossDeathAnimation);
 						}
 
 						if (!MyDeathAnimationRunning)
@@ -437,7 +437,7 @@ namespace SyteVik
 				{
 					if (!Settings.IsLocalPlay())
 					{
-						SendMultiPlayerData(170);
+						SendMultiPlayerData(MutliPlayerCommands.BossDeathAnimation);
 					}
 
 					if (!MyDeathAnimationRunning)
@@ -579,7 +579,7 @@ namespace SyteVik
 
 				if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 				{
-					SendMultiPlayerData(136);
+					SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiGroundPunch);
 				}
 			}
 			else
@@ -745,15 +745,15 @@ namespace SyteVik
 
 							if (!Settings.IsLocalPlay())
 							{
-								MultiplayerData.Add((byte)48, player.MultiPlayerNo);
-								MultiplayerData.Add((byte)45, (int)playerActions);
-								MultiplayerData.Add((byte)46, strength);
-								MultiplayerData.Add((byte)69, playerEnergyForMP);
-								MultiplayerData.Add((byte)70, playerLifeCount);
-								MultiplayerData.Add((byte)37, hitRectangle.Center.X);
-								MultiplayerData.Add((byte)38, hitRectangle.Center.Y);
-								MultiplayerData.Add((byte)125, spike.Tag);
-								SendMultiPlayerData(172, false);
+								MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
+								MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)playerActions);
+								MultiplayerData.Add((byte)CNMultiPlayerData.Energy, strength);
+								MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, playerEnergyForMP);
+								MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, playerLifeCount);
+								MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitRectangle.Center.X);
+								MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
+								MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, spike.Tag);
+								SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiSpikeHit, false);
 							}
 
 							MyGroundPunchStates[spike.Tag].SpikeNo = 9999;
@@ -767,7 +767,7 @@ namespace SyteVik
 		{
 			if (CurrentAction != EnemyActions.Death)
 			{
-				if (eventData.No == 170)
+				if (eventData.No == MutliPlayerCommands.BossDeathAnimation)
 				{
 					ProcessMultiPlayerCommand(eventData);
 					return true;
@@ -775,12 +775,12 @@ namespace SyteVik
 				else
 				{
 					if (MyIsEnteringScene &&
-						eventData.No != 139 && eventData.No != 137)
+						eventData.No != CNMultiPlayerData.MansionSamuraiClone && eventData.No != CNMultiPlayerData.MansionSamuraiCloneBegin)
 					{
 						return true;
 					}
 
-					if (!MyCanStartCloning && eventData.No == 139)
+					if (!MyCanStartCloning && eventData.No == CNMultiPlayerData.MansionSamuraiClone)
 					{
 						return false;
 					}
@@ -804,16 +804,16 @@ namespace SyteVik
 				return false;
 			}
 
-			if (eventData.No == 65)
+			if (eventData.No == CNEnemySpriteBase.MultiPlayerDataCode.Fall)
 			{
 				return true;
 			}
 
 			if (CurrentAction != EnemyActions.Death)
 			{
-				if (!MyDeathAnimationRunning || (MyDeathAnimationRunning && eventData.No == 73))
+				if (!MyDeathAnimationRunning || (MyDeathAnimationRunning && eventData.No == MutliPlayerCommands.BossDetectedDeathAnimation))
 				{
-					if (MyIsEnteringScene || !Paused || eventData.No == 73)
+					if (MyIsEnteringScene || !Paused || eventData.No == MutliPlayerCommands.BossDetectedDeathAnimation)
 					{
 						ProcessMultiPlayerCommand(eventData);
 					}
@@ -829,35 +829,35 @@ namespace SyteVik
 			if (result == MultiPlayerProcessState.NotProcessed)
 			{
 				result = MultiPlayerProcessState.Processed;
-				byte commandNo = (byte)eventData.Data[(byte)30];
+				byte commandNo = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
 				switch (commandNo)
 				{
-					case 136:
+					case CNMultiPlayerData.MansionSamuraiGroundPunch:
 						InitalizeGroundPunch();
 						break;
-					case 137:
-						MyCloneSamuraiCount = (byte)eventData.Data[(byte)138];
+					case CNMultiPlayerData.MansionSamuraiCloneBegin:
+						MyCloneSamuraiCount = (byte)eventData.Data[(byte)CNMultiPlayerData.MansionSamuraiCloneCount];
 						if (!MyIsEnteringScene)
 						{
 							BeginSamuraiCloning();
 						}
 						break;
-					case 139:
-						float samuraiDelay = (float)eventData.Data[(byte)140];
-						float clonePointX = (float)eventData.Data[(byte)37];
-						float clonePointY = (float)eventData.Data[(byte)38];
+					case CNMultiPlayerData.MansionSamuraiClone:
+						float samuraiDelay = (float)eventData.Data[(byte)CNMultiPlayerData.Delay];
+						float clonePointX = (float)eventData.Data[(byte)CNMultiPlayerData.TargetX];
+						float clonePointY = (float)eventData.Data[(byte)CNMultiPlayerData.TargetY];
 						CreateCloneSamurai(samuraiDelay, new CCPoint(clonePointX, clonePointY));
 						break;
-					case 172:
+					case CNMultiPlayerData.MansionSamuraiSpikeHit:
 						{
-							PlayerActions newPlayerAction = (PlayerActions)eventData.Data[(byte)45];
-							CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)48]);
-							int strength = (int)eventData.Data[(byte)46];
-							_ = (int)eventData.Data[(byte)69];
-							_ = (int)eventData.Data[(byte)70];
-							float enemyX = (float)eventData.Data[(byte)37];
-							float enemyY = (float)eventData.Data[(byte)38];
-							int SpikeTag = (int)eventData.Data[(byte)125];
+							PlayerActions newPlayerAction = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
+							CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
+							int strength = (int)eventData.Data[(byte)CNMultiPlayerData.Energy];
+							_ = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
+							_ = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
+							float enemyX = (float)eventData.Data[(byte)CNMultiPlayerData.TargetX];
+							float enemyY = (float)eventData.Data[(byte)CNMultiPlayerData.TargetY];
+							int SpikeTag = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
 
 							if (player != null)
 							{

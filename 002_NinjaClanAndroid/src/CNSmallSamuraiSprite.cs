@@ -144,10 +144,10 @@ namespace SyteVik
 			// Broadcast
 			if (Settings.IsLocalPlay() == false && CNMultiPlayer.IsHost == true)
 			{
-				((Dictionary<object, object>)MultiplayerData).Add((byte)10, moveX);
-				((Dictionary<object, object>)MultiplayerData).Add((byte)11, moveY);
+				((Dictionary<object, object>)MultiplayerData).Add((byte)CNMultiPlayerData.TumbleMoveX, moveX);
+				((Dictionary<object, object>)MultiplayerData).Add((byte)CNMultiPlayerData.TumbleMoveY, moveY);
 
-				SendMultiPlayerData(9, false, false);
+				SendMultiPlayerData(CNMultiPlayerData.TumbleMove, false, false);
 			}
 		}
 		
@@ -171,10 +171,10 @@ namespace SyteVik
             {
                 processState = MultiPlayerProcessState.Processed;
 
-                if ((byte)eventData.Data[(byte)30] == 9)
+                if ((byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType] == CNMultiPlayerData.TumbleMove)
                 {
-                    float moveX = (float)eventData.Data[(byte)10];
-                    float moveY = (float)eventData.Data[(byte)11];
+                    float moveX = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveX];
+                    float moveY = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveY];
 
                     TumbleSamurai(moveX, moveY);
                 }

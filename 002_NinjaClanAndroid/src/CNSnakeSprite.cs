@@ -433,7 +433,7 @@ namespace SyteVik
 
 		public override bool PreProcessMultiPlayerCommand(CNMultiplayerEventData eventData)
 		{
-			if (eventData.No == 114 && SnakeMoveState.MoveType != SnakeMoveType.Crawl && SnakeMoveState.MoveType != SnakeMoveType.PostSpikeAttack)
+			if (eventData.No == CNMultiPlayerData.SnakeMove && SnakeMoveState.MoveType != SnakeMoveType.Crawl && SnakeMoveState.MoveType != SnakeMoveType.PostSpikeAttack)
 			{
 				return false;
 			}
@@ -446,15 +446,15 @@ namespace SyteVik
 
 			switch (eventData.No)
 			{
-				case 6:
-					int targetPlayerNo = (int)eventData.Data[(byte)33];
+				case CNEnemySpriteBase.MultiPlayerDataCode.Walk:
+					int targetPlayerNo = (int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo];
 					if (TargetPlayer == null || targetPlayerNo != 0 && TargetPlayer.MultiPlayerNo != targetPlayerNo)
 					{
 						TargetPlayer = AI.GetMultiPlayerPlayer(targetPlayerNo);
 					}
 					break;
-				case 73:
-				case 170:
+				case MutliPlayerCommands.BossDetectedDeathAnimation:
+				case MutliPlayerCommands.BossDeathAnimation:
 					state = base.ProcessMultiPlayerCommand(eventData);
 					break;
 			}
@@ -462,25 +462,25 @@ namespace SyteVik
 			if (state == MultiPlayerProcessState.NotProcessed)
 			{
 				state = MultiPlayerProcessState.Processed;
-				switch ((byte)eventData.Data[(byte)30])
+				switch ((byte)eventData.Data[(byte)ParameterCodes.CommandNo])
 				{
-					case 114: //Enemy is moving around
+					case CNMultiPlayerData.SnakeMove: //Enemy is moving around
 						SnakeAI snakeItemAI = (SnakeAI)ItemAI;
-						if ((SnakeMoveType)eventData.Data[(byte)115] == SnakeMoveType.BurrowOut)
+						if ((SnakeMoveType)eventData.Data[(byte)CNMultiPlayerData.SnakeMoveType] == SnakeMoveType.BurrowOut)
 						{
-							CCPoint position = new CCPoint((float)eventData.Data[(byte)37], (float)eventData.Data[(byte)38]);
-							ItemDirections burrowDirection = (ItemDirections)eventData.Data[(byte)40];
-							TargetPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)33]);
+							CCPoint position = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
+							ItemDirections burrowDirection = (ItemDirections)eventData.Data[(byte)CNMultiPlayerData.Direction];
+							TargetPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo]);
 							snakeItemAI.BurrowOutSnake(this, position, burrowDirection);
 						}
 						break;
-					case 175: //Player hit
-						PlayerActions attackAction = (PlayerActions)eventData.Data[(byte)45];
-						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)48]);
-						int energy = (int)eventData.Data[(byte)69];
-						int lifeCount = (int)eventData.Data[(byte)70];
-						CCPoint collisionPoint = new CCPoint((float)eventData.Data[(byte)37], (float)eventData.Data[(byte)38]);
-						int spikeAttackNo = (int)eventData.Data[(byte)125];
+					case CNMultiPlayerData.SnakeSpikeHit: //Player hit
+						PlayerActions attackAction = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
+						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
+						int energy = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
+						int lifeCount = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
+						CCPoint collisionPoint = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
+						int spikeAttackNo = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
 
 						if (player != null)
 						{
@@ -493,7 +493,7 @@ namespace SyteVik
 							}
 						}
 						break;
-					case 135:
+					case CNMultiPlayerData.SnakeReadySignal:
 						//Enemy Pattern is finished on burrowing out player list
 						((SnakeAI)ItemAI).ReadyPlayerList.Add((int)eventData.Data[(byte)125]);
 						break;
@@ -747,14 +747,14 @@ namespace SyteVik
 
 						if (!Settings.IsLocalPlay())
 						{
-							MultiplayerData.Add((byte)48, player.MultiPlayerNo); //Also TargetPlayer
-							MultiplayerData.Add((byte)45, (int)enemyAction);
-							MultiplayerData.Add((byte)69, energy);
-							MultiplayerData.Add((byte)70, playerLifeCount);
-							MultiplayerData.Add((byte)37, hitRectangle.Center.X);
-							MultiplayerData.Add((byte)38, hitRectangle.Center.Y);
-							MultiplayerData.Add((byte)125, spike.Tag);
-							SendMultiPlayerData(175, true, false);
+							MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo); //Also TargetPlayer
+							MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)enemyAction);
+							MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, energy);
+							MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, playerLifeCount);
+							MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitRectangle.Center.X);
+							MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
+							MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, spike.Tag);
+							SendMultiPlayerData(CNMultiPlayerData.SnakeSpikeHit, true, false);
 						}
 
 						MyUndergroundSpikeStates[spike.Tag].SpikeNo = 9999;
@@ -773,7 +773,7 @@ namespace SyteVik
 				if (!Settings.IsLocalPlay())
 				{
 					MultiplayerData.Add((byte)125, CNMultiPlayer.PlayerNo);
-					SendMultiPlayerData(135, true, true);
+					SendMultiPlayerData(CNMultiPlayerData.SnakeReadySignal, true, true);
 				}
 			}
 		}

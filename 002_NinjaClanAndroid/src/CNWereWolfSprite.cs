@@ -405,7 +405,7 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                SendMultiPlayerData(107);
+                SendMultiPlayerData(CNMultiPlayerData.WereWolfHowl);
             }
         }
 
@@ -436,8 +436,8 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MultiplayerData.Add((byte)109, wolfAddCounter);
-                SendMultiPlayerData(108);
+                MultiplayerData.Add((byte)CNMultiPlayerData.WereWolfCallWolfCount, wolfAddCounter);
+                SendMultiPlayerData(CNMultiPlayerData.WereWolfCallWolves);
             }
 
             float delay = 0f;
@@ -575,18 +575,18 @@ namespace SyteVik
             {
                 state = MultiPlayerProcessState.Processed;
 
-                byte commandType = (byte)eventData.Data[(byte)30];
+                byte commandType = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
 
                 switch (commandType)
                 {
-                    case 107:
+                    case CNMultiPlayerData.WereWolfHowl:
                         {
                             HowlWereWolf();
                             break;
                         }
-                    case 108:
+                    case CNMultiPlayerData.WereWolfCallWolves:
                         {
-                            int wolfAddCounter = (int)eventData.Data[(byte)109];
+                            int wolfAddCounter = (int)eventData.Data[(byte)CNMultiPlayerData.WereWolfCallWolfCount];
 
                             CallWolves(wolfAddCounter);
                             break;
