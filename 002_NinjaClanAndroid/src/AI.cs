@@ -647,9 +647,9 @@ namespace SyteVik
 
 		public static void SendWalkMoveDataToEnemy(CNEnemySpriteBase enemy)
 		{
-			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerRing, enemy.TargetRingNo);
-			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.WalkDestination, (int)enemy.WalkDestination);
-			enemy.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerAngle, enemy.TargetAngle);
+			enemy.MultiplayerData.Add(CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerRing, enemy.TargetRingNo);
+			enemy.MultiplayerData.Add(CNEnemySpriteBase.MultiPlayerDataCode.WalkDestination, (int)enemy.WalkDestination);
+			enemy.MultiplayerData.Add(CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerAngle, enemy.TargetAngle);
 			enemy.SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.Walk, false, false);
 		}
 

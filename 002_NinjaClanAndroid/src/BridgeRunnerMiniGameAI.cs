@@ -168,10 +168,10 @@ namespace SyteVik
             MyPlayEndLayer = MyLevelLayer.GetLevelLayerWithName("Play_End");
 
             //  Fill in the list of rocks that need to shatter when the rock overlaps them.
-            MyShatterRocks.Add((CCSprite)MyLevelLayer.TaggedItems[ItemTags.Rock1]);
-            MyShatterRocks.Add((CCSprite)MyLevelLayer.TaggedItems[ItemTags.Rock2]);
-            MyShatterRockShadows.Add((CCSprite)MyLevelLayer.TaggedItems[ItemTags.RockShadow1]);
-            MyShatterRockShadows.Add((CCSprite)MyLevelLayer.TaggedItems[ItemTags.RockShadow2]);
+            MyShatterRocks.Add(MyLevelLayer.TaggedItems[ItemTags.Rock1]);
+            MyShatterRocks.Add(MyLevelLayer.TaggedItems[ItemTags.Rock2]);
+            MyShatterRockShadows.Add(MyLevelLayer.TaggedItems[ItemTags.RockShadow1]);
+            MyShatterRockShadows.Add(MyLevelLayer.TaggedItems[ItemTags.RockShadow2]);
 
             //  Setup the status data saved off for each player.
             foreach (CNPlayerSprite p in AI.Players)
@@ -1151,7 +1151,7 @@ namespace SyteVik
             float xDif = MyBridgeEndPosition.X - MyGameEndPosition.X;
             for (int j = MyLevelLayer.CurrentScrollPointIndex + 1; j < MyLevelLayer.ScrollPoints.Count; j++)
             {
-                CNScrollPoint sp = (CNScrollPoint)MyLevelLayer.ScrollPoints[j];
+                CNScrollPoint sp = MyLevelLayer.ScrollPoints[j];
                 sp.Position = new CCPoint(sp.Position.X + xDif -(General.GameAreaSize.Width / 2f), MyLevelLayer.ScrollPosition.Y + (General.GameAreaSize.Height / 2f));
             }
 
@@ -1254,7 +1254,7 @@ namespace SyteVik
             State = BridgeRunnerMiniGameState.Finished;
 
             //  Add a scroll point that is off screen to end the level.
-            CNScrollPoint endPoint = (CNScrollPoint)MyLevelLayer.ScrollPoints[MyLevelLayer.CurrentScrollPointIndex];
+            CNScrollPoint endPoint = MyLevelLayer.ScrollPoints[MyLevelLayer.CurrentScrollPointIndex];
             endPoint.Commands.Add(new CNCommand("Exit", (endPoint.Position.X + (General.GameAreaSize.Width / 2f)).ToString(CultureInfo.InvariantCulture) + "x" + (endPoint.Position.Y - (General.GameAreaSize.Height * 5f / 4f) - (General.SizeConstant * 2f)).ToString(CultureInfo.InvariantCulture) + ",False,-1,True"));
             MyLevelLayer.ProcessScrollPointCommands(endPoint);
         }

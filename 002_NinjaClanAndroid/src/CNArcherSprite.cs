@@ -194,10 +194,10 @@ namespace SyteVik
 									ProcessPlayerThrownItemHit(throwItem, player, action);
 									if(!Settings.IsLocalPlay())
 									{
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ThrownItemId, throwItem.ItemId);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction, (int)action);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, MyThrownHitEnergy);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo, player.MultiPlayerNo);
+										MultiplayerData.Add(MultiPlayerDataCode.ThrownItemId, throwItem.ItemId);
+										MultiplayerData.Add(MultiPlayerDataCode.PlayerAction, (int)action);
+										MultiplayerData.Add(MultiPlayerDataCode.AttackEnergy, MyThrownHitEnergy);
+										MultiplayerData.Add(MultiPlayerDataCode.AttackedPlayerNo, player.MultiPlayerNo);
 										SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit, false, false);
 									}
 									removeItem = true;

@@ -164,8 +164,8 @@ namespace SyteVik
             {
                 if (Settings.IsAIDecider() && !Settings.IsLocalPlay())
                 {
-                    this.MultiplayerData.Add((byte)CNMultiPlayerData.CollectibleValue, randomCollectible);
-                    this.SendMultiPlayerData((byte)MultiPlayerMessageTypes.BarrelCollectible, true);
+                    this.MultiplayerData.Add(CNMultiPlayerData.CollectibleValue, randomCollectible);
+                    this.SendMultiPlayerData(MultiPlayerMessageTypes.BarrelCollectible, true);
                 }
             }
         }
@@ -307,9 +307,9 @@ namespace SyteVik
                             this.ProcessPlayerAttack(player, 1);
                             if (!Settings.IsLocalPlay())
                             {
-                                this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.CasterNo, player.MultiPlayerNo);
-                                this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.Attack, 1);
-                                this.SendMultiPlayerData((byte)MultiPlayerMessageTypes.ItemAttack);
+                                this.MultiplayerData.Add(MultiPlayerParameterKeys.CasterNo, player.MultiPlayerNo);
+                                this.MultiplayerData.Add(MultiPlayerParameterKeys.Attack, 1);
+                                this.SendMultiPlayerData(MultiPlayerMessageTypes.ItemAttack);
                             }
                         }
                     }
@@ -393,9 +393,9 @@ namespace SyteVik
 
                         if (!Settings.IsLocalPlay())
                         {
-                            this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.CasterNo, player.MultiPlayerNo);
-                            this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.Score, score);
-                            this.SendMultiPlayerData((byte)MultiPlayerMessageTypes.ItemCollect, true);
+                            this.MultiplayerData.Add(MultiPlayerParameterKeys.CasterNo, player.MultiPlayerNo);
+                            this.MultiplayerData.Add(MultiPlayerParameterKeys.Score, score);
+                            this.SendMultiPlayerData(MultiPlayerMessageTypes.ItemCollect, true);
                         }
                     }
                 }
@@ -406,11 +406,11 @@ namespace SyteVik
         {
             this.MyMPMessageNo++;
 
-            this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.MessageNo, this.MyMPMessageNo);
-            this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.ItemID, this.ItemId);
-            this.MultiplayerData.Add((byte)MultiPlayerParameterKeys.EventCode, eventCode);
+            this.MultiplayerData.Add(MultiPlayerParameterKeys.MessageNo, this.MyMPMessageNo);
+            this.MultiplayerData.Add(MultiPlayerParameterKeys.ItemID, this.ItemId);
+            this.MultiplayerData.Add(MultiPlayerParameterKeys.EventCode, eventCode);
 
-            CNMultiPlayer.SendData(reliable, this.MultiplayerData, (byte)SyteVik.MultiPlayerOperationTypes.ItemEventMessage, sendAll);
+            CNMultiPlayer.SendData(reliable, this.MultiplayerData, MultiPlayerOperationTypes.ItemEventMessage, sendAll);
 
             this.MultiplayerData.Clear();
         }
@@ -456,17 +456,17 @@ namespace SyteVik
 			{
 				parentState = MultiPlayerProcessState.Processed;
 				
-				if(!eventData.Data.ContainsKey((byte)MultiPlayerParameterKeys.MessageNo)) { return parentState; }
+				if(!eventData.Data.ContainsKey(MultiPlayerParameterKeys.MessageNo)) { return parentState; }
 
-				byte messageNo = (byte)eventData.Data[(byte)MultiPlayerParameterKeys.MessageNo];
+				byte messageNo = (byte)eventData.Data[MultiPlayerParameterKeys.MessageNo];
 				this.MyMPMessageNo = messageNo;
 				
-				byte eventType = (byte)eventData.Data[(byte)MultiPlayerParameterKeys.EventCode];
+				byte eventType = (byte)eventData.Data[MultiPlayerParameterKeys.EventCode];
 				switch (eventType)
 				{
-					case (byte)MultiPlayerMessageTypes.ItemAttack:
-						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)MultiPlayerParameterKeys.CasterNo]);
-						int energy = (int)eventData.Data[(byte)MultiPlayerParameterKeys.Attack];
+					case MultiPlayerMessageTypes.ItemAttack:
+						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerParameterKeys.CasterNo]);
+						int energy = (int)eventData.Data[MultiPlayerParameterKeys.Attack];
 						if (player != null)
 						{
 							this.CheckShapeCollision(this.Position, player.Position, this.Collision, player.Collision, this.FlipX, player.FlipX, CNShapeCache.SharedShapeCache.ShapeFromKey("Barrel_All"), player.GetAttackPolygons());
@@ -478,17 +478,17 @@ namespace SyteVik
 							this.ProcessPlayerAttack(player, energy);
 						}
 						break;
-					case (byte)MultiPlayerMessageTypes.BarrelCollectible:
+					case MultiPlayerMessageTypes.BarrelCollectible:
 
-						int randomCollectible = (int)eventData.Data[(byte)CNMultiPlayerData.CollectibleValue];
+						int randomCollectible = (int)eventData.Data[CNMultiPlayerData.CollectibleValue];
 						CreateCollectible(randomCollectible);
 						if (!this.Visible)
 						{
 							this.Visible = true;
 						}
 						break;
-					case (byte)MultiPlayerMessageTypes.ItemCollect:
-						CNPlayerSprite caster = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)MultiPlayerParameterKeys.CasterNo]);
+					case MultiPlayerMessageTypes.ItemCollect:
+						CNPlayerSprite caster = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerParameterKeys.CasterNo]);
 						if (caster != null)
 						{
 							caster.CollectItem(this.MyCollectible, MyCollectibleValue);

@@ -135,10 +135,10 @@ namespace SyteVik
             // multiplayer
             if ((!Settings.IsLocalPlay()) && Settings.IsAIDecider())
             {
-                MultiplayerData.Add((byte)MultiPlayerDataKeys.ShootDirectionX, shootDirection.X);
-                MultiplayerData.Add((byte)MultiPlayerDataKeys.ShootDirectionY, shootDirection.Y);
-                MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, throwItem.ItemId);  // shot item id
-                SendMultiPlayerData((byte)ItemMultiPlayerEventCode.Shoot, true);
+                MultiplayerData.Add(MultiPlayerDataKeys.ShootDirectionX, shootDirection.X);
+                MultiplayerData.Add(MultiPlayerDataKeys.ShootDirectionY, shootDirection.Y);
+                MultiplayerData.Add(CNMultiPlayerData.ItemNo, throwItem.ItemId);  // shot item id
+                SendMultiPlayerData(ItemMultiPlayerEventCode.Shoot, true);
             }
         }
 
@@ -192,11 +192,11 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay())
                                     {
-                                        MultiplayerData.Add((byte)MultiPlayerDataKeys.ThrownItemId, item.ItemId);
-                                        MultiplayerData.Add((byte)MultiPlayerDataKeys.ThrownItemHitType, (int)playerAction);
-                                        MultiplayerData.Add((byte)MultiPlayerDataKeys.ThrownItemHitStrength, 5);
-                                        MultiplayerData.Add((byte)MultiPlayerDataKeys.PlayerId, player.MultiPlayerNo);
-                                        SendMultiPlayerData((byte)ItemMultiPlayerEventCode.PlayerHit, false);
+                                        MultiplayerData.Add(MultiPlayerDataKeys.ThrownItemId, item.ItemId);
+                                        MultiplayerData.Add(MultiPlayerDataKeys.ThrownItemHitType, (int)playerAction);
+                                        MultiplayerData.Add(MultiPlayerDataKeys.ThrownItemHitStrength, 5);
+                                        MultiplayerData.Add(MultiPlayerDataKeys.PlayerId, player.MultiPlayerNo);
+                                        SendMultiPlayerData(ItemMultiPlayerEventCode.PlayerHit, false);
                                     }
 
                                     removeItem = true;
@@ -234,11 +234,11 @@ namespace SyteVik
         public virtual void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
         {
             MyMPMessageNo++;
-            MultiplayerData.Add((byte)MultiPlayerDataKeys.MessageNo, MyMPMessageNo);  // message no
+            MultiplayerData.Add(MultiPlayerDataKeys.MessageNo, MyMPMessageNo);  // message no
 
-            MultiplayerData.Add((byte)MultiPlayerDataKeys.ItemId, this.ItemId);
-            MultiplayerData.Add((byte)MultiPlayerDataKeys.MultiPlayerEventCode, eventCode);
-            CNMultiPlayer.SendData(reliable, MultiplayerData, (byte)PlayerMultiPlayerEventCode.Item, sendAll);
+            MultiplayerData.Add(MultiPlayerDataKeys.ItemId, this.ItemId);
+            MultiplayerData.Add(MultiPlayerDataKeys.MultiPlayerEventCode, eventCode);
+            CNMultiPlayer.SendData(reliable, MultiplayerData, PlayerMultiPlayerEventCode.Item, sendAll);
             MultiplayerData.Clear();
         }
 
@@ -249,23 +249,23 @@ namespace SyteVik
             {
                 processState = MultiPlayerProcessState.Processed;
 
-                byte eventCode = (byte)eventData.Data[((byte)MultiPlayerDataKeys.MultiPlayerEventCode)];
-                byte receivedMessageNo = (byte)eventData.Data[(byte)MultiPlayerDataKeys.MessageNo];
+                byte eventCode = (byte)eventData.Data[MultiPlayerDataKeys.MultiPlayerEventCode];
+                byte receivedMessageNo = (byte)eventData.Data[MultiPlayerDataKeys.MessageNo];
                 MyMPMessageNo = receivedMessageNo;
                 switch (eventCode)
                 {
-                    case (byte)ItemMultiPlayerEventCode.Shoot:
-                        CCPoint shootDirection = new CCPoint((float)eventData.Data[(byte)MultiPlayerDataKeys.ShootDirectionX], (float)eventData.Data[(byte)MultiPlayerDataKeys.ShootDirectionY]);
-                        int thrownItemId = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
+                    case ItemMultiPlayerEventCode.Shoot:
+                        CCPoint shootDirection = new CCPoint((float)eventData.Data[MultiPlayerDataKeys.ShootDirectionX], (float)eventData.Data[MultiPlayerDataKeys.ShootDirectionY]);
+                        int thrownItemId = (int)eventData.Data[CNMultiPlayerData.ItemNo];
                         ShootArrow(shootDirection, thrownItemId);
                         break;
-                    case (byte)ItemMultiPlayerEventCode.PlayerHit:
-                        PlayerActions thrownItemHitType = (PlayerActions)eventData.Data[(byte)MultiPlayerDataKeys.ThrownItemHitType];
-                        CNPlayerSprite playerSprite = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)MultiPlayerDataKeys.PlayerId]);
+                    case ItemMultiPlayerEventCode.PlayerHit:
+                        PlayerActions thrownItemHitType = (PlayerActions)eventData.Data[MultiPlayerDataKeys.ThrownItemHitType];
+                        CNPlayerSprite playerSprite = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerDataKeys.PlayerId]);
                         if (playerSprite != null)
                         {
-                            int thrownItemHitStrength = (int)eventData.Data[(byte)MultiPlayerDataKeys.ThrownItemHitStrength];
-                            int thrownhItemId = (int)eventData.Data[(byte)MultiPlayerDataKeys.ThrownItemId];
+                            int thrownItemHitStrength = (int)eventData.Data[MultiPlayerDataKeys.ThrownItemHitStrength];
+                            int thrownhItemId = (int)eventData.Data[MultiPlayerDataKeys.ThrownItemId];
                             CNThrowItem thrownItem = GetThrownItemFromId(thrownhItemId);
                             if (thrownItem != null)
                             {

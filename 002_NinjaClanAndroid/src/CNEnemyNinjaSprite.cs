@@ -129,8 +129,8 @@ namespace SyteVik
             }
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                base.MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveX, moveX);
-                base.MultiplayerData.Add((byte)CNMultiPlayerData.TumbleMoveY, moveY);
+                base.MultiplayerData.Add(CNMultiPlayerData.TumbleMoveX, moveX);
+                base.MultiplayerData.Add(CNMultiPlayerData.TumbleMoveY, moveY);
                 this.SendMultiPlayerData(CNMultiPlayerData.TumbleMove, false, false);
             }
         }
@@ -178,10 +178,10 @@ namespace SyteVik
                                     this.ProcessPlayerThrownItemHit(item, player2, actions);
                                     if (!Settings.IsLocalPlay())
                                     {
-                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ThrownItemId, item.ItemId);
-                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction, (int)actions);
-                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, 5);
-                                        base.MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo, player2.MultiPlayerNo);
+                                        base.MultiplayerData.Add(MultiPlayerDataCode.ThrownItemId, item.ItemId);
+                                        base.MultiplayerData.Add(MultiPlayerDataCode.PlayerAction, (int)actions);
+                                        base.MultiplayerData.Add(MultiPlayerDataCode.AttackEnergy, 5);
+                                        base.MultiplayerData.Add(MultiPlayerDataCode.AttackedPlayerNo, player2.MultiPlayerNo);
                                         this.SendMultiPlayerData(CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit, false, false);
                                     }
                                     flag = true;
@@ -277,7 +277,7 @@ namespace SyteVik
             this.StopAllActions();
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                base.MultiplayerData.Add((byte)CNMultiPlayerData.EnemyNinjaWalkState, (int)this.WalkState);
+                base.MultiplayerData.Add(CNMultiPlayerData.EnemyNinjaWalkState, (int)this.WalkState);
                 this.SendMultiPlayerData(CNMultiPlayerData.EnemyNinjaWalkStateChange, true, false);
             }
             if (this.WalkState == EnemyNinjaWalkStates.Underground)
@@ -405,19 +405,19 @@ namespace SyteVik
             if (state == MultiPlayerProcessState.NotProcessed)
             {
                 state = MultiPlayerProcessState.Processed;
-                switch ((byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType])
+                switch ((byte)eventData.Data[MultiPlayerDataCode.CreationType])
                 {
                     case CNMultiPlayerData.TumbleMove:
                         {
-                            float moveX = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveX];
-                            float moveY = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveY];
+                            float moveX = (float)eventData.Data[CNMultiPlayerData.TumbleMoveX];
+                            float moveY = (float)eventData.Data[CNMultiPlayerData.TumbleMoveY];
                             this.TumbleNinja(moveX, moveY, true);
                             break;
                         }
 
                     case CNMultiPlayerData.EnemyNinjaWalkStateChange:
                         {
-                            EnemyNinjaWalkStates states = (EnemyNinjaWalkStates)eventData.Data[(byte)CNMultiPlayerData.EnemyNinjaWalkState];
+                            EnemyNinjaWalkStates states = (EnemyNinjaWalkStates)eventData.Data[CNMultiPlayerData.EnemyNinjaWalkState];
                             this.WalkState = states;
                             this.ChangeWalkState();
                             break;

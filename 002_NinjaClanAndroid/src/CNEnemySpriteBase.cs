@@ -271,8 +271,8 @@ namespace SyteVik
 
 			if (Settings.IsAIDecider() && !Settings.IsLocalPlay())
 			{
-				MultiplayerData.Add((byte)CNPlayerSprite.MultiPlayerDataCode.NextActionCounter, NextActionCounter);
-				SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.Idle);
+				MultiplayerData.Add(CNPlayerSprite.MultiPlayerDataCode.NextActionCounter, NextActionCounter);
+				SendMultiPlayerData(MultiPlayerDataCode.Idle);
 			}
 		}
 
@@ -459,7 +459,7 @@ namespace SyteVik
 
 				if (!Settings.IsLocalPlay())
 				{
-					SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.Fall, true);
+					SendMultiPlayerData(MultiPlayerDataCode.Fall, true);
 				}
 			}
 			else if (CurrentAction == EnemyActions.Fall)
@@ -503,9 +503,9 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX, playerDistanceDifference.X);
-				MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY, playerDistanceDifference.Y);
-				SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.Attack);
+				MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosX, playerDistanceDifference.X);
+				MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosY, playerDistanceDifference.Y);
+				SendMultiPlayerData(MultiPlayerDataCode.Attack);
 			}
 		}
 
@@ -554,7 +554,7 @@ namespace SyteVik
 		{
 			foreach (CNPlayerSprite player in AI.Players)
 			{
-				CNPlayerSprite playerSprite = player as CNPlayerSprite;
+				CNPlayerSprite playerSprite = player;
 				if (playerSprite.PlayerManager == PlayerManagers.None)
 				{
 					switch (playerSprite.CurrentPlayerAction)
@@ -582,16 +582,16 @@ namespace SyteVik
 
 											if (!Settings.IsLocalPlay())
 											{
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo, playerSprite.MultiPlayerNo);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction, (int)playerAction);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, MyHitEnergy);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall, MyAttackCausesFallDown);
-												MultiplayerData.Add((byte)CNPlayerSprite.MultiPlayerDataCode.PlayerEnergy, playerEnergy);
-												MultiplayerData.Add((byte)CNPlayerSprite.MultiPlayerDataCode.PlayerLife, playerLifeCount);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackMove, MyAttackCausesPlayerMove);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX, playerSprite.RealPosition.X);
-												MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY, playerSprite.RealPosition.Y);
-												SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedPlayer, playerSprite.Energy <= 0);
+												MultiplayerData.Add(MultiPlayerDataCode.AttackedPlayerNo, playerSprite.MultiPlayerNo);
+												MultiplayerData.Add(MultiPlayerDataCode.PlayerAction, (int)playerAction);
+												MultiplayerData.Add(MultiPlayerDataCode.AttackEnergy, MyHitEnergy);
+												MultiplayerData.Add(MultiPlayerDataCode.AttackCauseFall, MyAttackCausesFallDown);
+												MultiplayerData.Add(CNPlayerSprite.MultiPlayerDataCode.PlayerEnergy, playerEnergy);
+												MultiplayerData.Add(CNPlayerSprite.MultiPlayerDataCode.PlayerLife, playerLifeCount);
+												MultiplayerData.Add(MultiPlayerDataCode.AttackMove, MyAttackCausesPlayerMove);
+												MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosX, playerSprite.RealPosition.X);
+												MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosY, playerSprite.RealPosition.Y);
+												SendMultiPlayerData(MultiPlayerDataCode.ItemAttackedPlayer, playerSprite.Energy <= 0);
 											}
 										}
 									}
@@ -630,13 +630,13 @@ namespace SyteVik
 
 									if (!Settings.IsLocalPlay())
 									{
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy, MyHitEnergy);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall, true);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedEnemyId, enemy.ItemId);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX, enemy.PositionX);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY, enemy.PositionY);
-										MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemHeight, 1f);
-										SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedEnemy);
+										MultiplayerData.Add(MultiPlayerDataCode.AttackEnergy, MyHitEnergy);
+										MultiplayerData.Add(MultiPlayerDataCode.AttackCauseFall, true);
+										MultiplayerData.Add(MultiPlayerDataCode.AttackedEnemyId, enemy.ItemId);
+										MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosX, enemy.PositionX);
+										MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerPosY, enemy.PositionY);
+										MultiplayerData.Add(MultiPlayerDataCode.ItemHeight, 1f);
+										SendMultiPlayerData(MultiPlayerDataCode.ItemAttackedEnemy);
 									}
 								}
 							}
@@ -713,8 +713,8 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ShouldBlock, shouldBlock);
-				SendMultiPlayerData((byte)CNEnemySpriteBase.MultiPlayerDataCode.BlockItem);
+				MultiplayerData.Add(MultiPlayerDataCode.ShouldBlock, shouldBlock);
+				SendMultiPlayerData(MultiPlayerDataCode.BlockItem);
 			}
 		}
 
@@ -851,8 +851,8 @@ namespace SyteVik
             if (General.GameType == GameType.DojoFight || General.GameType == GameType.LevelEndBossFight)
 			{
 				// In fight mode incoming attack commands need to be processed before local execution.
-				if (eventData.No == (byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedPlayer ||
-					eventData.No == (byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit)
+				if (eventData.No == MultiPlayerDataCode.ItemAttackedPlayer ||
+					eventData.No == MultiPlayerDataCode.PlayerItemThrownHit)
 				{
 					ProcessMultiPlayerCommand(eventData);
 					return true;
@@ -883,24 +883,24 @@ namespace SyteVik
 			if (processed == MultiPlayerProcessState.NotProcessed)
 			{
 				processed = MultiPlayerProcessState.Processed;
-				byte creationType = (byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType];
-				byte messageNo = (byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.MessageNo];
+				byte creationType = (byte)eventData.Data[MultiPlayerDataCode.CreationType];
+				byte messageNo = (byte)eventData.Data[MultiPlayerDataCode.MessageNo];
 				bool messageLost = (byte)(MyMPMessageNo + 1) != messageNo;
 				MyMPMessageNo = messageNo;
 
 				bool updatePosition = false;
 				switch (creationType)
 				{
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Walk:
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Idle:
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.DirectionChanged:
-					case (byte)CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated:
+					case MultiPlayerDataCode.Walk:
+					case MultiPlayerDataCode.Idle:
+					case MultiPlayerDataCode.DirectionChanged:
+					case CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated:
 						updatePosition = true;
 						break;
 				}
 				CCPoint thisPosition = RealPosition;
-				float posX = (float)eventData.Data[(byte)CNItemSpriteBase.MultiPlayerDataCode.PosX];
-				float posY = (float)eventData.Data[(byte)CNItemSpriteBase.MultiPlayerDataCode.PosY];
+				float posX = (float)eventData.Data[CNItemSpriteBase.MultiPlayerDataCode.PosX];
+				float posY = (float)eventData.Data[CNItemSpriteBase.MultiPlayerDataCode.PosY];
 				if ((updatePosition || messageLost) && (Math.Abs(thisPosition.X - posX) > General.SizeConstant || Math.Abs(thisPosition.Y - posY) > General.SizeConstant))
 				{
 					RealPosition = new CCPoint(posX, posY);
@@ -910,75 +910,75 @@ namespace SyteVik
 					}
 				}
 
-				int playerNo = (int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo];
+				int playerNo = (int)eventData.Data[MultiPlayerDataCode.TargetPlayerNo];
 				if (TargetPlayer == null || (playerNo != 0 && TargetPlayer.MultiPlayerNo != playerNo))
 				{
 					TargetPlayer = AI.GetMultiPlayerPlayer(playerNo);
 				}
 
-				if (creationType != (byte)CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated && ActionPauseTimer > 0)
+				if (creationType != CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated && ActionPauseTimer > 0)
 				{
 					ActionPauseTimer = 0;
 				}
 				switch (creationType)
 				{
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.DirectionChanged:
-						ItemDirections direction = (ItemDirections)eventData.Data[(byte)CNItemSpriteBase.MultiPlayerDataCode.Direction];
+					case MultiPlayerDataCode.DirectionChanged:
+						ItemDirections direction = (ItemDirections)eventData.Data[CNItemSpriteBase.MultiPlayerDataCode.Direction];
 						if (CurrentAction != EnemyActions.Idle)
 						{
 							IdleItem();	// Reset to idle when changing directions
 						}
 						SetDirection(direction);
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Idle:
-						if (CurrentAction != EnemyActions.Idle || eventData.Data.ContainsKey((byte)CNPlayerSprite.MultiPlayerDataCode.IdleAnimation))
+					case MultiPlayerDataCode.Idle:
+						if (CurrentAction != EnemyActions.Idle || eventData.Data.ContainsKey(CNPlayerSprite.MultiPlayerDataCode.IdleAnimation))
 						{
 							// Idle action is done before message is received. Run idle action only if animation info in the message.
 							ItemAnimations idleAnimation = ItemAnimations.Idle;
 							byte runCount = 1;
-							if (eventData.Data.ContainsKey((byte)CNPlayerSprite.MultiPlayerDataCode.IdleAnimation))
+							if (eventData.Data.ContainsKey(CNPlayerSprite.MultiPlayerDataCode.IdleAnimation))
 							{
-								idleAnimation = (ItemAnimations)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.IdleAnimation];
-								runCount = (byte)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.IdleRunTimes];
+								idleAnimation = (ItemAnimations)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.IdleAnimation];
+								runCount = (byte)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.IdleRunTimes];
 							}
 
 							IdleItem(remoteRequest: true, idleAnimation: idleAnimation, runTimes: runCount);
 						}
-						if (eventData.Data.ContainsKey((byte)CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer))
+						if (eventData.Data.ContainsKey(CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer))
 						{
-							ActionPauseTimer = (float)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer];
+							ActionPauseTimer = (float)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer];
 						}
-						if (eventData.Data.ContainsKey((byte)CNPlayerSprite.MultiPlayerDataCode.NextActionCounter))
+						if (eventData.Data.ContainsKey(CNPlayerSprite.MultiPlayerDataCode.NextActionCounter))
 						{
-							NextActionCounter = (float)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.NextActionCounter];
+							NextActionCounter = (float)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.NextActionCounter];
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Walk:
-						WalkDestination = (WalkDestinations)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.WalkDestination];
-						TargetAngle = (float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerAngle];
-						TargetRingNo = (byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerRing];
+					case MultiPlayerDataCode.Walk:
+						WalkDestination = (WalkDestinations)eventData.Data[MultiPlayerDataCode.WalkDestination];
+						TargetAngle = (float)eventData.Data[MultiPlayerDataCode.TargetPlayerAngle];
+						TargetRingNo = (byte)eventData.Data[MultiPlayerDataCode.TargetPlayerRing];
 						CurrentAction = EnemyActions.Walk;
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Attack:
+					case MultiPlayerDataCode.Attack:
 						if (TargetPlayer != null)
 						{
-							CCPoint playerDistanceDifference = new CCPoint((float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX], (float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY]);
+							CCPoint playerDistanceDifference = new CCPoint((float)eventData.Data[MultiPlayerDataCode.TargetPlayerPosX], (float)eventData.Data[MultiPlayerDataCode.TargetPlayerPosY]);
 							CCPoint playerPosition = TargetPlayer.RealPosition;
 							TargetPlayer.RealPosition = RealPosition + playerDistanceDifference;
 							AttackItem();
 							TargetPlayer.RealPosition = playerPosition;
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedPlayer:
-						PlayerActions playerAction = (PlayerActions)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction];
-						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo]);
-						int energy = (int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy];
-						int playerEnergy = (int)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.PlayerEnergy];
-						int playerLifeCount = (int)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.PlayerLife];
-						bool attackCausesFall = (bool)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall];
+					case MultiPlayerDataCode.ItemAttackedPlayer:
+						PlayerActions playerAction = (PlayerActions)eventData.Data[MultiPlayerDataCode.PlayerAction];
+						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerDataCode.AttackedPlayerNo]);
+						int energy = (int)eventData.Data[MultiPlayerDataCode.AttackEnergy];
+						int playerEnergy = (int)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.PlayerEnergy];
+						int playerLifeCount = (int)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.PlayerLife];
+						bool attackCausesFall = (bool)eventData.Data[MultiPlayerDataCode.AttackCauseFall];
 						if (player != null)
 						{
-							MyAttackCausesPlayerMove = (bool)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackMove];
+							MyAttackCausesPlayerMove = (bool)eventData.Data[MultiPlayerDataCode.AttackMove];
 							CheckShapeCollision(Position, player.Position, this.Collision, player.Collision, FlipX, player.FlipX, GetAttackPolygons(), player.GetBodyPolygons());
 							player.SetPlayerLifeCount(playerLifeCount);
 							if (player.Energy != playerEnergy)
@@ -989,10 +989,10 @@ namespace SyteVik
 							ProcessPlayerAttack(player, playerAction);
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerItemThrownHit:
-						PlayerActions thrownItemPlayerAction = (PlayerActions)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.PlayerAction];
-						CNPlayerSprite thrownItemPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedPlayerNo]);
-						CNThrowItem item = GetThrownItemFromId((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.ThrownItemId]);
+					case MultiPlayerDataCode.PlayerItemThrownHit:
+						PlayerActions thrownItemPlayerAction = (PlayerActions)eventData.Data[MultiPlayerDataCode.PlayerAction];
+						CNPlayerSprite thrownItemPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerDataCode.AttackedPlayerNo]);
+						CNThrowItem item = GetThrownItemFromId((int)eventData.Data[MultiPlayerDataCode.ThrownItemId]);
 						if (thrownItemPlayer != null && item != null)
 						{
 							CheckShapeCollision(item.Position, thrownItemPlayer.Position, item.Collision, thrownItemPlayer.Collision, item.FlipX, thrownItemPlayer.FlipX, CNShapeCache.SharedShapeCache.ShapeFromKey(item.ShapeName), thrownItemPlayer.GetBodyPolygons());
@@ -1001,7 +1001,7 @@ namespace SyteVik
 							RemoveThrownItem(item);
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.Fall:
+					case MultiPlayerDataCode.Fall:
 						if (CurrentAction != EnemyActions.Death)
 						{
 							Energy = 0;
@@ -1013,19 +1013,19 @@ namespace SyteVik
 							AnimateHitEnded();
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemAttackedEnemy:
-						CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackedEnemyId]) as CNEnemySpriteBase;
+					case MultiPlayerDataCode.ItemAttackedEnemy:
+						CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[MultiPlayerDataCode.AttackedEnemyId]) as CNEnemySpriteBase;
 						if (enemy != null)
 						{
-							int energy2 = (int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackEnergy];
-							CCPoint position2 = new CCPoint((float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosX], (float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerPosY]);
-							bool attackCausesFall2 = (bool)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.AttackCauseFall];
+							int energy2 = (int)eventData.Data[MultiPlayerDataCode.AttackEnergy];
+							CCPoint position2 = new CCPoint((float)eventData.Data[MultiPlayerDataCode.TargetPlayerPosX], (float)eventData.Data[MultiPlayerDataCode.TargetPlayerPosY]);
+							bool attackCausesFall2 = (bool)eventData.Data[MultiPlayerDataCode.AttackCauseFall];
 							bool canBlockAttack = false;
 							float height = 1f;
-							if (eventData.Data.ContainsKey((byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemHeight))
+							if (eventData.Data.ContainsKey(MultiPlayerDataCode.ItemHeight))
 							{
 								canBlockAttack = true;
-								height = (float)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemHeight];
+								height = (float)eventData.Data[MultiPlayerDataCode.ItemHeight];
 							}
 							enemy.Position = position2;
 							CCPoint thrownItemPosition = (Position - enemy.Position);
@@ -1042,12 +1042,12 @@ namespace SyteVik
 							CreateAttackHitAnimation((this.Collision.Center + enemy.Collision.Center) / 2, (ZOrder + enemy.ZOrder) / 2, CurrentAngle, enemyAction == EnemyActions.Block ? 0.5f : 1, enemyAction != EnemyActions.Block && enemy.CanBleed());
 						}
 						break;
-					case (byte)CNEnemySpriteBase.MultiPlayerDataCode.BlockItem:
-						bool shouldBlock = (bool)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.ShouldBlock];
+					case MultiPlayerDataCode.BlockItem:
+						bool shouldBlock = (bool)eventData.Data[MultiPlayerDataCode.ShouldBlock];
 						BlockItem(shouldBlock);
 						break;
-					case (byte)CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated:
-						ActionPauseTimer = (float)eventData.Data[(byte)CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer];
+					case CNPlayerSprite.MultiPlayerDataCode.PauseTimerUpdated:
+						ActionPauseTimer = (float)eventData.Data[CNPlayerSprite.MultiPlayerDataCode.ActionPauseTimer];
 						break;
 					default:
 						processed = MultiPlayerProcessState.NotProcessed;
@@ -1064,14 +1064,14 @@ namespace SyteVik
 		public virtual void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
 		{
 			MyMPMessageNo++;
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.MessageNo, MyMPMessageNo);
+			MultiplayerData.Add(MultiPlayerDataCode.MessageNo, MyMPMessageNo);
 			CCPoint pos = RealPosition;
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PosX, pos.X);
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.PosY, pos.Y);
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo, TargetPlayer != null ? TargetPlayer.MultiPlayerNo : 0);
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.ItemId, ItemId);
-			MultiplayerData.Add((byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType, eventCode);
-			CNMultiPlayer.SendData(reliable, MultiplayerData, (byte)CNEnemySpriteBase.MultiPlayerDataCode.MultiPlayerCode, sendAll);
+			MultiplayerData.Add(MultiPlayerDataCode.PosX, pos.X);
+			MultiplayerData.Add(MultiPlayerDataCode.PosY, pos.Y);
+			MultiplayerData.Add(MultiPlayerDataCode.TargetPlayerNo, TargetPlayer != null ? TargetPlayer.MultiPlayerNo : 0);
+			MultiplayerData.Add(MultiPlayerDataCode.ItemId, ItemId);
+			MultiplayerData.Add(MultiPlayerDataCode.CreationType, eventCode);
+			CNMultiPlayer.SendData(reliable, MultiplayerData, MultiPlayerDataCode.MultiPlayerCode, sendAll);
 			MultiplayerData.Clear();
 		}
 

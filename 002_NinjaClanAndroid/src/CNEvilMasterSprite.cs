@@ -324,12 +324,12 @@ namespace SyteVik
 				ProcessEnemyWave(MyEnemyTypes.ToArray(), MyEnemyXStarts.ToArray(), MyEnemyYStarts.ToArray(), MyEnemyXJumps.ToArray(), MyEnemyYJumps.ToArray(), MyEnemyDelays.ToArray());
 			}
 			else {
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyTypes, MyEnemyTypes.ToArray());
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyXStarts, MyEnemyXStarts.ToArray());
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyYStarts, MyEnemyYStarts.ToArray());
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyXJumps, MyEnemyXJumps.ToArray());
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyYJumps, MyEnemyYJumps.ToArray());
-				MultiplayerData.Add((byte)CNMultiPlayerData.EvilMasterEnemyDelays, MyEnemyDelays.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyTypes, MyEnemyTypes.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyXStarts, MyEnemyXStarts.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyYStarts, MyEnemyYStarts.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyXJumps, MyEnemyXJumps.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyYJumps, MyEnemyYJumps.ToArray());
+				MultiplayerData.Add(CNMultiPlayerData.EvilMasterEnemyDelays, MyEnemyDelays.ToArray());
 				SendMultiPlayerData(ActionCodes.EvilMasterCallEnemies, true, true);
 			}
 
@@ -815,10 +815,10 @@ namespace SyteVik
 
 			//Multiplayer
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, startPosition.X);
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, startPosition.Y);
-				MultiplayerData.Add((byte)CNMultiPlayerData.ThrowRatioX, moveDistance.X);
-				MultiplayerData.Add((byte)CNMultiPlayerData.ThrowRatioY, moveDistance.Y);
+				MultiplayerData.Add(CNMultiPlayerData.TargetX, startPosition.X);
+				MultiplayerData.Add(CNMultiPlayerData.TargetY, startPosition.Y);
+				MultiplayerData.Add(CNMultiPlayerData.ThrowRatioX, moveDistance.X);
+				MultiplayerData.Add(CNMultiPlayerData.ThrowRatioY, moveDistance.Y);
 				SendMultiPlayerData(ActionCodes.EvilMasterStartLightningTrail, true, false);
 			}
 		}
@@ -938,15 +938,15 @@ namespace SyteVik
 
 			//Send multiplayer data
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
-				MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)playerAction);
-				MultiplayerData.Add((byte)CNMultiPlayerData.Energy, energy);
-				MultiplayerData.Add((byte)CNMultiPlayerData.HitFallDown, causesFallDown);
-				MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, playerEnergy);
-				MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, lives);
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitPosition.X);
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitPosition.Y);
-				MultiplayerData.Add((byte)CNMultiPlayerData.Direction, (int)direction);
+				MultiplayerData.Add(CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
+				MultiplayerData.Add(CNMultiPlayerData.PlayerAction, (int)playerAction);
+				MultiplayerData.Add(CNMultiPlayerData.Energy, energy);
+				MultiplayerData.Add(CNMultiPlayerData.HitFallDown, causesFallDown);
+				MultiplayerData.Add(CNMultiPlayerData.CurrentEnergy, playerEnergy);
+				MultiplayerData.Add(CNMultiPlayerData.CurrentLife, lives);
+				MultiplayerData.Add(CNMultiPlayerData.TargetX, hitPosition.X);
+				MultiplayerData.Add(CNMultiPlayerData.TargetY, hitPosition.Y);
+				MultiplayerData.Add(CNMultiPlayerData.Direction, (int)direction);
 				SendMultiPlayerData(ActionCodes.EvilMasterLightningHit, true, false);
 			}
 		}
@@ -978,8 +978,8 @@ namespace SyteVik
 
 			//Send multiplayer data
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, MyTransportPosition.X);
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, MyTransportPosition.Y);
+				MultiplayerData.Add(CNMultiPlayerData.TargetX, MyTransportPosition.X);
+				MultiplayerData.Add(CNMultiPlayerData.TargetY, MyTransportPosition.Y);
 				SendMultiPlayerData(ActionCodes.EvilMasterTransport, true, false);
 			}
 		}
@@ -1021,17 +1021,17 @@ namespace SyteVik
 			MultiPlayerProcessState processResult = base.ProcessMultiPlayerCommand(eventData);
 			if (processResult == MultiPlayerProcessState.Processed) return processResult;
 			processResult = MultiPlayerProcessState.Processed;
-			byte actionCode = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
+			byte actionCode = (byte)eventData.Data[ParameterCodes.CommandNo];
 			switch (actionCode) {
 				case ActionCodes.EvilMasterCallEnemies:
 					//Call enemies
 					{
-					byte[] enemyTypes = (byte[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyTypes];
-					float[] enemyXStarts = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyXStarts];
-					float[] enemyYStarts = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyYStarts];
-					float[] enemyXJumps = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyXJumps];
-					float[] enemyYJumps = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyYJumps];
-					float[] enemyDelays = (float[])eventData.Data[(byte)CNMultiPlayerData.EvilMasterEnemyDelays];
+					byte[] enemyTypes = (byte[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyTypes];
+					float[] enemyXStarts = (float[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyXStarts];
+					float[] enemyYStarts = (float[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyYStarts];
+					float[] enemyXJumps = (float[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyXJumps];
+					float[] enemyYJumps = (float[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyYJumps];
+					float[] enemyDelays = (float[])eventData.Data[CNMultiPlayerData.EvilMasterEnemyDelays];
 					ProcessEnemyWave(enemyTypes, enemyXStarts, enemyYStarts, enemyXJumps, enemyYJumps, enemyDelays);
 					}
 					break;
@@ -1039,14 +1039,14 @@ namespace SyteVik
 					//Process hit
 					{
 					//Get data
-					PlayerActions attack = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
-					CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
-					int energy = (int)eventData.Data[(byte)CNMultiPlayerData.Energy];
-					int playerEnergy = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
-					int playerLives = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
-					CCPoint hitPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
-					ItemDirections direction = (ItemDirections)eventData.Data[(byte)CNMultiPlayerData.Direction];
-					MyAttackCausesFallDown = (bool)eventData.Data[(byte)CNMultiPlayerData.HitFallDown];
+					PlayerActions attack = (PlayerActions)eventData.Data[CNMultiPlayerData.PlayerAction];
+					CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[CNMultiPlayerData.HitPlayer]);
+					int energy = (int)eventData.Data[CNMultiPlayerData.Energy];
+					int playerEnergy = (int)eventData.Data[CNMultiPlayerData.CurrentEnergy];
+					int playerLives = (int)eventData.Data[CNMultiPlayerData.CurrentLife];
+					CCPoint hitPosition = new CCPoint((float)eventData.Data[CNMultiPlayerData.TargetX], (float)eventData.Data[CNMultiPlayerData.TargetY]);
+					ItemDirections direction = (ItemDirections)eventData.Data[CNMultiPlayerData.Direction];
+					MyAttackCausesFallDown = (bool)eventData.Data[CNMultiPlayerData.HitFallDown];
 					if (player != null) {
 						player.SetPlayerLifeCount(playerLives);
 						if (player.Energy != playerEnergy)
@@ -1065,7 +1065,7 @@ namespace SyteVik
 					break;
 				case ActionCodes.EvilMasterTransport:
 					//Get position
-					MyTransportPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
+					MyTransportPosition = new CCPoint((float)eventData.Data[CNMultiPlayerData.TargetX], (float)eventData.Data[CNMultiPlayerData.TargetY]);
 					TransportEvilMaster();
 					break;
 				case ActionCodes.EvilMasterStartLightningAttack:
@@ -1075,8 +1075,8 @@ namespace SyteVik
 				case ActionCodes.EvilMasterStartLightningTrail:
 					//Create trail
 					{
-					CCPoint startPosition = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
-					CCPoint moveDistance = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.ThrowRatioX], (float)eventData.Data[(byte)CNMultiPlayerData.ThrowRatioY]);
+					CCPoint startPosition = new CCPoint((float)eventData.Data[CNMultiPlayerData.TargetX], (float)eventData.Data[CNMultiPlayerData.TargetY]);
+					CCPoint moveDistance = new CCPoint((float)eventData.Data[CNMultiPlayerData.ThrowRatioX], (float)eventData.Data[CNMultiPlayerData.ThrowRatioY]);
 					CreateLightningTrail(startPosition, moveDistance);
 					}
 					break;

@@ -236,7 +236,7 @@ namespace SyteVik {
                 number = 1;
             }
             if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                MultiplayerData.Add((byte)CNMultiPlayerData.GiantSpiderCallSpiderCount, number);
+                MultiplayerData.Add(CNMultiPlayerData.GiantSpiderCallSpiderCount, number);
                 SendMultiPlayerData(CNMultiPlayerData.GiantSpiderCallSpiders, true);
             }
             float delay = 0;
@@ -341,8 +341,8 @@ namespace SyteVik {
             RunAction(GetActionListFromDirection(Direction, true)[ItemAnimations.Attack3Part2]);
             CurrentAction = EnemyActions.JumpAttack;
             if(!Settings.IsLocalPlay() && CNMultiPlayer.IsHost) {
-                MultiplayerData.Add((byte)CNMultiPlayerData.JumpMoveX, targetDistance.X);
-                MultiplayerData.Add((byte)CNMultiPlayerData.JumpMoveY, targetDistance.Y);
+                MultiplayerData.Add(CNMultiPlayerData.JumpMoveX, targetDistance.X);
+                MultiplayerData.Add(CNMultiPlayerData.JumpMoveY, targetDistance.Y);
                 SendMultiPlayerData(CNMultiPlayerData.GiantSpiderJumpAttack, true);
             }
         }
@@ -558,7 +558,7 @@ namespace SyteVik {
             MultiPlayerProcessState state = base.ProcessMultiPlayerCommand(eventData);
             if(state == MultiPlayerProcessState.NotProcessed) {
                 state = MultiPlayerProcessState.Processed;
-                byte action = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
+                byte action = (byte)eventData.Data[ParameterCodes.CommandNo];
                 switch(action) {
                     case CNMultiPlayerData.GiantSpiderShout:
                         ShoutSpider();
@@ -567,12 +567,12 @@ namespace SyteVik {
                         JumpAttack();
                         break;
                     case CNMultiPlayerData.GiantSpiderJumpAttack:
-                        float x = (float)eventData.Data[(byte)CNMultiPlayerData.JumpMoveX];
-                        float y = (float)eventData.Data[(byte)CNMultiPlayerData.JumpMoveY];
+                        float x = (float)eventData.Data[CNMultiPlayerData.JumpMoveX];
+                        float y = (float)eventData.Data[CNMultiPlayerData.JumpMoveY];
                         StartAttackJump(new CCPoint(x, y));
                         break;
                     case CNMultiPlayerData.GiantSpiderCallSpiders:
-                        int count = (int)eventData.Data[(byte)CNMultiPlayerData.GiantSpiderCallSpiderCount];
+                        int count = (int)eventData.Data[CNMultiPlayerData.GiantSpiderCallSpiderCount];
                         CallSmallSpiders(count);
                         break;
                     default:

@@ -89,9 +89,9 @@ namespace SyteVik
         protected override void CreateDirectionAnimations(Dictionary<ItemAnimations, CCAction> animations, ItemDirections direction)
         {
             string str = GetDirectionPrefix(direction, true);
-            animations.Add(ItemAnimations.Idle, new CCRepeatForever((CCActionInterval) CreateAnimation("HorseSoldier_Horse", "Idle", str, 0.1f, 0, 3)));
-            animations.Add(ItemAnimations.Walk, new CCSpeed(new CCRepeatForever((CCActionInterval) CreateAnimation("HorseSoldier_Horse", "Run", str, 0.1f, 0, 3)), 1.0f));
-            animations.Add(ItemAnimations.HorseAttackRun, new CCSpeed(new CCRepeatForever((CCActionInterval) CreateAnimation("HorseSoldier_Horse", "AttackRun", str, 0.1f, 0, 3)), 1.0f));
+            animations.Add(ItemAnimations.Idle, new CCRepeatForever(CreateAnimation("HorseSoldier_Horse", "Idle", str, 0.1f, 0, 3)));
+            animations.Add(ItemAnimations.Walk, new CCSpeed(new CCRepeatForever(CreateAnimation("HorseSoldier_Horse", "Run", str, 0.1f, 0, 3)), 1.0f));
+            animations.Add(ItemAnimations.HorseAttackRun, new CCSpeed(new CCRepeatForever(CreateAnimation("HorseSoldier_Horse", "AttackRun", str, 0.1f, 0, 3)), 1.0f));
             animations.Add(ItemAnimations.HorseRearUp, CreateAnimation("HorseSoldier_Horse", "RearUp", str, 0.15f, 0, 3));
             animations.Add(ItemAnimations.HorsePrance, new CCSequence(
                                                            CreateAnimation("HorseSoldier_Horse", "RearUp", str, 0.15f, 0, 2),

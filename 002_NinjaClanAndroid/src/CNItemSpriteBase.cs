@@ -472,7 +472,7 @@ namespace SyteVik
             slash.Rotation = angle + random.Next(30);
             Parent.AddChild(slash, zOrder);
             var animate = CreateAnimation("Slash_" + (big ? "Heavy" : "Normal") + "_0degrees", 0.025f, 0, 1);
-            var fade = new CCFadeTo(0.025f, (byte)(0));
+            var fade = new CCFadeTo(0.025f, 0);
             var tint = new CCTintTo(fade.Duration, 0, 0, 0);
             var removeSelf = new CCRemoveSelf();
             slash.RunAction(new CCSequence(animate, new CCSpawn(fade, tint), removeSelf));

@@ -329,7 +329,7 @@ namespace SyteVik
                 {
                     MyMPData.Add(ParameterCode.Boolean, shouldShowSmoke);
                 }
-                CNMultiPlayer.SendData(true, MyMPData, (byte)OtherGameEvents.CreateCollectibleItem);
+                CNMultiPlayer.SendData(true, MyMPData, OtherGameEvents.CreateCollectibleItem);
                 MyMPData.Clear();
             }
             
@@ -359,7 +359,7 @@ namespace SyteVik
                 MyMPData.Add(ParameterCode.int5, aBarrelSprite.ItemId);
                 MyMPData.Add(ParameterCode.float4, delay);
                 MyMPData.Add(ParameterCode.float11, duration);
-                CNMultiPlayer.SendData(true, MyMPData, (byte)OtherGameEvents.CreateCollectibleItem);
+                CNMultiPlayer.SendData(true, MyMPData, OtherGameEvents.CreateCollectibleItem);
                 MyMPData.Clear();
             }
             return aBarrelSprite;
@@ -409,7 +409,7 @@ namespace SyteVik
             byte eventCode = (byte)CNMultiPlayer.LastEventData[ParameterCode.EventType];
             switch (eventCode)
             {
-                case (byte)OtherGameEvents.DropDistanceRock:
+                case OtherGameEvents.DropDistanceRock:
                     {
                         float rockStartX = (float)CNMultiPlayer.LastEventData[ParameterCode.X];
                         float rockStartY = (float)CNMultiPlayer.LastEventData[ParameterCode.Y];
@@ -417,14 +417,14 @@ namespace SyteVik
                         AnimateFallDistanceRockIntoPlayArea(new CCPoint(rockStartX, rockStartY), rockFallDistance, true, true);
                     }
                     break;
-                case (byte)OtherGameEvents.DropCaveRock:
+                case OtherGameEvents.DropCaveRock:
                     {
                         float rockStartX = (float)CNMultiPlayer.LastEventData[ParameterCode.X];
                         float rockStartY = (float)CNMultiPlayer.LastEventData[ParameterCode.Y];
                         AnimateCaveRockIntoPlayArea(new CCPoint(rockStartX, rockStartY));
                     }
                     break;
-                case (byte)PlayerEvents.PlayerAttackEnemy:
+                case PlayerEvents.PlayerAttackEnemy:
                     {
                         CNPlayerSprite aHitPlayer = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[ParameterCode.PlayerNo]);
                         int hitEnergy = (int)CNMultiPlayer.LastEventData[ParameterCode.Energy];
@@ -444,7 +444,7 @@ namespace SyteVik
                         }
                     }
                     break;
-                case (byte)EnemyEvents.EnemyFreeze:
+                case EnemyEvents.EnemyFreeze:
                     {
                         CNEnemySpriteBase aHitEnemy = AI.GetMultiPlayerItem((int)CNMultiPlayer.LastEventData[ParameterCode.ItemId]) as CNEnemySpriteBase;
 
@@ -472,7 +472,7 @@ namespace SyteVik
             MyMPData.Add(ParameterCode.MessageNo, MyMPMessageNo);
             MyMPData.Add(ParameterCode.EventType, eventCode);
 
-            CNMultiPlayer.SendData(reliable, MyMPData, (byte)RespondGameEvents.OtherGameEvents, sendAll);
+            CNMultiPlayer.SendData(reliable, MyMPData, RespondGameEvents.OtherGameEvents, sendAll);
             MyMPData.Clear();
         }
 
@@ -501,7 +501,7 @@ namespace SyteVik
                     MyMPData.Add(ParameterCode.LifeCount, lifeCount);
                     MyMPData.Add(ParameterCode.X, hitCenter.X);
                     MyMPData.Add(ParameterCode.Y, hitCenter.Y);
-                    SendMultiPlayerData((byte)PlayerEvents.PlayerAttackEnemy, false, false);
+                    SendMultiPlayerData(PlayerEvents.PlayerAttackEnemy, false, false);
                 }
             }
         }
@@ -523,7 +523,7 @@ namespace SyteVik
                 MyMPData.Add(ParameterCode.ShouldFall, shouldFall);
                 MyMPData.Add(ParameterCode.X, hitCenter.X);
                 MyMPData.Add(ParameterCode.Y, hitCenter.Y);
-                SendMultiPlayerData((byte)EnemyEvents.EnemyFreeze, false, false);
+                SendMultiPlayerData(EnemyEvents.EnemyFreeze, false, false);
             }
         }
         #endregion

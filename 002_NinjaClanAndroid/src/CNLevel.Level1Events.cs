@@ -290,9 +290,9 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MyMPData.Add((byte)ParameterCode.X, fallPosition.X);
-				MyMPData.Add((byte)ParameterCode.Y, fallPosition.Y);
-				MyMPData.Add((byte)ParameterCode.RockFallDistance, xDiff);
+				MyMPData.Add(ParameterCode.X, fallPosition.X);
+				MyMPData.Add(ParameterCode.Y, fallPosition.Y);
+				MyMPData.Add(ParameterCode.RockFallDistance, xDiff);
 				SendMultiPlayerData(OtherGameEvents.DropDistanceRock, true, false);
 			}
 		}

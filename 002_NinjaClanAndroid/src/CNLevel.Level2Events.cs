@@ -142,9 +142,9 @@ namespace SyteVik
             // Send multiplayer data
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MyMPData.Add((byte)ParameterCode.X, fallPosition.X);
-                MyMPData.Add((byte)ParameterCode.Y, fallPosition.Y);
-                SendMultiPlayerData((byte)LevelMultiPlayerDataType.Cave2_FallCaveRockIntoPlayArea, true, false);
+                MyMPData.Add(ParameterCode.X, fallPosition.X);
+                MyMPData.Add(ParameterCode.Y, fallPosition.Y);
+                SendMultiPlayerData(LevelMultiPlayerDataType.Cave2_FallCaveRockIntoPlayArea, true, false);
             }
         }
 
@@ -322,7 +322,7 @@ namespace SyteVik
 
             // Fix z to always render above rope
             CNSprite tRope = PTaggedItems[ItemTags.CaveBridgeRope];
-            tRope.UserData = (int)tRope.ZOrder;
+            tRope.UserData = tRope.ZOrder;
             tRope.ZOrder = int.MinValue;
 
             Schedule(UpdateDragonBridgeFlyAttackState);

@@ -298,7 +298,7 @@ namespace SyteVik
 
             var createGlow = new CCDelayTime(0.125f);
             var create = new CCCallFunc(CreateGlowFadeEffect);
-            var repeatAction = new CCRepeat((CCFiniteTimeAction)new CCSequence(createGlow, create), Convert.ToUInt32(duration / createGlow.Duration) + 1);
+            var repeatAction = new CCRepeat(new CCSequence(createGlow, create), Convert.ToUInt32(duration / createGlow.Duration) + 1);
             MyGameOverGlowLogo.RunAction(repeatAction);
 
             var hideMenu = General.IsMobileGame &&

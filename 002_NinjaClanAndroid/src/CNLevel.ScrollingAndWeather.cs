@@ -539,13 +539,13 @@ namespace SyteVik
 
 		private void SendScrollPointUpdateData(bool inPoint)
 		{
-			MyMPData.Add((byte)MPConstants.MPCommand, (bool)inPoint);
-			MyMPData.Add((byte)MPConstants.ScrollPositionX, ScrollPosition.X);
-			MyMPData.Add((byte)MPConstants.ScrollPositionY, ScrollPosition.Y);
-			MyMPData.Add((byte)MPConstants.ItemIdCounter, ItemIdCounter);
-			MyMPData.Add((byte)MPConstants.ItemNo, CurrentScrollPointIndex);
+			MyMPData.Add(MPConstants.MPCommand, inPoint);
+			MyMPData.Add(MPConstants.ScrollPositionX, ScrollPosition.X);
+			MyMPData.Add(MPConstants.ScrollPositionY, ScrollPosition.Y);
+			MyMPData.Add(MPConstants.ItemIdCounter, ItemIdCounter);
+			MyMPData.Add(MPConstants.ItemNo, CurrentScrollPointIndex);
 
-			CNMultiPlayer.SendData(true, MyMPData, (int)CNMultiPlayerOpCodes.ScrollPoint, false);
+			CNMultiPlayer.SendData(true, MyMPData, CNMultiPlayerOpCodes.ScrollPoint, false);
 
 			MyMPData.Clear();
 		}

@@ -312,7 +312,7 @@ namespace SyteVik
                 {
                     //update other devices about death
                     if (!Settings.IsLocalPlay())
-                        SendMultiPlayerData((byte)MutliPlayerCommands.BossDeathAnimation, true);
+                        SendMultiPlayerData(MutliPlayerCommands.BossDeathAnimation, true);
 
                     if (!MyDeathAnimationRunning)
                         RunDeathAnimation();
@@ -460,7 +460,7 @@ namespace SyteVik
             CurrentAction = EnemyActions.Death;
 
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
-                SendMultiPlayerData((byte)MutliPlayerCommands.BossDetectedDeathAnimation, true);
+                SendMultiPlayerData(MutliPlayerCommands.BossDetectedDeathAnimation, true);
         }
 
         void CreateSmokeAction(CCPoint position)
@@ -485,16 +485,16 @@ namespace SyteVik
 
         public override bool PreProcessMultiPlayerCommand(CNMultiplayerEventData eventData)
         {
-            if (CurrentAction == EnemyActions.Hit && eventData.No != (byte)MutliPlayerCommands.BossDeathAnimation)
+            if (CurrentAction == EnemyActions.Hit && eventData.No != MutliPlayerCommands.BossDeathAnimation)
                 return false;
 
-            if (eventData.No == (byte)MutliPlayerCommands.BossDetectCollectible)
+            if (eventData.No == MutliPlayerCommands.BossDetectCollectible)
                 return true;
 
             //while boss death animation is running or boss is paused, only the detected death command is processed
             if (CurrentAction != EnemyActions.Death &&
-                    (!MyDeathAnimationRunning || eventData.No == (byte)MutliPlayerCommands.BossDetectedDeathAnimation) &&
-                    (!Paused || eventData.No == (byte)MutliPlayerCommands.BossDetectedDeathAnimation))
+                    (!MyDeathAnimationRunning || eventData.No == MutliPlayerCommands.BossDetectedDeathAnimation) &&
+                    (!Paused || eventData.No == MutliPlayerCommands.BossDetectedDeathAnimation))
             {
                 ProcessMultiPlayerCommand(eventData);
             }
@@ -511,14 +511,14 @@ namespace SyteVik
             {
                 returnValue = MultiPlayerProcessState.Processed;
 
-                switch ((byte)eventData.Data[(byte)ParameterCodes.CommandNo])
+                switch ((byte)eventData.Data[ParameterCodes.CommandNo])
                 {
-                    case (byte)MutliPlayerCommands.BossDetectedDeathAnimation:
+                    case MutliPlayerCommands.BossDetectedDeathAnimation:
                         if (CurrentAction != EnemyActions.Death)
                             RemoveCollectiblesAndPronounceDead();
                         break;
 
-                    case (byte)MutliPlayerCommands.BossDeathAnimation:
+                    case MutliPlayerCommands.BossDeathAnimation:
                         if (!MyDeathAnimationRunning)
                             RunDeathAnimation(true);
                         break;
@@ -581,12 +581,12 @@ namespace SyteVik
                                 //update other devices
                                 if (!Settings.IsLocalPlay())
                                 {
-                                    MultiplayerData.Add((byte)ParameterCodes.Parameter5, item.ItemId);
-                                    MultiplayerData.Add((byte)ParameterCodes.Parameter1, (int)hitType);
-                                    MultiplayerData.Add((byte)ParameterCodes.Parameter2, MyThrownHitEnergy);
-                                    MultiplayerData.Add((byte)ParameterCodes.Parameter4, player.MultiPlayerNo);
+                                    MultiplayerData.Add(ParameterCodes.Parameter5, item.ItemId);
+                                    MultiplayerData.Add(ParameterCodes.Parameter1, (int)hitType);
+                                    MultiplayerData.Add(ParameterCodes.Parameter2, MyThrownHitEnergy);
+                                    MultiplayerData.Add(ParameterCodes.Parameter4, player.MultiPlayerNo);
 
-                                    SendMultiPlayerData((byte)MutliPlayerCommands.BossThrownItemHitPlayer, false);
+                                    SendMultiPlayerData(MutliPlayerCommands.BossThrownItemHitPlayer, false);
                                 }
 
                                 removeItem = true;

@@ -296,7 +296,7 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)CNMultiPlayerData.MansionSamuraiCloneCount, MyCloneSamuraiCount);
+				MultiplayerData.Add(CNMultiPlayerData.MansionSamuraiCloneCount, MyCloneSamuraiCount);
 				SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiCloneBegin, true, false);
 			}
 
@@ -341,9 +341,9 @@ namespace SyteVik
 
 			if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
 			{
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, movePosition.X);
-				MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, movePosition.Y);
-				MultiplayerData.Add((byte)CNMultiPlayerData.Delay, delay);
+				MultiplayerData.Add(CNMultiPlayerData.TargetX, movePosition.X);
+				MultiplayerData.Add(CNMultiPlayerData.TargetY, movePosition.Y);
+				MultiplayerData.Add(CNMultiPlayerData.Delay, delay);
 
 				SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiClone, true, false);
 			}
@@ -745,14 +745,14 @@ namespace SyteVik
 
 							if (!Settings.IsLocalPlay())
 							{
-								MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
-								MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)playerActions);
-								MultiplayerData.Add((byte)CNMultiPlayerData.Energy, strength);
-								MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, playerEnergyForMP);
-								MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, playerLifeCount);
-								MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitRectangle.Center.X);
-								MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
-								MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, spike.Tag);
+								MultiplayerData.Add(CNMultiPlayerData.HitPlayer, player.MultiPlayerNo);
+								MultiplayerData.Add(CNMultiPlayerData.PlayerAction, (int)playerActions);
+								MultiplayerData.Add(CNMultiPlayerData.Energy, strength);
+								MultiplayerData.Add(CNMultiPlayerData.CurrentEnergy, playerEnergyForMP);
+								MultiplayerData.Add(CNMultiPlayerData.CurrentLife, playerLifeCount);
+								MultiplayerData.Add(CNMultiPlayerData.TargetX, hitRectangle.Center.X);
+								MultiplayerData.Add(CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
+								MultiplayerData.Add(CNMultiPlayerData.ItemNo, spike.Tag);
 								SendMultiPlayerData(CNMultiPlayerData.MansionSamuraiSpikeHit, false);
 							}
 
@@ -829,35 +829,35 @@ namespace SyteVik
 			if (result == MultiPlayerProcessState.NotProcessed)
 			{
 				result = MultiPlayerProcessState.Processed;
-				byte commandNo = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
+				byte commandNo = (byte)eventData.Data[ParameterCodes.CommandNo];
 				switch (commandNo)
 				{
 					case CNMultiPlayerData.MansionSamuraiGroundPunch:
 						InitalizeGroundPunch();
 						break;
 					case CNMultiPlayerData.MansionSamuraiCloneBegin:
-						MyCloneSamuraiCount = (byte)eventData.Data[(byte)CNMultiPlayerData.MansionSamuraiCloneCount];
+						MyCloneSamuraiCount = (byte)eventData.Data[CNMultiPlayerData.MansionSamuraiCloneCount];
 						if (!MyIsEnteringScene)
 						{
 							BeginSamuraiCloning();
 						}
 						break;
 					case CNMultiPlayerData.MansionSamuraiClone:
-						float samuraiDelay = (float)eventData.Data[(byte)CNMultiPlayerData.Delay];
-						float clonePointX = (float)eventData.Data[(byte)CNMultiPlayerData.TargetX];
-						float clonePointY = (float)eventData.Data[(byte)CNMultiPlayerData.TargetY];
+						float samuraiDelay = (float)eventData.Data[CNMultiPlayerData.Delay];
+						float clonePointX = (float)eventData.Data[CNMultiPlayerData.TargetX];
+						float clonePointY = (float)eventData.Data[CNMultiPlayerData.TargetY];
 						CreateCloneSamurai(samuraiDelay, new CCPoint(clonePointX, clonePointY));
 						break;
 					case CNMultiPlayerData.MansionSamuraiSpikeHit:
 						{
-							PlayerActions newPlayerAction = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
-							CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
-							int strength = (int)eventData.Data[(byte)CNMultiPlayerData.Energy];
-							_ = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
-							_ = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
-							float enemyX = (float)eventData.Data[(byte)CNMultiPlayerData.TargetX];
-							float enemyY = (float)eventData.Data[(byte)CNMultiPlayerData.TargetY];
-							int SpikeTag = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
+							PlayerActions newPlayerAction = (PlayerActions)eventData.Data[CNMultiPlayerData.PlayerAction];
+							CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[CNMultiPlayerData.HitPlayer]);
+							int strength = (int)eventData.Data[CNMultiPlayerData.Energy];
+							_ = (int)eventData.Data[CNMultiPlayerData.CurrentEnergy];
+							_ = (int)eventData.Data[CNMultiPlayerData.CurrentLife];
+							float enemyX = (float)eventData.Data[CNMultiPlayerData.TargetX];
+							float enemyY = (float)eventData.Data[CNMultiPlayerData.TargetY];
+							int SpikeTag = (int)eventData.Data[CNMultiPlayerData.ItemNo];
 
 							if (player != null)
 							{

@@ -207,12 +207,12 @@ namespace SyteVik
 
     private static void MyClient_EventReceived(EventData obj)
     {
-      if (obj.Parameters.ContainsKey((byte)254))
-        LastEventPlayerNo = (int)obj.Parameters[(byte)254];
+      if (obj.Parameters.ContainsKey(254))
+        LastEventPlayerNo = (int)obj.Parameters[254];
 
       LastEventCode = obj.Code;
-      if (obj.Parameters.ContainsKey((byte)245))
-        LastEventData = (Hashtable)obj.Parameters[(byte)245];
+      if (obj.Parameters.ContainsKey(245))
+        LastEventData = (Hashtable)obj.Parameters[245];
 
       if (obj.Code == 254)
         IsHost = MyClient.CurrentRoom.MasterClientId == PlayerNo;

@@ -19,14 +19,14 @@ namespace SyteVik
 
                 if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Human)
                 {
-                    MyMPData.Add((byte)ParameterCodes.ThrownItemId, thrownItem.ItemId);
-                    MyMPData.Add((byte)ParameterCodes.EnemyAction, (int)enemyAction);
-                    MyMPData.Add((byte)ParameterCodes.HitEnergy, enemy.Energy <= 0 ? int.MaxValue : hitEnergy);
-                    MyMPData.Add((byte)ParameterCodes.EnemyId, enemy.ItemId);
-                    MyMPData.Add((byte)ParameterCodes.EnemyPositionX, enemy.RealPosition.X);
-                    MyMPData.Add((byte)ParameterCodes.EnemyPositionY, enemy.RealPosition.Y);
-                    MyMPData.Add((byte)ParameterCodes.PlayerScore, MyScore);
-                    SendMultiPlayerData((int)EventCodes.UpdateThrownItem, enemy.Energy <= 0);
+                    MyMPData.Add(ParameterCodes.ThrownItemId, thrownItem.ItemId);
+                    MyMPData.Add(ParameterCodes.EnemyAction, (int)enemyAction);
+                    MyMPData.Add(ParameterCodes.HitEnergy, enemy.Energy <= 0 ? int.MaxValue : hitEnergy);
+                    MyMPData.Add(ParameterCodes.EnemyId, enemy.ItemId);
+                    MyMPData.Add(ParameterCodes.EnemyPositionX, enemy.RealPosition.X);
+                    MyMPData.Add(ParameterCodes.EnemyPositionY, enemy.RealPosition.Y);
+                    MyMPData.Add(ParameterCodes.PlayerScore, MyScore);
+                    SendMultiPlayerData(EventCodes.UpdateThrownItem, enemy.Energy <= 0);
                 }
             }
 
@@ -86,7 +86,7 @@ namespace SyteVik
         private void ResetThrownItemRope(CCSprite rope)
         {
             rope.UserData = null;
-            var fadeTo = new CCFadeTo(0.1f, (byte)0);
+            var fadeTo = new CCFadeTo(0.1f, 0);
             var removeSelf = new CCRemoveSelf();
             rope.RunAction(new CCSequence(fadeTo, removeSelf));
             rope.RunAction(new CCMoveBy(0.1f, new CCPoint(0f, -2f)));
@@ -290,7 +290,7 @@ namespace SyteVik
                 enemy.AnimatePlayerHit(this, 0, false, true, false, 0f);
                 AnimateEnemyHit(PlayerActions.Block, Direction, 0, true);
                 var attackPosition = (Collision.Center + enemy.Collision.Center) / 2f;
-                var attackZOrder = (int)(ZOrder + enemy.ZOrder) / 2;
+                var attackZOrder = (ZOrder + enemy.ZOrder) / 2;
                 CreateAttackHitAnimation(attackPosition, attackZOrder, enemy.CurrentAngle, 0.5f, true);
             }
             else
@@ -307,25 +307,25 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Human)
             {
-                MyMPData.Add((byte)ParameterCodes.PlayerAnimation, (int)PlayerAnimation);
-                MyMPData.Add((byte)ParameterCodes.EnemyAction, (int)enemyAction);
-                MyMPData.Add((byte)ParameterCodes.HitEnergy, hitEnergy);
-                MyMPData.Add((byte)ParameterCodes.EnemyId, enemy.ItemId);
-                MyMPData.Add((byte)ParameterCodes.EnemyPositionX, enemy.RealPosition.X);
-                MyMPData.Add((byte)ParameterCodes.EnemyPositionY, enemy.RealPosition.Y);
+                MyMPData.Add(ParameterCodes.PlayerAnimation, (int)PlayerAnimation);
+                MyMPData.Add(ParameterCodes.EnemyAction, (int)enemyAction);
+                MyMPData.Add(ParameterCodes.HitEnergy, hitEnergy);
+                MyMPData.Add(ParameterCodes.EnemyId, enemy.ItemId);
+                MyMPData.Add(ParameterCodes.EnemyPositionX, enemy.RealPosition.X);
+                MyMPData.Add(ParameterCodes.EnemyPositionY, enemy.RealPosition.Y);
 
-                MyMPData.Add((byte)ParameterCodes.ShouldClash, shouldClash);
-                MyMPData.Add((byte)ParameterCodes.AirAttackIsStun, MyAttackFlyOffRatio);
-                MyMPData.Add((byte)ParameterCodes.PlayerScore, MyScore);
+                MyMPData.Add(ParameterCodes.ShouldClash, shouldClash);
+                MyMPData.Add(ParameterCodes.AirAttackIsStun, MyAttackFlyOffRatio);
+                MyMPData.Add(ParameterCodes.PlayerScore, MyScore);
 
-                SendMultiPlayerData((int)EventCodes.UpdatePlayerAttacks);
+                SendMultiPlayerData(EventCodes.UpdatePlayerAttacks);
             }
         }
 
         public void ProcessEnemyAttack(CNEnemySpriteBase enemy, EnemyActions enemyAction)
         {
             var attackPosition = (Collision.Center + enemy.Collision.Center) / 2;
-            var attackZOrder = (int)(ZOrder + enemy.ZOrder) / 2;
+            var attackZOrder = (ZOrder + enemy.ZOrder) / 2;
             CreateAttackHitAnimation(attackPosition, attackZOrder, enemy.CurrentAngle, enemyAction == EnemyActions.Block ? 0.5f : 1f, enemyAction != EnemyActions.Block && enemy.CanBleed());
 
             if (!HitItems.Contains(enemy))
@@ -605,10 +605,10 @@ namespace SyteVik
             ThrowItemInternal(moveRatio, MyThrownItemId, withRope);
             if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Human)
             {
-                MyMPData.Add((byte)ParameterCodes.ThrownItemDirectionX, moveRatio.X);
-                MyMPData.Add((byte)ParameterCodes.ThrownItemDirectionY, moveRatio.Y);
-                MyMPData.Add((byte)ParameterCodes.ThrownItemHasRope, withRope);
-                MyMPData.Add((byte)ParameterCodes.ThrownItemId, (int)MyThrownItemId);
+                MyMPData.Add(ParameterCodes.ThrownItemDirectionX, moveRatio.X);
+                MyMPData.Add(ParameterCodes.ThrownItemDirectionY, moveRatio.Y);
+                MyMPData.Add(ParameterCodes.ThrownItemHasRope, withRope);
+                MyMPData.Add(ParameterCodes.ThrownItemId, MyThrownItemId);
             }
 
             MyThrowItemCount--;

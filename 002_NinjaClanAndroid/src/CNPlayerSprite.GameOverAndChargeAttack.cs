@@ -68,7 +68,7 @@ namespace SyteVik
                 ShowGameOverText();
                 if (!Settings.IsLocalPlay() && Settings.IsCampaignPlay() && !remoteRequest)
                 {
-                    MyMPData.Add((byte)ByteKeys.HandleDeath, false);
+                    MyMPData.Add(ByteKeys.HandleDeath, false);
                     SendMultiPlayerData(NetworkMessages.MultiPlayerEndEnemyDeathAnimation, true);
                 }
             }
@@ -321,40 +321,40 @@ namespace SyteVik
         private void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
         {
             MyMPMessageNo++;
-            MyMPData.Add((byte)ByteKeys.No, MyMPMessageNo);
+            MyMPData.Add(ByteKeys.No, MyMPMessageNo);
             if (General.GameType == GameType.CliffJump || General.GameType == GameType.FlappyDragon)
             {
                 CCPoint realPosition = RealPosition;
-                MyMPData.Add((byte)ByteKeys.PositionX, realPosition.X);
-                MyMPData.Add((byte)ByteKeys.PositionY, realPosition.Y);
+                MyMPData.Add(ByteKeys.PositionX, realPosition.X);
+                MyMPData.Add(ByteKeys.PositionY, realPosition.Y);
             }
             else if (General.GameType == GameType.Main)
             {
                 CCPoint realPosition2 = RealPosition;
-                MyMPData.Add((byte)ByteKeys.PositionX, realPosition2.X);
-                MyMPData.Add((byte)ByteKeys.PositionY, realPosition2.Y);
+                MyMPData.Add(ByteKeys.PositionX, realPosition2.X);
+                MyMPData.Add(ByteKeys.PositionY, realPosition2.Y);
                 
-                MyMPData.Add((byte)ByteKeys.Action, (int)CurrentPlayerAction);
+                MyMPData.Add(ByteKeys.Action, (int)CurrentPlayerAction);
                 if (eventCode == NetworkMessages.MultiPlayerAttackPlayer)
                 {
-                    int comboCount = (int)MyMPData[(byte)ByteKeys.NextAttack];
+                    int comboCount = (int)MyMPData[ByteKeys.NextAttack];
                     if (comboCount > 1)
                     {
-                        MyMPData.Add((byte)ByteKeys.Attack1, (int)MyRecentAttacks[0]);
+                        MyMPData.Add(ByteKeys.Attack1, (int)MyRecentAttacks[0]);
                         if (comboCount > 2)
                         {
-                            MyMPData.Add((byte)ByteKeys.Attack2, (int)MyRecentAttacks[1]);
+                            MyMPData.Add(ByteKeys.Attack2, (int)MyRecentAttacks[1]);
                             if (comboCount > 3)
                             {
-                                MyMPData.Add((byte)ByteKeys.Attack3, (int)MyRecentAttacks[2]);
+                                MyMPData.Add(ByteKeys.Attack3, (int)MyRecentAttacks[2]);
                             }
                         }
                     }
                 }
                 if (eventCode == NetworkMessages.MultiPlayerChargeAttack)
                 {
-                    MyMPData.Add((byte)ByteKeys.ChargeAttackState, (int)MyChargeAttackState);
-                    MyMPData.Add((byte)ByteKeys.MeterState, (int)MyChargeMeterState);
+                    MyMPData.Add(ByteKeys.ChargeAttackState, (int)MyChargeAttackState);
+                    MyMPData.Add(ByteKeys.MeterState, (int)MyChargeMeterState);
                 }
             }
             CNMultiPlayer.SendData(reliable, MyMPData, eventCode, sendAll);
@@ -402,11 +402,11 @@ namespace SyteVik
             {
                 if (eventData.No == NetworkMessages.MultiPlayerEnemyHitByAttack || eventData.No == NetworkMessages.MultiPlayerEnemyHitByThrowItem || eventData.No == NetworkMessages.MultiPlayerSpecialAttackEnemyCollision)
                 {
-                    var member = (CNEnemySpriteBase)AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]);
+                    var member = (CNEnemySpriteBase)AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.EnemyId]);
                     if (member != null && !member.Paused)
                     {
                         
-                        if ((int)eventData.Data[(byte)ByteKeys.AttackEnergy] == int.MaxValue || (member.Opacity == 255 && member.CurrentAction != EnemyActions.Hit && member.CurrentAction != EnemyActions.Fall && member.InAttackSight))
+                        if ((int)eventData.Data[ByteKeys.AttackEnergy] == int.MaxValue || (member.Opacity == 255 && member.CurrentAction != EnemyActions.Hit && member.CurrentAction != EnemyActions.Fall && member.InAttackSight))
                         {
                             ProcessMultiPlayerCommand(eventData);
                         }

@@ -148,9 +148,9 @@ namespace SyteVik
 
                         if (!Settings.IsLocalPlay())
                         {
-                            MyMPData.Add((byte)ByteKeys.HandleDeath, true);
+                            MyMPData.Add(ByteKeys.HandleDeath, true);
 
-                            SendMultiPlayerData((int)MultiPlayerEvents.WaitingUserInputToContinue, true, false);
+                            SendMultiPlayerData(MultiPlayerEvents.WaitingUserInputToContinue, true, false);
                         }
                     }
                     else if (bButton == CCGamePadButtonStatus.Pressed && MyButtonStates[Buttons.B] == CCGamePadButtonStatus.Released)
@@ -184,25 +184,25 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Light, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Light);//AttackType
-                                        MyMPData.Add((byte)ByteKeys.NextAttack, NextAttack); //NextAttack
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
-                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
-                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
+                                        MyMPData.Add(ByteKeys.AttackType, (int)AttackType.Light);//AttackType
+                                        MyMPData.Add(ByteKeys.NextAttack, NextAttack); //NextAttack
+                                        MyMPData.Add(ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add(ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add(ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
+                                            MyMPData.Add(ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add(ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add(ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add(ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
-                                        SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.AttackPlayer, false, false);
                                     }
                                 }
 
@@ -212,25 +212,25 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Heavy, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
-                                        MyMPData.Add((byte)ByteKeys.NextAttack, nextAttack); //NextAttack
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
-                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
-                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
+                                        MyMPData.Add(ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
+                                        MyMPData.Add(ByteKeys.NextAttack, nextAttack); //NextAttack
+                                        MyMPData.Add(ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add(ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add(ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
+                                            MyMPData.Add(ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add(ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add(ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add(ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
-                                        SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.AttackPlayer, false, false);
                                     }
                                 }
                                 else if (yButton == CCGamePadButtonStatus.Pressed && MyChargeAttackState == ChargeAttackState.None && GetPlayerActionAvailability(PlayerActions.Attack))
@@ -238,7 +238,7 @@ namespace SyteVik
                                     StartChargeAttackCharge();
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.StartChargeAttackCharge, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.StartChargeAttackCharge, false, false);
                                     }
                                 }
                                 else if (yButton == CCGamePadButtonStatus.Released && MyButtonStates[Buttons.Y] == CCGamePadButtonStatus.Pressed && MyChargeAttackState == ChargeAttackState.Charging)
@@ -249,25 +249,25 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Heavy, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
-                                        MyMPData.Add((byte)ByteKeys.NextAttack, nextAttack); //NextAttack
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
-                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
-                                        MyMPData.Add((byte)ByteKeys.MoveState, (int)PlayerMoveState);
+                                        MyMPData.Add(ByteKeys.AttackType, (int)AttackType.Heavy);//AttackType
+                                        MyMPData.Add(ByteKeys.NextAttack, nextAttack); //NextAttack
+                                        MyMPData.Add(ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add(ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add(ByteKeys.MoveState, (int)PlayerMoveState);
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
+                                            MyMPData.Add(ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add(ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add(ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add(ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
-                                        SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.AttackPlayer, false, false);
                                     }
                                 }
                                 else if (yButton == CCGamePadButtonStatus.Released && MyButtonStates[Buttons.Y] == CCGamePadButtonStatus.Pressed &&
@@ -295,11 +295,11 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult);
-                                        MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
-                                        MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
+                                        MyMPData.Add(ByteKeys.EnemyId, attackResult);
+                                        MyMPData.Add(ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                        MyMPData.Add(ByteKeys.MoveRatioY, LastMoveRatio.Y);
 
-                                        SendMultiPlayerData((int)MultiPlayerEvents.ChargeAttackPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.ChargeAttackPlayer, false, false);
                                     }
                                 }
 
@@ -333,9 +333,9 @@ namespace SyteVik
                                                 ThrowItem(MyRopeCounter == 10);
                                                 if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                                 {
-                                                    MyMPData.Add((byte)ByteKeys.AttackId, MyThrowItemCount);
+                                                    MyMPData.Add(ByteKeys.AttackId, MyThrowItemCount);
 
-                                                    SendMultiPlayerData((int)MultiPlayerEvents.ThrowItem, false, false);
+                                                    SendMultiPlayerData(MultiPlayerEvents.ThrowItem, false, false);
                                                 }
                                             }
                                             else
@@ -351,7 +351,7 @@ namespace SyteVik
                                     JumpPlayer(1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.JumpPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.JumpPlayer, false, false);
                                     }
                                 }
 
@@ -361,7 +361,7 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.BlockPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.BlockPlayer, false, false);
                                     }
                                 }
                                 else if (rightShoulder == CCGamePadButtonStatus.Released && CurrentPlayerAction == PlayerActions.Block)
@@ -370,7 +370,7 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.BlockPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.BlockPlayer, false, false);
                                     }
                                 }
                             }
@@ -382,24 +382,24 @@ namespace SyteVik
                                     var attackResult = AttackPlayer(AttackType.Light, -1);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        MyMPData.Add((byte)ByteKeys.AttackType, (int)AttackType.Light);//AttackType
-                                        MyMPData.Add((byte)ByteKeys.NextAttack, NextAttack); //NextAttack
-                                        MyMPData.Add((byte)ByteKeys.EnemyId, attackResult); //AttackRange
-                                        MyMPData.Add((byte)ByteKeys.Direction, (int)Direction); //Direction
+                                        MyMPData.Add(ByteKeys.AttackType, (int)AttackType.Light);//AttackType
+                                        MyMPData.Add(ByteKeys.NextAttack, NextAttack); //NextAttack
+                                        MyMPData.Add(ByteKeys.EnemyId, attackResult); //AttackRange
+                                        MyMPData.Add(ByteKeys.Direction, (int)Direction); //Direction
                                         if (attackResult == -1)
                                         {
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioX, LastMoveRatio.X);
-                                            MyMPData.Add((byte)ByteKeys.MoveRatioY, LastMoveRatio.Y);
+                                            MyMPData.Add(ByteKeys.MoveRatioX, LastMoveRatio.X);
+                                            MyMPData.Add(ByteKeys.MoveRatioY, LastMoveRatio.Y);
                                         }
                                         else
                                         {
                                             var otherEnemy = AI.GetMultiPlayerItem(attackResult);
 
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
-                                            MyMPData.Add((byte)ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
+                                            MyMPData.Add(ByteKeys.TargetPositionX, otherEnemy.RealPosition.X); //AimX
+                                            MyMPData.Add(ByteKeys.TargetPositionY, otherEnemy.RealPosition.Y); //AimY
                                         }
 
-                                        SendMultiPlayerData((int)MultiPlayerEvents.AttackPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.AttackPlayer, false, false);
                                     }
                                 }
                             }
@@ -413,7 +413,7 @@ namespace SyteVik
 
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.FlapDragon, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.FlapDragon, false, false);
                                     }
                                 }
                             }
@@ -426,7 +426,7 @@ namespace SyteVik
                                     if (this.MyWallJumpState == WallJumpState.Run &&
                                         !Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.CustomEventForGameType, true, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.CustomEventForGameType, true, false);
                                     }
 
                                     WallJump();
@@ -440,7 +440,7 @@ namespace SyteVik
                                     JumpPlayer(0.75f);
                                     if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.LocalPlayer)
                                     {
-                                        SendMultiPlayerData((int)MultiPlayerEvents.JumpPlayer, false, false);
+                                        SendMultiPlayerData(MultiPlayerEvents.JumpPlayer, false, false);
                                     }
                                 }
                             }

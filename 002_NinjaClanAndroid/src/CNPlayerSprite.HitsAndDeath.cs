@@ -87,7 +87,7 @@ namespace SyteVik
 			}
 			else//hit
 			{
-				Energy -= (int)((float)energy * (1.2f - ((float)MyPlayerAbilities[PlayerAbilities.Endurance] * 0.04f)));
+				Energy -= (int)(energy * (1.2f - (MyPlayerAbilities[PlayerAbilities.Endurance] * 0.04f)));
 				
 				if(Energy < 0)//we are not allowing negative values so that the bar does not exceed the empty part
 				{
@@ -370,7 +370,7 @@ namespace SyteVik
 				
 				if(!Settings.IsLocalPlay() && !remoteCall)
 				{
-					SendMultiPlayerData((byte)ProtocolDefinitions.EnemyCallFunnction, true);
+					SendMultiPlayerData(ProtocolDefinitions.EnemyCallFunnction, true);
 				}
 			}
 			else

@@ -17,7 +17,7 @@ namespace SyteVik
       {
         processState = MultiPlayerProcessState.Processed;
         
-        byte msgNo = (byte)eventData.Data[(byte)ByteKeys.No];
+        byte msgNo = (byte)eventData.Data[ByteKeys.No];
         bool skipSequenceErrors = (byte)(MyMPMessageNo + 1) != msgNo;
         MyMPMessageNo = msgNo;
         
@@ -26,8 +26,8 @@ namespace SyteVik
         if (General.GameType == GameType.CliffJump)
         {
           CCPoint currentPos = this.RealPosition;
-          float posX = (float)eventData.Data[(byte)ByteKeys.PositionX];
-          float posY = (float)eventData.Data[(byte)ByteKeys.PositionY];
+          float posX = (float)eventData.Data[ByteKeys.PositionX];
+          float posY = (float)eventData.Data[ByteKeys.PositionY];
           if (skipSequenceErrors || Math.Abs(currentPos.X - posX) > General.SizeConstant || Math.Abs(currentPos.Y - posY) > General.SizeConstant)
           {
             this.RealPosition = new CCPoint(posX, posY);
@@ -40,7 +40,7 @@ namespace SyteVik
         else if (General.GameType == GameType.FlappyDragon)
         {
           CCPoint currentPos = this.RealPosition;
-          float posY = (float)eventData.Data[(byte)ByteKeys.PositionY];
+          float posY = (float)eventData.Data[ByteKeys.PositionY];
           if (skipSequenceErrors || Math.Abs(currentPos.Y - posY) > General.SizeConstant)
           {
             this.RealPosition = new CCPoint(this.RealPosition.X, posY);
@@ -52,15 +52,15 @@ namespace SyteVik
         }
         else if (General.GameType == GameType.DojoFight)
         {
-          if (eventData.Data.ContainsKey((byte)ByteKeys.Action))
+          if (eventData.Data.ContainsKey(ByteKeys.Action))
           {
-            action = (PlayerActions)eventData.Data[(byte)ByteKeys.Action];
+            action = (PlayerActions)eventData.Data[ByteKeys.Action];
           }
-          if (eventData.Data.ContainsKey((byte)ByteKeys.PositionX) && eventData.Data.ContainsKey((byte)ByteKeys.PositionY))
+          if (eventData.Data.ContainsKey(ByteKeys.PositionX) && eventData.Data.ContainsKey(ByteKeys.PositionY))
           {
             CCPoint currentPos = this.RealPosition;
-            float posX = (float)eventData.Data[(byte)ByteKeys.PositionX];
-            float posY = (float)eventData.Data[(byte)ByteKeys.PositionY];
+            float posX = (float)eventData.Data[ByteKeys.PositionX];
+            float posY = (float)eventData.Data[ByteKeys.PositionY];
             if (skipSequenceErrors || Math.Abs(currentPos.X - posX) > General.SizeConstant / 2f || Math.Abs(currentPos.Y - posY) > General.SizeConstant / 2f)
             {
               this.RealPosition = new CCPoint(posX, posY);
@@ -70,18 +70,18 @@ namespace SyteVik
               }
             }
           }
-          if (CurrentPlayerAction == PlayerActions.Block && eventData.No != (byte)NetworkMessages.MultiPlayerBlockPlayer)
+          if (CurrentPlayerAction == PlayerActions.Block && eventData.No != NetworkMessages.MultiPlayerBlockPlayer)
           {
             BlockPlayer(false);
           }
         }
         switch (eventData.No)
         {
-          case (byte)NetworkMessages.MultiPlayerPlayerMove:
-            this.MoveRatio = new CCPoint((float)eventData.Data[(byte)ByteKeys.DirectionX], (float)eventData.Data[(byte)ByteKeys.DirectionY]);
-            if (eventData.Data.ContainsKey((byte)ByteKeys.MoveState))
+          case NetworkMessages.MultiPlayerPlayerMove:
+            this.MoveRatio = new CCPoint((float)eventData.Data[ByteKeys.DirectionX], (float)eventData.Data[ByteKeys.DirectionY]);
+            if (eventData.Data.ContainsKey(ByteKeys.MoveState))
             {
-              PlayerMoveState moveState = (PlayerMoveState)eventData.Data[(byte)ByteKeys.MoveState];
+              PlayerMoveState moveState = (PlayerMoveState)eventData.Data[ByteKeys.MoveState];
               if (this.PlayerMoveState != moveState)
               {
                 this.PlayerMoveState = moveState;
@@ -94,32 +94,32 @@ namespace SyteVik
             }
             if (this.MoveRatio.X == 0 && this.MoveRatio.Y == 0)
             {
-              if (eventData.Data.ContainsKey((byte)ByteKeys.PositionX))
+              if (eventData.Data.ContainsKey(ByteKeys.PositionX))
               {
-                this.RealPosition = new CCPoint((float)eventData.Data[(byte)ByteKeys.PositionX], (float)eventData.Data[(byte)ByteKeys.PositionY]);
+                this.RealPosition = new CCPoint((float)eventData.Data[ByteKeys.PositionX], (float)eventData.Data[ByteKeys.PositionY]);
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerPlayerTumble:
-            this.RealPosition = new CCPoint((float)eventData.Data[(byte)ByteKeys.PositionX], (float)eventData.Data[(byte)ByteKeys.PositionY]);
-            this.TumbleRatio = new CCPoint((float)eventData.Data[(byte)ByteKeys.TumbleDirectionX], (float)eventData.Data[(byte)ByteKeys.TumbleDirectionY]);
+          case NetworkMessages.MultiPlayerPlayerTumble:
+            this.RealPosition = new CCPoint((float)eventData.Data[ByteKeys.PositionX], (float)eventData.Data[ByteKeys.PositionY]);
+            this.TumbleRatio = new CCPoint((float)eventData.Data[ByteKeys.TumbleDirectionX], (float)eventData.Data[ByteKeys.TumbleDirectionY]);
             // Stop movement
             this.MoveRatio = CCPoint.Zero;
             this.PlayerMoveState = PlayerMoveState.Walk;
             break;
-          case (byte)NetworkMessages.MultiPlayerBlockPlayer:
+          case NetworkMessages.MultiPlayerBlockPlayer:
             if (GetPlayerActionAvailability(PlayerActions.Block))
             {
               BlockPlayer(action == PlayerActions.Block);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerJumpPlayer:
+          case NetworkMessages.MultiPlayerJumpPlayer:
             JumpPlayer(1);
             break;
-          case (byte)NetworkMessages.MultiPlayerChargeAttack:
+          case NetworkMessages.MultiPlayerChargeAttack:
             {
-              ChargeAttackState chargeState = (ChargeAttackState)eventData.Data[(byte)ByteKeys.ChargeAttackState];
-              ChargeMeterState meterState = (ChargeMeterState)eventData.Data[(byte)ByteKeys.MeterState];
+              ChargeAttackState chargeState = (ChargeAttackState)eventData.Data[ByteKeys.ChargeAttackState];
+              ChargeMeterState meterState = (ChargeMeterState)eventData.Data[ByteKeys.MeterState];
               if (chargeState == ChargeAttackState.Charging && meterState == ChargeMeterState.Raise)
               {
                 if (MyChargeAttackSprite != null && MyChargeAttackSprite.Visible)
@@ -136,7 +136,7 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerStopChargeAttack:
+          case NetworkMessages.MultiPlayerStopChargeAttack:
             {
               MyChargeAttackState = ChargeAttackState.Active;
               MyJumpPaused = (MyJumpTimer > 0);
@@ -149,19 +149,19 @@ namespace SyteVik
                 }
               }
 
-              if (eventData.Data.ContainsKey((byte)ByteKeys.MoveRatioX))
+              if (eventData.Data.ContainsKey(ByteKeys.MoveRatioX))
               {
-                LastMoveRatio = new CCPoint((float)eventData.Data[(byte)ByteKeys.MoveRatioX], (float)eventData.Data[(byte)ByteKeys.MoveRatioY]);
+                LastMoveRatio = new CCPoint((float)eventData.Data[ByteKeys.MoveRatioX], (float)eventData.Data[ByteKeys.MoveRatioY]);
                 MoveRatio = CCPoint.Zero;
                 Direction = GetDirectionFromRatio(LastMoveRatio, false);
               }
               DoChargeAttack(MyJumpPaused ? MyAirAttackEnemyId : -1);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerAttackPlayer:
+          case NetworkMessages.MultiPlayerAttackPlayer:
             {
-              int airId = (int)eventData.Data[(byte)ByteKeys.EnemyId];
-              AttackType attackType = (AttackType)eventData.Data[(byte)ByteKeys.AttackType];
+              int airId = (int)eventData.Data[ByteKeys.EnemyId];
+              AttackType attackType = (AttackType)eventData.Data[ByteKeys.AttackType];
               if (MyChargeAttackSprite != null && MyChargeAttackSprite.Visible)
               {
                 MyChargeAttackSprite.StopAction(MyChargeAttackAction);
@@ -174,32 +174,32 @@ namespace SyteVik
               }
               if (General.GameType == GameType.DojoFight)
               {
-                NextAttack = (int)eventData.Data[(byte)ByteKeys.NextAttack];
+                NextAttack = (int)eventData.Data[ByteKeys.NextAttack];
                 if (NextAttack > 1)
                 {
                   MyRecentAttacks.Clear();
-                  MyRecentAttacks.Add((AttackType)eventData.Data[(byte)ByteKeys.Attack1]);
+                  MyRecentAttacks.Add((AttackType)eventData.Data[ByteKeys.Attack1]);
                   if (NextAttack > 2)
                   {
-                    MyRecentAttacks.Add((AttackType)eventData.Data[(byte)ByteKeys.Attack2]);
+                    MyRecentAttacks.Add((AttackType)eventData.Data[ByteKeys.Attack2]);
                   }
                   if (NextAttack > 3)
                   {
-                    MyRecentAttacks.Add((AttackType)eventData.Data[(byte)ByteKeys.Attack3]);
+                    MyRecentAttacks.Add((AttackType)eventData.Data[ByteKeys.Attack3]);
                   }
                 }
               }
-              Direction = (ItemDirections)eventData.Data[(byte)ByteKeys.Direction];
+              Direction = (ItemDirections)eventData.Data[ByteKeys.Direction];
               if (airId == -1)
               {
-                LastMoveRatio = new CCPoint((float)eventData.Data[(byte)ByteKeys.MoveRatioX], (float)eventData.Data[(byte)ByteKeys.MoveRatioY]);
+                LastMoveRatio = new CCPoint((float)eventData.Data[ByteKeys.MoveRatioX], (float)eventData.Data[ByteKeys.MoveRatioY]);
               }
               else
               {
-                var itm = (CNItemSpriteBase)AI.GetMultiPlayerItem(airId);
+                var itm = AI.GetMultiPlayerItem(airId);
                 if (itm != null)
                 {
-                  CCPoint pos = new CCPoint((float)eventData.Data[(byte)ByteKeys.TargetPositionX], (float)eventData.Data[(byte)ByteKeys.TargetPositionY]);
+                  CCPoint pos = new CCPoint((float)eventData.Data[ByteKeys.TargetPositionX], (float)eventData.Data[ByteKeys.TargetPositionY]);
                   CCPoint enemyRealPos = itm.RealPosition;
                   if (Math.Abs(enemyRealPos.X - pos.X) > General.SizeConstant/2f || Math.Abs(enemyRealPos.Y - pos.Y) > General.SizeConstant/2f)
                   {
@@ -212,19 +212,19 @@ namespace SyteVik
                   }
                 }
               }
-              if (eventData.Data.ContainsKey((byte)ByteKeys.MoveState))
+              if (eventData.Data.ContainsKey(ByteKeys.MoveState))
               {
-                this.PlayerMoveState = (PlayerMoveState)eventData.Data[(byte)ByteKeys.MoveState];
+                this.PlayerMoveState = (PlayerMoveState)eventData.Data[ByteKeys.MoveState];
               }
               AttackPlayer(attackType, airId);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerMovingAttackPlayer:
+          case NetworkMessages.MultiPlayerMovingAttackPlayer:
             {
-              int movingId = (int)eventData.Data[(byte)ByteKeys.AttackId];
-              CCPoint pos = new CCPoint((float)eventData.Data[(byte)ByteKeys.MovingItemPositionX], (float)eventData.Data[(byte)ByteKeys.MovingItemPositionY]);
-              int itemType = (int)eventData.Data[(byte)ByteKeys.ItemType];
-              bool isMoveNext = (bool)eventData.Data[(byte)ByteKeys.MovingItemMoving];
+              int movingId = (int)eventData.Data[ByteKeys.AttackId];
+              CCPoint pos = new CCPoint((float)eventData.Data[ByteKeys.MovingItemPositionX], (float)eventData.Data[ByteKeys.MovingItemPositionY]);
+              int itemType = (int)eventData.Data[ByteKeys.ItemType];
+              bool isMoveNext = (bool)eventData.Data[ByteKeys.MovingItemMoving];
               ThrowItemInternal(pos, itemType, isMoveNext);
               if (movingId != MyThrowItemCount)
               {
@@ -233,19 +233,19 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerEnemyHitByAttack:
+          case NetworkMessages.MultiPlayerEnemyHitByAttack:
             {
-              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]) as CNEnemySpriteBase;
-              ItemAnimations pAnimation = (ItemAnimations)eventData.Data[(byte)ByteKeys.PlayerAnimation];
-              EnemyActions enemyAction = (EnemyActions)eventData.Data[(byte)ByteKeys.EnemyAction];
-              int attackEnergy = (int)eventData.Data[(byte)ByteKeys.AttackEnergy];
+              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.EnemyId]) as CNEnemySpriteBase;
+              ItemAnimations pAnimation = (ItemAnimations)eventData.Data[ByteKeys.PlayerAnimation];
+              EnemyActions enemyAction = (EnemyActions)eventData.Data[ByteKeys.EnemyAction];
+              int attackEnergy = (int)eventData.Data[ByteKeys.AttackEnergy];
 
               // This sync primarily for if an enemy hits a soul bound stunned player and caused the enemy to miss
-              bool timerHitTest = (bool)eventData.Data[(byte)ByteKeys.TimerHitTest];
+              bool timerHitTest = (bool)eventData.Data[ByteKeys.TimerHitTest];
 
-              float flyOffRatio = (float)eventData.Data[(byte)ByteKeys.FlyOffRatio];
+              float flyOffRatio = (float)eventData.Data[ByteKeys.FlyOffRatio];
 
-              int currentScore = (int)eventData.Data[(byte)ByteKeys.CurrentScore];
+              int currentScore = (int)eventData.Data[ByteKeys.CurrentScore];
 
               if (enemy != null)
               {
@@ -270,15 +270,15 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerEnemyHitByThrowItem:
+          case NetworkMessages.MultiPlayerEnemyHitByThrowItem:
             {
-              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]) as CNEnemySpriteBase;
-              EnemyActions enemyAction = (EnemyActions)eventData.Data[(byte)ByteKeys.EnemyAction];
-              int attackEnergy = (int)eventData.Data[(byte)ByteKeys.AttackEnergy];
-              CNThrowItem throwItem = GetThrownItemFromId((int)eventData.Data[(byte)ByteKeys.ItemType]);
-              CCPoint pos = new CCPoint((float)eventData.Data[(byte)ByteKeys.TargetPositionX], (float)eventData.Data[(byte)ByteKeys.TargetPositionY]);
+              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.EnemyId]) as CNEnemySpriteBase;
+              EnemyActions enemyAction = (EnemyActions)eventData.Data[ByteKeys.EnemyAction];
+              int attackEnergy = (int)eventData.Data[ByteKeys.AttackEnergy];
+              CNThrowItem throwItem = GetThrownItemFromId((int)eventData.Data[ByteKeys.ItemType]);
+              CCPoint pos = new CCPoint((float)eventData.Data[ByteKeys.TargetPositionX], (float)eventData.Data[ByteKeys.TargetPositionY]);
 
-              int currentScore = (int)eventData.Data[(byte)ByteKeys.CurrentScore];
+              int currentScore = (int)eventData.Data[ByteKeys.CurrentScore];
 
               // Holding or Block will happen enemy side
               // Miss will happen enemy side since item either hits our screen or time runs out
@@ -305,62 +305,62 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerRockAvoidMove:
+          case NetworkMessages.MultiPlayerRockAvoidMove:
             {
-              int newRow = (int)eventData.Data[(byte)ByteKeys.DirectionX];
-              int newCol = (int)eventData.Data[(byte)ByteKeys.DirectionY];
+              int newRow = (int)eventData.Data[ByteKeys.DirectionX];
+              int newCol = (int)eventData.Data[ByteKeys.DirectionY];
               ((RockAvoidMiniGameAI)AI.GetAIFromType(typeof(RockAvoidMiniGameAI))).UpdateMultiPlayerCellPoint(newRow, newCol, this, true);
-              CCPoint xyPos = new CCPoint((float)eventData.Data[(byte)ByteKeys.TumbleDirectionX], (float)eventData.Data[(byte)ByteKeys.TumbleDirectionY]);
+              CCPoint xyPos = new CCPoint((float)eventData.Data[ByteKeys.TumbleDirectionX], (float)eventData.Data[ByteKeys.TumbleDirectionY]);
               UpdateRockAvoidMove(xyPos);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerWallCrushMove:
+          case NetworkMessages.MultiPlayerWallCrushMove:
             {
-              int cloud = (int)eventData.Data[(byte)ByteKeys.StarCloud];
+              int cloud = (int)eventData.Data[ByteKeys.StarCloud];
               ((WallCrushMiniGameAI)AI.GetAIFromType(typeof(WallCrushMiniGameAI))).SetPlayerPosition(this, cloud);
-              CCPoint xyPos = new CCPoint((float)eventData.Data[(byte)ByteKeys.PrevPositionX], (float)eventData.Data[(byte)ByteKeys.PrevPositionY]);
+              CCPoint xyPos = new CCPoint((float)eventData.Data[ByteKeys.PrevPositionX], (float)eventData.Data[ByteKeys.PrevPositionY]);
               UpdateWallCrushMove(xyPos);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerFlyingFlapDragon:
+          case NetworkMessages.MultiPlayerFlyingFlapDragon:
             this.StopAllActions();
             FlapDragon();
             break;
-          case (byte)NetworkMessages.MultiPlayerPlayerRiseMove:
-            this.MoveRatio = new CCPoint((float)eventData.Data[(byte)ByteKeys.DirectionX], 0);
+          case NetworkMessages.MultiPlayerPlayerRiseMove:
+            this.MoveRatio = new CCPoint((float)eventData.Data[ByteKeys.DirectionX], 0);
             break;
-          case (byte)NetworkMessages.MultiPlayerCliffJump:
+          case NetworkMessages.MultiPlayerCliffJump:
             {
-              float cliffY = (float)eventData.Data[(byte)ByteKeys.PrevPositionY];
+              float cliffY = (float)eventData.Data[ByteKeys.PrevPositionY];
               CliffJumpPlayer(cliffY);
-              if (eventData.Data.ContainsKey((byte)ByteKeys.PlayerHit))
+              if (eventData.Data.ContainsKey(ByteKeys.PlayerHit))
               {
                 ProcessCliffJumpHit();
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerWallJump:
+          case NetworkMessages.MultiPlayerWallJump:
             WallJump();
             break;
-          case (byte)NetworkMessages.MultiPlayerShowMiniGameBridgeRunnerPlayerSlide:
-            UpdateBridgeRunnerPlayerSlideState(eventData.Data.ContainsKey((byte)ByteKeys.PlayerSlide));
+          case NetworkMessages.MultiPlayerShowMiniGameBridgeRunnerPlayerSlide:
+            UpdateBridgeRunnerPlayerSlideState(eventData.Data.ContainsKey(ByteKeys.PlayerSlide));
             break;
-          case (byte)NetworkMessages.MultiPlayerGetItemPlayer:
-            if (eventData.Data.ContainsKey((byte)ByteKeys.ItemId))
+          case NetworkMessages.MultiPlayerGetItemPlayer:
+            if (eventData.Data.ContainsKey(ByteKeys.ItemId))
             {
               if (AI.GetEnemyCount(true) == 0)
               {
-                CNShopSprite shop = AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.ItemId]) as CNShopSprite;
+                CNShopSprite shop = AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.ItemId]) as CNShopSprite;
                 if (shop != null)
                 {
                   this.EnterToShop(shop);
-                  ((CNShopSprite)shop).InPlayers.Add(this);
+                                    shop.InPlayers.Add(this);
                 }
               }
             }
             else
             {
-              int[] purchaseData = eventData.Data[(byte)ByteKeys.PurchaseData] as int[];
+              int[] purchaseData = eventData.Data[ByteKeys.PurchaseData] as int[];
               if (purchaseData != null && purchaseData.Length >= 3)
               {
                 MySpecialAttackLevel = purchaseData[0];
@@ -376,13 +376,13 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerSpecialAttack:
+          case NetworkMessages.MultiPlayerSpecialAttack:
             this.SpecialAttackPlayer();
             break;
-          case (byte)NetworkMessages.MultiPlayerShowSpecialAttackEnded:
+          case NetworkMessages.MultiPlayerShowSpecialAttackEnded:
             {
-              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]) as CNEnemySpriteBase;
-              int energy = (int)eventData.Data[(byte)ByteKeys.NextAttack];
+              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.EnemyId]) as CNEnemySpriteBase;
+              int energy = (int)eventData.Data[ByteKeys.NextAttack];
 
               switch (this.Player)
               {
@@ -404,22 +404,22 @@ namespace SyteVik
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerSpecialAttackEnemyCollision:
+          case NetworkMessages.MultiPlayerSpecialAttackEnemyCollision:
             {
-              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[(byte)ByteKeys.EnemyId]) as CNEnemySpriteBase;
+              CNEnemySpriteBase enemy = AI.GetMultiPlayerItem((int)eventData.Data[ByteKeys.EnemyId]) as CNEnemySpriteBase;
               if (enemy != null && !enemy.Paused && enemy.Opacity == 255)
               {
                 CNItemSpriteBase explosion = new CNItemSpriteBase(this.LevelLayer);
-                explosion.RealPosition = new CCPoint((float)eventData.Data[(byte)ByteKeys.TargetPositionX],
-                                                    (float)eventData.Data[(byte)ByteKeys.TargetPositionY]);
-                int attackEnergy = (int)eventData.Data[(byte)ByteKeys.AttackEnergy];
+                explosion.RealPosition = new CCPoint((float)eventData.Data[ByteKeys.TargetPositionX],
+                                                    (float)eventData.Data[ByteKeys.TargetPositionY]);
+                int attackEnergy = (int)eventData.Data[ByteKeys.AttackEnergy];
                 ProcessSpecialAttackItemEnemyCollision(explosion, enemy, attackEnergy);
                 explosion.Cleanup();
               }
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerEndEnemyDeathAnimation:
-            if ((bool)eventData.Data[(byte)ByteKeys.HandleDeath])
+          case NetworkMessages.MultiPlayerEndEnemyDeathAnimation:
+            if ((bool)eventData.Data[ByteKeys.HandleDeath])
             {
               RunReturnSoulAnimation();
             }
@@ -428,7 +428,7 @@ namespace SyteVik
               EndSoulRiseAnimation(true);
             }
             break;
-          case (byte)NetworkMessages.MultiPlayerPlayerHit:
+          case NetworkMessages.MultiPlayerPlayerHit:
             // Makes sure this is NEVER animated again
             // For instance we show blood, but it was actually an energy dash we blocked for instance so remove all animations and display setting
             if (CurrentPlayerAction != PlayerActions.Death)

@@ -263,8 +263,8 @@ namespace SyteVik
                 switch (PlayerManager)
                 {
                     case PlayerManagers.Player:
-                        MyMPData.Add((byte)ByteKeys.ItemId, shop.ItemId);
-                        SendMultiPlayerData((byte)NetworkMessages.MultiPlayerGetItemPlayer, true, false);
+                        MyMPData.Add(ByteKeys.ItemId, shop.ItemId);
+                        SendMultiPlayerData(NetworkMessages.MultiPlayerGetItemPlayer, true, false);
                         break;
                 }
             }
@@ -279,7 +279,7 @@ namespace SyteVik
             }
 
             StopAllActions();
-            MySkillPurchaseCount = (int)Math.Ceiling((double)MySkillScore);
+            MySkillPurchaseCount = (int)Math.Ceiling(MySkillScore);
 
             if (MySkillPurchaseCount < 0 && !General.IsMobileGame)
             {
@@ -436,8 +436,8 @@ namespace SyteVik
                 switch (PlayerManager)
                 {
                     case PlayerManagers.Player:
-                        MyMPData.Add((byte)ByteKeys.PurchaseData, new int[] { MySpecialAttackLevel, MyThrowItemCount, MyLifeCount });
-                        SendMultiPlayerData((byte)NetworkMessages.MultiPlayerGetItemPlayer, true, false);
+                        MyMPData.Add(ByteKeys.PurchaseData, new int[] { MySpecialAttackLevel, MyThrowItemCount, MyLifeCount });
+                        SendMultiPlayerData(NetworkMessages.MultiPlayerGetItemPlayer, true, false);
                         break;
                 }
             }

@@ -495,10 +495,10 @@ namespace SyteVik
 
                             if (!Settings.IsLocalPlay())
                             {
-                                MyMPData.Add((byte)ByteKeys.EnemyId, enemy.ItemId);
-                                MyMPData.Add((byte)ByteKeys.TargetPositionX, itemSprite.RealPosition.X);
-                                MyMPData.Add((byte)ByteKeys.TargetPositionY, itemSprite.RealPosition.Y);
-                                MyMPData.Add((byte)ByteKeys.AttackEnergy, hitEnergy);
+                                MyMPData.Add(ByteKeys.EnemyId, enemy.ItemId);
+                                MyMPData.Add(ByteKeys.TargetPositionX, itemSprite.RealPosition.X);
+                                MyMPData.Add(ByteKeys.TargetPositionY, itemSprite.RealPosition.Y);
+                                MyMPData.Add(ByteKeys.AttackEnergy, hitEnergy);
                                 SendMultiPlayerData(NetworkMessages.MultiPlayerSpecialAttackEnemyCollision);
                             }
                         }

@@ -212,7 +212,7 @@ namespace SyteVik
       
       for (int p = 1; p <= 10; p++)
       {
-        CCSprite barSprite = (CCSprite) menuItem.MenuItem.GetChildByTag((int) p);
+        CCSprite barSprite = (CCSprite) menuItem.MenuItem.GetChildByTag(p);
         
         if (p <= currentMaxAbility)
         {
@@ -689,7 +689,7 @@ namespace SyteVik
       // send the jump height
       if (PlayerManager == PlayerManagers.Local && !Settings.IsLocalPlay())
       {
-        MyMPData.Add((byte) ByteKeys.PrevPositionY, jumpHeight);
+        MyMPData.Add(ByteKeys.PrevPositionY, jumpHeight);
         SendMultiPlayerData(NetworkMessages.MultiPlayerCliffJump, true);
       }
     }
@@ -887,7 +887,7 @@ namespace SyteVik
             {
               if (shouldSlide)
               {
-                MyMPData.Add((byte) ByteKeys.PlayerSlide, shouldSlide);
+                MyMPData.Add(ByteKeys.PlayerSlide, shouldSlide);
               }
               SendMultiPlayerData(NetworkMessages.MultiPlayerShowMiniGameBridgeRunnerPlayerSlide, false);
             }

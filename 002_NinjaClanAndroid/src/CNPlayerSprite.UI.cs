@@ -34,7 +34,7 @@ namespace SyteVik
 
             if (Settings.GameMode >= GameModes.BlueToothSingle)
             {
-                MyUserNameLabel = new CCLabelBMFont(CNMultiPlayer.Players[PlayerManager == PlayerManagers.Main ? CNMultiPlayer.PlayerNo : (int)MultiPlayerNo].NickName, "InGameNameFont" + Translation.FileExtension);
+                MyUserNameLabel = new CCLabelBMFont(CNMultiPlayer.Players[PlayerManager == PlayerManagers.Main ? CNMultiPlayer.PlayerNo : MultiPlayerNo].NickName, "InGameNameFont" + Translation.FileExtension);
                 MyUserNameLabel.Scale = 0.5f;
                 MyUserNameLabel.AnchorPoint = new CCPoint(0, 0);
                 MyUserNameLabel.Position = new CCPoint(positionX, positionY - MyUserNameLabel.ContentSize.Height);
@@ -271,7 +271,7 @@ namespace SyteVik
         {
             MyEnergyBarLayer.StopAllActions();
 
-            float ratio = (float)(MyFullEnergy - Energy) / (float)MyFullEnergy * MyEnergyBarFullWidth;
+            float ratio = (MyFullEnergy - Energy) / (float)MyFullEnergy * MyEnergyBarFullWidth;
 
             CCScaleTo scaleTo = new CCScaleTo(0.1f, (int)ratio, MyEnergyBarLayer.ScaleY);
 
@@ -456,7 +456,7 @@ namespace SyteVik
             }
             else
             {
-                AddScore((int)value);
+                AddScore(value);
 
                 UpdateScoreLabel();
             }

@@ -204,7 +204,7 @@ namespace SyteVik
 							{
 								case ChargeMeterState.Raise:
 								
-									MyChargeAttackCountDown -= time * (float)3 / (float)2 * (0.75f + (MyPlayerAbilities[PlayerAbilities.Charge] * 0.05f));
+									MyChargeAttackCountDown -= time * 3 / 2 * (0.75f + (MyPlayerAbilities[PlayerAbilities.Charge] * 0.05f));
 								
 									UpdateChargeAttackMeter();
 
@@ -452,7 +452,7 @@ namespace SyteVik
                                 {
                                     if (Opacity == 255 && !Settings.IsLocalPlay())
                                     {
-                                        MyMPData.Add((byte)MultiPlayerData.CliffLanded, true);
+                                        MyMPData.Add(MultiPlayerData.CliffLanded, true);
                                     }
 									
 									if (Settings.IsCampaignPlay() || (!Settings.IsCampaignPlay() && Energy > 0))
@@ -876,13 +876,13 @@ namespace SyteVik
 					// Send player and possible object movement
 					if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Local)
 					{
-						MyMPData.Add((byte)MultiPlayerData.RockAvoidPlayerRatioX, moveRatio.X);
-						MyMPData.Add((byte)MultiPlayerData.RockAvoidPlayerRatioY, moveRatio.Y);
+						MyMPData.Add(MultiPlayerData.RockAvoidPlayerRatioX, moveRatio.X);
+						MyMPData.Add(MultiPlayerData.RockAvoidPlayerRatioY, moveRatio.Y);
 			
-						MyMPData.Add((byte)MultiPlayerData.RockAvoidPlayerOriginGridX, (int)aGridPosition.X);
-						MyMPData.Add((byte)MultiPlayerData.RockAvoidPlayerOriginGridY, (int)aGridPosition.Y);
+						MyMPData.Add(MultiPlayerData.RockAvoidPlayerOriginGridX, (int)aGridPosition.X);
+						MyMPData.Add(MultiPlayerData.RockAvoidPlayerOriginGridY, (int)aGridPosition.Y);
 			
-						SendMultiPlayerData((int)MultiPlayerCommand.RockAvoidPlayerMove, true, false);
+						SendMultiPlayerData(MultiPlayerCommand.RockAvoidPlayerMove, true, false);
 					}
 				}
 			}
@@ -948,10 +948,10 @@ namespace SyteVik
 				// Sync mp positions
 				if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Local)
 				{
-					MyMPData.Add((byte)MultiPlayerData.WallCrushPlayerPosition, aOldPlayerPosition);
-					MyMPData.Add((byte)MultiPlayerData.WallCrushPlayerRatioX, moveRatio.X);
-					MyMPData.Add((byte)MultiPlayerData.WallCrushPlayerRatioY, moveRatio.Y);
-					SendMultiPlayerData((int)MultiPlayerCommand.WallCrushPlayerJump, true);
+					MyMPData.Add(MultiPlayerData.WallCrushPlayerPosition, aOldPlayerPosition);
+					MyMPData.Add(MultiPlayerData.WallCrushPlayerRatioX, moveRatio.X);
+					MyMPData.Add(MultiPlayerData.WallCrushPlayerRatioY, moveRatio.Y);
+					SendMultiPlayerData(MultiPlayerCommand.WallCrushPlayerJump, true);
 				}
 			}
 		}

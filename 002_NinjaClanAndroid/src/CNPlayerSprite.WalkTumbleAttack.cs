@@ -76,17 +76,17 @@ namespace SyteVik
                 case GameType.Main:
                 case GameType.DojoFight:
                     {
-                        MyMPData.Add((byte)ByteKeys.DirectionX, MoveRatio.X);
-                        MyMPData.Add((byte)ByteKeys.DirectionY, MoveRatio.Y);
+                        MyMPData.Add(ByteKeys.DirectionX, MoveRatio.X);
+                        MyMPData.Add(ByteKeys.DirectionY, MoveRatio.Y);
                         if (General.GameType == GameType.Main)
                         {
                             switch (PlayerMoveState)
                             {
                                 case PlayerMoveState.BeginRun:
-                                    MyMPData.Add((byte)ByteKeys.MoveState, 2);
+                                    MyMPData.Add(ByteKeys.MoveState, 2);
                                     break;
                                 case PlayerMoveState.StopRun:
-                                    MyMPData.Add((byte)ByteKeys.MoveState, 0);
+                                    MyMPData.Add(ByteKeys.MoveState, 0);
                                     break;
                             }
                         }
@@ -100,7 +100,7 @@ namespace SyteVik
                         {
                             if (MoveRatio.X != LastMoveRatio.X)
                             {
-                                MyMPData.Add((byte)ByteKeys.DirectionX, MoveRatio.X);
+                                MyMPData.Add(ByteKeys.DirectionX, MoveRatio.X);
                                 SendMultiPlayerData(NetworkMessages.MultiPlayerPlayerRiseMove);
                             }
                         }
@@ -140,8 +140,8 @@ namespace SyteVik
             }
             if (!Settings.IsLocalPlay() && PlayerManager == PlayerManagers.Local && sendMultiplayerData)
             {
-                MyMPData.Add((byte)ByteKeys.TumbleDirectionX, moveX);
-                MyMPData.Add((byte)ByteKeys.TumbleDirectionY, moveY);
+                MyMPData.Add(ByteKeys.TumbleDirectionX, moveX);
+                MyMPData.Add(ByteKeys.TumbleDirectionY, moveY);
                 SendMultiPlayerData(NetworkMessages.MultiPlayerPlayerTumble);
             }
         }
@@ -654,8 +654,8 @@ namespace SyteVik
                     }
                     if (!Settings.IsLocalPlay())
                     {
-                        MyMPData.Add((byte)ByteKeys.EnemyId, enemy.ItemId);
-                        MyMPData.Add((byte)ByteKeys.NextAttack, delayCount);
+                        MyMPData.Add(ByteKeys.EnemyId, enemy.ItemId);
+                        MyMPData.Add(ByteKeys.NextAttack, delayCount);
                         SendMultiPlayerData(NetworkMessages.MultiPlayerShowSpecialAttackEnded, true);
                     }
                     delayCount++;
@@ -685,8 +685,8 @@ namespace SyteVik
                 }
                 if (!Settings.IsLocalPlay())
                 {
-                    MyMPData.Add((byte)ByteKeys.EnemyId, -1);
-                    MyMPData.Add((byte)ByteKeys.NextAttack, delayCount);
+                    MyMPData.Add(ByteKeys.EnemyId, -1);
+                    MyMPData.Add(ByteKeys.NextAttack, delayCount);
                     SendMultiPlayerData(NetworkMessages.MultiPlayerShowSpecialAttackEnded, true);
                 }
                 delayCount++;

@@ -144,8 +144,8 @@ namespace SyteVik
 			// Broadcast
 			if (Settings.IsLocalPlay() == false && CNMultiPlayer.IsHost == true)
 			{
-				((Dictionary<object, object>)MultiplayerData).Add((byte)CNMultiPlayerData.TumbleMoveX, moveX);
-				((Dictionary<object, object>)MultiplayerData).Add((byte)CNMultiPlayerData.TumbleMoveY, moveY);
+                MultiplayerData.Add(CNMultiPlayerData.TumbleMoveX, moveX);
+                MultiplayerData.Add(CNMultiPlayerData.TumbleMoveY, moveY);
 
 				SendMultiPlayerData(CNMultiPlayerData.TumbleMove, false, false);
 			}
@@ -171,10 +171,10 @@ namespace SyteVik
             {
                 processState = MultiPlayerProcessState.Processed;
 
-                if ((byte)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.CreationType] == CNMultiPlayerData.TumbleMove)
+                if ((byte)eventData.Data[MultiPlayerDataCode.CreationType] == CNMultiPlayerData.TumbleMove)
                 {
-                    float moveX = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveX];
-                    float moveY = (float)eventData.Data[(byte)CNMultiPlayerData.TumbleMoveY];
+                    float moveX = (float)eventData.Data[CNMultiPlayerData.TumbleMoveX];
+                    float moveY = (float)eventData.Data[CNMultiPlayerData.TumbleMoveY];
 
                     TumbleSamurai(moveX, moveY);
                 }

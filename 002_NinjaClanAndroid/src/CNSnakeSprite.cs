@@ -447,7 +447,7 @@ namespace SyteVik
 			switch (eventData.No)
 			{
 				case CNEnemySpriteBase.MultiPlayerDataCode.Walk:
-					int targetPlayerNo = (int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo];
+					int targetPlayerNo = (int)eventData.Data[MultiPlayerDataCode.TargetPlayerNo];
 					if (TargetPlayer == null || targetPlayerNo != 0 && TargetPlayer.MultiPlayerNo != targetPlayerNo)
 					{
 						TargetPlayer = AI.GetMultiPlayerPlayer(targetPlayerNo);
@@ -462,25 +462,25 @@ namespace SyteVik
 			if (state == MultiPlayerProcessState.NotProcessed)
 			{
 				state = MultiPlayerProcessState.Processed;
-				switch ((byte)eventData.Data[(byte)ParameterCodes.CommandNo])
+				switch ((byte)eventData.Data[ParameterCodes.CommandNo])
 				{
 					case CNMultiPlayerData.SnakeMove: //Enemy is moving around
 						SnakeAI snakeItemAI = (SnakeAI)ItemAI;
-						if ((SnakeMoveType)eventData.Data[(byte)CNMultiPlayerData.SnakeMoveType] == SnakeMoveType.BurrowOut)
+						if ((SnakeMoveType)eventData.Data[CNMultiPlayerData.SnakeMoveType] == SnakeMoveType.BurrowOut)
 						{
-							CCPoint position = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
-							ItemDirections burrowDirection = (ItemDirections)eventData.Data[(byte)CNMultiPlayerData.Direction];
-							TargetPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNEnemySpriteBase.MultiPlayerDataCode.TargetPlayerNo]);
+							CCPoint position = new CCPoint((float)eventData.Data[CNMultiPlayerData.TargetX], (float)eventData.Data[CNMultiPlayerData.TargetY]);
+							ItemDirections burrowDirection = (ItemDirections)eventData.Data[CNMultiPlayerData.Direction];
+							TargetPlayer = AI.GetMultiPlayerPlayer((int)eventData.Data[MultiPlayerDataCode.TargetPlayerNo]);
 							snakeItemAI.BurrowOutSnake(this, position, burrowDirection);
 						}
 						break;
 					case CNMultiPlayerData.SnakeSpikeHit: //Player hit
-						PlayerActions attackAction = (PlayerActions)eventData.Data[(byte)CNMultiPlayerData.PlayerAction];
-						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[(byte)CNMultiPlayerData.HitPlayer]);
-						int energy = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentEnergy];
-						int lifeCount = (int)eventData.Data[(byte)CNMultiPlayerData.CurrentLife];
-						CCPoint collisionPoint = new CCPoint((float)eventData.Data[(byte)CNMultiPlayerData.TargetX], (float)eventData.Data[(byte)CNMultiPlayerData.TargetY]);
-						int spikeAttackNo = (int)eventData.Data[(byte)CNMultiPlayerData.ItemNo];
+						PlayerActions attackAction = (PlayerActions)eventData.Data[CNMultiPlayerData.PlayerAction];
+						CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)eventData.Data[CNMultiPlayerData.HitPlayer]);
+						int energy = (int)eventData.Data[CNMultiPlayerData.CurrentEnergy];
+						int lifeCount = (int)eventData.Data[CNMultiPlayerData.CurrentLife];
+						CCPoint collisionPoint = new CCPoint((float)eventData.Data[CNMultiPlayerData.TargetX], (float)eventData.Data[CNMultiPlayerData.TargetY]);
+						int spikeAttackNo = (int)eventData.Data[CNMultiPlayerData.ItemNo];
 
 						if (player != null)
 						{
@@ -747,13 +747,13 @@ namespace SyteVik
 
 						if (!Settings.IsLocalPlay())
 						{
-							MultiplayerData.Add((byte)CNMultiPlayerData.HitPlayer, player.MultiPlayerNo); //Also TargetPlayer
-							MultiplayerData.Add((byte)CNMultiPlayerData.PlayerAction, (int)enemyAction);
-							MultiplayerData.Add((byte)CNMultiPlayerData.CurrentEnergy, energy);
-							MultiplayerData.Add((byte)CNMultiPlayerData.CurrentLife, playerLifeCount);
-							MultiplayerData.Add((byte)CNMultiPlayerData.TargetX, hitRectangle.Center.X);
-							MultiplayerData.Add((byte)CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
-							MultiplayerData.Add((byte)CNMultiPlayerData.ItemNo, spike.Tag);
+							MultiplayerData.Add(CNMultiPlayerData.HitPlayer, player.MultiPlayerNo); //Also TargetPlayer
+							MultiplayerData.Add(CNMultiPlayerData.PlayerAction, (int)enemyAction);
+							MultiplayerData.Add(CNMultiPlayerData.CurrentEnergy, energy);
+							MultiplayerData.Add(CNMultiPlayerData.CurrentLife, playerLifeCount);
+							MultiplayerData.Add(CNMultiPlayerData.TargetX, hitRectangle.Center.X);
+							MultiplayerData.Add(CNMultiPlayerData.TargetY, hitRectangle.Center.Y);
+							MultiplayerData.Add(CNMultiPlayerData.ItemNo, spike.Tag);
 							SendMultiPlayerData(CNMultiPlayerData.SnakeSpikeHit, true, false);
 						}
 

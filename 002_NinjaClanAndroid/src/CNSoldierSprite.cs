@@ -370,11 +370,11 @@ namespace SyteVik
 
             if (Settings.IsAIDecider() && !Settings.IsLocalPlay())
             {
-                MultiplayerData.Add((byte)MultiplayerAttributes.IdleAnimation, (int)idle);
-                MultiplayerData.Add((byte)MultiplayerAttributes.IdleRunTimes, times);
+                MultiplayerData.Add(MultiplayerAttributes.IdleAnimation, (int)idle);
+                MultiplayerData.Add(MultiplayerAttributes.IdleRunTimes, times);
                 if (changePauseTimer)
-                    MultiplayerData.Add((byte)MultiplayerAttributes.ActionPauseTimer, ActionPauseTimer);
-                SendMultiPlayerData((byte)MultiplayerInstructions.EnemyRemoteAction);
+                    MultiplayerData.Add(MultiplayerAttributes.ActionPauseTimer, ActionPauseTimer);
+                SendMultiPlayerData(MultiplayerInstructions.EnemyRemoteAction);
             }
         }
 

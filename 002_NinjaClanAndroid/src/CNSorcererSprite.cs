@@ -160,7 +160,7 @@ namespace SyteVik
             fireball.Position = this.Position + new CCPoint(0,General.SizeConstant/2);
             fireball.FlipX = FlipX;
             fireball.Color = Color;
-            Parent.AddChild(fireball, (int)General.ZOrderStart - (int)fireball.PositionY - 1);
+            Parent.AddChild(fireball, General.ZOrderStart - (int)fireball.PositionY - 1);
             CCRepeatForever Action = new CCRepeatForever(new CNMoveBy(1.0f, fireball.ThrowDirection * MyThrowSpeed, this.LevelLayer, false, int.MinValue));
             fireball.RunAction(Action);
             ThrownItems.Add(fireball);
@@ -236,10 +236,10 @@ namespace SyteVik
                                 // Send multiplayer message if needed
                                 if (!Settings.IsLocalPlay())
                                 {
-                                    MultiplayerData.Add((byte)RoomEventDataParameterTypes.EnemyItemAttackItemRef, throwingItem.ItemId);
-                                    MultiplayerData.Add((byte)RoomEventDataParameterTypes.TargetPlayerAction, (int)playerAction);
-                                    MultiplayerData.Add((byte)RoomEventDataParameterTypes.TargetPlayerState, 5);
-                                    MultiplayerData.Add((byte)RoomEventDataParameterTypes.TargetPlayerRef, targetPlayer.MultiPlayerNo);
+                                    MultiplayerData.Add(RoomEventDataParameterTypes.EnemyItemAttackItemRef, throwingItem.ItemId);
+                                    MultiplayerData.Add(RoomEventDataParameterTypes.TargetPlayerAction, (int)playerAction);
+                                    MultiplayerData.Add(RoomEventDataParameterTypes.TargetPlayerState, 5);
+                                    MultiplayerData.Add(RoomEventDataParameterTypes.TargetPlayerRef, targetPlayer.MultiPlayerNo);
                                     SendMultiPlayerData(RoomEventTransmissionType.EnemyItemHits);
                                 }
 
@@ -357,8 +357,8 @@ namespace SyteVik
             // Send multiplayer message
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MultiplayerData.Add((byte)RoomEventDataParameterTypes.TargetPositionX, TargetPosition.X);
-                MultiplayerData.Add((byte)RoomEventDataParameterTypes.TargetPositionY, TargetPosition.Y);
+                MultiplayerData.Add(RoomEventDataParameterTypes.TargetPositionX, TargetPosition.X);
+                MultiplayerData.Add(RoomEventDataParameterTypes.TargetPositionY, TargetPosition.Y);
                 SendMultiPlayerData(RoomEventTransmissionType.SorcererTransport);
             }
         }
@@ -396,11 +396,11 @@ namespace SyteVik
             if (state == MultiPlayerProcessState.NotProcessed)
             {
                 state = MultiPlayerProcessState.Processed;
-                byte eventType = (byte)eventData.Data[(byte)RoomEventDataParameterTypes.EventType];
+                byte eventType = (byte)eventData.Data[RoomEventDataParameterTypes.EventType];
                 switch (eventType)
                 {
                     case RoomEventTransmissionType.SorcererTransport:
-                        TargetPosition = new CCPoint((float)eventData.Data[(byte)RoomEventDataParameterTypes.TargetPositionX], (float)eventData.Data[(byte)RoomEventDataParameterTypes.TargetPositionY]);
+                        TargetPosition = new CCPoint((float)eventData.Data[RoomEventDataParameterTypes.TargetPositionX], (float)eventData.Data[RoomEventDataParameterTypes.TargetPositionY]);
                         TransportSorcerer();
                         break;
                     default:

@@ -60,7 +60,7 @@ namespace SyteVik
 
             if (!WereWolfTransformed)
             {
-                animations.Add(ItemAnimations.Idle, (CCAction)CreateAnimation("WereSamurai_PreTransformed", "Walk", prefix, float.Epsilon, 0, 0));
+                animations.Add(ItemAnimations.Idle, CreateAnimation("WereSamurai_PreTransformed", "Walk", prefix, float.Epsilon, 0, 0));
                 animations.Add(ItemAnimations.Walk, new CCSpeed(new CCRepeatForever(CreateAnimation("WereSamurai_PreTransformed", "Walk", prefix, 0.15f, 0, 3)), 1));
                 animations.Add(ItemAnimations.Point, CreateAnimation("WereSamurai_PreTransformed", "Point", prefix, 0.15f, 0, 3));
 
@@ -436,7 +436,7 @@ namespace SyteVik
 
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost)
             {
-                MultiplayerData.Add((byte)CNMultiPlayerData.WereWolfCallWolfCount, wolfAddCounter);
+                MultiplayerData.Add(CNMultiPlayerData.WereWolfCallWolfCount, wolfAddCounter);
                 SendMultiPlayerData(CNMultiPlayerData.WereWolfCallWolves);
             }
 
@@ -575,7 +575,7 @@ namespace SyteVik
             {
                 state = MultiPlayerProcessState.Processed;
 
-                byte commandType = (byte)eventData.Data[(byte)ParameterCodes.CommandNo];
+                byte commandType = (byte)eventData.Data[ParameterCodes.CommandNo];
 
                 switch (commandType)
                 {
@@ -586,7 +586,7 @@ namespace SyteVik
                         }
                     case CNMultiPlayerData.WereWolfCallWolves:
                         {
-                            int wolfAddCounter = (int)eventData.Data[(byte)CNMultiPlayerData.WereWolfCallWolfCount];
+                            int wolfAddCounter = (int)eventData.Data[CNMultiPlayerData.WereWolfCallWolfCount];
 
                             CallWolves(wolfAddCounter);
                             break;

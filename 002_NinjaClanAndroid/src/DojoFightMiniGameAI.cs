@@ -203,11 +203,11 @@ namespace SyteVik
             {
                 if (random.Next(100) > 75)
                 {
-                    MyAttackEnemyTypes.Add((Byte)0);
+                    MyAttackEnemyTypes.Add(0);
                 }
                 else
                 {
-                    MyAttackEnemyTypes.Add((Byte)1);
+                    MyAttackEnemyTypes.Add(1);
                 }
                 MyAttackXPositions.Add(MyRevealRectangle.MinX + random.Next((int)MyRevealRectangle.Size.Width));
                 MyAttackYPositions.Add(MyRevealRectangle.MinY + random.Next((int)MyRevealRectangle.Size.Height));
@@ -225,7 +225,7 @@ namespace SyteVik
                 MyMultiplayerData.Add((Byte)132, MyAttackDelays.ToArray());
                 MyMultiplayerData.Add((Byte)133, MyAttackXPositions.ToArray());
                 MyMultiplayerData.Add((Byte)134, MyAttackYPositions.ToArray());
-                SendMultiPlayerData((Byte)130, true, true);
+                SendMultiPlayerData(130, true, true);
             }
             MyAttackEnemyTypes.Clear();
             MyAttackDelays.Clear();

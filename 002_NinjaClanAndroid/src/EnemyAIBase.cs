@@ -351,8 +351,8 @@ namespace SyteVik
 
                 if (!Settings.IsLocalPlay())
                 {
-                    enemy.MultiplayerData.Add((byte)MPN.Duration, enemy.ActionPauseTimer);
-                    enemy.SendMultiPlayerData((byte)MPN.Hit, false, false);
+                    enemy.MultiplayerData.Add(MPN.Duration, enemy.ActionPauseTimer);
+                    enemy.SendMultiPlayerData(MPN.Hit, false, false);
                 }
 
                 if (enemy.CurrentAction != EnemyActions.Idle)
@@ -519,7 +519,7 @@ namespace SyteVik
                 return;
             }
 
-            var enemyPerPlayer = (int)Math.Ceiling((double)AI.GetEnemyCount(false) / (double)AI.Players.Count);
+            var enemyPerPlayer = (int)Math.Ceiling(AI.GetEnemyCount(false) / (double)AI.Players.Count);
             var players = new List<CNPlayerSprite>();
             var distances = new List<float>();
 

@@ -3190,7 +3190,7 @@ namespace SyteVik
 		private void ShowMedalTorphySparkle(CCNode sender)
 		{
 			var thrower = (CNThrowItem)sender;
-			var randomTouchPoint = new CCPoint((float)CCRandom.Next((int)thrower.ContentSize.Width), (float)CCRandom.Next((int)thrower.ContentSize.Height));
+			var randomTouchPoint = new CCPoint(CCRandom.Next((int)thrower.ContentSize.Width), CCRandom.Next((int)thrower.ContentSize.Height));
 			var randomParts = false;
 
 			foreach (var pointList in CNShapeCache.SharedShapeCache.ShapeFromKey(thrower.ShapeName))

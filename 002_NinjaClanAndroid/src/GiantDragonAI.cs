@@ -289,7 +289,7 @@ namespace SyteVik
 
             // Register current position for determining others AI nexts step.
             if (giantDragon.CurrentAction != EnemyActions.Death) {
-                    AI.PlayerAIStates [giantDragon.TargetPlayer].EnemyTargetRings[(int)giantDragon.TargetRingNo].Add (enemy);
+                    AI.PlayerAIStates [giantDragon.TargetPlayer].EnemyTargetRings[giantDragon.TargetRingNo].Add (enemy);
                 }
             }
         }

@@ -329,7 +329,7 @@ namespace SyteVik
 
             // Register current position for determining others AI nexts step.
             if (enemy.CurrentAction != EnemyActions.Death) {
-                AI.PlayerAIStates [enemy.TargetPlayer].EnemyTargetRings [(int)enemy.TargetRingNo].Add (enemy);
+                AI.PlayerAIStates [enemy.TargetPlayer].EnemyTargetRings [enemy.TargetRingNo].Add (enemy);
             }
         }
 

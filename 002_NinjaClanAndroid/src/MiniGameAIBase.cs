@@ -316,8 +316,8 @@ namespace SyteVik
         public virtual MultiPlayerProcessState ProcessMultiPlayerCommand()
         {
             MultiPlayerProcessState processState = MultiPlayerProcessState.NotProcessed;
-            if ((byte)(CNMultiPlayer.LastEventData[(byte)MultiPlayerDataKeys.EventType])
-                == (byte)(MultiPlayerEvents.IsGameOver))
+            if ((byte)(CNMultiPlayer.LastEventData[MultiPlayerDataKeys.EventType])
+                == MultiPlayerEvents.IsGameOver)
             {
                 processState = MultiPlayerProcessState.Processed;
                 RunPostGameAnimation();
@@ -328,9 +328,9 @@ namespace SyteVik
         public void SendMultiPlayerData(byte eventCode, bool reliable = false, bool sendAll = false)
         {
             MyMPMessageNo++;
-            MyMultiplayerData.Add((byte)MultiPlayerDataKeys.MessageNo, MyMPMessageNo);
-            MyMultiplayerData.Add((byte)MultiPlayerDataKeys.EventType, eventCode);
-            CNMultiPlayer.SendData(reliable, MyMultiplayerData, (byte)PhotonEventCodes.MultiPlayerMessage, sendAll);
+            MyMultiplayerData.Add(MultiPlayerDataKeys.MessageNo, MyMPMessageNo);
+            MyMultiplayerData.Add(MultiPlayerDataKeys.EventType, eventCode);
+            CNMultiPlayer.SendData(reliable, MyMultiplayerData, PhotonEventCodes.MultiPlayerMessage, sendAll);
             MyMultiplayerData.Clear();
         }
 

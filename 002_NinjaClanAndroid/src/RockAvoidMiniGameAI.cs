@@ -302,7 +302,7 @@ namespace SyteVik
 							{
 								if (CNMultiPlayer.IsHost)
 								{
-									SendMultiPlayerData((byte)MultiPlayerDataKeys.PostGamePlay, true);
+									SendMultiPlayerData(MultiPlayerDataKeys.PostGamePlay, true);
 								}
 							}
 						}
@@ -406,7 +406,7 @@ namespace SyteVik
 
 		private void PrepareNextAttack ()
 		{
-            int rollCount = 3 + (int)(MyAttackNo / 5);
+            int rollCount = 3 + MyAttackNo / 5;
 			MyXRockEmptyPositions.Clear ();
 			MyYRockEmptyPositions.Clear ();
             for (byte xPositionNo = 0; xPositionNo < MyGridSize.Width; xPositionNo++)
@@ -477,11 +477,11 @@ namespace SyteVik
 			}
 			else
 			{
-				MyMultiplayerData.Add ((byte)MultiPlayerDataKeys.AIValue0, roadDataX);
-				MyMultiplayerData.Add ((byte)MultiPlayerDataKeys.AIValue1, roadDataY);
-				MyMultiplayerData.Add ((byte)MultiPlayerDataKeys.AIValue2, directionDataX);
-				MyMultiplayerData.Add ((byte)MultiPlayerDataKeys.AIValue3, directionDataY);
-				SendMultiPlayerData((byte)MultiPlayerDataKeys.NextAttack, true);
+				MyMultiplayerData.Add (MultiPlayerDataKeys.AIValue0, roadDataX);
+				MyMultiplayerData.Add (MultiPlayerDataKeys.AIValue1, roadDataY);
+				MyMultiplayerData.Add (MultiPlayerDataKeys.AIValue2, directionDataX);
+				MyMultiplayerData.Add (MultiPlayerDataKeys.AIValue3, directionDataY);
+				SendMultiPlayerData(MultiPlayerDataKeys.NextAttack, true);
 				MyNextAttackTimeCounter = float.MaxValue;
 			}
 		}
@@ -831,13 +831,13 @@ namespace SyteVik
 
 			if (result == MultiPlayerProcessState.NotProcessed) 
 			{
-				if ((byte)CNMultiPlayer.LastEventData [(byte)MultiPlayerDataKeys.EventType] == (byte)MultiPlayerDataKeys.NextAttack)
+				if ((byte)CNMultiPlayer.LastEventData [MultiPlayerDataKeys.EventType] == MultiPlayerDataKeys.NextAttack)
 				{
 					result = MultiPlayerProcessState.Processed;
-					byte roadDataX = (byte)CNMultiPlayer.LastEventData[(byte)MultiPlayerDataKeys.AIValue0];
-					byte roadDataY = (byte)CNMultiPlayer.LastEventData[(byte)MultiPlayerDataKeys.AIValue1];
-					byte directionDataX = (byte)CNMultiPlayer.LastEventData[(byte)MultiPlayerDataKeys.AIValue2];
-					byte directionDataY = (byte)CNMultiPlayer.LastEventData[(byte)MultiPlayerDataKeys.AIValue3];
+					byte roadDataX = (byte)CNMultiPlayer.LastEventData[MultiPlayerDataKeys.AIValue0];
+					byte roadDataY = (byte)CNMultiPlayer.LastEventData[MultiPlayerDataKeys.AIValue1];
+					byte directionDataX = (byte)CNMultiPlayer.LastEventData[MultiPlayerDataKeys.AIValue2];
+					byte directionDataY = (byte)CNMultiPlayer.LastEventData[MultiPlayerDataKeys.AIValue3];
 					ProceedWithNextAttack (roadDataX, roadDataY, directionDataX, directionDataY);
 					if (CNMultiPlayer.IsHost) 
 					{

@@ -70,7 +70,7 @@ namespace SyteVik
                                 }
                                 else
                                 {
-                                    MyHeadTargetAngle = (float)90 - (float)(Math.Atan2((snake.TargetPlayer.RealPosition.Y - snake.RealPosition.Y), (snake.TargetPlayer.RealPosition.X - snake.RealPosition.X)) * 180 / Math.PI);
+                                    MyHeadTargetAngle = 90 - (float)(Math.Atan2((snake.TargetPlayer.RealPosition.Y - snake.RealPosition.Y), (snake.TargetPlayer.RealPosition.X - snake.RealPosition.X)) * 180 / Math.PI);
                                     if (MyHeadTargetAngle < 0)
                                         MyHeadTargetAngle += 360;
                                     else if (MyHeadTargetAngle > 360)
@@ -266,14 +266,14 @@ namespace SyteVik
         {
             if (!Settings.IsLocalPlay() && CNMultiPlayer.IsHost && move.MoveType == SnakeMoveType.BurrowOut)
             {
-                snake.MultiplayerData.Add((byte)MPN.AttackItemDirection, (int)move.MoveType);
+                snake.MultiplayerData.Add(MPN.AttackItemDirection, (int)move.MoveType);
                 if(move.MoveType == SnakeMoveType.BurrowOut)
                 {
-                snake.MultiplayerData.Add((byte)MPN.ItemPosX, move.BurrowPosition.X);
-                snake.MultiplayerData.Add((byte)MPN.ItemPosY, move.BurrowPosition.Y);
-                snake.MultiplayerData.Add((byte)MPN.ItemDirection, (int)move.BurrowDirection);
+                snake.MultiplayerData.Add(MPN.ItemPosX, move.BurrowPosition.X);
+                snake.MultiplayerData.Add(MPN.ItemPosY, move.BurrowPosition.Y);
+                snake.MultiplayerData.Add(MPN.ItemDirection, (int)move.BurrowDirection);
                 }
-                snake.SendMultiPlayerData((byte)MPN.SnakeMove, true, false);
+                snake.SendMultiPlayerData(MPN.SnakeMove, true, false);
             }
             MyMoveList.Add(MyMoveCounter, move);
             MyMoveCounter++;

@@ -430,7 +430,7 @@ namespace SyteVik
                 MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallUpperData, upperGaps.ToArray());
                 MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallLowerData, lowerGaps.ToArray());
                 MyMultiplayerData.Add(CNMultiPlayerData.WallCrushMiniGameWallSpaceData, spaces.ToArray());
-                SendMultiPlayerData((byte)MiniGames.WallCrush, true, true);
+                SendMultiPlayerData(MiniGames.WallCrush, true, true);
             }
 
             emptySectionIndexes.Clear();
@@ -654,7 +654,7 @@ namespace SyteVik
 
         private void SendMultiplayerCompletedCommand()
         {
-            SendMultiPlayerData((byte)MiniGames.Completed, true, true);
+            SendMultiPlayerData(MiniGames.Completed, true, true);
         }
 
         private void CrushWalls()
@@ -689,8 +689,8 @@ namespace SyteVik
                         AnimatePlayerHit(player);
                         if (!Settings.IsLocalPlay())
                         {
-                            MyMultiplayerData.Add((byte)CNCommands.PlayerNo, player.MultiPlayerNo);
-                            SendMultiPlayerData((byte)MiniGames.WallCrushHit, true, false);
+                            MyMultiplayerData.Add(CNCommands.PlayerNo, player.MultiPlayerNo);
+                            SendMultiPlayerData(MiniGames.WallCrushHit, true, false);
                         }
                     }
                 }
@@ -1011,9 +1011,9 @@ namespace SyteVik
             if (state == MultiPlayerProcessState.NotProcessed)
             {
                 state = MultiPlayerProcessState.Processed;
-                switch ((byte)CNMultiPlayer.LastEventData[(byte)CNCommands.Command])
+                switch ((byte)CNMultiPlayer.LastEventData[CNCommands.Command])
                 {
-                    case (byte)MiniGames.WallCrush:
+                    case MiniGames.WallCrush:
                         {
                             short[] upperGaps = (short[])CNMultiPlayer.LastEventData[CNMultiPlayerData.WallCrushMiniGameWallUpperData];
                             short[] lowerGaps = (short[])CNMultiPlayer.LastEventData[CNMultiPlayerData.WallCrushMiniGameWallLowerData];
@@ -1036,9 +1036,9 @@ namespace SyteVik
                                 ProceedNextAttack();
                             }
                         } break;
-                    case (byte)MiniGames.WallCrushHit:
+                    case MiniGames.WallCrushHit:
                         {
-                            CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)CNCommands.PlayerNo]);
+                            CNPlayerSprite player = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[CNCommands.PlayerNo]);
                             if (player != null)
                             {
                                 AnimatePlayerHit(player);

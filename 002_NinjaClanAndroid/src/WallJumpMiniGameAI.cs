@@ -563,10 +563,10 @@ namespace SyteVik
 
                     if (!Settings.IsLocalPlay())
                     {
-                        MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.XCoordinate, (int)newObstacle);
-                        MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.IsLeft, isLeft);
-                        MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.YCoordinate, visibleRect.MaxY + General.SizeConstant);
-                        SendMultiPlayerData((int)WallJumpMiniGameRaisedEvents.CreateObstacle, true);
+                        MyMultiplayerData.Add(MultiPlayerMiniGameData.XCoordinate, (int)newObstacle);
+                        MyMultiplayerData.Add(MultiPlayerMiniGameData.IsLeft, isLeft);
+                        MyMultiplayerData.Add(MultiPlayerMiniGameData.YCoordinate, visibleRect.MaxY + General.SizeConstant);
+                        SendMultiPlayerData(WallJumpMiniGameRaisedEvents.CreateObstacle, true);
                     }
 
                     MyObstacleTimer = 0.5f + (float)MyRandom.NextDouble() / 4f + MyGameTimer / MyMaxGameTimer + Settings.DifficultyRatio / 10;
@@ -791,9 +791,9 @@ namespace SyteVik
 
                 if (!Settings.IsLocalPlay() && player.PlayerManager == PlayerManagers.User) // Send own collect data
                 {
-                    MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.PlayerNo, player.MultiPlayerNo);
-                    MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.TagNo, shield.Tag);
-                    SendMultiPlayerData((int)WallJumpMiniGameRaisedEvents.ShieldCollect, false); // Shield shouldn't disappear
+                    MyMultiplayerData.Add(MultiPlayerMiniGameData.PlayerNo, player.MultiPlayerNo);
+                    MyMultiplayerData.Add(MultiPlayerMiniGameData.TagNo, shield.Tag);
+                    SendMultiPlayerData(WallJumpMiniGameRaisedEvents.ShieldCollect, false); // Shield shouldn't disappear
                 }
                 return true;
             }
@@ -810,10 +810,10 @@ namespace SyteVik
         {
             if (!Settings.IsLocalPlay() && player.PlayerManager == PlayerManagers.User)
             {
-                MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.PlayerNo, player.MultiPlayerNo);
-                MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.XPosition, hitPoint.X);
-                MyMultiplayerData.Add((byte)MultiPlayerMiniGameData.YPosition, hitPoint.Y);
-                SendMultiPlayerData((int)WallJumpMiniGameRaisedEvents.PlayerHit, true);
+                MyMultiplayerData.Add(MultiPlayerMiniGameData.PlayerNo, player.MultiPlayerNo);
+                MyMultiplayerData.Add(MultiPlayerMiniGameData.XPosition, hitPoint.X);
+                MyMultiplayerData.Add(MultiPlayerMiniGameData.YPosition, hitPoint.Y);
+                SendMultiPlayerData(WallJumpMiniGameRaisedEvents.PlayerHit, true);
             }
 
             player.CreateAttackHitAnimation(hitPoint, player.ZOrder, 0, 1, true);
@@ -1010,19 +1010,19 @@ namespace SyteVik
             if (processState == MultiPlayerProcessState.NotProcessed)
             {
                 processState = MultiPlayerProcessState.Processed;
-                byte command = (byte)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.Command];
+                byte command = (byte)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.Command];
                 switch (command)
                 {
-                    case (byte)WallJumpMiniGameRaisedEvents.CreateObstacle:
-                        WallJumpMiniGameObstacle obstacle = (WallJumpMiniGameObstacle)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.XCoordinate];
-                        bool isLeft = (bool)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.IsLeft];
-                        float yCoordinate = (float)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.YCoordinate];
+                    case WallJumpMiniGameRaisedEvents.CreateObstacle:
+                        WallJumpMiniGameObstacle obstacle = (WallJumpMiniGameObstacle)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.XCoordinate];
+                        bool isLeft = (bool)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.IsLeft];
+                        float yCoordinate = (float)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.YCoordinate];
                         CreateObstacle(obstacle, isLeft, yCoordinate);
                         break;
-                    case (byte)WallJumpMiniGameRaisedEvents.ShieldCollect:
-                        CNPlayerSprite playerC = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.PlayerNo]);
+                    case WallJumpMiniGameRaisedEvents.ShieldCollect:
+                        CNPlayerSprite playerC = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.PlayerNo]);
                         if (playerC == null) break;
-                        int shieldNo = (int)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.TagNo];
+                        int shieldNo = (int)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.TagNo];
                         CCSprite shieldSprite = null;
                         foreach (CCSprite shield in MyObstacles) // Search shield item in collision items
                         {
@@ -1035,11 +1035,11 @@ namespace SyteVik
                         if (shieldSprite == null) break;
                         ProcessShieldCollect(playerC, shieldSprite);
                         break;
-                    case (byte)WallJumpMiniGameRaisedEvents.PlayerHit:
-                        CNPlayerSprite playerH = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.PlayerNo]);
+                    case WallJumpMiniGameRaisedEvents.PlayerHit:
+                        CNPlayerSprite playerH = AI.GetMultiPlayerPlayer((int)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.PlayerNo]);
                         if (playerH == null) break;
-                        float posX = (float)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.XPosition];
-                        float posY = (float)CNMultiPlayer.LastEventData[(byte)MultiPlayerMiniGameData.YPosition];
+                        float posX = (float)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.XPosition];
+                        float posY = (float)CNMultiPlayer.LastEventData[MultiPlayerMiniGameData.YPosition];
                         ProcessPlayerHit(playerH, new CCPoint(posX, posY));
                         break;
                     default:
