@@ -214,7 +214,7 @@ namespace SyteVik
                                                 StackList<int> path = AI.PathFinding.calculatePath(member.RealPosition, data.TargetEnemy.RealPosition, screenRect);
 
                                                 target = path.Count > 1 ? AI.PathFinding.walkgraph.nodes[path[1]].pos : data.TargetEnemy.RealPosition;
-                                                data.TargetLastPosition = data.TargetEnemy.RealPosition;
+                                                data.TargetLastPosition = target;
                                             }
 
                                             CCPoint direction = (target - member.RealPosition);

@@ -384,6 +384,42 @@ namespace Tests.Game
 		}
 
 		[Fact]
+		public void MultiplayerLocalBots_ABotWalksAroundAWallToAStillEnemy()
+		{
+			StartLocalGame(2, PlayerTypes.Ninja, PlayerTypes.Reina);
+			try
+			{
+				CNPlayerSprite human = AI.Players.Find(player => player.PlayerIndex == General.VirtualGamePadPlayerIndex);
+				CNPlayerSprite bot = AI.Players.Find(player => player.PlayerIndex > General.VirtualGamePadPlayerIndex);
+				CNEnemySpriteBase enemy = null;
+				Assert.True(GameHarness.StepUntil(() => (enemy = FindEnemy()) != null && !human.Paused && !bot.Paused, 10));
+
+				// A wall rises across the bot's straight way to the soldier, who stands still.
+				enemy.MoveSpeed = 0;
+				CCPoint middle = bot.RealPosition + (enemy.RealPosition - bot.RealPosition) / 2f;
+				Collision wall = new Collision();
+				SyteVik.PathFinding.Polygon shape = new SyteVik.PathFinding.Polygon();
+				foreach (CCPoint corner in new[] { new CCPoint(-4, -General.SizeConstant), new CCPoint(4, -General.SizeConstant), new CCPoint(4, General.SizeConstant), new CCPoint(-4, General.SizeConstant) })
+				{
+					wall.Points.Add(middle + corner);
+					shape.addPoint(middle.X + corner.X, middle.Y + corner.Y);
+				}
+				wall.UpdateCollisionData();
+				bot.LevelLayer.Polygons[PolygonTypes.Border].Add(wall);
+				AI.PathFinding.polygons.Add(shape);
+				AI.PathFinding.createGraph();
+
+				// The bot follows its path round the wall and hits the soldier.
+				int energy = enemy.Energy;
+				Assert.True(GameHarness.StepUntil(() => enemy.Energy < energy, 15), "bot at " + bot.RealPosition + ", soldier at " + enemy.RealPosition);
+			}
+			finally
+			{
+				BackToDemo();
+			}
+		}
+
+		[Fact]
 		public void MultiplayerLocalBots_ATappedBotSoulIsRevivedByAVideo()
 		{
 			GameScene scene = StartLocalGame(3, PlayerTypes.Ninja, PlayerTypes.Tarou);
