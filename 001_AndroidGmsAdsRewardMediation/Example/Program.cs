@@ -17,14 +17,25 @@ namespace Example
 			GoogleMobileAdsSdk.SetReward(AdUnitId, "coins", 10);
 			Activity MyActivity = new Activity();
 			RewardedAd MyAd = new RewardedAd(MyActivity, AdUnitId);
-			MyAd.LoadAd(new AdRequest.Builder().Build(), new LoadCallback());
-			if (MyAd.IsLoaded)
-				MyAd.Show(MyActivity, new ShowCallback());
+			// The load ends later, in its callback: the ad is shown from there.
+			MyAd.LoadAd(new AdRequest.Builder().Build(), new LoadCallback(() =>
+			{
+				if (MyAd.IsLoaded)
+					MyAd.Show(MyActivity, new ShowCallback());
+			}));
 		}
 
 		sealed class LoadCallback : RewardedAdLoadCallback
 		{
-			public override void OnRewardedAdLoaded() => Console.WriteLine("Rewarded ad loaded");
+			readonly Action MyLoaded;
+
+			public LoadCallback(Action loaded) => MyLoaded = loaded;
+
+			public override void OnRewardedAdLoaded()
+			{
+				Console.WriteLine("Rewarded ad loaded");
+				MyLoaded();
+			}
 
 			public override void OnRewardedAdFailedToLoad(int errorCode) => Console.WriteLine("Rewarded ad failed to load: error " + errorCode);
 		}
